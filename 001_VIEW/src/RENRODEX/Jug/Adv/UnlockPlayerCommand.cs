@@ -1,0 +1,35 @@
+using strange.extensions.command.impl;
+using UnityEngine;
+
+namespace VIEW.RENRODEX.Jug.Adv
+{
+	public class UnlockPlayerCommand : EventCommand
+	{
+		[Inject]
+		public IAdvModel model { get; set; }
+
+		/// <summary>
+		/// Fades out the loading screen, if one is tagged and present, before announcing
+		/// MODEL_READY.
+		/// </summary>
+		override public void Execute()
+		{
+			RemoveLoadingScreen();
+			dispatcher.Dispatch("MODEL_READY");
+		}
+
+		private void RemoveLoadingScreen()
+		{
+			GameObject loadingScreenGo = GameObject.FindGameObjectWithTag(CommonTags.LoadingScreen);
+			if (loadingScreenGo != null)
+			{
+				LoadingScreen loadingScreen = loadingScreenGo.GetComponent<LoadingScreen>();
+				if (loadingScreen)
+				{
+					loadingScreen.FadeOut();
+				}
+			}
+		}
+
+	}
+}

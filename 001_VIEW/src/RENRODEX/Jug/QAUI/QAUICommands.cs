@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace VIEW.RENRODEX.Jug.QAUI
+{
+
+    public class QAUICommands
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain data holder with no behavior.
+/// </summary>
+public class CredentialsVO
+{
+
+    public string username;
+    public string password;
+}

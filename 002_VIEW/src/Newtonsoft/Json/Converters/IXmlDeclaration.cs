@@ -1,0 +1,25 @@
+namespace Newtonsoft.Json.Converters
+{
+	internal interface IXmlDeclaration : IXmlNode
+	{
+		/// <summary>
+		/// Version is read-only; Encoding and Standalone can also be written.
+		/// </summary>
+		string Version
+		{
+			get;
+		}
+
+		string Encoding
+		{
+			get;
+			set;
+		}
+
+		string Standalone
+		{
+			get;
+			set;
+		}
+	}
+}

@@ -1,0 +1,17 @@
+namespace VIEW.RENRODEX.Common
+{
+    /*
+     * Represent the importance of the given operation for how it's processed. 
+     * */
+    public enum OperationImportance
+    {
+        /// <summary>
+        /// NECESSARY is 0, so it is also the enum's default value.
+        /// </summary>
+        NECESSARY = 0,
+        NECESSARY_CANCELABLE,
+        NOT_NECESSARY,
+        NOT_NECESSARY_IMMEDIATE,
+        NOT_NECESSARY_NO_LIMIT,
+    }
+}

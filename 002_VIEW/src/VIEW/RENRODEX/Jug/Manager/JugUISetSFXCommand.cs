@@ -1,0 +1,24 @@
+using UnityEngine;
+using System;
+using strange.extensions.command.impl;
+
+using VIEW.RENRODEX.Common;
+using VIEW.RENRODEX.Common.Model;
+
+namespace VIEW.RENRODEX.Jug.Manager {
+	public class JugUISetSFXCommand : EventCommand {
+
+        [Inject(AnalyticsServiceType.ALL)]
+        public IAnalyticsService analyticsA { get; set; }
+
+        // Called when the command is executed
+        public override void Execute() {
+			// evt.data must be a boxed bool; the preference is stored before the event is logged.
+			bool enabled = (bool)evt.data;
+			Globals.Instance.Set("prefs.sfxEnabled", enabled);
+
+            // analytics event
+            analyticsA.LogEvent("SETTINGS", "CHANGE", "SFX", Convert.ToInt32(enabled));
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace VIEW.RENRODEX.Tutorial
+{
+	public enum ParticleFill
+	{
+		/// <summary>
+		/// FILL is first, so it is the default value.
+		/// </summary>
+		FILL,
+		EDGE,
+	}
+}

@@ -1,0 +1,7 @@
+namespace strange.extensions.dispatcher.eventdispatcher.api
+{
+	/// <summary>
+	/// Matches EventCallbackType.NO_ARGUMENTS.
+	/// </summary>
+	public delegate void EmptyCallback();
+}

@@ -1,0 +1,11 @@
+namespace strange.extensions.injector.api
+{
+	public enum InjectionBindingScope
+	{
+		/// <summary>
+		/// SINGLE_CONTEXT is 0, so it is the default.
+		/// </summary>
+		SINGLE_CONTEXT,
+		CROSS_CONTEXT
+	}
+}
