@@ -5,7 +5,6 @@ using CielaSpike;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Networking;
-using RSG;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 

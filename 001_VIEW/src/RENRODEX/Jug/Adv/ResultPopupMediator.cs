@@ -1,6 +1,5 @@
 using UnityEngine;
 using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 using VIEW.RENRODEX.Jug.Common;
 
 namespace VIEW.RENRODEX.Jug.Adv {

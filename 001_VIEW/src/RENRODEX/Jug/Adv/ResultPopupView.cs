@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Common;
 

@@ -1,5 +1,4 @@
 using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 using UnityEngine;
 
 namespace VIEW.RENRODEX.Jug.Adv {

@@ -1,8 +1,6 @@
 using strange.extensions.command.impl;
 using strange.extensions.mediation.api;
 using strange.extensions.mediation.impl;
-using strange.extensions.signal.api;
-using strange.extensions.signal.impl;
 using strange.framework.api;
 using strange.framework.impl;
 using VIEW.RENRODEX.Common.Model;

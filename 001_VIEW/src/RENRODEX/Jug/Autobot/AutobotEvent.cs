@@ -3,8 +3,6 @@ using strange.extensions.context.api;
 using strange.extensions.command.api;
 using strange.extensions.mediation.api;
 using strange.extensions.command.impl;
-using strange.extensions.signal.api;
-using strange.extensions.signal.impl;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Jug.Common;

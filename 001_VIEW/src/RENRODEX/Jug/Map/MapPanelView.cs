@@ -7,7 +7,6 @@ using VIEW.RENRODEX.Common.Pooling;
 using helpers.localization;
 using VIEW.RENRODEX.Jug.Common;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.signal.impl;
 
 namespace VIEW.RENRODEX.Jug.Map
 {

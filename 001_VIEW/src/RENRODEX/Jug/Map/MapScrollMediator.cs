@@ -5,7 +5,6 @@ using VIEW.RENRODEX.Common.Pooling;
 using helpers.localization;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.signal.impl;
 
 namespace VIEW.RENRODEX.Jug.Map
 {

@@ -5,7 +5,6 @@ using VIEW.RENRODEX.Common.Pooling;
 using helpers.localization;
 using VIEW.RENRODEX.Jug.Common;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.signal.impl;
 using strange.extensions.mediation.impl;
 
 namespace VIEW.RENRODEX.Jug.Map

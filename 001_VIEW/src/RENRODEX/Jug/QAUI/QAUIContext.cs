@@ -5,7 +5,6 @@ using strange.extensions.command.impl;
 using strange.extensions.context.api;
 using strange.extensions.injector;
 using strange.extensions.implicitBind.api;
-using strange.extensions.implicitBind.impl;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Common;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using strange.extensions.model.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 
 namespace VIEW.RENRODEX.Jug.Rhythm

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using VIEW.Common.Utils;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Runtime;
 
 namespace VIEW.DormeLin.Actor
 {
@@ -48,7 +47,7 @@ namespace VIEW.DormeLin.Actor
             // Eight fields: mesh, kind, material index, color, image, color again, specular image
             // and specular color.
             rawArgs = new string[] { mesh, "hair", material.ToString(), color, image, color, specimage, specColor };
-            appearance.SetHair(material, image, color.FromHex(), specimage, specColor.FromHex(), rawArgs);
+            appearance.SetHair(material, image, ColorX.FromHex(color), specimage, ColorX.FromHex(specColor), rawArgs);
         }
 
         public static void SetMeshActive(GameObject obj, bool active, string id, string mesh)
@@ -89,7 +88,7 @@ namespace VIEW.DormeLin.Actor
             // Keeps the same eight-field layout as hair, with the two specular fields left empty.
             rawArgs = new string[] { mesh, doubleSided ? "doublesided" : "diffuse", material.ToString(), tint, image, tint, string.Empty, string.Empty };
             var appearance = child.gameObject.GetComponent<MeshAppearance>();
-            appearance.SetTexture(material, image, tint.FromHex(), doubleSided, rawArgs);
+            appearance.SetTexture(material, image, ColorX.FromHex(tint), doubleSided, rawArgs);
         }
 
         /// <summary>

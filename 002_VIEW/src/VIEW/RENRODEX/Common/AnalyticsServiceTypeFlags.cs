@@ -5,6 +5,7 @@ namespace VIEW.RENRODEX.Common
     [Flags]
     public enum AnalyticsServiceTypeFlags
     {
+        NONE = 0,
         GOOGLE = 1,
         AMAZON = 2,
         LYKS = 4,

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using VIEW.PopupSystem;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 

@@ -14,6 +14,6 @@ namespace VIEW.RENRODEX.Common
         /// </summary>
         void RegisterResource(string name);
 
-        GameObject createAndAddPopup(string popupName, object parameters, bool reportScreen=true);
+        GameObject createAndAddPopup(string popupName, object parameters = null, bool reportScreen=true);
     }
 }

@@ -5,8 +5,6 @@ using strange.extensions.dispatcher.eventdispatcher.impl;
 using strange.extensions.dispatcher.api;
 using strange.extensions.injector.api;
 using strange.extensions.injector.impl;
-using strange.extensions.signal.api;
-using strange.extensions.signal.impl;
 
 using System.Collections.Generic;
 

@@ -1,6 +1,7 @@
 using System;
 using strange.extensions.command.impl;
 using UnityEngine;
+using VIEW.RENRODEX.Common.Model;
 
 namespace VIEW.RENRODEX.Common
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Events;
 using VIEW.RENRODEX.Common.Model;
 
 namespace VIEW.RENRODEX.Common {

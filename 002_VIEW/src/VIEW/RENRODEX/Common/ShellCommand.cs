@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using strange.extensions.command.impl;
 using strange.extensions.mediation.impl;
-using Platform;
 using UnityEngine;
 
 namespace VIEW.RENRODEX.Common {
@@ -75,7 +74,7 @@ namespace VIEW.RENRODEX.Common {
 
             // Inform the shell job started
             if(shell != null) {
-                shell.jobs.StartJob(this, async:true);
+                shell.jobs.StartJob(this, foreground:true);
             }
 
             try {

@@ -4,7 +4,6 @@ using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Popups;
 
 namespace VIEW.RENRODEX.Common {
     public class RetryPopupParams {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.promise.api;
 
 namespace VIEW.RENRODEX.Common
 {

@@ -28,7 +28,7 @@ namespace VIEW.RENRODEX.Common
 
 		[PostConstruct]
 		public void PostConstruct() {
-			service.dispatcher.AddListener (DownloadServiceEvent.DOWNLOAD_COMPLETE, OnDownloadComplete);
+			service.dispatcher.AddListener (DownloadEvent.DOWNLOAD_COMPLETE, OnDownloadComplete);
 			StaticTextureService.Instance.tps = this;
 			StaticTextureService.Instance.ProcessQueue ();
 		}

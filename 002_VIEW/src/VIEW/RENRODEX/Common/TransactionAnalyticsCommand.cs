@@ -3,8 +3,6 @@ using strange.extensions.command.impl;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 using System;
-using VIEW.RENRODEX.Common.Events;
-using Platform;
 using UnityEngine.Purchasing;
 namespace VIEW.RENRODEX.Common
 {

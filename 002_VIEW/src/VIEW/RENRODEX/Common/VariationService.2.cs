@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using UnityEngine;
-using Exceptions;
 using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Common;
 using UnityEngine.SceneManagement;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Lunar;
 using VIEW.RENRODEX.Common;
 
 namespace VIEW.RENRODEX.Common

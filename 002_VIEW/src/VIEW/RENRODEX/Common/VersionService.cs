@@ -1,8 +1,6 @@
-using Exceptions;
 using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
-using strange.extensions.signal.impl;
 
 
 namespace VIEW.RENRODEX.Common

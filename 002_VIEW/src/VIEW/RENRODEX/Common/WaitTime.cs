@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Events;
 using strange.extensions.context.api;
 
 namespace VIEW.RENRODEX.Common

@@ -27,7 +27,7 @@ namespace VIEW.RENRODEX.Jug.Common.Views
         {
             // The final true argument is passed to AddListener as shown; its meaning is defined by
             // Globals.
-            Globals.Instance.AddListener("social.friends", SetupFriends, true);
+            Globals.Instance.AddListener<HashSet<string>>("social.friends", SetupFriends, true);
         }
 
         private void Update()
@@ -54,7 +54,7 @@ namespace VIEW.RENRODEX.Jug.Common.Views
 
         private void OnDestroy()
         {
-            Globals.Instance.RemoveListener("social.friends", SetupFriends);
+            Globals.Instance.RemoveListener<HashSet<string>>("social.friends", SetupFriends);
         }
 
         void SetupFriends(HashSet<string> friends)

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Utils;
 
 namespace VIEW.RENRODEX.Common.Views {
 

@@ -1,4 +1,3 @@
-using VIEW.RENRODEX.Common.Model.Globals;
 using VIEW.RENRODEX.Common.Views;
 
 namespace VIEW.RENRODEX.Common.Views

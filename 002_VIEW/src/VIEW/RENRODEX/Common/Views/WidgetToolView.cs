@@ -1,4 +1,3 @@
-using VIEW.RENRODEX.Common.Model.Globals;
 using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Tutorial;
 

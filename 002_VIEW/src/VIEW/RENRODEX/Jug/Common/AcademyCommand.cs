@@ -1,8 +1,6 @@
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Model.Globals;
-using VIEW.RENRODEX.Common.Services;
 
 namespace VIEW.RENRODEX.Jug.Common
 {

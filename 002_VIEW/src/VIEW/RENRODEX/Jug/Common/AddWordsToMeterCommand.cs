@@ -4,7 +4,6 @@ using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Model.Globals;
 using System.Linq;
 using System;
 using System.Collections.Generic;

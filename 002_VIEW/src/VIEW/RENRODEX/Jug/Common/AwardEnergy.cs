@@ -1,6 +1,5 @@
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Model.Globals;
 
 namespace VIEW.RENRODEX.Jug.Common
 {

@@ -49,7 +49,7 @@ namespace VIEW.RENRODEX.Jug.Common
 
             // Gathering must come first, because RemoveCameras and SetSkyboxObjectLayers only
             // search under this object.
-            dispatcher.Dispatch(VIEW.RENRODEX.Common.Events.CommandEvent.COMMAND_GATHER_GAMEOBJECTS, new VIEW.RENRODEX.Common.GatherParams() { root = gameObject, scene = scene });
+            dispatcher.Dispatch(VIEW.RENRODEX.Common.RENRODEXEvent.COMMAND_GATHER_GAMEOBJECTS, new VIEW.RENRODEX.Common.GatherParams() { root = gameObject, scene = scene });
             
             view.RemoveCameras();
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using strange.extensions.command.impl;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Model.Globals;
 
 namespace VIEW.RENRODEX.Jug.Common
 {

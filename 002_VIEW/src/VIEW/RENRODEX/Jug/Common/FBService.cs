@@ -5,10 +5,10 @@ using Facebook.Unity;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.DormeLin.Actor;
-using VIEW.DormeLin.Gameplay;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
 using VIEW.RENRODEX.Common.Model;
+using Model = VIEW.RENRODEX.Common.Model;
 
 namespace VIEW.RENRODEX.Jug.Common
 {

@@ -3,17 +3,6 @@ using UnityEngine;
 using VIEW.RENRODEX.Tutorial;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Jug;
-using VIEW.RENRODEX.Jug.View;
-using VIEW.RENRODEX.Jug.View.Popup;
-using VIEW.RENRODEX.Jug.View.Account;
-using VIEW.RENRODEX.Jug.View.Background;
-using VIEW.RENRODEX.Jug.View.Background.Camera;
-using VIEW.RENRODEX.Jug.View.Background.Scene;
-using VIEW.RENRODEX.Jug.View.Background.Image;
-using VIEW.RENRODEX.Jug.Command;
-using VIEW.RENRODEX.Jug.Command.Account;
-using VIEW.RENRODEX.Jug.Command.ObjectPack;
-using RENRODEX.Jug.Common;
 
 namespace VIEW.RENRODEX.Jug.Common
 {

@@ -40,7 +40,6 @@ namespace VIEW.RENRODEX.Jug.Common
             {
                 message = msg,
 				buttonLabel = this.stringIndirectionService.Get("ok_button"),
-                callback = null
             }, true);
         }
     }

@@ -1,4 +1,3 @@
-using VIEW.RENRODEX.Common.Events;
 
 namespace VIEW.RENRODEX.Jug.Common
 {

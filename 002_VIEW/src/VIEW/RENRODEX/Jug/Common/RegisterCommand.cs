@@ -1,7 +1,6 @@
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.View;
 
 namespace VIEW.RENRODEX.Jug.Common
 {

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
-using strange.extensions.pool.api;
 using strange.extensions.pool.impl;
 using strange.extensions.implicitBind.api;
 using VIEW.RENRODEX.Jug.Loader;

@@ -1,4 +1,3 @@
-using VIEW.RENRODEX.Manager;
 
 namespace VIEW.RENRODEX.Jug.Manager
 {

@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+
+namespace VIEW.RENRODEX.Common
+{
+    /// <summary>
+    /// Passes every call on to each analytics service (Google, Amazon, Lyks, Unity, Firebase), in
+    /// that order. Each service decides for itself whether analytics is on. The instance is also
+    /// reachable as AllAnalyticsServices.instance for code outside injection.
+    /// </summary>
+    public class AllAnalyticsServices : IAnalyticsService
+    {
+        public static AllAnalyticsServices instance;
+
+        [Inject(AnalyticsServiceType.GOOGLE)]
+        public IAnalyticsService analyticsG { get; set; }
+
+        [Inject(AnalyticsServiceType.AMAZON)]
+        public IAnalyticsService analyticsA { get; set; }
+
+        [Inject(AnalyticsServiceType.LYKS)]
+        public IAnalyticsService analyticsL { get; set; }
+
+        [Inject(AnalyticsServiceType.UNITY)]
+        public IAnalyticsService analyticsU { get; set; }
+
+        [Inject(AnalyticsServiceType.FIREBASE)]
+        public IAnalyticsService analyticsF { get; set; }
+
+        private IAnalyticsService[] services;
+
+        [PostConstruct]
+        public void PostConstruct()
+        {
+            services = new IAnalyticsService[] { analyticsG, analyticsA, analyticsL, analyticsU, analyticsF };
+            instance = this;
+        }
+
+        public void StartSession(string providerName, string trackingCode)
+        {
+            foreach (IAnalyticsService s in services) s.StartSession(providerName, trackingCode);
+        }
+
+        public void LogScreen(string title, Dictionary<string, string> p = null)
+        {
+            foreach (IAnalyticsService s in services) s.LogScreen(title, p);
+        }
+
+        public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value, Dictionary<string, string> p = null)
+        {
+            foreach (IAnalyticsService s in services) s.LogEvent(eventCategory, eventAction, eventLabel, value, p);
+        }
+
+        public void LogTransaction(string transID, string affiliation, double revenue, double tax, double shipping, Dictionary<string, string> p = null)
+        {
+            foreach (IAnalyticsService s in services) s.LogTransaction(transID, affiliation, revenue, tax, shipping, p);
+        }
+
+        public void LogException(string exceptionDescription, bool isFatal, Dictionary<string, string> p = null)
+        {
+            foreach (IAnalyticsService s in services) s.LogException(exceptionDescription, isFatal, p);
+        }
+
+        public void LogSocial(string socialNetwork, string socialAction, string socialTarget, Dictionary<string, string> p = null)
+        {
+            foreach (IAnalyticsService s in services) s.LogSocial(socialNetwork, socialAction, socialTarget, p);
+        }
+
+        public void LogProgression(string info, Dictionary<string, string> p = null)
+        {
+            foreach (IAnalyticsService s in services) s.LogProgression(info, p);
+        }
+
+        public void UpdateUser(string attribute, string value)
+        {
+            foreach (IAnalyticsService s in services) s.UpdateUser(attribute, value);
+        }
+
+        public void UpdateUser(string attribute, Dictionary<string, string> value)
+        {
+            foreach (IAnalyticsService s in services) s.UpdateUser(attribute, value);
+        }
+
+        public void UpdateUser(string attribute, List<Dictionary<string, string>> value)
+        {
+            foreach (IAnalyticsService s in services) s.UpdateUser(attribute, value);
+        }
+
+        public void AssociateID(string snID)
+        {
+            foreach (IAnalyticsService s in services) s.AssociateID(snID);
+        }
+
+        public void LogTiming(string timingCategory, long timingInterval, string timingName, string timingLabel, Dictionary<string, string> p = null)
+        {
+            foreach (IAnalyticsService s in services) s.LogTiming(timingCategory, timingInterval, timingName, timingLabel, p);
+        }
+
+        public void UpdateABTests(Dictionary<string, string> segments)
+        {
+            foreach (IAnalyticsService s in services) s.UpdateABTests(segments);
+        }
+    }
+}

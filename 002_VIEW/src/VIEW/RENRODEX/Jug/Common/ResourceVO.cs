@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using VIEW.RENRODEX.Common;
+using VIEW.RENRODEX.Common.Model;
+
+namespace VIEW.RENRODEX.Jug.Common
+{
+    /// <summary>
+    /// A resource the player collects or spends (currency, xp, inventory items). Its count is the
+    /// persisted global "progress.resources.ID", so console grants and the save state see the same
+    /// number; every change through currentCount is announced as MODEL_RESOURCE_CHANGED with this
+    /// VO as data.
+    /// </summary>
+    public class ResourceVO : BaseVO
+    {
+        public const string PROGRESSION = "progression";
+        public const string HIDDEN = "hidden";
+
+        /// <summary>
+        /// Resource ids the views pick by name.
+        /// </summary>
+        public enum ResourceType
+        {
+            XP
+        }
+
+        public const string MODEL_RESOURCE_CHANGED = "MODEL_RESOURCE_CHANGED";
+
+        public string name { get; set; }
+        public string displayType { get; set; }
+        public string iconURL { get; set; }
+        public bool isInventory { get; set; }
+
+        /// <summary>
+        /// What this resource can be bought with; filled from the resource's tags.
+        /// </summary>
+        public List<PurchasableVO> purchasables { get; set; }
+
+        public string persistenceKey
+        {
+            get { return "progress.resources." + id; }
+        }
+
+        public int currentCount
+        {
+            get
+            {
+                return Globals.Instance.Get<int>(persistenceKey);
+            }
+            set
+            {
+                Globals.Instance.Set(persistenceKey, value);
+                if (crossContextDispatcher != null)
+                {
+                    crossContextDispatcher.Dispatch(MODEL_RESOURCE_CHANGED, this);
+                }
+            }
+        }
+
+        public override void ResolveData()
+        {
+            PersistenceShim.Instance.Persist(persistenceKey, null, false);
+        }
+    }
+}

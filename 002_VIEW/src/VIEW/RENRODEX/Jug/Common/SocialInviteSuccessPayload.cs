@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace VIEW.RENRODEX.Jug.Common
+{
+    /// <summary>
+    /// The result of a completed invitation: who was invited.
+    /// </summary>
+    public class SocialInviteSuccessPayload
+    {
+        public SocialInviteSuccessPayload()
+        {
+            invitedUserIDs = new List<string>();
+        }
+
+        public List<string> invitedUserIDs { get; set; }
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using strange.extensions.context.api;
+using strange.extensions.context.impl;
+using UnityEngine;
+using VIEW.RENRODEX.Common.Model;
+using VIEW.RENRODEX.Jug.Common;
+using VIEW.RENRODEX.Jug.Manager;
+using Xunit;
+
+namespace Tests
+{
+    public class JugTestRoot : ContextView { }
+
+    [Collection("Strange")]
+    public class JugCommonTests
+    {
+        // A launch sheet: one free and one locked activity, two skill levels, coins, a hat and the
+        // key that unlocks the locked activity, each sold for coins.
+        const string Sheet = @"{
+            ""activities"": [ { ""id"": ""free_adv"", ""name"": ""free"" }, { ""id"": ""locked_adv"", ""name"": ""locked"", ""unlock"": ""locked_key"" } ],
+            ""objectives"": [ { ""id"": ""obj1"", ""@activities"": [ ""free_adv"", ""locked_adv"" ] } ],
+            ""skill_level"": [ { ""id"": ""skl_begin"", ""objectives"": ""obj1"", ""root_adventure"": ""free_adv"" },
+                               { ""id"": ""skl_mid"", ""objectives"": ""obj1"", ""root_adventure"": ""locked_adv"" } ],
+            ""resources"": [ { ""id"": ""coins"", ""display_type"": ""normal"" },
+                             { ""id"": ""hat"", ""display_type"": ""hidden"", ""tags"": ""inventory()"" },
+                             { ""id"": ""locked_key"", ""display_type"": ""hidden"", ""tags"": ""purchasable(key_pack)"" } ],
+            ""purchasables"": [ { ""id"": ""hat_pack"", ""cost"": ""coins-10"", ""reward"": ""hat+1"" },
+                                { ""id"": ""key_pack"", ""cost"": ""coins-3"", ""reward"": ""locked_key+1"" } ]
+        }";
+
+        // Until JugContext.cs is in Game's build: it waits on PopupResourceView, which calls
+        // Animator.Play(string, int, float), not yet in the engine stand-in.
+        const string WaitingForJugContext = "JugContext is not in Game's build yet (PopupResourceView needs Animator.Play(string, int, float) from the engine stand-in)";
+
+        readonly MVCSContext context;
+        readonly IObjectivesModel objectives;
+        readonly IResourceModel resources;
+
+        public JugCommonTests()
+        {
+            EngineLoop.Reset(Path.Combine(Path.GetTempPath(), "jug-common-tests-" + Guid.NewGuid().ToString("N")));
+            Context.firstContext = null;
+            JugTestRoot root = new GameObject("jug").AddComponent<JugTestRoot>();
+            // The module's UI root, which popups open under.
+            new GameObject("ui").AddComponent<UIRoot>().transform.SetParent(root.transform);
+            // JugContext, the base of every module's context, looked up by name so this file
+            // builds while JugContext.cs is still left out; the manager module's skill-level
+            // command is bound as ManagerContext binds it.
+            Type jugContext = typeof(IObjectivesModel).Assembly.GetType("VIEW.RENRODEX.Jug.Common.JugContext", true);
+            context = (MVCSContext)Activator.CreateInstance(jugContext, root, ContextStartupFlags.MANUAL_LAUNCH);
+            root.context = context;
+            context.commandBinder.Bind("COMMAND_CHANGE_SKILL_LEVEL").To<JugUIChangeSkillLevelCommand>();
+
+            objectives = context.injectionBinder.GetInstance<IObjectivesModel>();
+            resources = context.injectionBinder.GetInstance<IResourceModel>();
+            objectives.OverrideJSON(Sheet);
+            resources.getResourceByID("coins").currentCount = 15;
+            resources.getResourceByID("hat").currentCount = 0;
+            resources.getResourceByID("locked_key").currentCount = 0;
+            Globals.Instance.Set("progress.QA.unlock_all", false);
+        }
+
+        [Fact(Skip = WaitingForJugContext)]
+        public void PurchaseSpendsThePriceAndGrantsTheItemAndRefusesWhenThePriceCannotBePaid()
+        {
+            Assert.True(objectives.ready);
+            PurchasableVO hat = resources.purchasables["hat_pack"];
+
+            context.dispatcher.Dispatch("COMMAND_PURCHASE", hat);
+            Assert.Equal(5, resources.getResourceValue("coins"));
+            Assert.Equal(1, resources.getResourceValue("hat"));
+            Assert.True(resources.getResourceByID("hat").isInventory);
+
+            context.dispatcher.Dispatch("COMMAND_PURCHASE", hat);
+            Assert.Equal(5, resources.getResourceValue("coins"));
+            Assert.Equal(1, resources.getResourceValue("hat"));
+        }
+
+        [Fact(Skip = WaitingForJugContext)]
+        public void ActivityIsAvailableOnlyOnceItsUnlockIsHeld()
+        {
+            Assert.Equal(true, objectives.activities["free_adv"].Available());
+            ActivityVO locked = objectives.activities["locked_adv"];
+            Assert.Equal(false, locked.Available());
+            Assert.True(locked.IsPurchasableNow());
+
+            context.dispatcher.Dispatch("COMMAND_PURCHASE", resources.purchasables["key_pack"]);
+
+            Assert.Equal(12, resources.getResourceValue("coins"));
+            Assert.Equal(true, locked.Available());
+            Assert.True(locked.IsOwned());
+        }
+
+        [Fact(Skip = WaitingForJugContext)]
+        public void SkillLevelChangeReachesGameConfigModel()
+        {
+            IGameConfigModel config = context.injectionBinder.GetInstance<IGameConfigModel>();
+            string changed = null;
+            config.dispatcher.AddListener("SKILL_CHANGED", e => changed = ((SkillLevelVO)e.data).id);
+
+            context.dispatcher.Dispatch("COMMAND_CHANGE_SKILL_LEVEL", objectives.skillLevels[1]);
+
+            Assert.Equal("skl_mid", changed);
+            Assert.Equal("skl_mid", config.skillLevel.id);
+            Assert.Equal("skl_mid", Globals.Instance.Get<string>("prefs.skillLevel"));
+            Assert.Equal("locked_adv", config.NextAdventure("free_adv"));
+        }
+    }
+}

@@ -1,0 +1,265 @@
+// Stand-in for the Unity engine (UnityEngine): a plain version that lets the game's code run.
+using System;
+
+namespace UnityEngine
+{
+    public enum QueryTriggerInteraction
+    {
+        UseGlobal = 0,
+        Ignore = 1
+    }
+
+    public struct Ray
+    {
+        private Vector3 mOrigin;
+        private Vector3 mDirection;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            mOrigin = origin;
+            mDirection = direction.normalized;
+        }
+
+        public Vector3 origin { get { return mOrigin; } set { mOrigin = value; } }
+        public Vector3 direction { get { return mDirection; } set { mDirection = value.normalized; } }
+
+        public Vector3 GetPoint(float distance) { return mOrigin + mDirection * distance; }
+
+        public override string ToString()
+        {
+            return string.Format("Origin: {0}, Dir: {1}", mOrigin, mDirection);
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+
+    // No physics runs: nothing is ever hit.
+    public static class Physics
+    {
+        private static Vector3 mGravity = new Vector3(0f, -9.81f, 0f);
+
+        public static Vector3 gravity { get { return mGravity; } set { mGravity = value; } }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
+        {
+            return new RaycastHit[0];
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            return new RaycastHit[0];
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+        {
+            return new RaycastHit[0];
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end)
+        {
+            return false;
+        }
+    }
+
+    public enum PhysicMaterialCombine
+    {
+        Average = 0,
+        Minimum = 2
+    }
+
+    public class PhysicMaterial : Object
+    {
+        public PhysicMaterial(string name)
+        {
+            this.name = name;
+        }
+
+        public float dynamicFriction { get; set; }
+        public float staticFriction { get; set; }
+        public float bounciness { get; set; }
+        public PhysicMaterialCombine frictionCombine { get; set; }
+        public PhysicMaterialCombine bounceCombine { get; set; }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public PhysicMaterial material { get; set; }
+
+        public Rigidbody attachedRigidbody
+        {
+            get { return gameObject == null ? null : gameObject.GetComponentInParent<Rigidbody>(); }
+        }
+
+        // The world-space box around the collider (around its position for a plain Collider).
+        public virtual Bounds bounds
+        {
+            get { return WorldBox(Vector3.zero, Vector3.zero); }
+        }
+
+        // The world-space box around a local box of the given center and size.
+        protected Bounds WorldBox(Vector3 center, Vector3 size)
+        {
+            if (transform == null) return new Bounds(center, size);
+            Vector3 s = transform.lossyScale;
+            Vector3 half = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f;
+            Quaternion r = transform.rotation;
+            Vector3 ax = r * Vector3.right;
+            Vector3 ay = r * Vector3.up;
+            Vector3 az = r * Vector3.forward;
+            Vector3 extents = new Vector3(
+                Math.Abs(ax.x) * half.x + Math.Abs(ay.x) * half.y + Math.Abs(az.x) * half.z,
+                Math.Abs(ax.y) * half.x + Math.Abs(ay.y) * half.y + Math.Abs(az.y) * half.z,
+                Math.Abs(ax.z) * half.x + Math.Abs(ay.z) * half.y + Math.Abs(az.z) * half.z);
+            return new Bounds(transform.TransformPoint(center), extents * 2f);
+        }
+
+        // No physics: the ray meets nothing.
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+
+        public override Bounds bounds { get { return WorldBox(center, size); } }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+
+        public override Bounds bounds { get { return WorldBox(center, Vector3.one * radius * 2f); } }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+
+        // Standing along the local y axis.
+        public override Bounds bounds
+        {
+            get { return WorldBox(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f)); }
+        }
+    }
+
+    // No simulation: keeps the values set on it; position and rotation are its transform's.
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public bool detectCollisions { get; set; } = true;
+        public float maxAngularVelocity { get; set; } = 7f;
+
+        public Vector3 position
+        {
+            get { return transform == null ? Vector3.zero : transform.position; }
+            set { if (transform != null) transform.position = value; }
+        }
+
+        public Quaternion rotation
+        {
+            get { return transform == null ? Quaternion.identity : transform.rotation; }
+            set { if (transform != null) transform.rotation = value; }
+        }
+
+        public void MovePosition(Vector3 position) { this.position = position; }
+        public void MoveRotation(Quaternion rot) { rotation = rot; }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public Collider otherCollider { get; set; }
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; set; }
+        public ContactPoint[] contacts { get; set; }
+    }
+
+    public struct Bounds
+    {
+        private Vector3 mCenter;
+        private Vector3 mExtents;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            mCenter = center;
+            mExtents = size * 0.5f;
+        }
+
+        public Vector3 center { get { return mCenter; } set { mCenter = value; } }
+        public Vector3 size { get { return mExtents * 2f; } set { mExtents = value * 0.5f; } }
+        public Vector3 extents { get { return mExtents; } set { mExtents = value; } }
+        public Vector3 min { get { return mCenter - mExtents; } set { SetMinMax(value, max); } }
+        public Vector3 max { get { return mCenter + mExtents; } set { SetMinMax(min, value); } }
+
+        public void SetMinMax(Vector3 min, Vector3 max)
+        {
+            mExtents = (max - min) * 0.5f;
+            mCenter = min + mExtents;
+        }
+
+        public void Encapsulate(Vector3 point)
+        {
+            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+        }
+
+        public void Encapsulate(Bounds bounds)
+        {
+            Encapsulate(bounds.center - bounds.extents);
+            Encapsulate(bounds.center + bounds.extents);
+        }
+
+        public bool Contains(Vector3 point)
+        {
+            Vector3 lo = min;
+            Vector3 hi = max;
+            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
+        }
+
+        public Vector3 ClosestPoint(Vector3 point)
+        {
+            Vector3 lo = min;
+            Vector3 hi = max;
+            return new Vector3(Mathf.Clamp(point.x, lo.x, hi.x), Mathf.Clamp(point.y, lo.y, hi.y), Mathf.Clamp(point.z, lo.z, hi.z));
+        }
+
+        public override string ToString()
+        {
+            return string.Format("Center: {0}, Extents: {1}", mCenter, mExtents);
+        }
+    }
+}
