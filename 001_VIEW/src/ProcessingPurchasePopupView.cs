@@ -2,8 +2,6 @@ using UnityEngine;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Pooling;
-using helpers.localization;
 
 /// <summary>
 /// Wait popup that closes once a purchase completes, or once a restore completes when restore

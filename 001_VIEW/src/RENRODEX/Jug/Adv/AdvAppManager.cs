@@ -173,7 +173,7 @@ namespace VIEW.RENRODEX.Jug.Adv
         [Inject]
         public IAdvModel model { get; set; }
 
-        [Inject(AnalyticsServiceType.Offline)]
+        [Inject(AnalyticsServiceType.ALL)]
         public IAnalyticsService analytics { get; set; }
 
         private Dictionary<string, string> GetAdvParams(Dictionary<string, string> additionalParams = null)
@@ -271,12 +271,12 @@ namespace VIEW.RENRODEX.Jug.Adv
             reqs.Add(negX);
             reqs.Add(posY);
             reqs.Add(negY);
-            service.RequestRelativePath(posZ, OperationImportance.Critical);
-            service.RequestRelativePath(negZ, OperationImportance.Critical);
-            service.RequestRelativePath(posX, OperationImportance.Critical);
-            service.RequestRelativePath(negX, OperationImportance.Critical);
-            service.RequestRelativePath(posY, OperationImportance.Critical);
-            service.RequestRelativePath(negY, OperationImportance.Critical);
+            service.RequestRelativePath(posZ, OperationImportance.NECESSARY);
+            service.RequestRelativePath(negZ, OperationImportance.NECESSARY);
+            service.RequestRelativePath(posX, OperationImportance.NECESSARY);
+            service.RequestRelativePath(negX, OperationImportance.NECESSARY);
+            service.RequestRelativePath(posY, OperationImportance.NECESSARY);
+            service.RequestRelativePath(negY, OperationImportance.NECESSARY);
         }
 
         private void OnDownloadComplete(IEvent evt)

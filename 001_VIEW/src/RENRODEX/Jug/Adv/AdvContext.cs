@@ -7,7 +7,6 @@ using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Quest;
 using VIEW.RENRODEX.Jug.Manager;
-using VIEW.RENRODEX.Jug.Security;
 using VIEW.RENRODEX.Jug.QAUI;
 using VIEW.RENRODEX.Jug.Rhythm;
 using Newtonsoft.Json;

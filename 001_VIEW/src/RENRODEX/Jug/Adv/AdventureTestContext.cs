@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Jug.Common;
-using VIEW.RENRODEX.Jug.Security;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {

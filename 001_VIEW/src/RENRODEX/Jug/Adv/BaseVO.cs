@@ -1,12 +1,10 @@
 using Newtonsoft.Json;
-using Modules.General;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using VIEW.RENRODEX.Jug.Common;
-using VIEW.RENRODEX.Controller;
 using VIEW.RENRODEX.Jug.Quest;
 using VIEW.RENRODEX.Common;
 
@@ -160,7 +158,7 @@ namespace VIEW.RENRODEX.Jug.Adv{
 		public string getParsedLinkExprString(string s) { 
 			string parsed = null;
 			if (!string.IsNullOrEmpty(s)) {
-				parsed = ee.parse(s).execute(ExpressionOptions.NO_OPTIONS).stringResult;
+				parsed = ee.parse(s).execute(ExpressionOptions.ANY).stringResult;
 			}
 			return parsed;
 		}

@@ -1,4 +1,3 @@
-using Modules.General;
 using Newtonsoft.Json;
 using UnityEngine;
 

@@ -37,7 +37,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 
             dispatcher.Dispatch("COMMAND_ANALYTICS", new AnalyticsParams
             {
-                type = AnalyticsEventType.ERROR,
+                type = AnalyticsEventType.EXCEPTION,
                 strValue = quitState
             });
         }

@@ -1,5 +1,3 @@
-using Modules.General;
-using Modules.UnitTest;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 

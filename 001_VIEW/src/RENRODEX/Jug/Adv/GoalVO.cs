@@ -79,7 +79,7 @@ namespace VIEW.RENRODEX.Jug.Adv{
 		
 		public void performOnCompleteActions(){
 			if (!string.IsNullOrEmpty (onCompleteActions)){
-				ee.parse(onCompleteActions).execute(ExpressionOptions.NO_OPTIONS);
+				ee.parse(onCompleteActions).execute(ExpressionOptions.ANY);
 			}
 		}
 

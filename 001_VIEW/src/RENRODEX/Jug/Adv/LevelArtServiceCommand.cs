@@ -55,7 +55,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             {
                 timer.Start("World Download");
                 // All listeners share DOWNLOAD_COMPLETE, so each handler filters by its own url.
-                service.dispatcher.AddListener(DownloadService.DOWNLOAD_COMPLETE, onWorldDownloadComplete);
+                service.dispatcher.AddListener("DOWNLOAD_COMPLETE", onWorldDownloadComplete);
                 service.RequestRelativePath(worldUrl);
             }
 
@@ -64,7 +64,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             if (!string.IsNullOrEmpty(skyboxUrl) && !string.IsNullOrEmpty(model.configValues.skybox_dynamic_name))
             {
                 timer.Start("Dynamic Skybox Download");
-                service.dispatcher.AddListener(DownloadService.DOWNLOAD_COMPLETE, onDynamicSkyboxDownloadComplete);
+                service.dispatcher.AddListener("DOWNLOAD_COMPLETE", onDynamicSkyboxDownloadComplete);
                 service.RequestRelativePath(skyboxUrl);
             }
             else
@@ -76,7 +76,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             if (!level.isTest)
             {
                 timer.Start("Avatar Download");
-                service.dispatcher.AddListener(DownloadService.DOWNLOAD_COMPLETE, onAvatarsDownloadComplete);
+                service.dispatcher.AddListener("DOWNLOAD_COMPLETE", onAvatarsDownloadComplete);
                 service.RequestRelativePath(avatarsUrl);
             }
             else
@@ -129,7 +129,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             DownloadVO data = evt.data as DownloadVO;
             if (data != null && data.url == worldUrl)
             {
-                service.dispatcher.RemoveListener(DownloadService.DOWNLOAD_COMPLETE, onWorldDownloadComplete);
+                service.dispatcher.RemoveListener("DOWNLOAD_COMPLETE", onWorldDownloadComplete);
                 // The world counts as ready even when the download fails, so loading can continue
                 // with the token freed and no level bundle.
                 worldArtReady = true;
@@ -143,7 +143,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                 else
                 {
                     Debug.LogError("World failed to load. Url: " + worldUrl);
-                    loadingService.FreeToken();
+                    loadingService.FreeToken(1);
                 }
                 timer.Stop("World Download");
                 Finish();
@@ -155,7 +155,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             DownloadVO data = evt.data as DownloadVO;
             if (data != null && data.url == skyboxUrl)
             {
-                service.dispatcher.RemoveListener(DownloadService.DOWNLOAD_COMPLETE, onDynamicSkyboxDownloadComplete);
+                service.dispatcher.RemoveListener("DOWNLOAD_COMPLETE", onDynamicSkyboxDownloadComplete);
                 // The skybox counts as ready even on failure, leaving the level without a dynamic
                 // skybox.
                 dynamicSkyboxReady = true;
@@ -169,7 +169,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                 else
                 {
                     Debug.LogError("Dynamic skybox failed to load. Url: " + skyboxUrl);
-                    loadingService.FreeToken();
+                    loadingService.FreeToken(1);
                 }
                 timer.Stop("Dynamic Skybox Download");
                 Finish();
@@ -181,7 +181,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             DownloadVO data = evt.data as DownloadVO;
             if (data != null && data.url == avatarsUrl)
             {
-                service.dispatcher.RemoveListener(DownloadService.DOWNLOAD_COMPLETE, onAvatarsDownloadComplete);
+                service.dispatcher.RemoveListener("DOWNLOAD_COMPLETE", onAvatarsDownloadComplete);
                 // The avatars count as ready even on failure; the model then receives a null
                 // avatar bundle.
                 avatarsReady = true;
@@ -194,7 +194,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                 else
                 {
                     Debug.LogError("Avatars failed to load. Url: " + avatarsUrl);
-                    loadingService.FreeToken();
+                    loadingService.FreeToken(1);
                 }
                 timer.Stop("Avatar Download");
                 Finish();

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.IO;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Services;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {
@@ -39,7 +38,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                 return;
             }
 
-            service.dispatcher.AddListener(DownloadService.DOWNLOAD_COMPLETE, onDownloadComplete);
+            service.dispatcher.AddListener("DOWNLOAD_COMPLETE", onDownloadComplete);
             service.RequestRelativePath(loadVO.url);
         }
 
@@ -50,7 +49,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             // The download service is shared, so completions for other urls are ignored.
             if (data != null && data.url == loadVO.url)
             {
-                service.dispatcher.RemoveListener(DownloadService.DOWNLOAD_COMPLETE, onDownloadComplete);
+                service.dispatcher.RemoveListener("DOWNLOAD_COMPLETE", onDownloadComplete);
 
                 if (data.www == null)
                 {
@@ -80,7 +79,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             // is still running is not missed.
             dispatcher.AddListener(EventManager.LEVEL_LOAD_COMPLETE, UnloadBundle);
 
-            if (loadVO.resource == LoadResource.LEVEL ||
+            if (loadVO.resource == LoadResource.LEVEL_FIRST ||
                 loadVO.resource == LoadResource.LEVEL_ADD)
             {
                 // Scene bundles have to expose a scene path; the scene's file name without
@@ -105,7 +104,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 
                 string levelName = Path.GetFileNameWithoutExtension(scenes[0]);
 
-                if (loadVO.resource == LoadResource.LEVEL)
+                if (loadVO.resource == LoadResource.LEVEL_FIRST)
                 {
                     dispatcher.Dispatch(EventManager.LOAD_LEVEL, levelName);
                 }
@@ -151,7 +150,7 @@ namespace VIEW.RENRODEX.Jug.Adv
         private void Finish(bool success)
         {
             Release();
-            loadingService.FreeToken();
+            loadingService.FreeToken(1);
             if (success)
             {
                 dispatcher.Dispatch(EventManager.COMMAND_LOAD_NEXT);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Services;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {
@@ -40,7 +39,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                 return;
             }
 
-            service.dispatcher.AddListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+            service.dispatcher.AddListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
             service.RequestRelativePath(url);
             Retain();
         }
@@ -53,9 +52,9 @@ namespace VIEW.RENRODEX.Jug.Adv
             // not.
             if (data != null && data.url == url)
             {
-                service.dispatcher.RemoveListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+                service.dispatcher.RemoveListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
                 Release();
-                loadingService.FreeToken();
+                loadingService.FreeToken(1);
                 dispatcher.Dispatch(EventManager.COMMAND_LOAD_NEXT);
             }
         }

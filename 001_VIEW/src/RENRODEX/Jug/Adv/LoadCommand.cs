@@ -46,7 +46,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             analytics.LogEvent(AnalyticsCategories.ADVENTURE, AnalyticsActions.LOAD_COMPLETE, model.id);
             // The two timers are in seconds and are reported in milliseconds; for example, 2.5 s
             // plus 0.4 s gives 2900.
-            analytics.LogTiming(AnalyticsCategories.ADVENTURE, (long)(timer.GetElapsedTime("Adventure Full Load") * 1000 + timer.GetElapsedTime("Adventure Configs") * 1000), AnalyticsActions.LOAD_COMPLETE);
+            analytics.LogTiming(AnalyticsCategories.ADVENTURE, (long)(timer.GetElapsedTime("Adventure Full Load") * 1000 + timer.GetElapsedTime("Adventure Configs") * 1000), AnalyticsActions.LOAD_COMPLETE, model.id);
             analytics.LogScreen("play");
 
             // This timer starts the measurement of play time.

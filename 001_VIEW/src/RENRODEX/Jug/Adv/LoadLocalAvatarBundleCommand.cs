@@ -95,7 +95,7 @@ namespace VIEW.RENRODEX.Jug.Adv
         private void Finish()
         {
             Release();
-            loadingService.FreeToken();
+            loadingService.FreeToken(1);
             dispatcher.Dispatch(EventManager.COMMAND_LOAD_NEXT);
         }
     }

@@ -36,7 +36,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 
             // The listener is added before the request is made, so a completion that fires right
             // away is still caught.
-            audioService.dispatcher.AddListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+            audioService.dispatcher.AddListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
 
             Retain();
             audioService.RequestRelativePath(url);
@@ -49,7 +49,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             // listener stays in place until this URL arrives.
             if (result != null && result.url == url)
             {
-                audioService.dispatcher.RemoveListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+                audioService.dispatcher.RemoveListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
 
                 AudioClip clip = null;
                 //http://answers.unity3d.com/questions/1175451/cant-convert-wwwaudioextensionsgetaudioclip-from-h.html

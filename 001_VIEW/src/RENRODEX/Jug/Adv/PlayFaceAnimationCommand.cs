@@ -60,7 +60,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 
             // The listener is added before Retain and the request, so the completion is caught
             // even if it fires at once.
-            downloadService.dispatcher.AddListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+            downloadService.dispatcher.AddListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
 
             Retain();
             downloadService.RequestRelativePath(urlFull);

@@ -44,7 +44,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                 return;
             }
 
-            service.dispatcher.AddListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+            service.dispatcher.AddListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
 
             Retain();
 
@@ -141,7 +141,7 @@ namespace VIEW.RENRODEX.Jug.Adv
         private void Finish()
         {
             base.dispatcher.RemoveListener(RENRODEXAppEvents.QUIT, OnQuit);
-            service.dispatcher.RemoveListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+            service.dispatcher.RemoveListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
 
             dispatcher.Dispatch(AdvEvents.MODEL_PRECACHE_AUDIO_COMPLETE);
             Release();

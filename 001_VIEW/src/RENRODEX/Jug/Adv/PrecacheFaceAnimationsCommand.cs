@@ -44,7 +44,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                 return;
             }
 
-            service.dispatcher.AddListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+            service.dispatcher.AddListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
 
             Retain();
 
@@ -122,7 +122,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                 return;
             }
 
-            service.RequestRelativePath(urlQueue.Dequeue(), OperationImportance.LOW);
+            service.RequestRelativePath(urlQueue.Dequeue(), OperationImportance.NOT_NECESSARY);
         }
 
         private void OnDownloadComplete(IEvent evt)
@@ -147,7 +147,7 @@ namespace VIEW.RENRODEX.Jug.Adv
         private void Finish()
         {
             base.dispatcher.RemoveListener(RENRODEXAppEvents.QUIT, OnQuit);
-            service.dispatcher.RemoveListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+            service.dispatcher.RemoveListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
 
             dispatcher.Dispatch(AdvEvents.MODEL_PRECACHE_FACE_ANIMATIONS_COMPLETE);
             Release();

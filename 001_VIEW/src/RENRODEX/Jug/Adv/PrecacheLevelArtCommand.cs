@@ -38,7 +38,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                 return;
             }
             
-            service.dispatcher.AddListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+            service.dispatcher.AddListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
 
             Retain();
 
@@ -72,7 +72,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             }
 
             currentUrl = urlQueue.Dequeue();
-            service.RequestRelativePath(currentUrl, OperationImportance.VERY_LOW);
+            service.RequestRelativePath(currentUrl, OperationImportance.NOT_NECESSARY);
         }
 
         private void OnDownloadComplete(IEvent evt)
@@ -106,7 +106,7 @@ namespace VIEW.RENRODEX.Jug.Adv
         private void Finish()
         {
             base.dispatcher.RemoveListener(RENRODEXAppEvents.QUIT, OnQuit);
-            service.dispatcher.RemoveListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+            service.dispatcher.RemoveListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
 
             Release();
         }

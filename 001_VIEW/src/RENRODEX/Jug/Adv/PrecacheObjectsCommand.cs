@@ -33,7 +33,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 
         public override void Execute()
         {
-            service.dispatcher.AddListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+            service.dispatcher.AddListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
             Retain();
 
             foreach (ScriptItemVO item in model.scriptItems)
@@ -52,7 +52,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                 {
                     Transform root = contextView.transform;
                     currentRequests.Add(url, root);
-                    service.RequestRelativePath(url, OperationImportance.HIGH);
+                    service.RequestRelativePath(url, OperationImportance.NECESSARY_CANCELABLE);
                 }
             }
 
@@ -65,7 +65,7 @@ namespace VIEW.RENRODEX.Jug.Adv
         {
             if (currentRequests.Count == 0)
             {
-                service.dispatcher.RemoveListener(DownloadService.DOWNLOAD_COMPLETE, OnDownloadComplete);
+                service.dispatcher.RemoveListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
                 dispatcher.Dispatch(AdvEvents.MODEL_PRECACHE_OBJECTS_COMPLETE);
                 Release();
             }

@@ -1,7 +1,6 @@
 using strange.extensions.command.impl;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
-using com.ootii.Timing;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {

@@ -7,7 +7,6 @@ using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Manager;
-using VIEW.RENRODEX.Jug.MenuInGame;
 using VIEW.RENRODEX.Jug.Quest;
 
 namespace VIEW.RENRODEX.Jug.Adv

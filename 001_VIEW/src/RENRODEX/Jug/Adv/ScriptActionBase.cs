@@ -7,7 +7,6 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.injector.api;
 using strange.extensions.context.api;
 using VIEW.RENRODEX.Jug.Common;
-using VIEW.RENRODEX.Jug.Adv.Model;
 using VIEW.RENRODEX.Jug.Quest;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-using VIEW.RENRODEX.Jug.Adv.Model;
 using VIEW.RENRODEX.Jug.Quest;
 using VIEW.RENRODEX.Jug.Common;
 using strange.extensions.dispatcher.eventdispatcher.api;

@@ -137,7 +137,7 @@ namespace VIEW.RENRODEX.Jug.Adv {
                     crossDispatcher.Dispatch("COMMAND_PARTICLES", p);
                     Finish();
                     break;
-                case HighlightStyle.BUTTON:
+                case HighlightStyle.PRESS:
                     dispatcher.Dispatch("COMMAND_CLEAR_ON_PRESS", p);
                     // The listener is added before the modal is shown so that a press arriving
                     // during the dispatch is not missed.
@@ -147,7 +147,7 @@ namespace VIEW.RENRODEX.Jug.Adv {
                     // or no modal was registered for it.
                     WaitForButtonPress();
                     break;
-                case HighlightStyle.TEXT:
+                case HighlightStyle.LABEL:
                     crossDispatcher.Dispatch("COMMAND_TEXT", p);
                     Finish();
                     break;

@@ -3,7 +3,6 @@ using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Jug.Rhythm;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Services;
 using System.Collections.Generic;
 using strange.extensions.dispatcher.api;
 

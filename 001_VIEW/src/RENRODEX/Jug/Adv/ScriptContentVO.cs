@@ -91,7 +91,7 @@ namespace VIEW.RENRODEX.Jug.Adv{
 		private void resolveVariablesIfNeeded(string s, System.Action<string> setStr){
 			string content = s;
 			if (content != null && content.Contains("[")) {
-				var result = ee.parse(s).execute(ExpressionOptions.NO_OPTIONS);
+				var result = ee.parse(s).execute(ExpressionOptions.ANY);
 				if(result != null){
 					content = result.stringResult;
 				}

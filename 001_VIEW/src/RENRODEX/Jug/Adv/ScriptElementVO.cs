@@ -240,49 +240,49 @@ namespace VIEW.RENRODEX.Jug.Adv
         private ITestScriptElementVO _Goal(string val)
         {
             goalStr = val;
-            return this.store<ScriptElementVO>();
+            return this.store<ScriptElementVO>(this);
         }
 
         public ITestScriptElementVO CamPosition(string val)
         {
             cameraPosition = val;
-            return this.store<ScriptElementVO>();
+            return this.store<ScriptElementVO>(this);
         }
 
         public ITestScriptElementVO CamType(CamType val)
         {
             cameraType = val;
-            return this.store<ScriptElementVO>();
+            return this.store<ScriptElementVO>(this);
         }
 
         public ITestScriptElementVO Actor(string val)
         {
             actorStr = val;
-            return this.store<ScriptElementVO>();
+            return this.store<ScriptElementVO>(this);
         }
 
         public ITestScriptElementVO Actor(ActorVO val)
         {
             actorStr = val.id;
-            return this.store<ScriptElementVO>();
+            return this.store<ScriptElementVO>(this);
         }
 
         public ITestScriptElementVO Action(string val)
         {
             actionStr = val;
-            return this.store<ScriptElementVO>();
+            return this.store<ScriptElementVO>(this);
         }
 
         public ITestScriptElementVO Conditional(string val)
         {
             actionConditional = val;
-            return this.store<ScriptElementVO>();
+            return this.store<ScriptElementVO>(this);
         }
 
         public ITestScriptElementVO OnCompleteAction(string v)
         {
             onCompleteActionExpr = v;
-            return this.store<ScriptElementVO>();
+            return this.store<ScriptElementVO>(this);
         }
 
         public ITestScriptElementVO Param(bool val)
@@ -322,7 +322,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             {
                 actionParam5Str = val;
             }
-            return this.store<ScriptElementVO>();
+            return this.store<ScriptElementVO>(this);
         }
     }
 }

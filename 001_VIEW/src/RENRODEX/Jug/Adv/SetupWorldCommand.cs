@@ -10,8 +10,6 @@ using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Common.Progress.Tutorials;
 using VIEW.RENRODEX.Jug.Adv;
-using VIEW.RENRODEX.Jug.Adv.Avatar.Core;
-using VIEW.RENRODEX.Jug.Adv.Avatar.Customize.Model;
 using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core;
 
 

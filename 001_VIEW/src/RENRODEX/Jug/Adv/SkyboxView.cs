@@ -6,9 +6,6 @@ using VIEW.RENRODEX.Common.Model;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Jug.Common;
-using VIEW.RENRODEX.Common.Fiscal;
-using VIEW.RENRODEX.Jug.Common.UI;
-using VIEW.RENRODEX.Common.Services;
 using strange.extensions.mediation.impl;
 
 using strange.extensions.dispatcher.eventdispatcher.api;

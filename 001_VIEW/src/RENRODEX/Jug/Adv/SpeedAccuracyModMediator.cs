@@ -3,7 +3,6 @@ using VIEW.RENRODEX.Jug.Common;
 using strange.extensions.injector.api;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Services;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {

@@ -1,5 +1,4 @@
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Services;
 using VIEW.RENRODEX.Jug.Common;
 
 namespace VIEW.RENRODEX.Jug.Adv

@@ -6,11 +6,7 @@ using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using VIEW.RENRODEX.Jug.Common;
-using VIEW.RENRODEX.Jug.Common.Console;
-using VIEW.RENRODEX.Common.Services;
-using VIEW.RENRODEX.Common.Fiscal;
 using VIEW.RENRODEX.Common.Views;
-using VIEW.RENRODEX.Common.UI;
 
 
 namespace VIEW.RENRODEX.Jug.Adv

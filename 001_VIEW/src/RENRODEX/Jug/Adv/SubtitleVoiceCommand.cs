@@ -54,7 +54,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 				// The dispatcher is shared, so completions for other URLs also arrive here and are
 				// filtered by URL.
 				audioService.dispatcher.AddListener("DOWNLOAD_COMPLETE", OnAudioDownloadComplete);
-				audioService.RequestRelativePath(subtitle.url, null, OperationImportance.CRITICAL);
+				audioService.RequestRelativePath(subtitle.url, null, OperationImportance.NECESSARY);
 			}
 			else
 			{
@@ -68,7 +68,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 			{
 				downloadService.dispatcher.AddListener("DOWNLOAD_COMPLETE", OnAnimationDownloadComplete);
 				animUrl = subtitle.faceAnimURL + envModel.faceAnimFileExtension;
-				downloadService.RequestRelativePath(animUrl, OperationImportance.CRITICAL);
+				downloadService.RequestRelativePath(animUrl, OperationImportance.NECESSARY);
 			}
 			else
 			{

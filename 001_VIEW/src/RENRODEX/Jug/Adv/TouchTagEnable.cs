@@ -1,6 +1,5 @@
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Jug.Adv.Avatar.Actions;
 using VIEW.RENRODEX.Jug.Common.Progress.Tutorials;
 
 namespace VIEW.RENRODEX.Jug.Adv

@@ -1,7 +1,6 @@
 using UnityEngine;
 using VIEW.RENRODEX.Common.Model;
 using System.Collections.Generic;
-using VIEW.RENRODEX.Common.Services;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Views;
 

@@ -1,7 +1,6 @@
 using System;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Jug.Adv.Avatar.Actions;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Model.Vo;
-using VIEW.RENRODEX.Common.UI;
 
 namespace VIEW.RENRODEX.Jug.Adv {
     /// <summary>

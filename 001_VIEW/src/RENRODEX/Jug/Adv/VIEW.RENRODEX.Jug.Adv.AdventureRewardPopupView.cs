@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
-using ACC;
 using VIEW.RENRODEX.ACC;
 using VIEW.RENRODEX.Jug.Manager;
 using VIEW.RENRODEX.Jug.Common;

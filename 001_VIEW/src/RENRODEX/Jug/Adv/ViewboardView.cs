@@ -1,21 +1,15 @@
 using System;
 using System.Linq;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Interfaces;
 using UnityEngine;
-using VIEW.RENRODEX.Common.Services;
-using VIEW.RENRODEX.Common.Fiscal;
 using VIEW.RENRODEX.Jug.Common;
-using VIEW.RENRODEX.Jug.Common.Console;
 using VIEW.RENRODEX.Common.Views;
 using strange.extensions.context.impl;
 using strange.extensions.command.api;
 using strange.extensions.command.impl;
 using strange.extensions.injector.api;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Jug.Common.UI;
 using strange.extensions.mediation.impl;
-using VIEW.RENRODEX.Common.UI;
 using VIEW.Viewboards;
 
 namespace VIEW.RENRODEX.Jug.Adv

@@ -1,6 +1,4 @@
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Services;
-using VIEW.RENRODEX.Common.Fiscal;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Common.Views;
 using UnityEngine;
@@ -9,14 +7,9 @@ using strange.extensions.command.api;
 using strange.extensions.command.impl;
 using strange.extensions.injector.api;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Jug.Common.UI;
-using VIEW.RENRODEX.Common.Interfaces;
 
-using VIEW.RENRODEX.Common.Diagnostics;
 
 using strange.extensions.mediation.impl;
-using VIEW.RENRODEX.Jug.Common.Console;
-using VIEW.RENRODEX.Common.Model.Vo;
 
 
 

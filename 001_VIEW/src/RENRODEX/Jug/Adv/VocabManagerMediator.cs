@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Services;
-using VIEW.RENRODEX.Common.Fiscal;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Common.Views;
 using UnityEngine;
@@ -10,14 +8,9 @@ using strange.extensions.command.api;
 using strange.extensions.command.impl;
 using strange.extensions.injector.api;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Jug.Common.UI;
-using VIEW.RENRODEX.Common.Interfaces;
 
-using VIEW.RENRODEX.Common.Diagnostics;
 
 using strange.extensions.mediation.impl;
-using VIEW.RENRODEX.Jug.Common.Console;
-using VIEW.RENRODEX.Common.Model.Vo;
 
 
 

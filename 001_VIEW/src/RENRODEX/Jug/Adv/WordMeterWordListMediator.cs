@@ -27,7 +27,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 			audioService.dispatcher.AddListener("DOWNLOAD_COMPLETE", SetChime);
 			if(!string.IsNullOrEmpty(Globals.Instance.Get<string>("sheet.config.word_meter_chime_url.value")))
 			{
-				audioService.RequestRelativePath(Globals.Instance.Get<string>("sheet.config.word_meter_chime_url.value"), null, OperationImportance.LOW);
+				audioService.RequestRelativePath(Globals.Instance.Get<string>("sheet.config.word_meter_chime_url.value"), null, OperationImportance.NOT_NECESSARY);
 			}
 			view.init();
 		}

@@ -155,7 +155,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 						if(spawnedWords[i].transform.position.y > tweenTarget.position.y)
 						{
 							Instantiate(wordFX, tweenTarget.position, Quaternion.identity);
-							DestroyObject(spawnedWords[i]);
+							Destroy(spawnedWords[i]);
 							spawnedWords.RemoveAt(i);
 							if(audioSource != null && audioSource.clip != null)
 							{
@@ -175,7 +175,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 						if(Vector3.Distance(spawnedWords[i].transform.position, tweenTarget.position) < 0.1f)
 						{
 							Instantiate(wordFX, tweenTarget.position, Quaternion.identity);
-							DestroyObject(spawnedWords[i]);
+							Destroy(spawnedWords[i]);
 							spawnedWords.RemoveAt(i);
 							dispatcher.Dispatch(WORD_SCORED);
 						}

@@ -12,11 +12,12 @@ namespace VIEW.RENRODEX.Common
     /// (the TextAsset "env" in Resources, a JSON object whose member names are the field names
     /// below). The same text is loaded into Globals under "env", where the code reads the flags it
     /// looks up by key (env.UseCache, env.auth_url, ...). The device and session ids are this
-    /// device's unless the file names them.
+    /// device's unless the file names them; numTimesPlayed counts the launches on this device.
     /// </summary>
     public class EnvModel
     {
         public const string SETTINGS_RESOURCE = "env";
+        public const string TIMES_PLAYED_KEY = "numTimesPlayed";
 
         public static EnvModel instance;
 
@@ -100,6 +101,9 @@ namespace VIEW.RENRODEX.Common
             {
                 sessionID = Guid.NewGuid().ToString("N");
             }
+
+            numTimesPlayed = PlayerPrefs.GetInt(TIMES_PLAYED_KEY, 0) + 1;
+            PlayerPrefs.SetInt(TIMES_PLAYED_KEY, (int)numTimesPlayed);
 
             instance = this;
         }

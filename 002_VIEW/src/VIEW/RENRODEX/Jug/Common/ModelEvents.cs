@@ -8,7 +8,7 @@ namespace VIEW.RENRODEX.Common.Jug
     /// </summary>
     public class ModelEvents
     {
-        public const string READY = VIEW.RENRODEX.Jug.Common.ObjectivesModel.READY;
+        public const string READY = VIEW.RENRODEX.Jug.Common.ObjectivesEvent.READY;
         public const string MODEL_RESOURCE_CHANGED = VIEW.RENRODEX.Jug.Common.ResourceVO.MODEL_RESOURCE_CHANGED;
 
         public const string MODEL_BACKGOUND_COLOR_VISIBILITY_CHANGED = VIEW.RENRODEX.Jug.Common.BackgroundSceneEvent.MODEL_BACKGOUND_COLOR_VISIBILITY_CHANGED;

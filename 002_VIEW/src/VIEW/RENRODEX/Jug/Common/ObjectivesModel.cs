@@ -17,8 +17,6 @@ namespace VIEW.RENRODEX.Jug.Common
     /// </summary>
     public class ObjectivesModel : BaseModel, IObjectivesModel
     {
-        public const string READY = "READY";
-
         private Dictionary<string, ObjectiveVO> _objectives = new Dictionary<string, ObjectiveVO>();
         private Dictionary<string, ActivityVO> _activities = new Dictionary<string, ActivityVO>();
         private Dictionary<string, VocabVO> _vocab = new Dictionary<string, VocabVO>();
@@ -51,9 +49,15 @@ namespace VIEW.RENRODEX.Jug.Common
         public string provider { get; set; }
 
         /// <summary>
-        /// Relative path of the launch sheet; when unset, "runtime.launch.sheet".
+        /// Relative path of the launch sheet; when unset, the main sheet of the variation
+        /// definition is loaded.
         /// </summary>
         public string sheet { get; set; }
+
+        /// <summary>
+        /// The sheet last requested, which patches are laid over.
+        /// </summary>
+        private string loadedSheet;
 
         public bool loading { get; private set; }
         public bool ready { get; private set; }
@@ -72,12 +76,27 @@ namespace VIEW.RENRODEX.Jug.Common
 
         private string SheetPath()
         {
-            string path = string.IsNullOrEmpty(sheet) ? Globals.Instance.Get<string>("runtime.launch.sheet") : sheet;
-            if (string.IsNullOrEmpty(path) || string.IsNullOrEmpty(provider))
+            if (string.IsNullOrEmpty(sheet) || string.IsNullOrEmpty(provider))
             {
-                return path;
+                return sheet;
             }
-            return provider.TrimEnd('/') + "/" + path;
+            return provider.TrimEnd('/') + "/" + sheet;
+        }
+
+        /// <summary>
+        /// The sheet and the patches to lay over it, in order: for a named sheet its variation
+        /// patches, otherwise the variation definition's main sheet with all its patches.
+        /// </summary>
+        private List<string> SheetAndPatches()
+        {
+            string path = SheetPath();
+            List<string> urls = variationService == null ? null : (string.IsNullOrEmpty(path) ? variationService.patches : variationService.getPatches(path));
+            urls = urls == null ? new List<string>() : new List<string>(urls);
+            if (!string.IsNullOrEmpty(path) && !urls.Contains(path))
+            {
+                urls.Insert(0, path);
+            }
+            return urls;
         }
 
         public void Clear()
@@ -104,23 +123,17 @@ namespace VIEW.RENRODEX.Jug.Common
                 return;
             }
 
-            string path = SheetPath();
-            if (string.IsNullOrEmpty(path))
+            List<string> urls = SheetAndPatches();
+            if (urls.Count == 0)
             {
                 Debug.LogError("ObjectivesModel: no launch sheet to load");
                 return;
             }
 
-            List<string> urls = variationService == null ? null : variationService.getPatches(path);
-            urls = urls == null ? new List<string>() : new List<string>(urls);
-            if (!urls.Contains(path))
-            {
-                urls.Insert(0, path);
-            }
-
             loading = true;
             ready = false;
-            patchDownloadService.Request(urls.ToArray(), path, OnSheetLoaded);
+            loadedSheet = urls[0];
+            patchDownloadService.Request(urls.ToArray(), loadedSheet, OnSheetLoaded);
         }
 
         private void OnSheetLoaded(JSONBlobVO result)
@@ -150,7 +163,7 @@ namespace VIEW.RENRODEX.Jug.Common
                     Debug.LogError("ObjectivesModel: patch did not download: " + sheetID);
                     return;
                 }
-                string patched = string.IsNullOrEmpty(json) ? result.blob : patchesService.Patch(new string[] { json, result.blob }, new string[] { SheetPath(), sheetID });
+                string patched = string.IsNullOrEmpty(json) ? result.blob : patchesService.Patch(new string[] { json, result.blob }, new string[] { loadedSheet, sheetID });
                 SetJSON(patched);
             });
         }
@@ -193,7 +206,7 @@ namespace VIEW.RENRODEX.Jug.Common
             }
 
             ready = true;
-            dispatcher.Dispatch(READY);
+            dispatcher.Dispatch(ObjectivesEvent.READY);
         }
 
         private void Build(LaunchSpreadsheetJSON data)

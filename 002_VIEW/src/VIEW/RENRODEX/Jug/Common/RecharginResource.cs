@@ -1,4 +1,5 @@
 using System;
+using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 
 namespace VIEW.RENRODEX.Jug.Common
@@ -16,6 +17,7 @@ namespace VIEW.RENRODEX.Jug.Common
         {
             this.model = model;
             this.resourceID = resourceID;
+            PersistenceShim.Instance.Persist(timeKey, null, false);
         }
 
         public string resourceID { get; private set; }

@@ -2,7 +2,6 @@ using UnityEngine;
 using VIEW.RENRODEX.Common.Model;
 using strange.extensions.command.impl;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Controller.Event;
 
 namespace VIEW.RENRODEX.Jug.Loader {
     /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VIEW.RENRODEX.Jug.Common.Model;
 using strange.extensions.command.impl;
 using VIEW.RENRODEX.Common;
 

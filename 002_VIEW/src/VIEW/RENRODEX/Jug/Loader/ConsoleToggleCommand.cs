@@ -1,7 +1,5 @@
 using strange.extensions.command.impl;
-using VIEW.RENRODEX.Common.Service;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Controller.Event;
 
 namespace VIEW.RENRODEX.Jug.Loader {
     /// <summary>

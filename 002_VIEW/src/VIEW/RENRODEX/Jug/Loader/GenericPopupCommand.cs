@@ -2,7 +2,6 @@ using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Util;
 using VIEW.RENRODEX.Common.Model;
 
 namespace VIEW.RENRODEX.Jug.Loader {

@@ -27,7 +27,7 @@ namespace VIEW.RENRODEX.Jug.Loader
             mediationBinder.Bind<ConsoleView>().To<ConsoleMediator>();
             mediationBinder.Bind<StatsWindowView>().To<StatsWindowMediator>();
             mediationBinder.Bind<LoadingView>().To<LoadingMediator>();
-            mediationBinder.Bind<KeyboardInputView>().To<KeyboardInputMediator>();
+            mediationBinder.Bind<Adv.KeyboardInputView>().To<Adv.KeyboardInputMediator>();
             mediationBinder.Bind<VersionView>().To<VersionMediator>();
             mediationBinder.Bind<ConnectionErrorView>().To<ConnectionErrorMediator>();
             mediationBinder.Bind<ResumeView>().To<ResumeMediator>();

@@ -143,7 +143,7 @@ namespace VIEW.RENRODEX.Jug.Loader
         fadeout.enabled = false;
         progressBar.value = 0;
         // A native language that aligns right fills the bar right to left.
-        progressBar.fillDirection = (Common.LanguageService.Instance.GetAlignment(Globals.Instance.Get<string>("prefs.nativeLanguage")) == UILabel.Alignment.Right) ? UIProgressBar.FillDirection.RightToLeft : UIProgressBar.FillDirection.LeftToRight;
+        progressBar.fillDirection = (RENRODEX.Common.LanguageService.Instance.GetAlignment(Globals.Instance.Get<string>("prefs.nativeLanguage")) == UILabel.Alignment.Right) ? UIProgressBar.FillDirection.RightToLeft : UIProgressBar.FillDirection.LeftToRight;
       }
 
       RENRODEX.Common.Model.Globals.Instance.Set("runtime.load.long", false);

@@ -44,7 +44,7 @@ namespace VIEW.RENRODEX.Jug.Loader {
             // is still caught.
             Retain();
             dlPatches.dispatcher.AddListener("DOWNLOAD_COMPLETE", OnDownloadComplete);
-            dlPatches.Request(urls, patchPackId);
+            dlPatches.Request(urls, patchPackId, null);
         }
 
         private void OnDownloadComplete(IEvent evt)

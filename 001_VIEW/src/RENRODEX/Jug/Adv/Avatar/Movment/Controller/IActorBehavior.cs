@@ -1,5 +1,5 @@
-using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core.ActorAnimation;
-using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core.ActorMovement;
+using static VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core.ActorAnimation;
+using static VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core.ActorMovement;
 namespace VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Controller
 {
 	/// <summary>

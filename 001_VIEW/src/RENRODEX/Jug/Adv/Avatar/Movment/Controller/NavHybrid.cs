@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.AI;
-using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core.ActorAnimation;
-using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core.ActorMovement;
+using static VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core.ActorAnimation;
+using static VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core.ActorMovement;
 using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core;
 
 namespace VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Controller {
