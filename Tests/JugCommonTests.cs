@@ -29,9 +29,9 @@ namespace Tests
                                 { ""id"": ""key_pack"", ""cost"": ""coins-3"", ""reward"": ""locked_key+1"" } ]
         }";
 
-        // Until JugContext.cs is in Game's build: it waits on PopupResourceView, which calls
-        // Animator.Play(string, int, float), not yet in the engine stand-in.
-        const string WaitingForJugContext = "JugContext is not in Game's build yet (PopupResourceView needs Animator.Play(string, int, float) from the engine stand-in)";
+        // Until JugContext.cs (with PopupResourceView.cs and PopupResourceMediator.cs, which it
+        // binds) is taken out of Game.csproj's NotYetCompiling list.
+        const string WaitingForJugContext = "JugContext.cs, PopupResourceView.cs and PopupResourceMediator.cs are still in Game.csproj's NotYetCompiling list";
 
         readonly MVCSContext context;
         readonly IObjectivesModel objectives;

@@ -140,7 +140,7 @@ namespace Tests
             EnvModel env = new EnvModel();
 
             Assert.Same(env, EnvModel.instance);
-            Assert.StartsWith("http://localhost", env.host);
+            Assert.True(Directory.Exists(Path.Combine(env.host, env.platform)));
             Assert.False(string.IsNullOrEmpty(env.platform));
             Assert.Equal(env.platform, Globals.Instance.Get<string>("env.platform"));
             Assert.False(string.IsNullOrEmpty(env.sessionID));

@@ -11,7 +11,7 @@ namespace Tests
     public interface IStrangeService { }
     public class StrangeServiceA : IStrangeService { }
     public class StrangeServiceB : IStrangeService { }
-    public class StrangeModel { public int posts; [PostConstruct] public void Post() { posts++; } }
+    public class StrangeModel { public int posts, removed; [PostConstruct] public void Post() { posts++; } [Deconstruct] public void Gone() { removed++; } }
     public class StrangeShared { }
     public enum StrangeKind { A, B }
 
@@ -30,7 +30,7 @@ namespace Tests
         public override void Execute() { lastData = evt.data; runs++; }
     }
 
-    public class StrangeView : View { }
+    public class StrangeView : View { public int posts; [PostConstruct] public void Post() { posts++; } }
     public class StrangeMediator : EventMediator
     {
         public static StrangeMediator last;
@@ -46,7 +46,6 @@ namespace Tests
     public class StrangeContext : MVCSContext
     {
         public StrangeContext(MonoBehaviour view, ContextStartupFlags flags) : base(view, flags) { }
-
         protected override void mapBindings()
         {
             if (injectionBinder.GetBinding<StrangeShared>() == null)
@@ -83,7 +82,6 @@ namespace Tests
             StrangeContext context = NewContext("root");
             StrangeConsumer first = (StrangeConsumer)context.injectionBinder.injector.Inject(new StrangeConsumer());
             StrangeConsumer second = (StrangeConsumer)context.injectionBinder.injector.Inject(new StrangeConsumer());
-
             Assert.Same(first.model, second.model);
             Assert.Equal(1, first.model.posts);
             Assert.IsType<StrangeServiceA>(first.fresh);
@@ -95,13 +93,15 @@ namespace Tests
         }
 
         [Fact]
-        public void CrossContextBindingIsSharedLocalOnesAreNot()
+        public void CrossContextBindingIsSharedLocalOnesAreNotAndGoWithTheirContext()
         {
             StrangeContext one = NewContext("one");
             StrangeContext two = NewContext("two");
-
             Assert.Same(one.injectionBinder.GetInstance<StrangeShared>(), two.injectionBinder.GetInstance<StrangeShared>());
-            Assert.NotSame(one.injectionBinder.GetInstance<StrangeModel>(), two.injectionBinder.GetInstance<StrangeModel>());
+            StrangeModel local = two.injectionBinder.GetInstance<StrangeModel>();
+            Assert.NotSame(one.injectionBinder.GetInstance<StrangeModel>(), local);
+            two.OnRemove();
+            Assert.Equal(1, local.removed);
         }
 
         [Fact]
@@ -128,10 +128,8 @@ namespace Tests
             int heardInOne = 0, heardInTwo = 0;
             one.dispatcher.AddListener("EXCEPTION", () => heardInOne++);
             two.dispatcher.AddListener("EXCEPTION", (IEvent e) => heardInTwo += (int)e.data);
-
             one.dispatcher.Dispatch("EXCEPTION", 5);
             two.dispatcher.Dispatch("OTHER", 1);
-
             Assert.Equal(1, heardInOne);
             Assert.Equal(5, heardInTwo);
             Assert.NotNull(two.crossContextBridge.GetBinding("EXCEPTION"));
@@ -144,13 +142,12 @@ namespace Tests
             GameObject child = new GameObject("child");
             child.transform.SetParent(((StrangeRoot)context.contextView).transform);
             StrangeView view = child.AddComponent<StrangeView>();
-
             StrangeMediator mediator = child.GetComponent<StrangeMediator>();
             Assert.NotNull(mediator);
             Assert.True(mediator.registered);
             Assert.Same(view, mediator.view);
+            Assert.Equal(1, view.posts);
             Assert.Same(context.dispatcher, mediator.dispatcher);
-
             Object.DestroyImmediate(child);
             Assert.True(mediator.removed);
         }

@@ -115,6 +115,7 @@ namespace UnityEngine
         }
 
         public void Play(string stateName) { Play(StringToHash(stateName), 0, 0f); }
+        public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
 
         // No blending: the state starts at once.
         public void CrossFade(int stateNameHash, float normalizedTransitionDuration) { Play(stateNameHash, 0, 0f); }

@@ -40,16 +40,14 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    // Keys, mouse and touches as the player feeds them before stepping a frame. What went down or up
-    // counts for the frame that follows the feed; the engine loop calls EndFrame after each frame.
+    // Keys, mouse and touches as the player feeds them before stepping a frame. What went down counts
+    // for the frame that follows the feed; the engine loop calls EndFrame after each frame.
     public static class Input
     {
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         private static readonly bool[] buttonsHeld = new bool[3];
         private static readonly bool[] buttonsDown = new bool[3];
-        private static readonly bool[] buttonsUp = new bool[3];
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static readonly List<Touch> touches = new List<Touch>();
         private static Vector3 mouse;
@@ -69,7 +67,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return touches[index]; }
 
         // A fed axis; else "Horizontal"/"Vertical" from the arrow and WASD keys, "Mouse X"/"Mouse Y"
-        // from the mouse's movement in the frame (a tenth of a pixel's worth per pixel).
+        // from the mouse's movement in the frame (0.1 per pixel).
         public static float GetAxis(string axisName)
         {
             float value;
@@ -103,7 +101,7 @@ namespace UnityEngine
 
         public static void ReleaseKey(KeyCode key)
         {
-            if (held.Remove(key)) up.Add(key);
+            held.Remove(key);
         }
 
         public static void SetMousePosition(Vector3 position)
@@ -120,7 +118,6 @@ namespace UnityEngine
 
         public static void ReleaseMouseButton(int button)
         {
-            if (buttonsHeld[button]) buttonsUp[button] = true;
             buttonsHeld[button] = false;
         }
 
@@ -145,12 +142,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
-            for (int i = 0; i < 3; i++)
-            {
-                buttonsDown[i] = false;
-                buttonsUp[i] = false;
-            }
+            for (int i = 0; i < 3; i++) buttonsDown[i] = false;
             touches.Clear();
             mouseDelta = Vector3.zero;
         }

@@ -188,7 +188,7 @@ namespace UnityEngine
         }
 
         // The bounds around the object's position (nothing has a drawn size).
-        public virtual Bounds bounds
+        public Bounds bounds
         {
             get { return new Bounds(transform == null ? Vector3.zero : transform.position, Vector3.zero); }
         }
@@ -200,7 +200,6 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Transform[] bones { get; set; } = new Transform[0];
     }
 
     public class RenderTexture : Texture

@@ -101,12 +101,5 @@ namespace UnityEngine
         {
             return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
         }
-
-        public string ToString(string format)
-        {
-            return "(" + x.ToString(format, System.Globalization.CultureInfo.InvariantCulture) + ", "
-                + y.ToString(format, System.Globalization.CultureInfo.InvariantCulture) + ", "
-                + z.ToString(format, System.Globalization.CultureInfo.InvariantCulture) + ")";
-        }
     }
 }

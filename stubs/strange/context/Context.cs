@@ -198,6 +198,13 @@ namespace strange.extensions.context.impl
             crossContextDispatcher = injectionBinder.GetInstance<IEventDispatcher>(ContextKeys.CROSS_CONTEXT_DISPATCHER);
             crossContextBridge = injectionBinder.GetInstance<CrossContextBridge>();
         }
+
+        /// The context's own single instances are torn down with it; cross-context ones stay.
+        public override void OnRemove()
+        {
+            ((InjectionBinder)injectionBinder).DeconstructSingletons();
+            base.OnRemove();
+        }
     }
 
     /// The context the game's contexts extend: commands bound to events of its dispatcher, views

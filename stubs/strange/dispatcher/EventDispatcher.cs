@@ -64,15 +64,9 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
             Dispatch(eventType, null);
         }
 
-        /// Data that already is an event is passed on as it is; other data is wrapped in a new event.
         public void Dispatch(object eventType, object data)
         {
-            if (eventType == null)
-            {
-                throw new ArgumentNullException("eventType", "StrangeIoC stand-in: " + EventDispatcherExceptionType.EVENT_KEY_NULL);
-            }
-            IEvent evt = data as IEvent ?? new TmEvent(eventType, this, data);
-            Deliver(eventType, evt);
+            Deliver(eventType, new TmEvent(eventType, this, data));
         }
 
         public bool Trigger<T>(object data)
@@ -80,7 +74,8 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
             return Trigger(typeof(T), data);
         }
 
-        /// Called by another dispatcher: the event goes to this one's listeners and triggerables.
+        /// Called by another dispatcher with its event, which goes on to this one's listeners and
+        /// triggerables.
         public bool Trigger(object key, object data)
         {
             IEvent evt = data as IEvent ?? new TmEvent(key, this, data);

@@ -152,6 +152,18 @@ namespace strange.extensions.injector.impl
             return target;
         }
 
+        /// Calls the object's [Deconstruct] methods.
+        internal void Deconstruct(object target)
+        {
+            foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (m.GetParameters().Length == 0 && Attribute.IsDefined(m, typeof(Deconstruct), true))
+                {
+                    m.Invoke(target, null);
+                }
+            }
+        }
+
         static List<KeyValuePair<PropertyInfo, object>> InjectionPoints(Type t)
         {
             lock (points)
@@ -297,6 +309,19 @@ namespace strange.extensions.injector.impl
         internal void Remove(InjectionBinding binding)
         {
             bindings.Remove(binding);
+        }
+
+        /// Tears down the single instances this binder made for its own (not cross-context)
+        /// bindings: their [Deconstruct] methods run.
+        internal void DeconstructSingletons()
+        {
+            foreach (InjectionBinding binding in bindings.ToArray())
+            {
+                if (binding.type == InjectionBindingType.SINGLETON && binding.instance != null)
+                {
+                    ((Injector)injector).Deconstruct(binding.instance);
+                }
+            }
         }
     }
 

@@ -5,6 +5,7 @@ using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.injector.api;
+using strange.extensions.injector.impl;
 using strange.extensions.mediation.api;
 using strange.framework.api;
 using strange.framework.impl;
@@ -77,12 +78,12 @@ namespace strange.extensions.mediation.impl
             IMediator mediator = (IMediator)behaviour.gameObject.AddComponent(mediatorType);
             mediator.contextView = contextView;
             // The mediator's [Inject] view property, typed as the view's class or one of its bases,
-            // is filled with this view.
+            // is filled with this view (already injected, so not injected again).
             List<Type> viewTypes = new List<Type>();
             for (Type t = view.GetType(); t != typeof(View) && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
             {
                 viewTypes.Add(t);
-                injectionBinder.Bind(t).ToValue(view);
+                ((InjectionBinding)injectionBinder.Bind(t).ToValue(view)).injected = true;
             }
             try
             {

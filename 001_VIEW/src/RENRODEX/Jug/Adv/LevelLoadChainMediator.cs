@@ -17,10 +17,10 @@ namespace VIEW.RENRODEX.Jug.Adv {
         public IAdvModel model { get; set; }
 
 		[Inject]
-		public Common.ITimingService timer { get; set; }
+		public VIEW.RENRODEX.Common.ITimingService timer { get; set; }
 
 		[Inject]
-		public Common.IEventTimerService eventTimerService { get; set; }
+		public VIEW.RENRODEX.Common.IEventTimerService eventTimerService { get; set; }
 
 		public override void OnRegister()
         {
@@ -70,7 +70,7 @@ namespace VIEW.RENRODEX.Jug.Adv {
 		private void OnComplete() {
 			// Gathering runs before LEVEL_LOAD_COMPLETE, so listeners to that event see the
 			// objects already gathered.
-			dispatcher.Dispatch("COMMAND_GATHER_GAMEOBJECTS", new Common.GatherParams() {root = contextView, scene = scene} );
+			dispatcher.Dispatch("COMMAND_GATHER_GAMEOBJECTS", new VIEW.RENRODEX.Common.GatherParams() {root = contextView, scene = scene} );
 			dispatcher.Dispatch("COMMAND_SET_AMBIENT_AUDIO_LOADING_LEVELS", contextView);
 			dispatcher.Dispatch("LEVEL_LOAD_COMPLETE");
 

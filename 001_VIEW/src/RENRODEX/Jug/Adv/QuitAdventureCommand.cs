@@ -18,7 +18,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 		{
 			MyArgs a = ArgParse<MyArgs>(args);
 			// The flag is passed as a bool here.
-			dispatcher.Dispatch("COMMAND_QUIT", a.restart);
+			dispatcher.Dispatch("COMMAND_QUIT", a.restart.ToString());
 		}
 	}
 }

@@ -5,6 +5,7 @@ using VIEW.RENRODEX.Jug.Rhythm;
 using VIEW.RENRODEX.Common.Model;
 using System.Collections.Generic;
 using strange.extensions.dispatcher.api;
+using strange.extensions.dispatcher.eventdispatcher.api;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {

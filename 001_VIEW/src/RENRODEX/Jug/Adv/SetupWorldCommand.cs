@@ -316,7 +316,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 			GameObject loadingScreen = GameObject.FindGameObjectWithTag( CommonTags.LoadingScreen );
 			if ( loadingScreen != null )
 			{
-				LoadingScreen loadingScreenView = loadingScreen.GetComponent<LoadingScreen>();
+				VIEW.RENRODEX.Jug.Loader.LoadingView loadingScreenView = loadingScreen.GetComponent<VIEW.RENRODEX.Jug.Loader.LoadingView>();
 				if ( loadingScreenView )
 				{
 					loadingScreenView.FadeOut();

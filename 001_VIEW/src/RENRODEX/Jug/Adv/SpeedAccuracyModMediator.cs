@@ -23,12 +23,12 @@ namespace VIEW.RENRODEX.Jug.Adv
             view.init();
             // Hidden up front so no stars show before an activity state exists.
             view.Hide();
-            dispatcher.AddListener(Message.MODEL_LOAD_COMPLETE, OnReady);
+            dispatcher.AddListener(AdvEvents.MODEL_LOAD_COMPLETE, OnReady);
         }
         
         public override void OnRemove ()
         {
-            dispatcher.RemoveListener(Message.MODEL_LOAD_COMPLETE, OnReady);
+            dispatcher.RemoveListener(AdvEvents.MODEL_LOAD_COMPLETE, OnReady);
         }
         
         public void OnReady()

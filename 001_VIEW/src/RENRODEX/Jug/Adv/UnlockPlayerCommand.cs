@@ -23,7 +23,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 			GameObject loadingScreenGo = GameObject.FindGameObjectWithTag(CommonTags.LoadingScreen);
 			if (loadingScreenGo != null)
 			{
-				LoadingScreen loadingScreen = loadingScreenGo.GetComponent<LoadingScreen>();
+				VIEW.RENRODEX.Jug.Loader.LoadingView loadingScreen = loadingScreenGo.GetComponent<VIEW.RENRODEX.Jug.Loader.LoadingView>();
 				if (loadingScreen)
 				{
 					loadingScreen.FadeOut();

@@ -26,8 +26,7 @@ namespace VIEW.RENRODEX.Jug.FTM
 		[Inject] public IExpressionEngine ee { get; set; }
 		[Inject] public ILoadingService loadingService { get; set; }
 		[Inject] public IConsoleRegisterService consoleRegisterService { get; set; }
-		[Inject(AnalyticsServiceType.M
-		        |AnalyticsServiceType.JUG_SERVER)]
+		[Inject(AnalyticsServiceType.ALL)]
 		public IAnalyticsService analyticsA { get; set; }
 
 

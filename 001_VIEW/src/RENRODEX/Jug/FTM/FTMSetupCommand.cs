@@ -3,6 +3,7 @@ namespace VIEW.RENRODEX.Jug.FTM
 	using VIEW.RENRODEX.Common;
 	using UnityEngine;
 	using VIEW.RENRODEX.Jug.Common;
+	using Globals = VIEW.RENRODEX.Common.Model.Globals;
 	using strange.extensions.command.impl;
 
 	public class FTMSetupCommand : EventCommand

@@ -2,6 +2,7 @@ namespace VIEW.RENRODEX.Jug.Map
 {
 	using System.Collections.Generic;
 	using VIEW.RENRODEX.Common;
+	using VIEW.RENRODEX.Common.Model;
 	using VIEW.RENRODEX.Jug.Common;
 
 	public class AdvanceCommand : ShellCommand

@@ -2,9 +2,6 @@ using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using Resource=VIEW.RENRODEX.Jug.Common.ResourceVO;
-using ResourceIds=VIEW.RENRODEX.Jug.Common.Constants.ResourceIds;
-using RewardIds=VIEW.RENRODEX.Jug.Common.Constants.RewardIds;
-using BaseModel=VIEW.RENRODEX.Common.Model.BaseModel;
 using VIEW.RENRODEX.Common;
 
 namespace VIEW.RENRODEX.Jug.Map

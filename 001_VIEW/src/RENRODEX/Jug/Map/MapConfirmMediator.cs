@@ -43,7 +43,7 @@ namespace VIEW.RENRODEX.Jug.Map
 		[Inject]
 		public VIEW.RENRODEX.Common.IConsoleService consoleService { get; set; }
 
-		[Inject(VIEW.RENRODEX.Common.AnalyticsServiceType.REPORTING)]
+		[Inject(VIEW.RENRODEX.Common.AnalyticsServiceType.ALL)]
 		public VIEW.RENRODEX.Common.IAnalyticsService analytics { get; set; }
 		
 		public UIDataProvider dataProvider {get;set;}
@@ -251,7 +251,7 @@ namespace VIEW.RENRODEX.Jug.Map
 			
 			ModGateType gateType = activity.getGateTypeForMod(modType);
 
-			if(gateType == ModGateType.INVITE)
+			if(gateType == ModGateType.FBINVITE)
 			{
 				int inviteRecipientsNeeded = parseInviteRecipientsNeeded(modType);
 				string resourceID = string.Format(fbInviteModResourceIDTemplate, modType, activity.id);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Controls;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Jug.Common;

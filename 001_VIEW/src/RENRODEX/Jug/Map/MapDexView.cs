@@ -3,7 +3,6 @@ using strange.extensions.mediation.impl;
 using UnityEngine;
 using System.Collections.Generic;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Controls;
 using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Jug.Common;
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Pooling;
-using helpers.localization;
 using VIEW.RENRODEX.Jug.Common;
 using strange.extensions.dispatcher.eventdispatcher.api;
 

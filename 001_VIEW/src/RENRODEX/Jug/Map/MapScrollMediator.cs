@@ -1,8 +1,6 @@
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Pooling;
-using helpers.localization;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 

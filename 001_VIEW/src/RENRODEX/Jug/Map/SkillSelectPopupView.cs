@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using helpers.localization;
-using VIEW.RENRODEX.Common.Pooling;
 using VIEW.RENRODEX.Common.Views;
 
 namespace VIEW.RENRODEX.Jug.Map

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VIEW.RENRODEX.Rhythm;
 using VIEW.RENRODEX.VoiceRecognition;
 using strange.extensions.dispatcher.eventdispatcher.api;
 namespace VIEW.RENRODEX.Jug.QAUI{

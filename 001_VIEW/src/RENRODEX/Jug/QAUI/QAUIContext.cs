@@ -8,7 +8,6 @@ using strange.extensions.implicitBind.api;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Common;
-using VIEW.RENRODEX.Jug.Common.Model;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
 

@@ -1,5 +1,4 @@
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Jug.Common.Model;
 using VIEW.RENRODEX.Jug.Common;
 using UnityEngine;
 using strange.extensions.dispatcher.eventdispatcher.impl;

@@ -75,7 +75,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 		public void Effect ()
 		{
 			foreach (MomentVO m in momemts) {
-				if (m.status == MomentVO.BUTTON_STATUS.CORRECT && m.category == MomentVO.BUTTON_CATEGORY.NOTE) {
+				if (m.status == MomentVO.Status.CORRECT && m.category == MomentVO.Category.VOCAB) {
 					Vector3 position;
 					streamModel.GetPosition (m.time, out position);
 					CreateEffect (position);

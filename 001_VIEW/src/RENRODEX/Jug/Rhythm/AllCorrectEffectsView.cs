@@ -4,12 +4,6 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using VIEW.RENRODEX.Jug.Common;
 using strange.extensions.context.api;
 using strange.extensions.injector.api;
-using VIEW.RENRODEX.Common15.Utils;
-using VIEW.RENRODEX.Common.Loading;
-using VIEW.RENRODEX.Jug.CommonViews;
-using VIEW.RENRODEX.Common.HeroProcess.Commands;
-using VIEW.RENRODEX.Jug.GameProcess.HeroProcess;
-using VIEW.RENRODEX.Jug.GameProcess.AnimationProcess;
 
 namespace VIEW.RENRODEX.Jug.Rhythm
 {

@@ -21,7 +21,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 			double start = powerupModel.allCorrectTime > from ? powerupModel.allCorrectTime : from;
 			SequenceCrawler iter = sequenceModel.GetIterator();
 			// Skips moments at or before start and any that were already judged.
-			while(iter.moment != null && (iter.moment.time <= start || iter.moment.status != MomentVO.Status.NONE))
+			while(iter.moment != null && (iter.moment.time <= start || iter.moment.status != MomentVO.Status.UNATTEMPTED))
 			{
 				iter.Advance();
 			}

@@ -63,8 +63,6 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 		void Paused()
 		{
 			dispatcher.Dispatch(RhythmGameEvents.COMMAND_PAUSE);
-			// A pause also dispatches the all-correct powerup event.
-			dispatcher.Dispatch("POWERUP_ALL_CORRECT");
 		}
 
 		void Resumed()

@@ -14,7 +14,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 		public IScoreModel score { get; set; }
 		[Inject]
 		public ISequenceModel sequence { get; set; }
-		[Inject(AnalyticsServiceType.DEBUG_LOG)] 
+		[Inject(AnalyticsServiceType.ALL)] 
 		public IAnalyticsService analytics { get; set; }
 
 		public override void Execute()

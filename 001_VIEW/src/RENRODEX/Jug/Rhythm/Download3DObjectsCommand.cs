@@ -39,7 +39,8 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 			// if straightTextMode is specified, then early exit
 			if(model.straightTextMode)
 			{
-				// remaining is empty and loading is true here, so this Finish call does nothing.
+				// Nothing to load: remaining is empty, so Finish reports the objects ready.
+				loading = false;
 				Finish();
 				return;
 			}
@@ -72,7 +73,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 					else if(!string.IsNullOrEmpty(vocab.imageURL))
 					{
 						remaining.Add(vocab.imageURL);
-						imagePrecacheService.RequestPrecache(vocab.imageURL, vocab.id, OperationImportance.IMPORTANT);
+						imagePrecacheService.RequestPrecache(vocab.imageURL, vocab.id, OperationImportance.NECESSARY);
 					}
 				}
 			}
@@ -114,7 +115,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 						// When a pack fails, each vocab using that pack falls back to its image.
 						if(vocab.packURL == url && !string.IsNullOrEmpty(vocab.imageURL))
 						{
-							imagePrecacheService.RequestPrecache(vocab.imageURL, vocab.id, OperationImportance.IMPORTANT);
+							imagePrecacheService.RequestPrecache(vocab.imageURL, vocab.id, OperationImportance.NECESSARY);
 							// The image is added before the pack URL is removed, so remaining does
 							// not reach zero and finish early.
 							remaining.Add(vocab.imageURL);

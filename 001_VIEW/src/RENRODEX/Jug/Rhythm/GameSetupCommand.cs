@@ -6,7 +6,6 @@ using strange.extensions.injector.api;
 using strange.extensions.mediation.api;
 using UnityEngine;
 using DataModel = VIEW.RENRODEX.Jug.Common.IMiniGameDataModel;
-using PrecacheModel = VIEW.RENRODEX.Jug.Common.IImagePrecacheModel;
 using BackgroundSceneModel = VIEW.RENRODEX.Jug.Common.IBackgroundSceneModel;
 using VIEW.RENRODEX.Jug.Common;
 

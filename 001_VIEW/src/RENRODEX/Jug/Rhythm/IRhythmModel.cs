@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using VIEW.RENRODEX.Rhythm;
 using VIEW.RENRODEX.VoiceRecognition;
 using strange.extensions.dispatcher.eventdispatcher.api;
 namespace VIEW.RENRODEX.Jug.Rhythm{

@@ -51,8 +51,8 @@ namespace VIEW.RENRODEX.Jug.Rhythm
             if (String.IsNullOrEmpty(basePath))
             {
                 Debug.LogError("Could not find the base path for vocab audio.");
-                // Returning here without retaining means MODEL_VOICES_PRECACHED is never sent from
-                // this command.
+                // The round goes on without voice clips.
+                dispatcher.Dispatch(RhythmEvent.MODEL_VOICES_PRECACHED);
                 return;
             }
 
@@ -63,7 +63,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 			foreach (string id in model.ids)
 			{
                 string path = basePath + '/' + id;
-                service.RequestRelativePath(path, null, OperationImportance.REQUIRED);
+                service.RequestRelativePath(path, null, OperationImportance.NECESSARY);
                 // Two identical ids give the same path, and Add then throws on the duplicate key.
                 reqs.Add(path, id);
             }

@@ -23,7 +23,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 		[Inject(ContextKeys.CROSS_CONTEXT_DISPATCHER)]
 		public IEventDispatcher crossDispatcher { get; set;}
 
-		[Inject(AnalyticsServiceType.GA)]
+		[Inject(AnalyticsServiceType.GOOGLE)]
 		public IAnalyticsService analytics { get; set; }
 
 		[Inject]
@@ -42,7 +42,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 			dispatcher.Dispatch(RhythmEvent.START_INTRO);
 
 			// Start timing the gameplay
-			analytics.LogEvent ("RHYTHM", "LOAD_COMPLETE", model.label);
+			analytics.LogEvent ("RHYTHM", "LOAD_COMPLETE", model.label, 0);
 			analytics.LogScreen("rhythm_intro_" + model.label);
 			// The timer is stopped before its elapsed time is read. The time is logged in
 			// milliseconds, e.g. 2.5 s is logged as 2500.

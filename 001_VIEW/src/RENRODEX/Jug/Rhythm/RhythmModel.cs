@@ -1,5 +1,4 @@
 using UnityEngine;
-using Logger = VIEW.RENRODEX.Common.Logger;
 using System.Collections.Generic;
 using VIEW.RENRODEX.Jug.Common;
 

@@ -40,7 +40,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 		[Inject]
 		public IImagePrecacheService imagePrecacheService { get; set; }
 
-		[Inject(AnalyticsServiceType.GA)]
+		[Inject(AnalyticsServiceType.GOOGLE)]
 		public IAnalyticsService analytics { get; set; }
 		
 		[Inject]

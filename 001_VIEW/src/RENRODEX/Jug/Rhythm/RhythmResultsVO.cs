@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Logger = VIEW.RENRODEX.Common.Logger;
 
 namespace VIEW.RENRODEX.Jug.Rhythm
 {

@@ -60,7 +60,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 					}
 					currentDictionary = runs [currentRun];
 				}
-				else if(crawl.moment.category == MomentVO.Category.FORMATION && currentDictionary != null ) 
+				else if(crawl.moment.category == MomentVO.Category.VOCAB && currentDictionary != null ) 
 				{
 					string s = crawl.moment.id;
 					if(!currentDictionary.ContainsKey(s)) currentDictionary.Add(s, new Stats());

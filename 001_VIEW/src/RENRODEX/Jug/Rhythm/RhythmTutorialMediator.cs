@@ -9,7 +9,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
     {
         [Inject] public RhythmTutorialView view { get; set; }    
         [Inject] public IRhythmModel model { get; set; }
-        [Inject(AnalyticsServiceType.APPLICATION)] public IAnalyticsService analytics { get; set; }
+        [Inject(AnalyticsServiceType.ALL)] public IAnalyticsService analytics { get; set; }
         
         public override void OnRegister()
         {

@@ -7,19 +7,7 @@ using strange.extensions.mediation.api;
 using strange.extensions.mediation.impl;
 using strange.extensions.pool.impl;
 using UnityEngine;
-using VIEW.Framework;
-using VIEW.RENRODEX.Common15.Model;
 using VIEW.RENRODEX.Jug.Common;
-using VIEW.RENRODEX.Jug.CommonViews;
-using VIEW.RENRODEX.Jug.Rhythm.CommonCommands;
-using VIEW.RENRODEX.Common.Loading;
-using VIEW.RENRODEX.Common15.Utils;
-using VIEW.RENRODEX.Common15.Signal;
-using VIEW.RENRODEX.Common.HeroProcess.Commands;
-using VIEW.RENRODEX.Jug.GameProcess.HeroProcess;
-using VIEW.RENRODEX.Jug.Common.ProcessProcess;
-using VIEW.RENRODEX.Jug.Common.LobbyProcess;
-using VIEW.RENRODEX.Jug.Rhythm.GameProcess;
 
 namespace VIEW.RENRODEX.Jug.Rhythm
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using VIEW.RENRODEX.Jug.Common;
-using Core.Data.Vocab;
 
 namespace VIEW.RENRODEX.Jug.Rhythm
 {

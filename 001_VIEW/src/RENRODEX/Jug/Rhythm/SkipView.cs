@@ -59,7 +59,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
             while(crawler.moment != null && crawler.moment.time < toleranceTime)
             {
                 // Only queue up non-pre-attempted words
-                if(crawler.moment.category == MomentVO.Category.WORDSET &&
+                if(crawler.moment.category == MomentVO.Category.VOCAB &&
                    crawler.moment.id == crawler.moment.subjectId &&
                    !crawler.moment.attempted)
                 {

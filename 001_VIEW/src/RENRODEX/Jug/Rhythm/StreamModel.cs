@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using strange.extensions.dispatcher.api;
 using UnityEngine;
 using VIEW.RENRODEX.Jug.Common;
-using VIEW.RENRODEX.Jug.Rhythm.LessonStreams;
 
 namespace VIEW.RENRODEX.Jug.Rhythm
 {

@@ -19,7 +19,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
         [Inject]
         public ISequenceModel sequence { get; set; }
 
-        [Inject(AnalyticsServiceType.ADAPTIVE)]
+        [Inject(AnalyticsServiceType.ALL)]
         public IAnalyticsService analytics { get; set; }
 
         public override void Execute()
@@ -34,7 +34,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
             // Logged whenever the score model reports that play has not started.
             if (!score.PlayStarted())
             {
-                analytics.LogEvent("RHYTHM", "PLAY_START", model.label);
+                analytics.LogEvent("RHYTHM", "PLAY_START", model.label, 0);
             }
 
             MomentVO moment = sequence.Get(model.time, model.hitWindow);

@@ -2,7 +2,6 @@ using UnityEngine;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.api;
-using VIEW.RENRODEX.Jug.Player;
 using VIEW.RENRODEX.Jug.Common;
 
 namespace VIEW.RENRODEX.Jug.Rhythm

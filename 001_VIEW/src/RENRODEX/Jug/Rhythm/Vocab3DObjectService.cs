@@ -1,7 +1,6 @@
 using VIEW.RENRODEX.Jug.Common;
 using UnityEngine;
 using VIEW.RENRODEX.Common.Model;
-using Core.Data.Vocab;
 
 namespace VIEW.RENRODEX.Jug.Rhythm
 {

@@ -37,67 +37,106 @@ namespace VIEW.RENRODEX.Common
 
         public void StartSession(string providerName, string trackingCode)
         {
-            foreach (IAnalyticsService s in services) s.StartSession(providerName, trackingCode);
+            foreach (IAnalyticsService service in services)
+            {
+                service.StartSession(providerName, trackingCode);
+            }
         }
 
         public void LogScreen(string title, Dictionary<string, string> p = null)
         {
-            foreach (IAnalyticsService s in services) s.LogScreen(title, p);
+            foreach (IAnalyticsService service in services)
+            {
+                service.LogScreen(title, p);
+            }
         }
 
         public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value, Dictionary<string, string> p = null)
         {
-            foreach (IAnalyticsService s in services) s.LogEvent(eventCategory, eventAction, eventLabel, value, p);
+            foreach (IAnalyticsService service in services)
+            {
+                service.LogEvent(eventCategory, eventAction, eventLabel, value, p);
+            }
         }
 
         public void LogTransaction(string transID, string affiliation, double revenue, double tax, double shipping, Dictionary<string, string> p = null)
         {
-            foreach (IAnalyticsService s in services) s.LogTransaction(transID, affiliation, revenue, tax, shipping, p);
+            foreach (IAnalyticsService service in services)
+            {
+                service.LogTransaction(transID, affiliation, revenue, tax, shipping, p);
+            }
         }
 
         public void LogException(string exceptionDescription, bool isFatal, Dictionary<string, string> p = null)
         {
-            foreach (IAnalyticsService s in services) s.LogException(exceptionDescription, isFatal, p);
+            foreach (IAnalyticsService service in services)
+            {
+                service.LogException(exceptionDescription, isFatal, p);
+            }
         }
 
         public void LogSocial(string socialNetwork, string socialAction, string socialTarget, Dictionary<string, string> p = null)
         {
-            foreach (IAnalyticsService s in services) s.LogSocial(socialNetwork, socialAction, socialTarget, p);
+            foreach (IAnalyticsService service in services)
+            {
+                service.LogSocial(socialNetwork, socialAction, socialTarget, p);
+            }
         }
 
         public void LogProgression(string info, Dictionary<string, string> p = null)
         {
-            foreach (IAnalyticsService s in services) s.LogProgression(info, p);
+            foreach (IAnalyticsService service in services)
+            {
+                service.LogProgression(info, p);
+            }
         }
 
         public void UpdateUser(string attribute, string value)
         {
-            foreach (IAnalyticsService s in services) s.UpdateUser(attribute, value);
+            foreach (IAnalyticsService service in services)
+            {
+                service.UpdateUser(attribute, value);
+            }
         }
 
         public void UpdateUser(string attribute, Dictionary<string, string> value)
         {
-            foreach (IAnalyticsService s in services) s.UpdateUser(attribute, value);
+            foreach (IAnalyticsService service in services)
+            {
+                service.UpdateUser(attribute, value);
+            }
         }
 
         public void UpdateUser(string attribute, List<Dictionary<string, string>> value)
         {
-            foreach (IAnalyticsService s in services) s.UpdateUser(attribute, value);
+            foreach (IAnalyticsService service in services)
+            {
+                service.UpdateUser(attribute, value);
+            }
         }
 
         public void AssociateID(string snID)
         {
-            foreach (IAnalyticsService s in services) s.AssociateID(snID);
+            foreach (IAnalyticsService service in services)
+            {
+                service.AssociateID(snID);
+            }
         }
 
         public void LogTiming(string timingCategory, long timingInterval, string timingName, string timingLabel, Dictionary<string, string> p = null)
         {
-            foreach (IAnalyticsService s in services) s.LogTiming(timingCategory, timingInterval, timingName, timingLabel, p);
+            foreach (IAnalyticsService service in services)
+            {
+                service.LogTiming(timingCategory, timingInterval, timingName, timingLabel, p);
+            }
         }
 
         public void UpdateABTests(Dictionary<string, string> segments)
         {
-            foreach (IAnalyticsService s in services) s.UpdateABTests(segments);
+            foreach (IAnalyticsService service in services)
+            {
+                service.UpdateABTests(segments);
+            }
         }
     }
 }

@@ -51,6 +51,11 @@ namespace VIEW.RENRODEX.Common.Views
             return Globals.Instance.Get<T>(Resolve(key));
         }
 
+        public void Set(string key, object value)
+        {
+            Globals.Instance.Set(Resolve(key), value);
+        }
+
         public void AddListener(string key, Globals.BlindOnChange listener, bool init = true)
         {
             string resolved = Resolve(key);

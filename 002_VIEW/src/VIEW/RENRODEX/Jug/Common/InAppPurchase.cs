@@ -23,11 +23,11 @@ namespace VIEW.RENRODEX.Jug.Common
             FAILED
         }
 
-        public const string HAS_SUBSCRIPTION = "hasSubscription";
-        public const string RESTORE_STATE = "runtime.purchasing.restoreState";
-        public const string INTENT = "runtime.purchasing.intent";
-        public const string SUBSCRIPTION_GROUP = "runtime.purchasing.subscription_group";
-        public const string SUBSCRIPTION_DISCOUNTS = "runtime.purchasing.subscription_discounts";
+        private const string HAS_SUBSCRIPTION = "hasSubscription";
+        private const string RESTORE_STATE = "runtime.purchasing.restoreState";
+        private const string INTENT = "runtime.purchasing.intent";
+        private const string SUBSCRIPTION_GROUP = "runtime.purchasing.subscription_group";
+        private const string SUBSCRIPTION_DISCOUNTS = "runtime.purchasing.subscription_discounts";
 
         private static InAppPurchase instance;
 

@@ -1,9 +1,9 @@
 namespace VIEW.RENRODEX.Jug.Common
 {
     /// <summary>
-    /// Turns the loaded launch sheet into the game's models: the objectives model's tables, then
-    /// the resource model's resources, progressions, purchasables and hard prices, then resolves
-    /// the value objects of both through the expression engine.
+    /// Runs once the objectives model has built its tables from the launch sheet: fills the
+    /// resource model (resources, progressions, purchasables, hard prices) from the same sheet,
+    /// then resolves the value objects of both models through the expression engine.
     /// </summary>
     public class ProcessDataService : IProcessDataService
     {

@@ -21,7 +21,7 @@ namespace VIEW.RENRODEX.Jug.Common
         {
             get
             {
-                return ee != null && !string.IsNullOrEmpty(cost) && ee.parse(cost).execute(ExpressionOptions.TEST).boolResult;
+                return ee != null && !string.IsNullOrEmpty(cost) && Run(cost, ExpressionOptions.TEST);
             }
         }
 
@@ -42,7 +42,7 @@ namespace VIEW.RENRODEX.Jug.Common
                 return false;
             }
 
-            if (!ee.parse(cost).execute(ExpressionOptions.GRANT_RESOURCES).boolResult)
+            if (!Run(cost, ExpressionOptions.GRANT_RESOURCES))
             {
                 return false;
             }
@@ -66,6 +66,21 @@ namespace VIEW.RENRODEX.Jug.Common
             return Grant();
         }
 
+        /// <summary>
+        /// Text the engine cannot parse as an expression counts as failed.
+        /// </summary>
+        private bool Run(string expression, ExpressionOptions options)
+        {
+            BaseExpression parsed = ee.parse(expression);
+            if (parsed == null)
+            {
+                UnityEngine.Debug.LogError("Not an expression: " + expression);
+                return false;
+            }
+            ExpressionResult result = parsed.execute(options);
+            return result != null && result.boolResult;
+        }
+
         private bool Grant()
         {
             if (string.IsNullOrEmpty(reward))
@@ -73,7 +88,7 @@ namespace VIEW.RENRODEX.Jug.Common
                 return true;
             }
 
-            bool granted = ee.parse(reward).execute(ExpressionOptions.GRANT_RESOURCES).boolResult;
+            bool granted = Run(reward, ExpressionOptions.GRANT_RESOURCES);
             if (!granted)
             {
                 UnityEngine.Debug.LogError("Error granting the reward of purchase " + id + ": " + reward);

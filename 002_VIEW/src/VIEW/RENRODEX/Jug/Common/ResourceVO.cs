@@ -35,7 +35,7 @@ namespace VIEW.RENRODEX.Jug.Common
         /// </summary>
         public List<PurchasableVO> purchasables { get; set; }
 
-        public string persistenceKey
+        private string persistenceKey
         {
             get { return "progress.resources." + id; }
         }

@@ -16,14 +16,14 @@ namespace VIEW.RENRODEX.Jug.Loader
         public override void OnRegister()
         {
             view.init();
-            model.dispatcher.AddListener("MODEL_CONSOLE_VISIBILITY_CHANGE", onVisibilityChanged);
+            model.dispatcher.AddListener("MODEL_STATS_VISIBILITY_CHANGE", onVisibilityChanged);
             // Applies the current flag once, since no change event may follow registration.
             onVisibilityChanged();
         }
 
         public override void OnRemove()
         {
-            model.dispatcher.RemoveListener("MODEL_CONSOLE_VISIBILITY_CHANGE", onVisibilityChanged);
+            model.dispatcher.RemoveListener("MODEL_STATS_VISIBILITY_CHANGE", onVisibilityChanged);
         }
 
         private void onVisibilityChanged()

@@ -1,7 +1,6 @@
 using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using strange.extensions.command.impl;
-using VIEW.RENRODEX.Manager;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Common;
 using strange.extensions.context.impl;

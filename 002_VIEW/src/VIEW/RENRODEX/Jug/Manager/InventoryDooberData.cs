@@ -1,5 +1,4 @@
 using VIEW.RENRODEX.Jug.Common;
-using VIEW.RENRODEX.Jug.Common.Characters;
 using UnityEngine;
 
 namespace VIEW.RENRODEX.Jug.Manager {

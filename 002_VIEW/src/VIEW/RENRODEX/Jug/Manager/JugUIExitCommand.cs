@@ -31,7 +31,7 @@ namespace VIEW.RENRODEX.Jug.Manager {
             focusedDispatcher.Dispatch("MODULE_MENU_EXIT");
 
             // analytics event
-            analyticsA.LogEvent("SETTINGS", "EXIT");
+            analyticsA.LogEvent("SETTINGS", "EXIT", "", 0);
         }
     }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using strange.extensions.command.impl;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Jug.Common.Characters;
 
 namespace VIEW.RENRODEX.Jug.Manager {
 	public class JugUIToggleInventoryCommand : EventCommand {

@@ -5,7 +5,6 @@ using System.Linq;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Views;
-using VIEW.RENRODEX.Common.Views.RewardView;
 using Newtonsoft.Json.Linq;
 
 namespace VIEW.RENRODEX.Jug.Manager {

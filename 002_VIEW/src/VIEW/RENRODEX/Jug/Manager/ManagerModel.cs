@@ -1,6 +1,5 @@
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.context.api;
-using VIEW.RENRODEX.Jug.Common.Characters;
 using UnityEngine;
 
 namespace VIEW.RENRODEX.Jug.Manager {

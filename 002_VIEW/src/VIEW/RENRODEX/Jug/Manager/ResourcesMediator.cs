@@ -5,9 +5,6 @@ using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Jug.Common;
-using CMD.RENRODEX.Common.Actions;
-using Agent = VIEW.RENRODEX.Jug.Common.Agent;
-using FMLWrapper = VIEW.RENRODEX.Jug.Common.FMLWrapper;
 #if OCULUS
 using MVC.CHV.Common;
 #endif

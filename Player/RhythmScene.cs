@@ -1,0 +1,65 @@
+using UnityEngine;
+using VIEW.RENRODEX.Jug.Rhythm;
+
+namespace Player
+{
+    /// <summary>
+    /// The Rhythm scene: its root (RhythmRoot) and the views of a round, each with the parts the
+    /// editor gives it (audio sources, labels, bars, buttons). The intro's OK button is the widget
+    /// "rhythm_intro_ok".
+    /// </summary>
+    public static class RhythmScene
+    {
+        public static void Build()
+        {
+            GameObject root = new GameObject("Rhythm");
+            root.AddComponent<RhythmRoot>();
+
+            MusicView music = Child<MusicView>(root, "Music");
+            music.audioSource = music.gameObject.AddComponent<AudioSource>();
+            VoiceView voice = Child<VoiceView>(root, "Voice");
+            voice.audioSource = voice.gameObject.AddComponent<AudioSource>();
+            Child<TargetIDView>(root, "TargetID");
+            Child<SkipView>(root, "Skip");
+            Child<ButtonView>(root, "Button");
+
+            IntroRhythmView intro = Child<IntroRhythmView>(root, "Intro");
+            intro.okButton = Child<UIButton>(intro.gameObject, "OK?tool=rhythm_intro_ok");
+            intro.okButton.gameObject.AddComponent<BoxCollider>();
+
+            ScoreView score = Child<ScoreView>(root, "Score");
+            score.scoreParent = score.gameObject;
+            score.label = Child<UILabel>(score.gameObject, "Label");
+            MultiplierView multiplier = Child<MultiplierView>(root, "Multiplier");
+            multiplier.multiplierParent = multiplier.gameObject;
+            multiplier.label = Child<UILabel>(multiplier.gameObject, "Label");
+            HealthView health = Child<HealthView>(root, "Health");
+            health.healthParent = health.gameObject;
+            health.health = Child<UIProgressBar>(health.gameObject, "Bar");
+            StrikeView strike = Child<StrikeView>(root, "Strike");
+            strike.sprite = Child<UISprite>(strike.gameObject, "Flash");
+            CountDownView countDown = Child<CountDownView>(root, "CountDown");
+            countDown.label = Child<UILabel>(countDown.gameObject, "Label");
+
+            PowerupView swap = Child<PowerupView>(root, "Swap");
+            swap.powerup = Powerup.ALL_CORRECT;
+            swap.count = Child<UILabel>(swap.gameObject, "Count");
+            swap.gameObject.AddComponent<BoxCollider>();
+            PowerupView shield = Child<PowerupView>(root, "Shield");
+            shield.powerup = Powerup.IMMORTALITY;
+            shield.count = Child<UILabel>(shield.gameObject, "Count");
+            shield.gameObject.AddComponent<BoxCollider>();
+
+            DevToolsView devTools = Child<DevToolsView>(root, "DevTools");
+            devTools.skip = Child<UIButton>(devTools.gameObject, "Skip");
+            devTools.skip.gameObject.AddComponent<BoxCollider>();
+        }
+
+        private static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            return go.AddComponent<T>();
+        }
+    }
+}

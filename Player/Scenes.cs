@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using UnityEngine;
+using VIEW.RENRODEX.Common;
+using VIEW.RENRODEX.Jug.Loader;
+
+namespace Player
+{
+    /// <summary>
+    /// What the engine holds of the game's scenes: each scene name the code loads, as the code
+    /// that creates the scene's root object with its root component. Shared by the player and
+    /// the tests.
+    /// </summary>
+    public static class Scenes
+    {
+        /// <summary>The scene the player starts with.</summary>
+        public const string FIRST = "Splash";
+
+        /// <summary>
+        /// Runs from the player's own folder, as a built player does: the game data (Assets/) and
+        /// the content folder that env.host names are there.
+        /// </summary>
+        public static void Prepare()
+        {
+            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+        }
+
+        public static void RegisterAll()
+        {
+            EngineLoop.RegisterScene(FIRST, () => Root<SplashScreen>("Splash"));
+            EngineLoop.RegisterScene("Loader", () =>
+            {
+                GameObject loader = Root<LoaderRoot>("Loader");
+                // Chooses the remote save strategy, which the start waits for.
+                loader.AddComponent<PersistenceInit>();
+                // The UI root that popups hang under, with the developer console, under the
+                // context view so that the console registers with LoaderContext.
+                GameObject ui = new GameObject("UI Root");
+                ui.AddComponent<UIRoot>();
+                ui.transform.parent = loader.transform;
+                GameObject console = new GameObject("Console");
+                console.transform.parent = ui.transform;
+                console.AddComponent<ConsoleView>().input = console.AddComponent<UIInput>();
+            });
+            EngineLoop.RegisterScene("Tutorial", () => Root<VIEW.RENRODEX.Tutorial.TutorialRoot>("Tutorial"));
+            EngineLoop.RegisterScene("Rhythm", RhythmScene.Build);
+            EngineLoop.RegisterScene("Autobot", () => Root<VIEW.RENRODEX.Jug.Autobot.AutobotRoot>("Autobot"));
+            EngineLoop.RegisterScene("Empty", () => { });
+            // Not registered until their root compiles: QA_UI (QAUIRoot), FirstTimeMenu (FTMRoot),
+            // Manager (ManagerRoot), Map (MapRoot), Adventure (AdvRoot), Pronunciation (PronunciationRoot).
+        }
+
+        /// <summary>
+        /// Types a line into the game's console and presses Enter; false while there is no
+        /// console to take it.
+        /// </summary>
+        public static bool Type(string line)
+        {
+            ConsoleView console = (ConsoleView)UnityEngine.Object.FindObjectOfType(typeof(ConsoleView));
+            if (console == null || console.input == null || !console.registeredWithContext || ShellExecuter.Instance.console == null)
+            {
+                return false;
+            }
+            console.input.value = line;
+            console.input.Submit();
+            return true;
+        }
+
+        private static GameObject Root<T>(string name) where T : Component
+        {
+            GameObject root = new GameObject(name);
+            root.AddComponent<T>();
+            return root;
+        }
+    }
+}
