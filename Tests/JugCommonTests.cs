@@ -12,6 +12,21 @@ namespace Tests
 {
     public class JugTestRoot : ContextView { }
 
+    /// <summary>
+    /// The base of every module's context, with the skill-level command bound as the manager
+    /// module's context binds it.
+    /// </summary>
+    public class JugTestContext : JugContext
+    {
+        public JugTestContext(MonoBehaviour view) : base(view, ContextStartupFlags.MANUAL_LAUNCH) { }
+
+        protected override void mapBindings()
+        {
+            base.mapBindings();
+            commandBinder.Bind("COMMAND_CHANGE_SKILL_LEVEL").To<JugUIChangeSkillLevelCommand>();
+        }
+    }
+
     [Collection("Strange")]
     public class JugCommonTests
     {
@@ -29,11 +44,7 @@ namespace Tests
                                 { ""id"": ""key_pack"", ""cost"": ""coins-3"", ""reward"": ""locked_key+1"" } ]
         }";
 
-        // Until JugContext.cs (with PopupResourceView.cs and PopupResourceMediator.cs, which it
-        // binds) is taken out of Game.csproj's NotYetCompiling list.
-        const string WaitingForJugContext = "JugContext.cs, PopupResourceView.cs and PopupResourceMediator.cs are still in Game.csproj's NotYetCompiling list";
-
-        readonly MVCSContext context;
+        readonly JugTestContext context;
         readonly IObjectivesModel objectives;
         readonly IResourceModel resources;
 
@@ -44,13 +55,8 @@ namespace Tests
             JugTestRoot root = new GameObject("jug").AddComponent<JugTestRoot>();
             // The module's UI root, which popups open under.
             new GameObject("ui").AddComponent<UIRoot>().transform.SetParent(root.transform);
-            // JugContext, the base of every module's context, looked up by name so this file
-            // builds while JugContext.cs is still left out; the manager module's skill-level
-            // command is bound as ManagerContext binds it.
-            Type jugContext = typeof(IObjectivesModel).Assembly.GetType("VIEW.RENRODEX.Jug.Common.JugContext", true);
-            context = (MVCSContext)Activator.CreateInstance(jugContext, root, ContextStartupFlags.MANUAL_LAUNCH);
+            context = new JugTestContext(root);
             root.context = context;
-            context.commandBinder.Bind("COMMAND_CHANGE_SKILL_LEVEL").To<JugUIChangeSkillLevelCommand>();
 
             objectives = context.injectionBinder.GetInstance<IObjectivesModel>();
             resources = context.injectionBinder.GetInstance<IResourceModel>();
@@ -61,7 +67,7 @@ namespace Tests
             Globals.Instance.Set("progress.QA.unlock_all", false);
         }
 
-        [Fact(Skip = WaitingForJugContext)]
+        [Fact]
         public void PurchaseSpendsThePriceAndGrantsTheItemAndRefusesWhenThePriceCannotBePaid()
         {
             Assert.True(objectives.ready);
@@ -77,7 +83,7 @@ namespace Tests
             Assert.Equal(1, resources.getResourceValue("hat"));
         }
 
-        [Fact(Skip = WaitingForJugContext)]
+        [Fact]
         public void ActivityIsAvailableOnlyOnceItsUnlockIsHeld()
         {
             Assert.Equal(true, objectives.activities["free_adv"].Available());
@@ -92,7 +98,7 @@ namespace Tests
             Assert.True(locked.IsOwned());
         }
 
-        [Fact(Skip = WaitingForJugContext)]
+        [Fact]
         public void SkillLevelChangeReachesGameConfigModel()
         {
             IGameConfigModel config = context.injectionBinder.GetInstance<IGameConfigModel>();

@@ -14,7 +14,8 @@ namespace VIEW.RENRODEX.Jug.Adv
     /// saved state, and starts loading: the activity's data sheet is looked up in the objectives
     /// (COMMAND_PROCESS_ACTIVITY_DATA) and loaded (COMMAND_LOAD_SPREADSHEET). In an adventure test
     /// (EnvModel.isAdventureTest) the sample adventure is built in code instead
-    /// (COMMAND_SETUP_ADVENTURE_TEST).
+    /// (COMMAND_SETUP_ADVENTURE_TEST). The model and the script verbs (AdvEEActions) are registered
+    /// with the expression engine under the module's name.
     /// </summary>
     public class AdvStartCommand : EventCommand
     {
@@ -44,10 +45,20 @@ namespace VIEW.RENRODEX.Jug.Adv
         [Inject]
         public IInjectionBinder injectionBinder { get; set; }
 
+        [Inject]
+        public IExpressionEngine ee { get; set; }
+
+        [Inject]
+        public IAdvEEActions eeActions { get; set; }
+
         public override void Execute()
         {
             moduleManagerService.Add(model.moduleName, contextView, dispatcher, "COMMAND_QUIT");
             consoleRegisterService.RegisterAll(new AdvCommands());
+            // The script's expressions reach the model and the adventure verbs (rewind, ffwd,
+            // popup, ...) under the module's name; QuitCommand unregisters the domain.
+            ee.RegisterModel(model.moduleName, model);
+            ee.RegisterExternalActions(model.moduleName, eeActions);
             // Built now so AdvVoiceAnalytics.Instance is there for the voice recorder.
             injectionBinder.GetInstance<AdvVoiceAnalytics>();
 

@@ -6,6 +6,7 @@ using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
+using VIEW.RENRODEX.Common.Model;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {
@@ -82,12 +83,23 @@ namespace VIEW.RENRODEX.Jug.Adv
                 }
 
                 Fill(model, proxy);
+                // The same data, as Globals keys under sheet.adventure_activities.ID.data (read by
+                // ActorView, deleted by QuitCommand).
+                Globals.Instance.LoadJSON(DataKey(model.id), vo.www.text);
                 Apply(model, dispatcher);
             }
             finally
             {
                 Release();
             }
+        }
+
+        /// <summary>
+        /// Where the adventure's sheet is mirrored in Globals.
+        /// </summary>
+        public static string DataKey(string activityId)
+        {
+            return "sheet.adventure_activities." + activityId + ".data";
         }
 
         private void Fail(string message)
@@ -141,6 +153,18 @@ namespace VIEW.RENRODEX.Jug.Adv
             model.firstGoal = (first != null ? model.getGoalByID(first) : null) ?? model.goals.FirstOrDefault();
             model.totalGoals = model.goals.Count;
             model.spreadSheetLoaded = true;
+
+            // Data built in code (the test harness) has no sheet in Globals: its ambient
+            // animations are listed there as a loaded sheet would list them.
+            string animationsKey = DataKey(model.id) + ".AmbientAnimations";
+            if (Globals.Instance.Get(animationsKey) == null)
+            {
+                Globals.Instance.Set(animationsKey, new HashSet<string>(model.ambientAnimations.Select(a => a.id)));
+                foreach (AmbientAnimationVO animation in model.ambientAnimations)
+                {
+                    Globals.Instance.Set(animationsKey + "." + animation.id + ".actor@Actors", animation.actorStr);
+                }
+            }
 
             Debug.Log("Adventure " + model.id + ": sheet read, " + model.actors.Count + " actors, " + model.goals.Count + " goals, "
                       + model.scriptElements.Count + " script elements");

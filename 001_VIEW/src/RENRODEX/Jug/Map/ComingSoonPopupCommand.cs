@@ -20,5 +20,16 @@ namespace VIEW.RENRODEX.Jug.Map
 		public ComingSoonPopupCommand()
 		{
 		}
+
+		/// <summary>
+		/// Opens the coming-soon popup with the activity (null when the sheet does not have it yet).
+		/// </summary>
+		public override void ShellExec(string[] args)
+		{
+			MyArgs a = ArgParse<MyArgs>(args);
+			ActivityVO activity;
+			objectivesModel.activities.TryGetValue(a.activity, out activity);
+			popupFactory.createAndAddPopup(MapStartCommand.COMING_SOON_POPUP, activity);
+		}
 	}
 }

@@ -20,6 +20,30 @@ namespace VIEW.RENRODEX.Jug.Map
 		{
 		}
 
+		/// <summary>
+		/// Opens the confirmation of the activity; an activity not available to the player goes
+		/// to the subscription first.
+		/// </summary>
+		public override void ShellExec(string[] args)
+		{
+			MyArgs a = ArgParse<MyArgs>(args);
+			ActivityVO activity;
+			if (!objectivesModel.activities.TryGetValue(a.activity, out activity))
+			{
+				throw new ShellArgException("Unknown activity: " + a.activity);
+			}
+			if (!(bool)activity.Available())
+			{
+				ShowSubscriptionWindow(a.activity);
+				return;
+			}
+			// Played before: the activity before it on the map is complete (or there is none).
+			int index = mapModel.adventures.IndexOf(a.activity);
+			ActivityVO previous;
+			bool previousPlayed = index <= 0 || !objectivesModel.activities.TryGetValue(mapModel.adventures[index - 1], out previous) || new ActivityState(previous).IsComplete();
+			popupFactory.createAndAddPopup(MapStartCommand.CONFIRM_POPUP, new MapConfirmParams { activity = activity, previous_played = previousPlayed });
+		}
+
 		public void ShowSubscriptionWindow(string activity)
 		{
 			// Runs subscribe_popup so that after subscribing it executes map_confirm with the same

@@ -20,6 +20,26 @@ namespace VIEW.RENRODEX.Jug.Map
 		{
 		}
 
+		/// <summary>
+		/// Starts the pronunciation activity (start_pronun); one not available to the player goes
+		/// to the subscription first.
+		/// </summary>
+		public override void ShellExec(string[] args)
+		{
+			MyArgs a = ArgParse<MyArgs>(args);
+			ActivityVO activity;
+			if (!objectivesModel.activities.TryGetValue(a.activity, out activity))
+			{
+				throw new ShellArgException("Unknown activity: " + a.activity);
+			}
+			if (!(bool)activity.Available())
+			{
+				ShowSubscriptionWindow(a.activity);
+				return;
+			}
+			VIEW.RENRODEX.Common.ShellExecuter.Instance.Execute("start_pronun " + a.activity, null);
+		}
+
 		public void ShowSubscriptionWindow(string activity)
 		{
 			// Runs subscribe_popup so that after subscribing it executes map_pronun with the same

@@ -2,8 +2,6 @@ using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 using RogoDigital.Lipsync;
-using VIEW.RENRODEX.Common.Pooling;
-using helpers.localization;
 
 namespace VIEW.RENRODEX.Jug.Pronunciation
 {

@@ -365,7 +365,8 @@ namespace VIEW.RENRODEX.Jug.Pronunciation
 			//Make sure total phonemes is loaded from storage
 			PersistenceShim.Instance.Persist("progress.pronunciation.all_learned_phonemes", null, false);
 			string[] level = Globals.Instance.Get<string>("runtime.pronunciation.learned_phonemes").Split(new Char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
-			HashSet<string> all = Globals.Instance.Get<HashSet<string>>("progress.pronunciation.all_learned_phonemes");
+			// None are saved before the first completion.
+			HashSet<string> all = Globals.Instance.Get<HashSet<string>>("progress.pronunciation.all_learned_phonemes") ?? new HashSet<string>();
 			foreach (string p in level)
 			{
 				if (!all.Contains(p))

@@ -19,7 +19,7 @@ namespace VIEW.RENRODEX.Jug.Pronunciation
 
         public void OnClick()
         {
-            Dispatcher.Instance.Dispatch("PLAY_REPEAT_AUDIO");
+            Dispatcher.Instance.Dispatch("PLAY_REPEAT_AUDIO", new AudioPlayParams());
         }
 
         /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Pooling;
-using helpers.localization;
 
 namespace VIEW.RENRODEX.Jug.Pronunciation
 {

@@ -59,9 +59,9 @@ namespace VIEW.RENRODEX.Jug.Pronunciation
 		// Accessors for getting and saving off number of times a activity has been been completed
 		public const string ACTIVITY_PROGRESS_PREFIX = "progress.activities.";
 		/// <summary>
-		/// Appended directly after the activity id, so it has no dot.
+		/// Appended directly after the activity id: "progress.activities.&lt;id&gt;.complete_count".
 		/// </summary>
-		public const string ACTIVITY_PROGRESS_COUNT = "complete_count";
+		public const string ACTIVITY_PROGRESS_COUNT = ".complete_count";
 
 		// Accessors for getting the reward once we complete a phoneme level for the first time
 		public const string ACTIVITY_JUG_SHEET_PREFIX = "sheet.activities.";

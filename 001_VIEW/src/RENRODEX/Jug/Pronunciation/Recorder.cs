@@ -3,7 +3,6 @@ using UnityEngine;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.VoiceRecognition;
 using VIEW.RENRODEX.Jug.Pronunciation;
-using VIEW.RENRODEX.Jug.Raycast;
 
 namespace VIEW.RENRODEX.Jug.Pronunciation {
 	using PhonemeClip = RecognizedWord;
@@ -57,13 +56,13 @@ namespace VIEW.RENRODEX.Jug.Pronunciation {
 
 		public void Reset()
 		{
-			// Worst -1 means no word is flagged; the zero values stand in for the arrays set after
-			// scoring.
+			// Worst -1 means no word is flagged; the empty values stand in for the arrays and the
+			// clip set after scoring.
 			Globals.Instance.Set("runtime.pronunciation.recording.worst", -1);
-			Globals.Instance.Set("runtime.pronunciation.recording.ratings", 0);
-			Globals.Instance.Set("runtime.pronunciation.recording.phonemes", 0);
-			Globals.Instance.Set("runtime.pronunciation.recording.phonemeScores", 0);
-			Globals.Instance.Set("runtime.pronunciation.recording.audio", 0);
+			Globals.Instance.Set("runtime.pronunciation.recording.ratings", new bool[0]);
+			Globals.Instance.Set("runtime.pronunciation.recording.phonemes", new string[0]);
+			Globals.Instance.Set("runtime.pronunciation.recording.phonemeScores", new float[0]);
+			Globals.Instance.Set("runtime.pronunciation.recording.audio", new AudioClipContainer());
 			Globals.Instance.Set("runtime.pronunciation.recording.enabled", true);
 			Globals.Instance.Set("runtime.pronunciation.recording.previousRequestError", false);
 			AudioListener.volume = 1.0f;
@@ -415,7 +414,7 @@ namespace VIEW.RENRODEX.Jug.Pronunciation {
 				Globals.Instance.Set("runtime.pronunciation.recording.worst", -1);
 				Globals.Instance.Set("runtime.pronunciation.recording.ratings", new bool[utteranceParsed.Count]);
 
-				// These arrays are the previous attempt's; after Reset they are zero, not arrays.
+				// These arrays are the previous attempt's; after Reset they are empty.
 				float[] scores = Globals.Instance.Get<float[]>("runtime.pronunciation.recording.phonemeScores");
 				string[] phonemes = Globals.Instance.Get<string[]>("runtime.pronunciation.recording.phonemes");
 				for (int i = 0; i < scores.Length; i++)

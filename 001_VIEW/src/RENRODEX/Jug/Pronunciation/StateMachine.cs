@@ -180,8 +180,7 @@ namespace VIEW.RENRODEX.Jug.Pronunciation
 			// Activity global complete 
 			string activityId = Globals.Instance.Get<string>(PronunciationVars.ACTIVITY_ID);
 
-			// For example, activity "a1" gives the key "progress.activities.a1complete_count",
-			// because the suffix has no leading dot.
+			// For example, activity "a1" gives the key "progress.activities.a1.complete_count".
 			string progressActivityId = PronunciationVars.ACTIVITY_PROGRESS_PREFIX + activityId + PronunciationVars.ACTIVITY_PROGRESS_COUNT;
 			PersistenceShim.Instance.Persist(progressActivityId, null, false);
 

@@ -10,6 +10,10 @@ namespace VIEW.RENRODEX.Common
         LYKS,
         UNITY,
         FIREBASE,
-        ALL
+        ALL,
+        // The adventure events (pronunciation too) go to every service.
+        ADVENTURE = ALL,
+        // The quest status page logs to Google Analytics under this name.
+        GOOGLE_ANALYTICS = GOOGLE
     }
 }

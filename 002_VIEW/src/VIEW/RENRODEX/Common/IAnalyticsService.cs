@@ -12,7 +12,7 @@ namespace VIEW.RENRODEX.Common
 
         void LogScreen(string title, Dictionary<string, string> p = null);
 
-        void LogEvent(string eventCategory, string eventAction, string eventLabel, long value, Dictionary<string, string> p = null);
+        void LogEvent(string eventCategory, string eventAction, string eventLabel, long value = 0, Dictionary<string, string> p = null);
 
         void LogTransaction(string transID, string affiliation, double revenue, double tax, double shipping, Dictionary<string, string> p = null);
 

@@ -8,7 +8,7 @@ namespace VIEW.RENRODEX.Common
     /// The running modules, each with its root, its context dispatcher and the name of its quit
     /// command, kept as a stack: the module added or focused last is on top. The focused module
     /// is the top one until LoseFocus; removing the focused module gives focus back to the one
-    /// below it.
+    /// below it. The module that gets focus hears MODULE_FOCUSED on its dispatcher.
     /// </summary>
     public class ModuleManagerService : IModuleManagerService
     {
@@ -18,6 +18,8 @@ namespace VIEW.RENRODEX.Common
             public IEventDispatcher dispatcher;
             public string quitCommand;
         }
+
+        public const string MODULE_FOCUSED = "MODULE_FOCUSED";
 
         private readonly Dictionary<string, Module> modules = new Dictionary<string, Module>();
         private readonly List<string> stack = new List<string>();
@@ -39,6 +41,19 @@ namespace VIEW.RENRODEX.Common
             stack.Remove(name);
             stack.Add(name);
             focusName = name;
+            Announce(name);
+        }
+
+        /// <summary>
+        /// Tells the module, on its own dispatcher, that it is in front now (MODULE_FOCUSED).
+        /// </summary>
+        private void Announce(string name)
+        {
+            Module module;
+            if (name != null && modules.TryGetValue(name, out module) && module.dispatcher != null)
+            {
+                module.dispatcher.Dispatch(MODULE_FOCUSED);
+            }
         }
 
         /// <summary>
@@ -57,6 +72,7 @@ namespace VIEW.RENRODEX.Common
             if (focusName == name)
             {
                 focusName = stack.Count > 0 ? stack[stack.Count - 1] : null;
+                Announce(focusName);
             }
             if (module.root != null)
             {

@@ -13,5 +13,8 @@ namespace VIEW.RENRODEX.Common
         NOT_NECESSARY,
         NOT_NECESSARY_IMMEDIATE,
         NOT_NECESSARY_NO_LIMIT,
+        // Names the pronunciation module uses: a download in the background, and one its scene needs.
+        BACKGROUND = NOT_NECESSARY,
+        SCENE = NECESSARY,
     }
 }

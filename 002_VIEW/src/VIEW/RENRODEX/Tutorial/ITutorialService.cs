@@ -9,7 +9,9 @@ namespace VIEW.RENRODEX.Tutorial
 		PARTICLES,
 		MODAL,
 		LABEL,
-		PRESS
+		PRESS,
+		// Marks a NEW/UPDATED quest icon until it is pressed; no effect view draws it.
+		QUEST_INDICATOR
 	}
 
 	public interface ITutorialService

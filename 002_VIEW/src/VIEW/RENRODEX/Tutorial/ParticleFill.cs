@@ -7,5 +7,9 @@ namespace VIEW.RENRODEX.Tutorial
 		/// </summary>
 		FILL,
 		EDGE,
+		/// <summary>
+		/// The quest icons' name for the filled shape.
+		/// </summary>
+		INSIDE = FILL,
 	}
 }

@@ -124,6 +124,14 @@ namespace VIEW.RENRODEX.Jug.Common
             }
 
             List<string> urls = SheetAndPatches();
+            if (urls.Count == 0 && variationService != null && variationService.patches == null)
+            {
+                // The variation definition, which names the main sheet, is still downloading:
+                // the load starts once its patches are known.
+                loading = true;
+                variationService.dispatcher.AddListener(VariationServiceEvents.PATCHES_CHANGED, OnVariationPatches);
+                return;
+            }
             if (urls.Count == 0)
             {
                 Debug.LogError("ObjectivesModel: no launch sheet to load");
@@ -134,6 +142,13 @@ namespace VIEW.RENRODEX.Jug.Common
             ready = false;
             loadedSheet = urls[0];
             patchDownloadService.Request(urls.ToArray(), loadedSheet, OnSheetLoaded);
+        }
+
+        private void OnVariationPatches()
+        {
+            variationService.dispatcher.RemoveListener(VariationServiceEvents.PATCHES_CHANGED, OnVariationPatches);
+            loading = false;
+            LoadSheet();
         }
 
         private void OnSheetLoaded(JSONBlobVO result)
