@@ -44,10 +44,13 @@ namespace Player
             });
             EngineLoop.RegisterScene("Tutorial", () => Root<VIEW.RENRODEX.Tutorial.TutorialRoot>("Tutorial"));
             EngineLoop.RegisterScene("Rhythm", RhythmScene.Build);
+            EngineLoop.RegisterScene("Map", MapScene.Build);
             EngineLoop.RegisterScene("Autobot", () => Root<VIEW.RENRODEX.Jug.Autobot.AutobotRoot>("Autobot"));
             EngineLoop.RegisterScene("Empty", () => { });
+            EngineLoop.RegisterScene("Adventure", AdventureScene.Build);
+            EngineLoop.RegisterScene(AdventureScene.SAMPLE_LEVEL, AdventureScene.BuildSampleLevel);
             // Not registered until their root compiles: QA_UI (QAUIRoot), FirstTimeMenu (FTMRoot),
-            // Manager (ManagerRoot), Map (MapRoot), Adventure (AdvRoot), Pronunciation (PronunciationRoot).
+            // Manager (ManagerRoot), Pronunciation (PronunciationRoot).
         }
 
         /// <summary>

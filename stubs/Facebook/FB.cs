@@ -1,6 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): a plain version with no Facebook behind it.
-// Init completes and nobody is ever logged in; every request answers with a cancelled or error
-// result of the type its caller expects, so the game's own failure paths run.
+// Init completes and nobody can log in unless a test gives the account to log in to
+// (SetTestAccount): then a log-in opens a session with its token and the Graph request for the
+// user's friends answers that account's friends. Every other request answers with a cancelled or
+// error result of the type its caller expects, so the game's own failure paths run.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,12 +25,39 @@ namespace Facebook.Unity
     {
         public static bool IsInitialized { get; private set; }
 
+        private static string s_AccountUserId;
+        private static string s_AccountToken;
+        private static List<Dictionary<string, object>> s_AccountFriends;
+
         /// <summary>
-        /// There is no Facebook to log in to, so no session ever exists.
+        /// A session exists only after a log-in to a test's account.
         /// </summary>
         public static bool IsLoggedIn
         {
-            get { return false; }
+            get { return AccessToken.CurrentAccessToken != null; }
+        }
+
+        /// <summary>
+        /// Only a test's own call: the account a log-in reaches (its user id, access token and
+        /// friends as id to name, all with the app installed). A null user id takes it away and
+        /// ends any session.
+        /// </summary>
+        public static void SetTestAccount(string userId, string token, IDictionary<string, string> friends)
+        {
+            s_AccountUserId = userId;
+            s_AccountToken = token;
+            s_AccountFriends = new List<Dictionary<string, object>>();
+            if (friends != null)
+            {
+                foreach (KeyValuePair<string, string> friend in friends)
+                {
+                    s_AccountFriends.Add(new Dictionary<string, object> { { "id", friend.Key }, { "name", friend.Value }, { "installed", true } });
+                }
+            }
+            if (userId == null)
+            {
+                LogOut();
+            }
         }
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
@@ -47,16 +76,32 @@ namespace Facebook.Unity
 
         public static void LogOut()
         {
+            AccessToken.CurrentAccessToken = null;
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            Answer(callback, FacebookResult.ForCancel());
+            if (s_AccountUserId == null)
+            {
+                Answer(callback, FacebookResult.ForCancel());
+                return;
+            }
+            AccessToken.CurrentAccessToken = new AccessToken { UserId = s_AccountUserId, TokenString = s_AccountToken };
+            Answer(callback, FacebookResult.ForData(new Dictionary<string, object> { { "user_id", s_AccountUserId }, { "access_token", s_AccountToken } }));
         }
 
+        /// <summary>
+        /// Logged in, a GET of /me/friends answers the account's friends ({data: [{id, name,
+        /// installed}]}); any other request fails.
+        /// </summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData = null)
         {
-            Answer(callback, FacebookResult.ForError("Not logged in to Facebook: " + method + " " + query));
+            if (IsLoggedIn && method == HttpMethod.GET && query.StartsWith("/me/friends", StringComparison.Ordinal))
+            {
+                Answer(callback, FacebookResult.ForData(new Dictionary<string, object> { { "data", s_AccountFriends } }));
+                return;
+            }
+            Answer(callback, FacebookResult.ForError((IsLoggedIn ? "Not available here: " : "Not logged in to Facebook: ") + method + " " + query));
         }
 
         public static void AppRequest(string message, string title, FacebookDelegate<IAppRequestResult> callback)
@@ -104,10 +149,10 @@ namespace Facebook.Unity
         /// <summary>
         /// Null: no one is logged in.
         /// </summary>
-        public static AccessToken CurrentAccessToken { get; private set; }
+        public static AccessToken CurrentAccessToken { get; internal set; }
 
-        public string UserId { get; private set; }
+        public string UserId { get; internal set; }
 
-        public string TokenString { get; private set; }
+        public string TokenString { get; internal set; }
     }
 }

@@ -34,8 +34,8 @@ namespace Facebook.Unity
     }
 
     /// <summary>
-    /// One result class behind every result interface: a cancelled dialog, a failed request or an
-    /// empty app link.
+    /// One result class behind every result interface: a cancelled dialog, a failed request, an
+    /// empty app link or a successful answer with its data.
     /// </summary>
     internal sealed class FacebookResult : ILoginResult, IGraphResult, IAppRequestResult, IAppInviteResult, IAppLinkResult
     {
@@ -63,6 +63,15 @@ namespace Facebook.Unity
                 Error = error,
                 RawResult = Newtonsoft.Json.JsonConvert.SerializeObject(new Dictionary<string, object> { { "error", error } }),
                 ResultDictionary = new Dictionary<string, object> { { "error", error } }
+            };
+        }
+
+        public static FacebookResult ForData(Dictionary<string, object> data)
+        {
+            return new FacebookResult
+            {
+                RawResult = Newtonsoft.Json.JsonConvert.SerializeObject(data),
+                ResultDictionary = data
             };
         }
 

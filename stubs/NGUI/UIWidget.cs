@@ -57,7 +57,7 @@ public class UIWidget : MonoBehaviour
     private UIPanel mPanel;
     private UIDrawCall mDrawCall;
     private UIGeometry mGeometry;
-    private Material mMaterial;
+    [SerializeField] private Material mMaterial;
     private Camera mAnchorCamera;
 
     public Color color

@@ -6,9 +6,9 @@ namespace VIEW.RENRODEX.Jug.Map
 	using VIEW.RENRODEX.Jug.Common;
 
 	/// <summary>
-	/// COMMAND_INIT, once the objectives are ready: shows the map of the current objective of the
-	/// player's skill level (the sheet's first skill level when none is chosen yet), works out the
-	/// highlight and takes the loading screen down.
+	/// COMMAND_INIT, once the objectives are ready: takes the loading screen down, shows the map of
+	/// the current objective of the player's skill level (the sheet's first skill level when none
+	/// is chosen yet) and works out the highlight.
 	/// </summary>
 	public class MapInitCommand : EventCommand
 	{
@@ -18,6 +18,8 @@ namespace VIEW.RENRODEX.Jug.Map
 
 		public override void Execute()
 		{
+			dispatcher.Dispatch("COMMAND_HIDE_LOADING_SCREEN");
+
 			SkillLevelVO skillLevel = gameConfigModel.skillLevel;
 			if (skillLevel == null && gameConfigModel.skillLevels != null && gameConfigModel.skillLevels.Count > 0)
 			{
@@ -47,8 +49,6 @@ namespace VIEW.RENRODEX.Jug.Map
 					Debug.LogError("Skill level " + skillLevel.id + " names an unknown objective: " + skillLevel.objectives[model.index]);
 				}
 			}
-
-			dispatcher.Dispatch("COMMAND_HIDE_LOADING_SCREEN");
 		}
 	}
 }

@@ -7,18 +7,18 @@ namespace VIEW.RENRODEX.Jug.Common
 	public class DontForceABTestCommand : EventCommand 
 	{
 		/// <summary>
-		/// Expects exactly one string, the test id, as event data.
+		/// Expects the command name and one string, the test id, as event data.
 		/// </summary>
 		public override void Execute ()
 		{
 			string[] data = evt.data as string[];
-			if (data == null || data.Length != 1)
+			if (data == null || data.Length != 2)
 			{
 				Debug.LogError("Must provide exactly 1 arg (testID) to " + GetType());
 				return;
 			}
 			
-			string testID = data[0];
+			string testID = data[1];
 			GetPatchesHelper.dontForceABTestSegment(testID);
 		}
 	}

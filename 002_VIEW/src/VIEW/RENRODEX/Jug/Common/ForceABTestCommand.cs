@@ -9,13 +9,13 @@ namespace VIEW.RENRODEX.Jug.Common
 		public override void Execute()
 		{
 			string[] split = evt.data as string[];
-			if (split == null || split.Length < 2)
+			if (split == null || split.Length < 3)
 			{
 				Debug.LogError("Must provide 2 args to " + this.GetType().ToString());
 				return;
 			}
 
-			GetPatchesHelper.forceABTestSegment(split[0], split[1]);
+			GetPatchesHelper.forceABTestSegment(split[1], split[2]);
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace VIEW.RENRODEX.Jug.Common
 		public override void Execute()
 		{
 			string[] split = evt.data as string[];
-			if (split == null || split.Length > 0)
+			if (split == null || split.Length > 1)
 			{
 				Debug.LogError("Must provide 0 args to " + this.GetType().ToString());
 				return;

@@ -16,7 +16,7 @@ namespace VIEW.RENRODEX.Jug.Loader
         {
             Globals.Instance.Set("lexicon.flag_url", Globals.Instance.Get<string>("sheet.languages.en.flag_url"));
 
-            HashSet<string> keys = Globals.Instance.Get<HashSet<string>>("lexicon.keys");
+            HashSet<string> keys = Globals.Instance.Get<HashSet<string>>("sheet.lexicon");
             Dictionary<string, HashSet<string>> foreignWordsByLetter = new Dictionary<string, HashSet<string>>();
             Dictionary<string, HashSet<string>> nativeWordsByLetter = new Dictionary<string, HashSet<string>>();
 

@@ -465,7 +465,7 @@ namespace VIEW.RENRODEX.Jug.Manager
 
 		private void SetSyncAuto ()
 		{
-			view.SetUnlockAll(PersistenceModel.main.getBool (PersistenceModel.REMOTE_SYNC_ON_LOGIN));
+			view.SetSyncAuto(PersistenceModel.main.getBool (PersistenceModel.REMOTE_SYNC_ON_LOGIN));
 		}
 		
 		private void SetShowQAUI ()

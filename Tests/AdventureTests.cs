@@ -1,0 +1,273 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using strange.extensions.context.impl;
+using UnityEngine;
+using VIEW.RENRODEX.Common;
+using VIEW.RENRODEX.Common.Model;
+using VIEW.RENRODEX.Jug.Adv;
+using VIEW.RENRODEX.Jug.Common;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The adventure module's jobs, through AdvContext in the Adventure scene: the sample adventure
+    /// (content config/adv_sample, level bundle levels/adv_sample_level) played from its sheet to
+    /// the end, the console commands of AdvCommands, and the test harness's adventure built in code
+    /// (COMMAND_SETUP_ADVENTURE_TEST).
+    /// </summary>
+    [Collection("Engine")]
+    public class AdventureTests : IDisposable
+    {
+        // The launch sheet as the map's objectives hold it: the activity and the adventure data
+        // sheet it plays. Each test plays its own activity id, since saved progress (Globals) is
+        // process-wide.
+        const string Launch = @"{
+            ""activities"": [ { ""id"": ""ID"", ""name"": ""Sample adventure"" } ],
+            ""adventure_activities"": [ { ""id"": ""ID"", ""json_data_sheet"": ""adv_sample"" } ],
+            ""skill_level"": [ { ""id"": ""beginner"", ""objectives"": """" } ] }";
+
+        AdvContext context;
+        IAdvModel model;
+        GameObject root;
+
+        public AdventureTests()
+        {
+            EngineLoop.Reset(Path.Combine(Path.GetTempPath(), "adventure-tests-" + Guid.NewGuid().ToString("N")), true);
+            Context.firstContext = null;
+            Player.Scenes.RegisterAll();
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            Context.firstContext = null;
+        }
+
+        /// <summary>
+        /// Loads the Adventure scene and readies its context as the map leaves it: the activity
+        /// chosen, the objectives loaded, and the popups the script opens.
+        /// </summary>
+        private void StartAdventure(string activity, bool adventureTest = false)
+        {
+            EngineLoop.LoadScene("Adventure");
+            root = ((AdvRoot)UnityEngine.Object.FindObjectOfType(typeof(AdvRoot))).gameObject;
+            context = (AdvContext)root.GetComponent<AdvRoot>().context;
+            model = context.injectionBinder.GetInstance<IAdvModel>();
+            context.injectionBinder.GetInstance<EnvModel>().isAdventureTest = adventureTest;
+            context.injectionBinder.GetInstance<IObjectivesModel>().OverrideJSON(Launch.Replace("ID", activity));
+            context.injectionBinder.GetInstance<IMiniGameDataModel>().activity = activity;
+
+            // The prompt popup (a confirm window) and the reward popup, kept under the context
+            // view so the level's scene load leaves them.
+            IPopupFactoryService popups = context.injectionBinder.GetInstance<IPopupFactoryService>();
+            GameObject prompt = new GameObject("SubtitlePromptPopup");
+            prompt.AddComponent<ConfirmView>();
+            prompt.SetActive(false);
+            prompt.transform.parent = root.transform;
+            popups.RegisterPrefab(PopupNames.SubtitlePromptPopup, prompt);
+            GameObject reward = new GameObject(ShowEndAdventureUI.POPUP);
+            reward.SetActive(false);
+            reward.transform.parent = root.transform;
+            popups.RegisterPrefab(ShowEndAdventureUI.POPUP, reward);
+
+            // The actors' bodies, as the avatar download gives them, once the sheet names them.
+            context.dispatcher.AddListener("MODEL_DATA_SHEET_CHANGED", () =>
+            {
+                foreach (ActorVO actor in model.actors.Where(a => a.gameObject == null))
+                {
+                    GameObject body = Player.AdventureScene.BuildActor(actor.id);
+                    body.transform.parent = root.transform;
+                    actor.gameObject = actor.maleObject = actor.femaleObject = body;
+                }
+            });
+        }
+
+        /// <summary>
+        /// Steps frames until done, at most the given frames and 30 s: downloads finish on the
+        /// loader's threads, so the frames also leave them time.
+        /// </summary>
+        private static bool Until(Func<bool> done, int frames = 5000)
+        {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int i = 0; i < frames && !done() && clock.ElapsedMilliseconds < 30000; i++)
+            {
+                EngineLoop.Step();
+                if (i % 20 == 19)
+                {
+                    System.Threading.Thread.Sleep(2);
+                }
+            }
+            return done();
+        }
+
+        private static AdvFlowStep Step
+        {
+            get { return AdvFiniteController.main.state.step; }
+        }
+
+        private string Running
+        {
+            get { return model.activeScriptElement != null ? model.activeScriptElement.actionStr : null; }
+        }
+
+        /// <summary>Presses OK on the open prompt.</summary>
+        private void Ok()
+        {
+            Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType<ConfirmView>().Length > 0, 50), "no prompt open");
+            foreach (ConfirmView prompt in UnityEngine.Object.FindObjectsOfType<ConfirmView>())
+            {
+                prompt.Close();
+            }
+        }
+
+        private void Answer(int choice)
+        {
+            // The conversation UI reports the answer chosen: below zero is the correct answer,
+            // from zero the index of a wrong one.
+            context.dispatcher.Dispatch("ANSWER_CHOSEN", choice);
+        }
+
+        /// <summary>
+        /// Engages a goal as arriving at it does (COMMAND_ENGAGE_GOAL); the cast walks to or is
+        /// teleported to its marks.
+        /// </summary>
+        private void Engage(string goalId)
+        {
+            context.dispatcher.Dispatch(AdvEvents.COMMAND_ENGAGE_GOAL, model.getGoalByID(goalId));
+            Assert.True(Until(() => model.activeGoal != null && model.activeGoal.id == goalId), "goal " + goalId + " not engaged");
+        }
+
+        [Fact]
+        public void SampleAdventureIsPlayedFromItsSheetToTheEnd()
+        {
+            StartAdventure("adv_sample_play");
+
+            // Load chain: sheet, level bundle and scene, rules check, world set up.
+            Assert.True(Until(() => Step == AdvFlowStep.PLAYING), "world not set up, flow step " + Step);
+            Assert.Equal("adv_sample", model.sheet);
+            Assert.Equal("adv_sample_play", model.id);
+            Assert.Equal(new[] { "meet_guide", "market" }, model.goals.Select(g => g.id).ToArray());
+            Assert.Equal(new[] { "prompt", "input_choice", "prompt", "input_wordscramble" },
+                         model.getGoalByID("meet_guide").scriptElements.Select(e => e.actionStr).ToArray());
+            Assert.Equal("AdvSampleLevel", model.configValues.level_name);
+            Assert.NotNull(GameObject.FindGameObjectWithTag(Tags.LevelSetup));
+            Assert.Equal("meet_guide", model.currentGoal.id);
+            Transform player = model.getActorByID("PLAYER").gameObject.transform;
+            Assert.True(Until(() => player.position == new Vector3(0f, 0f, -1f), 10), "player not on its mark");
+
+            // The first goal, started from its balloon: the player heads for it.
+            context.dispatcher.Dispatch(AdvEvents.COMMAND_START_GOAL, "meet_guide");
+            Assert.True(model.isPlayerMoving);
+            Engage("meet_guide");
+
+            Assert.Equal("prompt", Running);
+            Ok();
+            Assert.True(Until(() => Running == "input_choice", 100));
+            Answer(0);
+            // Wrong: the correction prompt runs and rewinds to the question.
+            Assert.True(Until(() => Running == "prompt", 100));
+            Ok();
+            Assert.True(Until(() => Running == "input_choice", 100));
+            Answer(-1);
+            // Right: the correction is skipped.
+            Assert.True(Until(() => Running == "input_wordscramble", 100));
+            Answer(-1);
+
+            Assert.True(Until(() => model.getGoalByID("meet_guide").isComplete && model.activeGoal == null, 100));
+            Assert.Equal("market", model.currentGoal.id);
+            Assert.Equal("market", model.nextGoal.id);
+
+            // The market is 20 m away: the cast is teleported to its marks.
+            Engage("market");
+            Assert.Equal(new Vector3(20f, 0f, -1f), player.position);
+            Ok();
+            Assert.True(Until(() => Running == "input_sorting", 100));
+            Answer(0);
+            Assert.True(Until(() => Running == "prompt", 100));
+            bool allDone = false;
+            context.dispatcher.AddListener("MODEL_ALL_GOALS_COMPLETED", () => allDone = true);
+            Ok();
+
+            Assert.True(Until(() => allDone, 100));
+            Assert.True(model.complete);
+            Assert.Equal(AdvFlowStep.COMPLETE, Step);
+            Assert.Contains(root.GetComponentsInChildren<Transform>(true), t => t.name == ShowEndAdventureUI.POPUP + "(Clone)");
+
+            // Back to the map from the reward popup, the progress kept.
+            bool moduleComplete = false;
+            context.dispatcher.AddListener("MODULE_COMPLETE", () => moduleComplete = true);
+            AdvFiniteController.main.state.CompleteExit(false);
+            Assert.True(moduleComplete);
+            Assert.Equal(2, model.activityState.GetGoalsCompleted());
+        }
+
+        [Fact]
+        public void ConsoleCommandsOfAdvCommandsDriveTheAdventure()
+        {
+            StartAdventure("adv_sample_console");
+            Assert.True(Until(() => Step == AdvFlowStep.PLAYING), "world not set up, flow step " + Step);
+            List<string> log = new List<string>();
+            Application.LogCallback listener = (message, stack, type) => log.Add(message);
+            Application.logMessageReceived += listener;
+            try
+            {
+                // goal: places the cast and starts the goal.
+                ShellExecuter.Instance.Execute("goal meet_guide");
+                Assert.Equal("meet_guide", model.nextGoal.id);
+                Engage("meet_guide");
+
+                ShellExecuter.Instance.Execute("show_goal_id");
+                Assert.Contains("Goal: meet_guide, script element 1/4 (prompt)", log);
+
+                // skip_current_script_element: the prompt is skipped, the question runs.
+                ShellExecuter.Instance.Execute("skip_current_script_element");
+                Assert.True(Until(() => Running == "input_choice", 100));
+
+                // skip_current_goal: the goal completes and the next one starts.
+                ShellExecuter.Instance.Execute("skip_current_goal");
+                Assert.True(Until(() => model.activeGoal == null, 100));
+                Assert.True(model.getGoalByID("meet_guide").isComplete);
+                Assert.Equal("market", model.nextGoal.id);
+
+                // quit_adventure true: quits and asks the map to start the adventure again.
+                bool moduleComplete = false;
+                context.dispatcher.AddListener("MODULE_COMPLETE", () => moduleComplete = true);
+                ShellExecuter.Instance.Execute("quit_adventure true");
+                Assert.True(Until(() => moduleComplete, 10));
+                Assert.True(model.dataProvider.Get<bool>("this.runtime.reset_on_start"));
+            }
+            finally
+            {
+                Application.logMessageReceived -= listener;
+            }
+        }
+
+        [Fact]
+        public void TestHarnessBuildsTheSampleAdventureInCode()
+        {
+            StartAdventure("adv_sample_harness", true);
+            // The harness scene's local avatars.
+            root.AddComponent<AdventureTestLocalAvatars>().avatarTextFile = Resources.Load<TextAsset>("AdventureTestAvatars");
+            AdventureTestLocalAvatars.localAvatars = root.GetComponent<AdventureTestLocalAvatars>().avatarTextFile;
+
+            EngineLoop.Step();
+
+            Assert.Equal(AdvStartCommand.TEST_ACTIVITY, model.id);
+            Assert.Equal(new[] { "first_convo", "second" }, model.goals.Select(g => g.id).ToArray());
+            Assert.Equal("first_convo", model.firstGoal.id);
+            Assert.Equal("PLAYER", model.playerActorId);
+            Assert.Equal(new[] { "PLAYER", "COMPANION", "PERSON1" }, model.actors.Select(a => a.id).ToArray());
+            Assert.Equal(new[] { "play_animation", "prompt", "navigate", "navigate" },
+                         model.getGoalByID("first_convo").scriptElements.Select(e => e.actionStr).ToArray());
+            Assert.IsType<ScriptActionPrompt>(model.getGoalByID("second").scriptElements[0].action);
+            Assert.True(model.configValues.use_native_goals);
+            Assert.Equal(30f, model.configValues.avatar_run_distance);
+            // The load chain has started: its local avatar bundle is being read.
+            Assert.True(model.loadingSequenceStarted);
+            Assert.Equal(AdvFlowStep.LOADING, Step);
+        }
+    }
+}
