@@ -77,27 +77,43 @@ namespace Player
         }
 
         /// <summary>
-        /// An adventure actor with the parts of the avatar prefab that the adventure drives: body,
-        /// animator, lip-sync, and the movement controllers ActorView switches between.
+        /// Gives an actor's body the parts of the avatar prefab (Resources ActorPrefab) that the
+        /// adventure drives and it lacks: body, animator, lip-sync, and the movement controllers
+        /// ActorView switches between.
+        /// </summary>
+        public static GameObject EquipActor(GameObject actor)
+        {
+            Part<Rigidbody>(actor);
+            Part<CapsuleCollider>(actor);
+            Part<Animator>(actor);
+            Part<UnityEngine.AI.NavMeshAgent>(actor);
+            Part<HideSkinnedMeshes>(actor);
+            Part<RogoDigital.Lipsync.LipSync>(actor);
+            Part<ActorMovement>(actor);
+            Part<ActorAnimation>(actor);
+            Part<ActorControllerCrossbar>(actor);
+            Part<NavHybrid>(actor);
+            Part<NavMoveToFinalPosition>(actor);
+            Part<EngagedInPlace>(actor);
+            Part<MovementDisabled>(actor);
+            Part<NavFollow>(actor);
+            return actor;
+        }
+
+        /// <summary>
+        /// A new actor body with the avatar prefab's parts (see EquipActor).
         /// </summary>
         public static GameObject BuildActor(string name)
         {
-            GameObject actor = new GameObject(name);
-            actor.AddComponent<Rigidbody>();
-            actor.AddComponent<CapsuleCollider>();
-            actor.AddComponent<Animator>();
-            actor.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            actor.AddComponent<HideSkinnedMeshes>();
-            actor.AddComponent<RogoDigital.Lipsync.LipSync>();
-            actor.AddComponent<ActorMovement>();
-            actor.AddComponent<ActorAnimation>();
-            actor.AddComponent<ActorControllerCrossbar>();
-            actor.AddComponent<NavHybrid>();
-            actor.AddComponent<NavMoveToFinalPosition>();
-            actor.AddComponent<EngagedInPlace>();
-            actor.AddComponent<MovementDisabled>();
-            actor.AddComponent<NavFollow>();
-            return actor;
+            return EquipActor(new GameObject(name));
+        }
+
+        private static void Part<T>(GameObject actor) where T : Component
+        {
+            if (actor.GetComponent<T>() == null)
+            {
+                actor.AddComponent<T>();
+            }
         }
 
         private static GameObject Child(GameObject parent, string name)

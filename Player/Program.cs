@@ -47,6 +47,7 @@ namespace Player
                     lines.TryDequeue(out line);
                 }
                 EngineLoop.Step();
+                Scenes.ReleaseKeys();
                 // Lines wait for the console to be there; at the end of input a few seconds run
                 // for what they started (or for a console that never comes).
                 if (endOfInput)

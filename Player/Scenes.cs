@@ -59,6 +59,17 @@ namespace Player
         /// </summary>
         public static bool Type(string line)
         {
+            // "!Space Return" presses keys for one frame: the keyboard, for what reads Input.
+            if (line.StartsWith("!"))
+            {
+                foreach (string key in line.Substring(1).Split(' ', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    KeyCode code = (KeyCode)Enum.Parse(typeof(KeyCode), key, true);
+                    Input.PressKey(code);
+                    pressed.Add(code);
+                }
+                return true;
+            }
             ConsoleView console = (ConsoleView)UnityEngine.Object.FindObjectOfType(typeof(ConsoleView));
             if (console == null || console.input == null || !console.registeredWithContext || ShellExecuter.Instance.console == null)
             {
@@ -67,6 +78,18 @@ namespace Player
             console.input.value = line;
             console.input.Submit();
             return true;
+        }
+
+        private static readonly System.Collections.Generic.List<KeyCode> pressed = new System.Collections.Generic.List<KeyCode>();
+
+        /// <summary>Lets go of the keys pressed by a typed line, after the frame that saw them.</summary>
+        public static void ReleaseKeys()
+        {
+            foreach (KeyCode key in pressed)
+            {
+                Input.ReleaseKey(key);
+            }
+            pressed.Clear();
         }
 
         private static GameObject Root<T>(string name) where T : Component

@@ -73,22 +73,25 @@ namespace Tests
             reward.transform.parent = root.transform;
             popups.RegisterPrefab(ShowEndAdventureUI.POPUP, reward);
 
-            // The actors' bodies, as the avatar download gives them, once the sheet names them.
-            context.dispatcher.AddListener("MODEL_DATA_SHEET_CHANGED", () =>
+            // The actors' bodies: the avatars loaded (AvatarData, preloaded by the first-time
+            // menu) if any, else new ones, with the avatar prefab's parts, which the Resources
+            // stand-in cannot give.
+            AdventureTestLocalAvatars.localAvatars = null;
+            context.dispatcher.AddListener(EventManager.LEVEL_LOAD_COMPLETE, () =>
             {
-                foreach (ActorVO actor in model.actors.Where(a => a.gameObject == null))
+                foreach (ActorVO actor in model.actors)
                 {
-                    GameObject body = Player.AdventureScene.BuildActor(actor.id);
-                    body.transform.parent = root.transform;
-                    actor.gameObject = actor.maleObject = actor.femaleObject = body;
+                    if (actor.gameObject == null)
+                    {
+                        actor.gameObject = actor.maleObject = actor.femaleObject = new GameObject(actor.id);
+                        actor.gameObject.transform.parent = root.transform;
+                    }
+                    Player.AdventureScene.EquipActor(actor.maleObject);
+                    Player.AdventureScene.EquipActor(actor.femaleObject);
                 }
             });
         }
 
-        /// <summary>
-        /// Steps frames until done, at most the given frames and 30 s: downloads finish on the
-        /// loader's threads, so the frames also leave them time.
-        /// </summary>
         private static bool Until(Func<bool> done, int frames = 5000)
         {
             System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
@@ -231,6 +234,12 @@ namespace Tests
                 Assert.True(Until(() => model.activeGoal == null, 100));
                 Assert.True(model.getGoalByID("meet_guide").isComplete);
                 Assert.Equal("market", model.nextGoal.id);
+
+                // adv_fail: the adventure ends failed, its goals not all done; the reward popup
+                // opens.
+                ShellExecuter.Instance.Execute("adv_fail");
+                Assert.Contains("Adventure adv_sample_console failed: 1 conversations", log);
+                Assert.Contains(root.GetComponentsInChildren<Transform>(true), t => t.name == ShowEndAdventureUI.POPUP + "(Clone)");
 
                 // quit_adventure true: quits and asks the map to start the adventure again.
                 bool moduleComplete = false;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
@@ -19,7 +20,9 @@ using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Common.Views;
+using VIEW.RENRODEX.ACC;
 using VIEW.RENRODEX.Jug.Quest;
+using VIEW.Viewboards;
 using VIEW.RENRODEX.Tutorial;
 using Xunit;
 
@@ -46,6 +49,7 @@ namespace Tests
         public void Dispose()
         {
             FB.SetTestAccount(null, null, null);
+            ForgetAvatars();
             Application.logMessageReceived -= OnLog;
             EngineLoop.Reset(null, true);
             Context.firstContext = null;
@@ -200,6 +204,175 @@ namespace Tests
             Assert.False(markers.statusNew.activeSelf);
         }
 
+        // ---- the adventure's world: viewboards and camera modes ---------------------------------------
+
+        // The launch sheet as the map holds it: the activity and the sample adventure sheet it plays.
+        private const string WorldLaunch = @"{
+            ""activities"": [ { ""id"": ""ID"", ""name"": ""Sample adventure"" } ],
+            ""adventure_activities"": [ { ""id"": ""ID"", ""json_data_sheet"": ""adv_sample"" } ],
+            ""skill_level"": [ { ""id"": ""beginner"", ""objectives"": """" } ] }";
+
+        /// <summary>
+        /// The sample adventure played in the Adventure scene up to its world set up
+        /// (SetupWorldCommand), its level dressed with what a level of the game carries: the
+        /// camera rig prefab, the object tagged GameController with the viewboard materials, and
+        /// a viewboard; screens adds a Screens row (id, pipe-separated media) to the sheet's data.
+        /// </summary>
+        private AdvContext StartAdventureWorld(string activity, ScreenDataVO screen)
+        {
+            Player.Scenes.Prepare();
+            Player.Scenes.RegisterAll();
+            EngineLoop.RegisterScene(Player.AdventureScene.SAMPLE_LEVEL, () =>
+            {
+                Player.AdventureScene.BuildSampleLevel();
+                LevelSetup setup = ((GameObject)GameObject.FindGameObjectWithTag(Tags.LevelSetup)).GetComponent<LevelSetup>();
+                GameObject rig = Resources.Load<GameObject>("CameraRig");
+                rig.AddComponent<CamControl>();
+                rig.AddComponent<OrbitalCam>();
+                rig.AddComponent<CollisionPrevention>();
+                rig.AddComponent<FaceCam>();
+                rig.AddComponent<FollowCam>();
+                rig.AddComponent<FirstPersonCam>();
+                rig.AddComponent<SimpleCam>();
+                rig.AddComponent<StationaryCam>();
+                setup.cameraPrefab = rig;
+
+                GameObject controller = new GameObject("GameController");
+                controller.tag = "GameController";
+                ViewboardMaterials materials = controller.AddComponent<ViewboardMaterials>();
+                materials.downloading = new Material(Shader.Find("VIEW/Viewboard/Downloading"));
+                materials.error = new Material(Shader.Find("VIEW/Viewboard/Error"));
+                if (screen != null)
+                {
+                    GameObject board = new GameObject(ArtLabels.Viewboard + ":" + screen.id);
+                    board.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+                    board.AddComponent<BoxCollider>();
+                    ArtCodeContract contract = board.AddComponent<ArtCodeContract>();
+                    contract.label = ArtLabels.Viewboard;
+                    contract.id = screen.id;
+                }
+            });
+
+            EngineLoop.LoadScene("Adventure");
+            GameObject adventure = ((AdvRoot)UnityEngine.Object.FindObjectOfType(typeof(AdvRoot))).gameObject;
+            AdvContext adv = (AdvContext)adventure.GetComponent<AdvRoot>().context;
+            IAdvModel model = adv.injectionBinder.GetInstance<IAdvModel>();
+            adv.injectionBinder.GetInstance<IObjectivesModel>().OverrideJSON(WorldLaunch.Replace("ID", activity));
+            adv.injectionBinder.GetInstance<IMiniGameDataModel>().activity = activity;
+            adv.dispatcher.AddListener("MODEL_DATA_SHEET_CHANGED", () =>
+            {
+                if (screen != null)
+                {
+                    screen.ResolveData();
+                    model.screens.Add(screen);
+                }
+            });
+            // The actors' bodies (as the Adventure tests give them), with the avatar prefab's parts.
+            AdventureTestLocalAvatars.localAvatars = null;
+            adv.dispatcher.AddListener(EventManager.LEVEL_LOAD_COMPLETE, () =>
+            {
+                foreach (ActorVO actor in model.actors)
+                {
+                    if (actor.gameObject == null)
+                    {
+                        actor.gameObject = actor.maleObject = actor.femaleObject = new GameObject(actor.id);
+                        actor.gameObject.transform.parent = adventure.transform;
+                    }
+                    Player.AdventureScene.EquipActor(actor.maleObject);
+                    Player.AdventureScene.EquipActor(actor.femaleObject);
+                }
+            });
+            bool up = EngineLoop.RunUntil(() => AdvFiniteController.main != null && AdvFiniteController.main.state.step == AdvFlowStep.PLAYING, 3000);
+            Assert.True(up, "world not set up: " + string.Join(" | ", log.Where(l => !l.StartsWith("Log:")).Take(10)));
+            return adv;
+        }
+
+        /// <summary>
+        /// The sheet's screen becomes a channel of its media (one decoder per URL); the viewboard
+        /// in the level is tuned to it by the first tap and shows the image once downloaded; a
+        /// tap on an image goes to the next item, and past the last back to the first.
+        /// </summary>
+        [Fact]
+        public void ViewboardIsTunedToItsScreenChannelAndTapsGoToTheNextItem()
+        {
+            // A 1x1 PNG, twice, in the game's content as media.
+            byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
+            string first = Path.Combine(root, "first.png");
+            string second = Path.Combine(root, "second.png");
+            File.WriteAllBytes(first, png);
+            File.WriteAllBytes(second, png);
+            string id = "tv_" + Guid.NewGuid().ToString("N");
+            ScreenDataVO screen = new ScreenDataVO { id = id, media = new Uri(first).AbsoluteUri + "|" + new Uri(second).AbsoluteUri };
+            StartAdventureWorld("adv_viewboard_" + id, screen);
+
+            Channel channel = ChannelGuide.Instance.GetChannel(id);
+            Assert.NotNull(channel);
+            IDecoder firstImage = channel.decoder;
+            Assert.Equal("Streaming Image", firstImage.material.name);
+
+            GameObject board = GameObject.Find(ArtLabels.Viewboard + ":" + id);
+            Assert.NotNull(board.GetComponent<ViewboardView>());
+            Renderer renderer = board.GetComponent<Renderer>();
+            Assert.Equal("Standard", renderer.sharedMaterials[0].shader.name);
+
+            // The first tap tunes the board: it shows the channel's image, once downloaded.
+            board.SendMessage("OnClicked");
+            Assert.Same(firstImage.material, renderer.sharedMaterials[0]);
+            Assert.True(EngineLoop.RunUntil(() => firstImage.material.mainTexture != null, 300), "image not shown");
+            Assert.Equal("Unlit/Texture", firstImage.material.shader.name);
+
+            // An image takes no click itself: the tap goes to the next item, then back round.
+            board.SendMessage("OnClicked");
+            Assert.NotSame(firstImage, channel.decoder);
+            Assert.Same(channel.decoder.material, renderer.sharedMaterials[0]);
+            board.SendMessage("OnClicked");
+            Assert.Same(firstImage, channel.decoder);
+            Assert.Same(firstImage.material, renderer.sharedMaterials[0]);
+        }
+
+        /// <summary>
+        /// The adventure's camera rig (SetupWorldCommand's copy of the level's camera prefab):
+        /// engaging a goal points the face camera at the speaker, a focus request switches to the
+        /// asked mode, leaving the goal returns to the orbit camera with collision prevention,
+        /// and left idle the camera reports UI_IDLE.
+        /// </summary>
+        [Fact]
+        public void CameraSwitchesModesAsTheAdventureEngagesFocusesAndLeavesGoals()
+        {
+            AdvContext adv = StartAdventureWorld("adv_camera_" + Guid.NewGuid().ToString("N"), null);
+            IAdvModel model = adv.injectionBinder.GetInstance<IAdvModel>();
+            CamControl cam = (CamControl)UnityEngine.Object.FindObjectOfType(typeof(CamControl));
+            Assert.NotNull(cam.GetComponent<CamView>());
+            Type[] modes = { typeof(OrbitalCam), typeof(CollisionPrevention), typeof(FaceCam), typeof(FollowCam),
+                             typeof(FirstPersonCam), typeof(SimpleCam), typeof(StationaryCam) };
+            Func<Behaviour[]> enabled = () => cam.GetComponents<Behaviour>()
+                .Where(b => b.enabled && modes.Contains(b.GetType())).ToArray();
+
+            // Engaged: the guide speaks the first line, the face camera on her.
+            adv.dispatcher.Dispatch(AdvEvents.COMMAND_ENGAGE_GOAL, model.getGoalByID("meet_guide"));
+            Assert.True(EngineLoop.RunUntil(() => model.activeGoal != null, 600), "goal not engaged");
+            Assert.Equal("GUIDE", cam.actor.id);
+            Assert.IsType<FaceCam>(Assert.Single(enabled()));
+
+            // A focus request (the focus action) follows the player.
+            adv.dispatcher.Dispatch(ControllerEvent.CHANGE_FOCUS, new FocusParams { actor = model.getActorByID("PLAYER"), camType = CamType.FOLLOW });
+            Assert.Equal("PLAYER", cam.actor.id);
+            Assert.IsType<FollowCam>(Assert.Single(enabled()));
+
+            // Leaving the goal (the leave button): the orbit camera, with collision prevention.
+            adv.dispatcher.Dispatch("COMMAND_DISENGAGE_GOAL");
+            EngineLoop.Step();
+            Assert.Null(model.activeGoal);
+            Assert.Equal(new[] { typeof(CollisionPrevention), typeof(OrbitalCam) },
+                         enabled().Select(b => b.GetType()).OrderBy(t => t.Name).ToArray());
+
+            // Eight seconds with nothing going on: UI_IDLE, once.
+            int idle = 0;
+            adv.crossContextDispatcher.AddListener("UI_IDLE", () => idle++);
+            EngineLoop.RunFrames((int)(9 / EngineLoop.FixedDeltaTime));
+            Assert.Equal(1, idle);
+        }
+
         // ---- friends leaderboard ---------------------------------------------------------------------
 
         /// <summary>The leaderboard of the adventure confirm popup: a grid of friend rows and the
@@ -303,6 +476,117 @@ namespace Tests
             Dictionary<string, AttributeValue> mine = Assert.Single(got.Response.Responses["users_by_item"]);
             Assert.Equal("3", mine["score"].N);
             Assert.Equal("85", mine["perc"].N);
+        }
+
+        // ---- avatar appearance -------------------------------------------------------------------------
+
+        /// <summary>Art for a model the avatar bundle gave: skinned meshes with one material, and a bone.</summary>
+        private static void GiveModelArt(GameObject model, params string[] meshes)
+        {
+            foreach (string mesh in meshes)
+            {
+                GameObject part = Resources.Load<GameObject>("AvatarArt/" + mesh);
+                part.AddComponent<SkinnedMeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+                part.transform.parent = model.transform;
+            }
+            Resources.Load<GameObject>("AvatarArt/" + model.name + "_head").transform.parent = model.transform;
+        }
+
+        /// <summary>
+        /// AvatarData is process-wide: its models die with the test's objects, so it is put back
+        /// to not preloaded for the tests that follow.
+        /// </summary>
+        private static void ForgetAvatars()
+        {
+            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+            typeof(AvatarData).GetProperty("Ready", flags).SetValue(AvatarData.Instance, false);
+            ((Dictionary<string, GameObject>)typeof(AvatarData).GetField("models", flags).GetValue(AvatarData.Instance)).Clear();
+            typeof(AvatarData).GetField("OnReady", flags).SetValue(AvatarData.Instance, null);
+        }
+
+        private static Color MeshColor(GameObject avatar, string mesh)
+        {
+            foreach (SkinnedMeshRenderer renderer in avatar.GetComponentsInChildren<SkinnedMeshRenderer>(true))
+            {
+                if (renderer.name == mesh)
+                {
+                    return renderer.sharedMaterials[0].color;
+                }
+            }
+            throw new KeyNotFoundException(mesh);
+        }
+
+        private static bool MeshShown(GameObject avatar, string mesh)
+        {
+            foreach (Transform t in avatar.GetComponentsInChildren<Transform>(true))
+            {
+                if (t.name == mesh)
+                {
+                    return t.gameObject.activeInHierarchy;
+                }
+            }
+            throw new KeyNotFoundException(mesh);
+        }
+
+        /// <summary>
+        /// The avatar bundle is preloaded (as the first-time menu does); an actor built from the
+        /// appearance CSV (Resources Generated/avatars) shows its gender's model with the listed
+        /// meshes coloured; the JSON appearance then switches meshes, colours and bone offsets; the
+        /// bone pose is copied onto another skeleton (GetBoneMorphs, ApplyBoneMorphs).
+        /// </summary>
+        [Fact]
+        public void AvatarAppearanceIsAppliedFromItsCsvAndJson()
+        {
+            Player.Scenes.Prepare();
+            JugTestRoot module = new GameObject("FirstTimeMenu").AddComponent<JugTestRoot>();
+            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = module.transform;
+            JugTestContext context = new JugTestContext(module);
+            module.context = context;
+            AvatarData.Instance.downloadService = context.injectionBinder.GetInstance<IDownloadService>() as DownloadService;
+            AvatarData.Instance.Preload();
+            Assert.True(EngineLoop.RunUntil(() => AvatarData.Instance.Ready, 600));
+            Transform models = GameObject.Find("Avatar Models").transform;
+            GiveModelArt(models.Find("male").gameObject, "body_m", "hair_m", "hat_m");
+            GiveModelArt(models.Find("female").gameObject, "body_f", "hair_f");
+
+            // CSV: the male model only, its body and hair coloured, the hat not listed so hidden.
+            GameObject actor = AvatarData.Instance.CreateAvatar("caucasian_male1");
+            Assert.True(actor.transform.Find("male").gameObject.activeSelf);
+            Assert.False(actor.transform.Find("female").gameObject.activeSelf);
+            Assert.True(MeshShown(actor, "body_m"));
+            Assert.True(MeshShown(actor, "hair_m"));
+            Assert.False(MeshShown(actor, "hat_m"));
+            Assert.Equal(new Color(0xC6 / 255f, 0x86 / 255f, 0x42 / 255f), MeshColor(actor, "body_m"));
+            Assert.Equal(new Color(0x3B / 255f, 0x24 / 255f, 0x17 / 255f), MeshColor(actor, "hair_m"));
+            Assert.NotNull(actor.GetComponent<CapsuleCollider>());
+
+            // JSON: the hat and body listed (the hair not), with colours; the head bone moved up
+            // and scaled.
+            const string json = @"{ ""model"": ""male"",
+                ""meshes"": [ { ""name"": ""body_m"", ""materials"": [ { ""name"": ""skin"", ""shader"": ""Standard"",
+                                ""properties"": [ { ""type"": ""color"", ""name"": ""_Color"", ""values"": [ ""1"", ""0.5"", ""0"", ""1"" ] } ] } ] },
+                              { ""name"": ""hat_m"", ""materials"": [ { ""name"": ""felt"", ""shader"": ""Standard"",
+                                ""properties"": [ { ""type"": ""color"", ""name"": ""_Color"", ""values"": [ ""0"", ""0"", ""1"", ""1"" ] } ] } ] } ],
+                ""bones"": [ { ""name"": ""male_head"", ""transform"": { ""position"": [ ""0"", ""0.1"", ""0"" ], ""rotation"": [ ""0"", ""0"", ""0"" ], ""scale"": [ ""1.2"", ""1.2"", ""1.2"" ] } } ] }";
+            AppearanceJSONParser parser = actor.AddComponent<AppearanceJSONParser>();
+            parser.InitializeAppearance(json);
+            parser.UpdateAppearance();
+            Assert.Equal("male", parser.GetModel());
+            Assert.True(MeshShown(actor, "hat_m"));
+            Assert.False(MeshShown(actor, "hair_m"));
+            Assert.Equal(new Color(1f, 128 / 255f, 0f), MeshColor(actor, "body_m"));
+            Assert.Equal(new Color(0f, 0f, 1f), MeshColor(actor, "hat_m"));
+            Transform head = actor.transform.Find("male/male_head");
+            Assert.Equal(0.1f, head.localPosition.y, 4);
+            Assert.Equal(1.2f, head.localScale.x, 4);
+            Assert.Contains("male_head", parser.onlyBoneJSON);
+
+            // The morphed skeleton's pose, copied onto a second actor.
+            actor.AddComponent<GetBoneMorphs>();
+            GameObject other = AvatarData.Instance.CreateAvatar("caucasian_male1");
+            other.AddComponent<ApplyBoneMorphs>();
+            EngineLoop.RunFrames(2);
+            Assert.Equal(1.2f, other.transform.Find("male/male_head").localScale.x, 4);
         }
 
         /// <summary>
