@@ -3,6 +3,7 @@ using VIEW.RENRODEX.ACC;
 using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Controller;
 using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core;
+using VIEW.RENRODEX.Jug.Common;
 
 namespace Player
 {
@@ -39,6 +40,8 @@ namespace Player
 
             Child(root, "LevelLoadChain").AddComponent<LevelLoadChainView>();
             Child(root, "RulesCheck").AddComponent<RulesCheckView>();
+
+            QuestScene.Build(root.transform);
         }
 
         /// <summary>
@@ -77,27 +80,94 @@ namespace Player
         }
 
         /// <summary>
-        /// Gives an actor's body the parts of the avatar prefab (Resources ActorPrefab) that the
-        /// adventure drives and it lacks: body, animator, lip-sync, and the movement controllers
-        /// ActorView switches between.
+        /// The avatar prefab (Resources ActorPrefab) that AvatarData.CreateAvatar copies and dresses
+        /// with the avatar models: the parts the adventure drives (body, animator, lip-sync, and the
+        /// movement controllers ActorView switches between). Its collider is CreateAvatar's own.
+        /// </summary>
+        public static void FillActorPrefab(GameObject prefab)
+        {
+            Part<Rigidbody>(prefab);
+            Part<Animator>(prefab);
+            Part<UnityEngine.AI.NavMeshAgent>(prefab);
+            Part<HideSkinnedMeshes>(prefab);
+            Part<RogoDigital.Lipsync.LipSync>(prefab);
+            Part<ActorMovement>(prefab);
+            Part<ActorAnimation>(prefab);
+            Part<ActorControllerCrossbar>(prefab);
+            Part<NavHybrid>(prefab);
+            Part<NavMoveToFinalPosition>(prefab);
+            Part<EngagedInPlace>(prefab);
+            Part<MovementDisabled>(prefab);
+            Part<NavFollow>(prefab);
+        }
+
+        /// <summary>
+        /// Gives an actor's body the parts of the avatar prefab (see FillActorPrefab) and a
+        /// collider, as CreateAvatar would.
         /// </summary>
         public static GameObject EquipActor(GameObject actor)
         {
-            Part<Rigidbody>(actor);
             Part<CapsuleCollider>(actor);
-            Part<Animator>(actor);
-            Part<UnityEngine.AI.NavMeshAgent>(actor);
-            Part<HideSkinnedMeshes>(actor);
-            Part<RogoDigital.Lipsync.LipSync>(actor);
-            Part<ActorMovement>(actor);
-            Part<ActorAnimation>(actor);
-            Part<ActorControllerCrossbar>(actor);
-            Part<NavHybrid>(actor);
-            Part<NavMoveToFinalPosition>(actor);
-            Part<EngagedInPlace>(actor);
-            Part<MovementDisabled>(actor);
-            Part<NavFollow>(actor);
+            FillActorPrefab(actor);
             return actor;
+        }
+
+        /// <summary>
+        /// The prompt popup (PopupNames.SubtitlePromptPopup): a confirm window with its message,
+        /// and its OK button, the widget "adv_prompt_ok".
+        /// </summary>
+        public static void FillPromptPopup(GameObject prefab)
+        {
+            ConfirmView view = prefab.AddComponent<ConfirmView>();
+            view.message = Child(prefab, "Message").AddComponent<UILabel>();
+            // Under its own holder, which hideButton hides.
+            view.confirmButton = Button(Child(prefab, "Buttons"), "adv_prompt_ok");
+            view.buttonLabel = Child(view.confirmButton.gameObject, "Label").AddComponent<UILabel>();
+        }
+
+        /// <summary>
+        /// The reward popup (ShowEndAdventureUI.POPUP): the run's counts, accuracy and time, stars
+        /// and trophies, and its buttons, the widgets "adv_reward_replay" and "adv_reward_map"
+        /// (it also returns to the map by itself after its lifetime).
+        /// </summary>
+        public static void FillRewardPopup(GameObject prefab)
+        {
+            AdventureRewardPopupView view = prefab.AddComponent<AdventureRewardPopupView>();
+            view.newWordsNumLabel = Child(prefab, "NewWords").AddComponent<UILabel>();
+            view.conversationsNumLabel = Child(prefab, "Conversations").AddComponent<UILabel>();
+            view.accuracySection = Child(prefab, "Accuracy");
+            view.accuracyLabel = Child(view.accuracySection, "Label").AddComponent<UILabel>();
+            view.accuracyStar1 = Child(view.accuracySection, "Star1").AddComponent<UISprite>();
+            view.accuracyStar2 = Child(view.accuracySection, "Star2").AddComponent<UISprite>();
+            view.accuracyStar3 = Child(view.accuracySection, "Star3").AddComponent<UISprite>();
+            view.speedSection = Child(prefab, "Speed");
+            view.elapsedTimeLabel = Child(view.speedSection, "Label").AddComponent<UILabel>();
+            view.speedStar1 = Child(view.speedSection, "Star1").AddComponent<UISprite>();
+            view.speedStar2 = Child(view.speedSection, "Star2").AddComponent<UISprite>();
+            view.speedStar3 = Child(view.speedSection, "Star3").AddComponent<UISprite>();
+            view.trophySection = Child(prefab, "Trophy");
+            view.trophyBronze = Child(view.trophySection, "Bronze").AddComponent<UISprite>();
+            view.trophySilver = Child(view.trophySection, "Silver").AddComponent<UISprite>();
+            view.trophyGold = Child(view.trophySection, "Gold").AddComponent<UISprite>();
+            view.modsSection = Child(prefab, "Mods");
+            view.newlyLearnedSection = Child(prefab, "NewlyLearned");
+            view.replayButtonSection = Child(prefab, "Replay");
+            view.replayActivityButton = Button(view.replayButtonSection, "adv_reward_replay");
+            view.returnToMapButtonSection = Child(prefab, "Return");
+            view.returnToMapButton = Button(view.returnToMapButtonSection, "adv_reward_map");
+            view.tutorialReturnButtonSection = Child(prefab, "TutorialReturn");
+            view.tutorialReturnToMapButton = Button(view.tutorialReturnButtonSection, "adv_reward_tutorial_map");
+            view.icon = Child(prefab, "Icon").AddComponent<UITexture>();
+            view.otherTweenReference = new TweenReferences[0];
+        }
+
+        /// <summary>A clickable widget registered under its tool name (press NAME).</summary>
+        private static UIButton Button(GameObject parent, string tool)
+        {
+            GameObject go = Child(parent, "Button?tool=" + tool);
+            go.AddComponent<UISprite>();
+            go.AddComponent<BoxCollider>();
+            return go.AddComponent<UIButton>();
         }
 
         /// <summary>

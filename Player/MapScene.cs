@@ -1,5 +1,7 @@
 using UnityEngine;
 using VIEW.RENRODEX.Common;
+using VIEW.RENRODEX.Common.Views;
+using VIEW.RENRODEX.Jug.Common.Views;
 using VIEW.RENRODEX.Jug.Map;
 
 namespace Player
@@ -8,8 +10,8 @@ namespace Player
     /// The Map scene: its root (MapRoot) with a UI root for its popups, the camera that focuses on
     /// buttons (MapCamView, MapFocusOnAdventure), the skill relay, and the map holder (MapDexView)
     /// whose map prefab has one path of three buttons per objective, a root button, and next/prev
-    /// buttons. The confirmation popup (MapStartCommand.CONFIRM_POPUP) is the asset of that name,
-    /// filled here as the editor fills a prefab.
+    /// buttons. The confirmation popup (MapStartCommand.CONFIRM_POPUP) is the Resources prefab of
+    /// that name, filled by FillConfirmWindow (registered in Scenes) as the editor fills a prefab.
     /// </summary>
     public static class MapScene
     {
@@ -19,6 +21,8 @@ namespace Player
         public static void Build()
         {
             GameObject root = new GameObject("Map");
+            // Kept through the adventure level's Single load, to come back to.
+            root.AddComponent<Preserve>();
             root.AddComponent<MapRoot>();
 
             GameObject ui = Child(root, "UI Root");
@@ -42,8 +46,6 @@ namespace Player
             MapDexView dexView = dex.AddComponent<MapDexView>();
             dexView.maps = new GameObject[] { template };
             focus.map = dex;
-
-            FillConfirmWindow(Resources.Load(MapStartCommand.CONFIRM_POPUP) as GameObject);
         }
 
         /// <summary>
@@ -122,7 +124,8 @@ namespace Player
             view.progressDisplay = Child(main, "Progress");
             view.progress = Child(view.progressDisplay, "Label").AddComponent<UILabel>();
             GameObject play = Child(main, "PlayButtons");
-            view.playButton = ClickTarget(play, "Play");
+            // Registered as the go_now widget (Autobot's script presses it; `press go_now`).
+            view.playButton = ClickTarget(play, "Play?tool=go_now");
             view.Mods = Child(main, "Mods");
             view.TimeoutDisplay = Child(main, "Timeout");
             view.replayClock = Child(view.TimeoutDisplay, "Clock").AddComponent<UILabel>();
@@ -142,6 +145,16 @@ namespace Player
             word.AddComponent<UIButton>();
             word.AddComponent<BoxCollider>();
             view.vocabLabel = word;
+
+            // The friends' leaderboard of the adventure (MapConfirmMediator loads it): a grid of
+            // friend rows, with the Facebook connect and invite buttons.
+            GameObject board = Child(main, "LeaderBoard");
+            board.AddComponent<UIGrid>();
+            LeaderBoardView leaderBoard = board.AddComponent<LeaderBoardView>();
+            leaderBoard.prefab = Resources.Load(MapStartCommand.CONFIRM_POPUP + "Friend") as GameObject;
+            leaderBoard.prefab.AddComponent<UIDataProviderParent>();
+            leaderBoard.fbConnectButton = Child(board, "Connect");
+            leaderBoard.fbInviteButton = Child(board, "Invite");
         }
 
         /// <summary>

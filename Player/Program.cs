@@ -20,6 +20,7 @@ namespace Player
         {
             Scenes.Prepare();
             Scenes.RegisterAll();
+            SpeechServerSetting.Apply();
 
             ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
             bool endOfInput = false;

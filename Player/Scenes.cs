@@ -8,8 +8,9 @@ namespace Player
 {
     /// <summary>
     /// What the engine holds of the game's scenes: each scene name the code loads, as the code
-    /// that creates the scene's root object with its root component. Shared by the player and
-    /// the tests.
+    /// that creates the scene's root object with its root component (and the prefabs with parts
+    /// that the code loads from Resources, as the code that gives them their parts). Shared by
+    /// the player and the tests.
     /// </summary>
     public static class Scenes
     {
@@ -31,6 +32,9 @@ namespace Player
             EngineLoop.RegisterScene("Loader", () =>
             {
                 GameObject loader = Root<LoaderRoot>("Loader");
+                // The shell is kept through a level's Single load (Adventure, Pronunciation), as
+                // Preserve on its root keeps it.
+                loader.AddComponent<Preserve>();
                 // Chooses the remote save strategy, which the start waits for.
                 loader.AddComponent<PersistenceInit>();
                 // The UI root that popups hang under, with the developer console, under the
@@ -49,8 +53,17 @@ namespace Player
             EngineLoop.RegisterScene("Empty", () => { });
             EngineLoop.RegisterScene("Adventure", AdventureScene.Build);
             EngineLoop.RegisterScene(AdventureScene.SAMPLE_LEVEL, AdventureScene.BuildSampleLevel);
-            // Not registered until their root compiles: QA_UI (QAUIRoot), FirstTimeMenu (FTMRoot),
-            // Manager (ManagerRoot), Pronunciation (PronunciationRoot).
+            EngineLoop.RegisterScene("QA_UI", ModuleScenes.QAUI);
+            EngineLoop.RegisterScene("FirstTimeMenu", ModuleScenes.FirstTimeMenu);
+            EngineLoop.RegisterScene("Manager", ModuleScenes.Manager);
+            EngineLoop.RegisterScene("Template", ModuleScenes.Template);
+            EngineLoop.RegisterScene("Pronunciation", PronunciationScene.Build);
+
+            // The prefabs the code loads from Resources that carry parts.
+            Resources.Register("ActorPrefab", AdventureScene.FillActorPrefab);
+            Resources.Register(VIEW.RENRODEX.Jug.Adv.PopupNames.SubtitlePromptPopup, AdventureScene.FillPromptPopup);
+            Resources.Register(VIEW.RENRODEX.Jug.Adv.ShowEndAdventureUI.POPUP, AdventureScene.FillRewardPopup);
+            Resources.Register(VIEW.RENRODEX.Jug.Map.MapStartCommand.CONFIRM_POPUP, MapScene.FillConfirmWindow);
         }
 
         /// <summary>

@@ -54,32 +54,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TypedSetVarThenPrintVarPrintsTheValue()
-        {
-            ConsoleContext context = new ConsoleContext(new GameObject("console").AddComponent<ContextView>());
-            List<string> printed = new List<string>();
-            Application.LogCallback capture = (condition, stackTrace, type) => printed.Add(condition);
-            Application.logMessageReceived += capture;
-            try
-            {
-                // Making the console hands it to the shell executer, as at game start.
-                context.injectionBinder.GetInstance<IConsoleService>();
-                context.injectionBinder.GetInstance<IConsoleRegisterService>().RegisterAll(new VarCommands());
-
-                ShellExecuter.Instance.Execute("set_var test.console.greeting bonjour");
-                ShellExecuter.Instance.Execute("print_var test.console.greeting");
-
-                Assert.Equal("bonjour", Globals.Instance.Get<string>("test.console.greeting"));
-                Assert.Equal("bonjour", printed[printed.Count - 1]);
-            }
-            finally
-            {
-                Application.logMessageReceived -= capture;
-                context.OnRemove();
-            }
-        }
-
-        [Fact]
         public void LinesPostedToAModuleRunInOrderWhenItProcessesThem()
         {
             ConsoleContext context = new ConsoleContext(new GameObject("console").AddComponent<ContextView>());

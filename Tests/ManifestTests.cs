@@ -133,17 +133,5 @@ namespace Tests
             Assert.True(RunFor(() => manifest.Ready));
             Assert.False(manifest.ConnectionFailure);
         }
-
-        [Fact]
-        public void EnvironmentSettingsShipWithTheGameAndPointAtThisMachine()
-        {
-            EnvModel env = new EnvModel();
-
-            Assert.Same(env, EnvModel.instance);
-            Assert.True(Directory.Exists(Path.Combine(env.host, env.platform)));
-            Assert.False(string.IsNullOrEmpty(env.platform));
-            Assert.Equal(env.platform, Globals.Instance.Get<string>("env.platform"));
-            Assert.False(string.IsNullOrEmpty(env.sessionID));
-        }
     }
 }

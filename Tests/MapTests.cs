@@ -81,13 +81,6 @@ namespace Tests
             string[] sheets = { "launch", "strings", "config" };
             string json = Get<IPatchesService>().Patch(sheets.Select(s => File.ReadAllText(Path.Combine(config, s))).ToArray(), sheets);
             Get<IObjectivesModel>().OverrideJSON(json);
-            // Nothing fills the config service from the sheet's config table yet (Jug.Common): the
-            // test does what that load would do.
-            IConfigDataService configData = Get<IConfigDataService>();
-            foreach (string id in Globals.Instance.Get<HashSet<string>>("sheet.config"))
-            {
-                configData.Add(id, Globals.Instance.Get<string>("sheet.config." + id + ".value"));
-            }
             Assert.True(EngineLoop.RunUntil(() => Button("adv_1") != null, 30), string.Join("\n", log));
         }
 

@@ -56,6 +56,21 @@ namespace Tests
             Directory.Delete(root, true);
         }
 
+        /// <summary>
+        /// Steps frames until the condition holds, for up to 20 s: downloads finish on other
+        /// threads, so the frames also leave them time.
+        /// </summary>
+        private static bool Until(Func<bool> condition)
+        {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && clock.Elapsed.TotalSeconds < 20)
+            {
+                EngineLoop.Step();
+                System.Threading.Thread.Sleep(1);
+            }
+            return condition();
+        }
+
         private void OnLog(string condition, string stackTrace, LogType type)
         {
             lock (log)
@@ -282,27 +297,34 @@ namespace Tests
                     Player.AdventureScene.EquipActor(actor.femaleObject);
                 }
             });
-            bool up = EngineLoop.RunUntil(() => AdvFiniteController.main != null && AdvFiniteController.main.state.step == AdvFlowStep.PLAYING, 3000);
+            bool up = Until(() => AdvFiniteController.main != null && AdvFiniteController.main.state.step == AdvFlowStep.PLAYING);
             Assert.True(up, "world not set up: " + string.Join(" | ", log.Where(l => !l.StartsWith("Log:")).Take(10)));
             return adv;
         }
 
         /// <summary>
-        /// The sheet's screen becomes a channel of its media (one decoder per URL); the viewboard
-        /// in the level is tuned to it by the first tap and shows the image once downloaded; a
-        /// tap on an image goes to the next item, and past the last back to the first.
+        /// The sheet's screen becomes a channel of its media (one decoder per URL: images and a
+        /// movie); the viewboard in the level is tuned to it by the first tap and shows the image
+        /// once downloaded; a tap on an image goes to the next item; on the movie, which plays once
+        /// downloaded (its sound on a speaker), a tap pauses and the next plays again.
         /// </summary>
         [Fact]
-        public void ViewboardIsTunedToItsScreenChannelAndTapsGoToTheNextItem()
+        public void ViewboardIsTunedToItsScreenChannelAndTapsGoToTheNextItemOrPlayAndPause()
         {
-            // A 1x1 PNG, twice, in the game's content as media.
+            // A 1x1 PNG, twice, and a movie file, in the game's content as media.
             byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
             string first = Path.Combine(root, "first.png");
             string second = Path.Combine(root, "second.png");
+            string movie = Path.Combine(root, "clip.ogv");
             File.WriteAllBytes(first, png);
             File.WriteAllBytes(second, png);
+            File.WriteAllBytes(movie, new byte[32000]);
             string id = "tv_" + Guid.NewGuid().ToString("N");
-            ScreenDataVO screen = new ScreenDataVO { id = id, media = new Uri(first).AbsoluteUri + "|" + new Uri(second).AbsoluteUri };
+            ScreenDataVO screen = new ScreenDataVO
+            {
+                id = id,
+                media = new Uri(first).AbsoluteUri + "|" + new Uri(second).AbsoluteUri + "|" + new Uri(movie).AbsoluteUri
+            };
             StartAdventureWorld("adv_viewboard_" + id, screen);
 
             Channel channel = ChannelGuide.Instance.GetChannel(id);
@@ -318,16 +340,33 @@ namespace Tests
             // The first tap tunes the board: it shows the channel's image, once downloaded.
             board.SendMessage("OnClicked");
             Assert.Same(firstImage.material, renderer.sharedMaterials[0]);
-            Assert.True(EngineLoop.RunUntil(() => firstImage.material.mainTexture != null, 300), "image not shown");
+            Assert.True(Until(() => firstImage.material.mainTexture != null), "image not shown");
             Assert.Equal("Unlit/Texture", firstImage.material.shader.name);
 
-            // An image takes no click itself: the tap goes to the next item, then back round.
+            // An image takes no click itself: the tap goes to the next item.
             board.SendMessage("OnClicked");
             Assert.NotSame(firstImage, channel.decoder);
+            Assert.Equal("Streaming Image", channel.decoder.material.name);
             Assert.Same(channel.decoder.material, renderer.sharedMaterials[0]);
+
+            // The movie: shown and playing once downloaded, its sound on a speaker.
             board.SendMessage("OnClicked");
-            Assert.Same(firstImage, channel.decoder);
-            Assert.Same(firstImage.material, renderer.sharedMaterials[0]);
+            IDecoder film = channel.decoder;
+            Assert.Same(film.material, renderer.sharedMaterials[0]);
+            Func<bool> speaking = () => GameObject.Find("Viewboard Audio Source") != null;
+            Assert.True(Until(() => film.material.name == "Streaming Movie Unlit" && speaking()), "movie not playing");
+            Assert.IsType<MovieTexture>(film.material.mainTexture);
+            Assert.True(((MovieTexture)film.material.mainTexture).isPlaying);
+
+            // A tap on the movie pauses it, the next plays it again; the channel stays on it.
+            board.SendMessage("OnClicked");
+            EngineLoop.Step();
+            Assert.False(((MovieTexture)film.material.mainTexture).isPlaying);
+            Assert.False(speaking());
+            board.SendMessage("OnClicked");
+            Assert.True(((MovieTexture)film.material.mainTexture).isPlaying);
+            Assert.True(speaking());
+            Assert.Same(film, channel.decoder);
         }
 
         /// <summary>
@@ -350,7 +389,7 @@ namespace Tests
 
             // Engaged: the guide speaks the first line, the face camera on her.
             adv.dispatcher.Dispatch(AdvEvents.COMMAND_ENGAGE_GOAL, model.getGoalByID("meet_guide"));
-            Assert.True(EngineLoop.RunUntil(() => model.activeGoal != null, 600), "goal not engaged");
+            Assert.True(Until(() => model.activeGoal != null), "goal not engaged");
             Assert.Equal("GUIDE", cam.actor.id);
             Assert.IsType<FaceCam>(Assert.Single(enabled()));
 
@@ -439,13 +478,15 @@ namespace Tests
                     { "perc", new AttributeValue { N = "96" } }, { "score", new AttributeValue { N = "3" } },
                 }
             }, r => seeded = r);
-            Assert.True(EngineLoop.RunUntil(() => seeded != null, 5));
+            Assert.True(Until(() => seeded != null));
+            // The launch sheet's activities (process-wide, put back at the end).
+            object sheetActivities = Globals.Instance.Get("sheet.activities");
             Globals.Instance.Set("sheet.activities", new HashSet<string> { adventure });
 
             // The player logs in (console fb_login): the friends are read, and the board reloads.
             FB.SetTestAccount("me", "token-me", new Dictionary<string, string> { { "f1", "Ann" }, { "f2", "Bob" } });
             FacebookService.instance.ToggleLogin();
-            Assert.True(EngineLoop.RunUntil(() => FriendRows(view).Count == 1, 30));
+            Assert.True(Until(() => FriendRows(view).Count == 1));
             Assert.Equal(new[] { "social.friends.f1" }, FriendRows(view).ToArray());
             Assert.Equal("Ann", Globals.Instance.Get<string>("social.friends.f1.name"));
             Assert.Equal("3", Globals.Instance.Get<string>("social.friends.f1.score"));
@@ -472,10 +513,11 @@ namespace Tests
                         { new Dictionary<string, AttributeValue> { { "UserID", new AttributeValue { S = "me" } }, { "ItemID", new AttributeValue { S = adventure } } } } } }
                 }
             }, r => got = r);
-            Assert.True(EngineLoop.RunUntil(() => got != null, 5));
+            Assert.True(Until(() => got != null));
             Dictionary<string, AttributeValue> mine = Assert.Single(got.Response.Responses["users_by_item"]);
             Assert.Equal("3", mine["score"].N);
             Assert.Equal("85", mine["perc"].N);
+            Globals.Instance.Set("sheet.activities", sheetActivities);
         }
 
         // ---- avatar appearance -------------------------------------------------------------------------
@@ -544,7 +586,7 @@ namespace Tests
             module.context = context;
             AvatarData.Instance.downloadService = context.injectionBinder.GetInstance<IDownloadService>() as DownloadService;
             AvatarData.Instance.Preload();
-            Assert.True(EngineLoop.RunUntil(() => AvatarData.Instance.Ready, 600));
+            Assert.True(Until(() => AvatarData.Instance.Ready));
             Transform models = GameObject.Find("Avatar Models").transform;
             GiveModelArt(models.Find("male").gameObject, "body_m", "hair_m", "hat_m");
             GiveModelArt(models.Find("female").gameObject, "body_f", "hair_f");

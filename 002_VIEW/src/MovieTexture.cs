@@ -12,9 +12,9 @@ public class MovieTexture : Texture
     public bool       isReadyToPlay { get; set; }
     public bool       loop { get; set; }
 
-    public void Pause() {}
+    public void Pause() { isPlaying = false; }
 
-    public void Play() {}
+    public void Play() { isPlaying = true; }
     
-    public void Stop() {}    
+    public void Stop() { isPlaying = false; }    
 }

@@ -14,7 +14,6 @@ public static class NGUIText
         Left,
         Center,
         Right,
-        Justified,
     }
 
     // The fonts in use while printing; the plain printer measures without them.

@@ -12,8 +12,6 @@ public class UICamera : MonoBehaviour
     public enum ControlScheme
     {
         Mouse,
-        Touch,
-        Controller,
     }
 
     /// <summary>One pointer (mouse button, finger or controller) and the object it is on.</summary>

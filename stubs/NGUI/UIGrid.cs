@@ -4,27 +4,17 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Lays its children out in cells, in order (by name when sorting is Alphabetic): along a row
-/// (Horizontal) or a column (Vertical), starting a new line after maxPerLine children (0: never).
+/// Lays its children out in cells, in order (by name when sorting is Alphabetic), along a row,
+/// starting a new line after maxPerLine children (0: never).
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
-
     public enum Sorting
     {
         None,
         Alphabetic,
-        Horizontal,
-        Vertical,
-        Custom,
     }
 
-    private Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
     public int maxPerLine = 0;
     public float cellWidth = 200f;
@@ -52,14 +42,6 @@ public class UIGrid : MonoBehaviour
         {
             list = list.OrderBy(c => c.name, System.StringComparer.Ordinal).ToList();
         }
-        else if (sorting == Sorting.Horizontal)
-        {
-            list = list.OrderBy(c => c.localPosition.x).ToList();
-        }
-        else if (sorting == Sorting.Vertical)
-        {
-            list = list.OrderByDescending(c => c.localPosition.y).ToList();
-        }
         return list;
     }
 
@@ -73,9 +55,7 @@ public class UIGrid : MonoBehaviour
         foreach (Transform child in list)
         {
             float z = child.localPosition.z;
-            child.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
+            child.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
             if (++x >= maxPerLine && maxPerLine > 0)
             {
                 x = 0;

@@ -19,11 +19,7 @@ public class UILabel : UIWidget
     /// <summary>Alignment values as plain numbers (same numbers as NGUIText.Alignment).</summary>
     public static class Alignment
     {
-        public const int Automatic = (int)NGUIText.Alignment.Automatic;
-        public const int Left = (int)NGUIText.Alignment.Left;
-        public const int Center = (int)NGUIText.Alignment.Center;
         public const int Right = (int)NGUIText.Alignment.Right;
-        public const int Justified = (int)NGUIText.Alignment.Justified;
     }
 
     private string mText = "";

@@ -12,8 +12,6 @@ public class UIProgressBar : MonoBehaviour
     {
         LeftToRight,
         RightToLeft,
-        BottomToTop,
-        TopToBottom,
     }
 
     public List<EventDelegate> onChange = new List<EventDelegate>();

@@ -15,7 +15,6 @@ public class UIWidget : MonoBehaviour
         Left,
         Center,
         Right,
-        BottomLeft,
         Bottom,
         BottomRight,
     }

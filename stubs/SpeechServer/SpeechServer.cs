@@ -20,8 +20,9 @@ namespace SpeechServer
     /// the voice is. Each burst of sound (separated by at least 0.1 s of quiet) counts as one
     /// spoken word. Speech verification gives each transcript word the next burst and marks its
     /// phones (spelled out letter by letter in ARPAbet) by loudness; words left without a burst
-    /// score 0. Constrained and limited-vocab recognizers answer the transcript whose word count
-    /// is nearest the number of bursts. Silence gives no result.
+    /// score 0. A constrained recognizer answers the transcript whose word count is nearest the
+    /// number of bursts (scored 1000 when they match); a limited-vocab one hears its vocabulary
+    /// (the transcripts' words, in order) a word a burst. Silence gives no result.
     /// </summary>
     public class StandInSpeechServer : IDisposable
     {
@@ -52,8 +53,11 @@ namespace SpeechServer
         /// <summary>The base URL to list in the settings (env.voiceServer).</summary>
         public string Url { get; private set; }
 
-        /// <summary>Every request heard, as "type" or "event-type" names, in order.</summary>
+        /// <summary>Every request heard, as "type" or "event-type" names, and each result given, in order.</summary>
         public List<string> Log { get; } = new List<string>();
+
+        /// <summary>Each result given, as it is logged (on the server's thread).</summary>
+        public event Action<string> Answered;
 
         /// <summary>Starts on a free loopback port.</summary>
         public static StandInSpeechServer Start()
@@ -187,7 +191,11 @@ namespace SpeechServer
                         r.ended = true;
                         break;
                     case "get-result":
-                        Reply(context, 200, JObject.FromObject(Recognize(r)));
+                        Dictionary<string, object> result = Recognize(r);
+                        string line = "result " + r.type + " (" + r.audio.Length / 2 + " samples): " + JsonConvert.SerializeObject(result);
+                        lock (Log) Log.Add(line);
+                        Answered?.Invoke(line);
+                        Reply(context, 200, JObject.FromObject(result));
                         return;
                     default:
                         Reply(context, 400, new JObject { ["message"] = "unknown event-type " + evt });
@@ -226,14 +234,16 @@ namespace SpeechServer
                     int score = 1000 * Math.Min(count, bursts.Count) / Math.Max(count, bursts.Count);
                     if (r.type == "limited-vocab")
                     {
-                        List<object> hypothesis = Words(nearest).Select(w => (object)new Dictionary<string, object> { { "confidence", score }, { "type", "word" }, { "value", w } }).ToList();
+                        // The vocabulary is heard in the order it was given, a word a burst.
+                        List<string> heard = r.transcripts.SelectMany(Words).Take(bursts.Count).ToList();
+                        List<object> hypothesis = heard.Select(w => (object)new Dictionary<string, object> { { "confidence", 1000 }, { "type", "word" }, { "value", w } }).ToList();
                         Dictionary<string, object> stt = new Dictionary<string, object>
                         {
                             { "cobalt_object", "stt_results" },
-                            { "transcript", nearest },
-                            { "nbest", new List<object> { new Dictionary<string, object> { { "confidence", score }, { "hypothesis", hypothesis } } } }
+                            { "transcript", string.Join(" ", heard) },
+                            { "nbest", new List<object> { new Dictionary<string, object> { { "confidence", 1000 }, { "hypothesis", hypothesis } } } }
                         };
-                        results.Add(new Dictionary<string, object> { { "version", 1 }, { "cobalt_object", "limited_vocab_results" }, { "status", "ok" }, { "transcript", nearest }, { "score", score }, { "stt_results", stt } });
+                        results.Add(new Dictionary<string, object> { { "version", 1 }, { "cobalt_object", "limited_vocab_results" }, { "status", "ok" }, { "transcript", string.Join(" ", heard) }, { "score", 1000 }, { "stt_results", stt } });
                     }
                     else
                     {

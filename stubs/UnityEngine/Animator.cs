@@ -91,8 +91,6 @@ namespace UnityEngine
         public void SetBool(int id, bool value) { bools[id] = value; }
         public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
 
-        public void SetFloat(int id, float value) { floats[id] = value; }
-
         // Moves toward the value, reaching it over dampTime.
         public void SetFloat(int id, float value, float dampTime, float deltaTime)
         {

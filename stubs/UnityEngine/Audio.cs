@@ -139,6 +139,8 @@ namespace UnityEngine
         // Fed by the player: mono samples for the microphone to hear from now on.
         public static void Feed(float[] samples)
         {
+            // What was heard until now is written first, so the samples start now.
+            Record();
             if (samples != null) pending.AddRange(samples);
         }
 

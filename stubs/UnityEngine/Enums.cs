@@ -33,8 +33,6 @@ namespace UnityEngine
 
     public enum NetworkReachability
     {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
@@ -54,17 +52,6 @@ namespace UnityEngine
     // Named by an alias in the game's files only.
     public enum AudioType
     {
-        UNKNOWN = 0
-    }
-
-    public enum FullScreenMovieControlMode
-    {
-        Minimal = 1
-    }
-
-    public enum FullScreenMovieScalingMode
-    {
-        AspectFit = 1
     }
 }
 

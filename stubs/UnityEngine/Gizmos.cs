@@ -45,16 +45,6 @@ namespace UnityEngine
         }
     }
 
-    // No video is played: the request is logged.
-    public static class Handheld
-    {
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
-        {
-            Debug.Log("Handheld.PlayFullScreenMovie: " + path);
-            return true;
-        }
-    }
-
     // A real ICMP echo to the address, answered in the background.
     public sealed class Ping
     {

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public enum QueryTriggerInteraction
     {
-        UseGlobal = 0,
         Ignore = 1
     }
 
@@ -81,7 +80,6 @@ namespace UnityEngine
 
     public enum PhysicMaterialCombine
     {
-        Average = 0,
         Minimum = 2
     }
 

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): a plain version that lets the game's code run.
 // AssetBundle: a placeholder bundle. If its bytes are JSON {"scenes":[...],"assets":[...]} it names
 // those scene paths and assets, else none; an asset asked for by one of its names is a blank object of
-// the asked type. The scenes of a loaded bundle can be loaded by name (empty unless registered).
+// the asked type. "children": {"<asset>": {"<child>": ["<UnityEngine component>", ...]}} gives a prefab
+// asset its named child objects (the parts of a model) with those blank components (a renderer with one
+// blank material). The scenes of a loaded bundle can be loaded by name (empty unless registered).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,11 +20,13 @@ namespace UnityEngine
         private readonly string[] scenePaths;
         private readonly string[] assetNames;
         private readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+        private readonly JObject children;
 
-        private AssetBundle(string[] scenePaths, string[] assetNames)
+        private AssetBundle(string[] scenePaths, string[] assetNames, JObject children)
         {
             this.scenePaths = scenePaths;
             this.assetNames = assetNames;
+            this.children = children;
         }
 
         /// <summary>Reads the bundle's names from its bytes and counts it loaded.</summary>
@@ -30,6 +34,7 @@ namespace UnityEngine
         {
             string[] scenes = new string[0];
             string[] names = new string[0];
+            JObject children = null;
             try
             {
                 JObject json = JObject.Parse(Encoding.UTF8.GetString(bytes ?? new byte[0]));
@@ -43,12 +48,13 @@ namespace UnityEngine
                 {
                     names = a.Select(t => (string)t).ToArray();
                 }
+                children = json["children"] as JObject;
             }
             catch (Exception)
             {
                 // Not a placeholder description: a bundle that names nothing.
             }
-            AssetBundle bundle = new AssetBundle(scenes, names);
+            AssetBundle bundle = new AssetBundle(scenes, names, children);
             bundle.name = names.Length > 0 ? Path.GetFileNameWithoutExtension(names[0]) : "AssetBundle";
             loaded.Add(bundle);
             return bundle;
@@ -122,9 +128,34 @@ namespace UnityEngine
             if (!assets.TryGetValue(key, out found) || !found)
             {
                 found = Resources.Placeholder(type, Path.GetFileNameWithoutExtension(match));
+                GameObject prefab = found is Component ? ((Component)found).gameObject : found as GameObject;
+                JObject parts = children == null ? null : children[match] as JObject;
+                if (prefab != null && parts != null)
+                {
+                    AddChildren(prefab, parts);
+                }
                 assets[key] = found;
             }
             return found;
+        }
+
+        private static void AddChildren(GameObject prefab, JObject parts)
+        {
+            foreach (JProperty part in parts.Properties())
+            {
+                GameObject child = new GameObject(part.Name, true);
+                child.transform.SetParentRaw(prefab.transform);
+                foreach (JToken component in (JArray)part.Value)
+                {
+                    Type type = typeof(GameObject).Assembly.GetType("UnityEngine." + (string)component);
+                    Renderer renderer = EngineLoop.AddComponent(child, type, false) as Renderer;
+                    if (renderer != null)
+                    {
+                        // An imported mesh comes with its default material.
+                        renderer.sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+                    }
+                }
+            }
         }
     }
 

@@ -131,11 +131,6 @@ namespace UnityEngine
             get { return loadedScenes; }
         }
 
-        internal static SceneRecord ActiveScene
-        {
-            get { return ActiveSceneOrDefault(); }
-        }
-
         private static SceneRecord ActiveSceneOrDefault()
         {
             if (activeScene == null)
@@ -214,18 +209,6 @@ namespace UnityEngine
                 Step();
             }
             return condition();
-        }
-
-        /// <summary>Sends OnApplicationPause(paused) to every live script, as when the app goes to or leaves the background.</summary>
-        public static void SendApplicationPause(bool paused)
-        {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
-            {
-                if (mb.IsLiveObject)
-                {
-                    LifecycleMethods.CallMessage(mb, "OnApplicationPause", paused);
-                }
-            }
         }
 
         internal static void RequestQuit()

@@ -52,24 +52,6 @@ namespace UnityEngine
             return Invoke(mb, m, null);
         }
 
-        /// <summary>Calls a method with the value (or with nothing when it takes no parameter); false if there is none.</summary>
-        internal static bool CallMessage(MonoBehaviour mb, string name, object value)
-        {
-            MethodInfo m = Find(mb.GetType(), name, 1);
-            if (m != null)
-            {
-                Invoke(mb, m, new object[] { value });
-                return true;
-            }
-            m = Find(mb.GetType(), name, 0);
-            if (m != null)
-            {
-                Invoke(mb, m, null);
-                return true;
-            }
-            return false;
-        }
-
         private static object Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
         {
             try

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): a plain version that lets the game's code run.
 // Resources: assets from the game's data folder Resources/ (Application.dataPath). A text file of the
 // name (.txt .json .bytes .csv .xml ...) gives a TextAsset; a prefab or art asset that has no file is a
-// blank placeholder of the asked type named after the path. The same path gives the same asset.
+// blank placeholder of the asked type named after the path, or, for a prefab the player registered, that
+// blank prefab filled by the player's code (the components and children the editor would have given it).
+// The same path gives the same asset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,6 +44,13 @@ namespace UnityEngine
         private static readonly string[] AudioExtensions = { ".wav", ".ogg", ".mp3" };
         private static readonly string[] ImageExtensions = { ".png", ".jpg", ".jpeg" };
         private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
+
+        /// <summary>The prefab at path (without a file) is made by fill, given the blank prefab.</summary>
+        public static void Register(string path, Action<GameObject> fill)
+        {
+            prefabs[path] = fill;
+        }
 
         internal static void ClearCache()
         {
@@ -99,6 +108,21 @@ namespace UnityEngine
             if (fromFile != null)
             {
                 return fromFile;
+            }
+            Action<GameObject> fill;
+            if (prefabs.TryGetValue(path, out fill) && (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+            {
+                GameObject prefab = new GameObject(name, true);
+                using (EngineLoop.DeferActivation())
+                {
+                    fill(prefab);
+                }
+                // What the fill hung below the prefab is part of the asset: in no scene, no lifecycle.
+                foreach (Transform part in prefab.GetComponentsInChildren<Transform>(true))
+                {
+                    part.gameObject.isAsset = true;
+                }
+                return type == typeof(Object) || type == typeof(GameObject) ? prefab : (Object)prefab.GetComponent(type);
             }
             // Untyped loads in the game are prefabs, so an untyped missing asset is a blank prefab.
             return Placeholder(type == typeof(Object) ? typeof(GameObject) : type, name);

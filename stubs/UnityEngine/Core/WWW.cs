@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): a plain version that lets the game's code run.
 // WWW and WWWForm: real requests on a worker thread, http(s) through HttpClient, file:// URLs and
-// plain paths from disk. Textures and audio clips made from the bytes are blank ones of the right size.
+// plain paths from disk. Textures and audio clips made from the bytes are blank ones of the right size;
+// a movie is the game's MovieTexture holder, ready once downloaded, with a clip of the bytes as sound.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +23,8 @@ namespace UnityEngine
         private string m_Error;
         private Dictionary<string, string> m_Headers = new Dictionary<string, string>();
         private AssetBundle m_Bundle;
+        private readonly object m_MovieLock = new object();
+        private global::MovieTexture m_Movie;
 
         public WWW(string url) : this(url, (byte[])null, null)
         {
@@ -77,6 +80,13 @@ namespace UnityEngine
             finally
             {
                 m_Done = true;
+                lock (m_MovieLock)
+                {
+                    if (m_Movie != null)
+                    {
+                        FillMovie();
+                    }
+                }
             }
         }
 
@@ -189,6 +199,40 @@ namespace UnityEngine
             Uri uri;
             string path = Uri.TryCreate(m_Url, UriKind.Absolute, out uri) ? uri.AbsolutePath : m_Url;
             return AudioClip.FromBytes(Path.GetFileNameWithoutExtension(path), bytes);
+        }
+
+        /// <summary>
+        /// The movie being downloaded: the same holder each time, which becomes ready to play (with
+        /// the downloaded bytes' clip as its sound) when the download ends without error.
+        /// </summary>
+        public global::MovieTexture movie
+        {
+            get
+            {
+                lock (m_MovieLock)
+                {
+                    if (m_Movie == null)
+                    {
+                        m_Movie = new global::MovieTexture();
+                        if (m_Done)
+                        {
+                            FillMovie();
+                        }
+                    }
+                    return m_Movie;
+                }
+            }
+        }
+
+        private void FillMovie()
+        {
+            if (m_Error != null)
+            {
+                return;
+            }
+            m_Movie.audioClip = GetAudioClip(false, true);
+            m_Movie.duration = m_Movie.audioClip.length;
+            m_Movie.isReadyToPlay = true;
         }
 
         /// <summary>The bundle the bytes describe (see AssetBundle); null before the download ends or on error.</summary>

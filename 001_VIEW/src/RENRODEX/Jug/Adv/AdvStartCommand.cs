@@ -9,13 +9,13 @@ using VIEW.RENRODEX.Jug.Common;
 namespace VIEW.RENRODEX.Jug.Adv
 {
     /// <summary>
-    /// ContextEvent.START of the adventure (once): registers the module and its console commands
-    /// (AdvCommands), takes the activity chosen on the map (IMiniGameDataModel.activity) with its
-    /// saved state, and starts loading: the activity's data sheet is looked up in the objectives
-    /// (COMMAND_PROCESS_ACTIVITY_DATA) and loaded (COMMAND_LOAD_SPREADSHEET). In an adventure test
-    /// (EnvModel.isAdventureTest) the sample adventure is built in code instead
-    /// (COMMAND_SETUP_ADVENTURE_TEST). The model and the script verbs (AdvEEActions) are registered
-    /// with the expression engine under the module's name.
+    /// ContextEvent.START of the adventure (once): registers the module, its console commands
+    /// (AdvCommands) and the popups it opens (PopupNames), takes the activity chosen on the map
+    /// (IMiniGameDataModel.activity) with its saved state, and starts loading: the activity's data
+    /// sheet is looked up in the objectives (COMMAND_PROCESS_ACTIVITY_DATA) and loaded
+    /// (COMMAND_LOAD_SPREADSHEET). In an adventure test (EnvModel.isAdventureTest) the sample
+    /// adventure is built in code instead (COMMAND_SETUP_ADVENTURE_TEST). The model and the script
+    /// verbs (AdvEEActions) are registered with the expression engine under the module's name.
     /// </summary>
     public class AdvStartCommand : EventCommand
     {
@@ -51,10 +51,17 @@ namespace VIEW.RENRODEX.Jug.Adv
         [Inject]
         public IAdvEEActions eeActions { get; set; }
 
+        [Inject]
+        public IPopupFactoryService popupFactoryService { get; set; }
+
         public override void Execute()
         {
             moduleManagerService.Add(model.moduleName, contextView, dispatcher, "COMMAND_QUIT");
             consoleRegisterService.RegisterAll(new AdvCommands());
+            // The popups the script opens (prompts, system messages, rhythm results).
+            popupFactoryService.RegisterResource(PopupNames.SubtitlePromptPopup);
+            popupFactoryService.RegisterResource(PopupNames.SystemMessageWindow);
+            popupFactoryService.RegisterResource(PopupNames.RhythmResultsWindow);
             // The script's expressions reach the model and the adventure verbs (rewind, ffwd,
             // popup, ...) under the module's name; QuitCommand unregisters the domain.
             ee.RegisterModel(model.moduleName, model);

@@ -7,6 +7,7 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
+using VIEW.RENRODEX.Jug.Quest;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {
@@ -27,6 +28,9 @@ namespace VIEW.RENRODEX.Jug.Adv
 
         [Inject]
         public ITimingService timer { get; set; }
+
+        [Inject]
+        public IQuestModel questModel { get; set; }
 
         private string sheet;
 
@@ -83,6 +87,15 @@ namespace VIEW.RENRODEX.Jug.Adv
                 }
 
                 Fill(model, proxy);
+                // The Quest tab: the quest the goals are steps of (PopulateQuestsCommand).
+                if (proxy.Quest != null && proxy.Quest.Count > 0)
+                {
+                    foreach (QuestVO quest in proxy.Quest)
+                    {
+                        quest.ResolveData();
+                    }
+                    questModel.QuestList = proxy.Quest;
+                }
                 // The same data, as Globals keys under sheet.adventure_activities.ID.data (read by
                 // ActorView, deleted by QuitCommand).
                 Globals.Instance.LoadJSON(DataKey(model.id), vo.www.text);

@@ -45,13 +45,13 @@ namespace VIEW.RENRODEX.Jug.FTM
 			// Each file is cached under its partner folder; the cached copy is used instead of the
 			// remote one when it exists.
 			string prefix = Application.persistentDataPath + "/partners/";
-			this.logoUrl = "http://partner.example/" + whitelabel + "/logo.png";
+			this.logoUrl = EnvModel.instance.partnerHost + whitelabel + "/logo.png";
 			this.logoLocal = prefix + whitelabel + "/logo.png";
 
-			this.loadingUrl = "http://partner.example/" + whitelabel + "/loading.jpg";
+			this.loadingUrl = EnvModel.instance.partnerHost + whitelabel + "/loading.jpg";
 			this.loadingLocal = prefix + whitelabel + "/loading.jpg";
 
-			this.stringUrl = "http://partner.example/" + whitelabel + "/label.txt";
+			this.stringUrl = EnvModel.instance.partnerHost + whitelabel + "/label.txt";
 			this.stringLocal = prefix + whitelabel + "/label.txt";
 
 

@@ -47,8 +47,7 @@ namespace VIEW.RENRODEX.Jug.Pronunciation
 
 		public void LoadStart()
 		{
-			// Logs the same event name as LoadComplete.
-			analytics.LogEvent("ADVENTURE", "LOAD_COMPLETE", id);
+			analytics.LogEvent("ADVENTURE", "LOAD_START", id);
 		}
 
 		public void LoadComplete()

@@ -7,16 +7,11 @@ namespace VIEW.RENRODEX.Jug.Rhythm
     public class RhythmGameEvents : RhythmEvent
     {
         public const string CURRENT_TARGET_CHANGED = RhythmModelEvents.CURRENT_TARGET_CHANGED;
-        public const string MUSIC_CHANGED = RhythmModelEvents.MUSIC_CHANGED;
-        public const string BEATS_CHANGED = RhythmModelEvents.BEATS_CHANGED;
         public const string PITCH_CHANGED = RhythmModelEvents.PITCH_CHANGED;
         public const string MUSIC_DUCKING_CHANGED = RhythmModelEvents.MUSIC_DUCKING_CHANGED;
-        public const string DIRECTION_MODE_CHANGED = RhythmModelEvents.DIRECTION_MODE_CHANGED;
         public const string PLAYING_CHANGED = RhythmModelEvents.PLAYING_CHANGED;
         public const string PAUSE_CHANGED = RhythmModelEvents.PAUSE_CHANGED;
         public const string SHOW_HEALTH_BAR_CHANGED = RhythmModelEvents.SHOW_HEALTH_BAR_CHANGED;
         public const string SHOW_MULTIPLIER_CHANGED = RhythmModelEvents.SHOW_MULTIPLIER_CHANGED;
-        public const string SHOW_SCORE_CHANGED = RhythmModelEvents.SHOW_SCORE_CHANGED;
-        public const string SHOW_SUBJECT_CHANGED = RhythmModelEvents.SHOW_SUBJECT_CHANGED;
     }
 }

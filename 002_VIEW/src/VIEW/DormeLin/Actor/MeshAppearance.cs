@@ -70,19 +70,13 @@ namespace VIEW.DormeLin.Actor
 
         public void SetHair(int material, string image, Color color, string specImage, Color specColor, string[] rawArgs)
         {
-            appearances[material] = rawArgs;
-            doubleSided[material] = true;
+            // Hair is a double-sided tinted texture, with its specular map and colour on top.
+            SetTexture(material, image, color, true, rawArgs);
             Material mat = GetMaterial(material);
             if (mat == null)
             {
                 return;
             }
-            Texture texture = LoadTexture(image);
-            if (texture != null)
-            {
-                mat.mainTexture = texture;
-            }
-            mat.color = color;
             Texture spec = LoadTexture(specImage);
             if (spec != null)
             {

@@ -31,6 +31,8 @@ namespace VIEW.RENRODEX.Common
         public string platform;
         public string updateURL;
         public string reviewDivertURL;
+        // Where a partner's logo, loading image and label are served: partnerHost + name + "/logo.png".
+        public string partnerHost;
 
         public bool useAnalytics;
         public string GATrackingID;

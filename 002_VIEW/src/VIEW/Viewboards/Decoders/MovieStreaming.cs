@@ -69,7 +69,7 @@ namespace VIEW.Viewboards.Decoders {
     private IEnumerator StreamMovie(string url) {
       WWW movieDownload = new WWW(url);
 
-      movie = new MovieTexture();
+      movie = movieDownload.movie;
       // Waits until the movie is ready to play or the download ends, whichever happens first.
       while (!movie.isReadyToPlay && !movieDownload.isDone) {
         yield return null;

@@ -47,11 +47,6 @@ namespace VIEW.RENRODEX.Common.Model
             Add(evt, listener, data => listener(data is T ? (T)data : default(T)));
         }
 
-        public void RemoveListener(string evt, Action listener)
-        {
-            Remove(evt, listener);
-        }
-
         public void RemoveListener<T>(string evt, Action<T> listener)
         {
             Remove(evt, listener);

@@ -133,10 +133,16 @@ namespace VIEW.RENRODEX.Common.Model
 
         /// <summary>
         /// A polled composite is worked out on every read; otherwise it is worked out now, kept,
-        /// and worked out again only when it is Set again.
+        /// and worked out again only when it is Set again. A null one clears the key (as
+        /// Set(key, null, true) does in the lexicon).
         /// </summary>
         public void Set(object key, CompositeVariable value, bool polling = true)
         {
+            if (value == null)
+            {
+                Set(key, (object)null);
+                return;
+            }
             string k = KeyOf(key);
             Composite composite = new Composite();
             composite.variable = value;

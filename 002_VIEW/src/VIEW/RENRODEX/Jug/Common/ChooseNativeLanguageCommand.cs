@@ -53,6 +53,11 @@ namespace VIEW.RENRODEX.Jug.Common
             {
                 shell.Queue("apply_patch " + patchUrl);
             }
+            // A language with no patches queues nothing, so no FINISHED would come.
+            if (patches.Count == 0)
+            {
+                Continue();
+            }
         }
 
         private void Continue()

@@ -9,9 +9,6 @@ namespace VIEW.RENRODEX.Jug.Common
         void Set(string key, string value);
         void Set(string key, bool value);
         void Set(string key, int value);
-        void Set(string key, float value);
         GlobalVar Get(string key);
-        void Clear();
-        void Remove(string key);
     }
 }

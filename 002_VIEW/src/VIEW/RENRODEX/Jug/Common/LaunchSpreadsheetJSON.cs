@@ -21,6 +21,16 @@ namespace VIEW.RENRODEX.Jug.Common
         public List<ProgressionRow> progressions { get; set; }
         public List<PurchasableRow> purchasables { get; set; }
         public List<HardPriceRow> hard_prices { get; set; }
+        public List<ConfigRow> config { get; set; }
+
+        /// <summary>
+        /// A config value, read through IConfigDataService by its id.
+        /// </summary>
+        public class ConfigRow
+        {
+            public string id { get; set; }
+            public string value { get; set; }
+        }
 
         public class ObjectiveRow
         {

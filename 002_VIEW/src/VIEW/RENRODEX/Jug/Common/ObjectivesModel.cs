@@ -41,6 +41,9 @@ namespace VIEW.RENRODEX.Jug.Common
         [Inject]
         public IProcessDataService processDataService { get; set; }
 
+        [Inject]
+        public IConfigDataService configDataService { get; set; }
+
         public IEventDispatcher dispatcher { get; private set; }
 
         /// <summary>
@@ -226,6 +229,14 @@ namespace VIEW.RENRODEX.Jug.Common
 
         private void Build(LaunchSpreadsheetJSON data)
         {
+            if (data.config != null)
+            {
+                foreach (LaunchSpreadsheetJSON.ConfigRow row in data.config)
+                {
+                    configDataService.Add(row.id, row.value);
+                }
+            }
+
             if (data.activities != null)
             {
                 foreach (ActivitiesJSON row in data.activities)

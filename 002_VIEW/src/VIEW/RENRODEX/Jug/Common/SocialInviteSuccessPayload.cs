@@ -7,11 +7,6 @@ namespace VIEW.RENRODEX.Jug.Common
     /// </summary>
     public class SocialInviteSuccessPayload
     {
-        public SocialInviteSuccessPayload()
-        {
-            invitedUserIDs = new List<string>();
-        }
-
         public List<string> invitedUserIDs { get; set; }
     }
 }

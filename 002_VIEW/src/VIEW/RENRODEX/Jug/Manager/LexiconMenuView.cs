@@ -71,6 +71,14 @@ namespace VIEW.RENRODEX.Jug.Manager {
 			base.init();
 		}
 
+		protected override void OnDestroy() {
+			// Globals outlives the menu: a destroyed menu must stop hearing about letters and words.
+			Globals.Instance.RemoveListener<string>("lexicon.active_letter", LetterOnClick);
+			Globals.Instance.RemoveListener("lexicon.active_word", SetWordInfo);
+			Globals.Instance.RemoveListener("lexicon.use_native", ChangeAlphabet);
+			base.OnDestroy();
+		}
+
 		private void ChangeAlphabet() {
 			ClearLetters();
 
@@ -219,6 +227,11 @@ namespace VIEW.RENRODEX.Jug.Manager {
 		/// </summary>
 		private void SetWordInfo(object a) {
 			ClearInfoGrid();
+
+			// No word chosen yet (the listener's first call, before the menu is opened).
+			if (string.IsNullOrEmpty(a as string)) {
+				return;
+			}
 
 			string wordKey = "sheet.lexicon." + (a as string) + ".";
 

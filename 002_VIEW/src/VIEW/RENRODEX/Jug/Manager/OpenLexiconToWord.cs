@@ -29,11 +29,11 @@ namespace VIEW.RENRODEX.Jug.Manager
             // An empty word makes this index throw; the letter is stored in upper case and the
             // word in lower case.
             char theLetter = char.ToUpper(myArgs.word[0]);
+            // Shown first: a closed menu's parts are inactive, and its word list and entry can
+            // only be filled once they are active.
+            model.showLexiconMenu = true;
             Globals.Instance.Set("lexicon.active_letter", theLetter);
             Globals.Instance.Set("lexicon.active_word", myArgs.word.ToLower());
-            // Set last, so the letter and word are already in Globals when the visibility event
-            // fires.
-            model.showLexiconMenu = true;
         }
     }
 }

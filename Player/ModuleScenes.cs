@@ -1,0 +1,272 @@
+using UnityEngine;
+using VIEW.RENRODEX.Common;
+using VIEW.RENRODEX.Common.Views;
+using VIEW.RENRODEX.Jug.Common;
+using VIEW.RENRODEX.Jug.FTM;
+using VIEW.RENRODEX.Jug.Manager;
+using VIEW.RENRODEX.Jug.QAUI;
+using VIEW.RENRODEX.Template;
+
+namespace Player
+{
+    /// <summary>
+    /// The scenes of the FirstTimeMenu, Manager, QA_UI and Template modules: each root with the
+    /// views the editor puts under it and the parts it gives each view (labels, buttons, toggles),
+    /// and the popup prefabs the first-time menu shows, filled as the editor fills them.
+    /// </summary>
+    public static class ModuleScenes
+    {
+        /// <summary>
+        /// The first-time menu: its root, and its popups. The language list makes one row per
+        /// language of the variations, whose button (widget "language_&lt;id&gt;") chooses it; the
+        /// gender popup's buttons are the widgets "male_button" and "female_button".
+        /// </summary>
+        public static void FirstTimeMenu()
+        {
+            GameObject root = new GameObject("FirstTimeMenu");
+            root.AddComponent<FTMRoot>();
+
+            GameObject languages = Resources.Load("LanguageSelectPopup") as GameObject;
+            if (languages.GetComponent<MenuView>() == null)
+            {
+                languages.AddComponent<MenuView>();
+                GameObject row = Resources.Load("LanguageSelectRow") as GameObject;
+                UIButton choose = Button(row, "Choose");
+                choose.gameObject.AddComponent<UIWidget>();
+                CommandView command = choose.gameObject.AddComponent<CommandView>();
+                command.command = "choose_native_language #[this.native_language]#";
+                command.closeOnClick = true;
+                choose.gameObject.AddComponent<WidgetToolView>().expression = "language_#[this.id]#";
+                LanguageSelectView list = Child<LanguageSelectView>(languages, "List");
+                list.gameObject.AddComponent<UIGrid>();
+                list.prefab = row;
+            }
+
+            GameObject gender = Resources.Load("GenderSelectPopup") as GameObject;
+            if (gender.GetComponent<MenuView>() == null)
+            {
+                gender.AddComponent<MenuView>();
+                Button(gender, "Male?exech=set_gender male&tool=male_button");
+                Button(gender, "Female?exech=set_gender female&tool=female_button");
+            }
+        }
+
+        /// <summary>
+        /// The in-game menu: the menu button (widget "menu_button"), the game menu with its
+        /// account button ("settings_button"), and the account settings panel (options, sync,
+        /// QA tools), whose voice, SFX and gender toggles are the widgets "settings_voice",
+        /// "settings_sfx" and "settings_gender".
+        /// </summary>
+        public static void Manager()
+        {
+            GameObject root = new GameObject("Manager");
+            root.AddComponent<ManagerRoot>();
+
+            MenuButtonView menuButton = Child<MenuButtonView>(root, "MenuButton");
+            menuButton.button = Button(menuButton.gameObject, "Button?tool=menu_button");
+            menuButton.toggleDockBackgroundButton = Button(menuButton.gameObject, "Dock");
+
+            JugUIGameMenuView gameMenu = Child<JugUIGameMenuView>(root, "GameMenu");
+            gameMenu.accountButton = Button(gameMenu.gameObject, "Account?tool=settings_button");
+            gameMenu.menuButtons = new UIButton[] { gameMenu.accountButton };
+
+            JugUIAccountSettingsView settings = Child<JugUIAccountSettingsView>(root, "AccountSettings");
+            GameObject panel = settings.gameObject;
+            Child<UIScrollView>(panel, "Scroll");
+            settings.close = Button(panel, "Close");
+            settings.facebookUI = Child<Transform>(panel, "Facebook").gameObject;
+            settings.facebookLoginBtn = Button(settings.facebookUI, "Login");
+            settings.facebookLoginBtn.gameObject.AddComponent<UILabel>();
+            settings.facebookLogoutBtn = Button(settings.facebookUI, "Logout");
+            settings.facebookLogoutBtn.gameObject.AddComponent<UILabel>();
+            EventDelegate.Add(settings.facebookLoginBtn.onClick, settings.ToggleFacebookLogin);
+            EventDelegate.Add(settings.facebookLogoutBtn.onClick, settings.ToggleFacebookLogin);
+            settings.voice = Toggle(panel, "Voice?tool=settings_voice");
+            settings.sfx = Toggle(panel, "SFX?tool=settings_sfx");
+            settings.practice = Toggle(panel, "Practice");
+            settings.social = Toggle(panel, "Social");
+            settings.gameplay = Toggle(panel, "Gameplay");
+            settings.gender = Toggle(panel, "Gender?tool=settings_gender");
+            settings.restoreTransactions = Button(panel, "Restore");
+            settings.syncButton = Toggle(panel, "SyncAuto");
+            settings.syncNowButton = Button(panel, "SyncNow");
+            settings.qaToolsParent = Child<Transform>(panel, "QATools").gameObject;
+            settings.unlockAllToggle = Toggle(settings.qaToolsParent, "UnlockAll");
+            settings.remoteLogButton = Button(settings.qaToolsParent, "RemoteLog");
+            settings.resetSaveButton = Button(settings.qaToolsParent, "ResetSave");
+            settings.showQAUIToggle = Toggle(settings.qaToolsParent, "ShowQAUI");
+            settings.showConsoleButton = Button(settings.qaToolsParent, "ShowConsole");
+            settings.stagingToggle = Toggle(settings.qaToolsParent, "Staging");
+            settings.secretQAButton = Button(panel, "SecretQA");
+            settings.cheatButton = Button(settings.qaToolsParent, "Cheat");
+
+            JugUICreateAccountView account = Child<JugUICreateAccountView>(root, "CreateAccount");
+            account.close = Button(account.gameObject, "Close");
+            account.username = Child<UIInput>(account.gameObject, "Username");
+            account.password = Child<UIInput>(account.gameObject, "Password");
+            account.submit = Button(account.gameObject, "Submit?tool=create_account_submit");
+            account.facebook = Button(account.gameObject, "Facebook?tool=create_account_facebook");
+            account.google = Button(account.gameObject, "Google?tool=create_account_google");
+
+            Lexicon(root);
+            HardCurrencyPopup();
+
+            // The message popups the menu's commands show: ConfirmWindow (OK) and
+            // AdvConfirmCancelWindow (OK and cancel).
+            GameObject confirm = Resources.Load("ConfirmWindow") as GameObject;
+            if (confirm.GetComponent<ConfirmView>() == null)
+            {
+                Confirm(confirm.AddComponent<ConfirmView>());
+            }
+            GameObject confirmCancel = Resources.Load("AdvConfirmCancelWindow") as GameObject;
+            if (confirmCancel.GetComponent<ConfirmCancelView>() == null)
+            {
+                ConfirmCancelView view = confirmCancel.AddComponent<ConfirmCancelView>();
+                Confirm(view);
+                view.exitButton = Button(view.confirmButton.transform.parent.gameObject, "Cancel");
+                view.cancelLabel = Child<UILabel>(view.exitButton.gameObject, "Label");
+            }
+        }
+
+        /// <summary>
+        /// The hard-currency popup (JugUIHardCurrencyPopup): its exit button (widget
+        /// "hard_currency_exit"), the grid of packs and the pack prefab (button, count, price,
+        /// description and icons). Saved inactive, so whoever opens it gives it its packs and the
+        /// pending purchase (SetData) before it registers and shows itself.
+        /// </summary>
+        private static void HardCurrencyPopup()
+        {
+            GameObject popup = Resources.Load("JugUIHardCurrencyPopup") as GameObject;
+            if (popup.GetComponent<JugUIHardCurrencyPopupView>() != null)
+            {
+                return;
+            }
+            popup.SetActive(false);
+            JugUIHardCurrencyPopupView view = popup.AddComponent<JugUIHardCurrencyPopupView>();
+            view.exitButton = Button(popup, "Exit?tool=hard_currency_exit");
+            view.grid = Child<UIGrid>(popup, "Grid");
+            view.hardCurrencyPrefab = Resources.Load("JugUIHardCurrencyChoice") as GameObject;
+            JugUIHardCurrencyChoice choice = view.hardCurrencyPrefab.AddComponent<JugUIHardCurrencyChoice>();
+            choice.button = Button(view.hardCurrencyPrefab, "Buy");
+            choice.count = Child<UILabel>(view.hardCurrencyPrefab, "Count");
+            choice.price = Child<UILabel>(view.hardCurrencyPrefab, "Price");
+            choice.description = Child<UILabel>(view.hardCurrencyPrefab, "Description");
+            choice.resourceIcon = Child<UITexture>(view.hardCurrencyPrefab, "ResourceIcon");
+            choice.purchaseImage = Child<UITexture>(view.hardCurrencyPrefab, "PurchaseImage");
+        }
+
+        /// <summary>A message popup's message, and its button (under the holder that hideButton hides) with its label.</summary>
+        private static void Confirm(ConfirmView view)
+        {
+            view.message = Child<UILabel>(view.gameObject, "Message");
+            view.confirmButton = Button(Child<Transform>(view.gameObject, "Buttons").gameObject, "Ok");
+            view.buttonLabel = Child<UILabel>(view.confirmButton.gameObject, "Label");
+        }
+
+        /// <summary>
+        /// The lexicon menu: the letter grid, the scrolled word list of the chosen letter (a row
+        /// per word, its label named by the word's key), and the chosen word's labels with the
+        /// scrolled table of its definitions and examples.
+        /// </summary>
+        private static void Lexicon(GameObject root)
+        {
+            LexiconMenuView lexicon = Child<LexiconMenuView>(root, "Lexicon");
+            GameObject panel = lexicon.gameObject;
+            panel.AddComponent<UIPanel>();
+            lexicon.LetterGrid = Child<UIGrid>(panel, "Letters");
+            lexicon.LetterPrefab = Resources.Load("LexiconLetter") as GameObject;
+
+            GameObject words = Child<Transform>(panel, "Words").gameObject;
+            Child<UIScrollBar>(words, "ScrollBar");
+            lexicon.WordsGrid = Child<UIGrid>(Child<Transform>(words, "View").gameObject, "Grid");
+            lexicon.WordPrefab = Resources.Load("LexiconWord") as GameObject;
+            if (lexicon.WordPrefab.GetComponentInChildren<UILabel>() == null)
+            {
+                Child<UILabel>(lexicon.WordPrefab, "Label");
+            }
+
+            GameObject info = Child<Transform>(panel, "Info").gameObject;
+            Child<UIScrollBar>(info, "ScrollBar");
+            lexicon.InfoPanel = Child<Transform>(info, "Panel").gameObject;
+            lexicon.InfoTable = Child<UITable>(lexicon.InfoPanel, "Table");
+            lexicon.WordLabel = Child<UILabel>(panel, "Word");
+            lexicon.PosLabel = Child<UILabel>(panel, "Pos");
+            lexicon.CefrLabel = Child<UILabel>(panel, "Cefr");
+            lexicon.PronunciationIpaLabel = Child<UILabel>(panel, "Ipa");
+            lexicon.PronunciationSpelledLabel = Child<UILabel>(panel, "Spelled");
+
+            lexicon.DefinitionPrefab = Resources.Load("LexiconDefinition") as GameObject;
+            if (lexicon.DefinitionPrefab.GetComponent<LexiconUIDefinition>() == null)
+            {
+                lexicon.DefinitionPrefab.AddComponent<LexiconUIDefinition>().DefinitionLabel = Child<UILabel>(lexicon.DefinitionPrefab, "Label");
+            }
+            lexicon.ExamplePrefab = Resources.Load("LexiconExample") as GameObject;
+            if (lexicon.ExamplePrefab.GetComponent<LexiconUIExample>() == null)
+            {
+                lexicon.ExamplePrefab.AddComponent<LexiconUIExample>().ExampleLabel = Child<UILabel>(lexicon.ExamplePrefab, "Label");
+            }
+        }
+
+        /// <summary>
+        /// A button, with the collider that takes its clicks (and, named with "tool=", the widget
+        /// its menu registers under that name).
+        /// </summary>
+        private static UIButton Button(GameObject parent, string name)
+        {
+            UIButton button = Child<UIButton>(parent, name);
+            button.gameObject.AddComponent<BoxCollider>();
+            if (name.Contains("tool="))
+            {
+                button.gameObject.AddComponent<UIWidget>();
+            }
+            return button;
+        }
+
+        /// <summary>A settings toggle: its button with an "on" and an "off" look.</summary>
+        private static SettingsToggle Toggle(GameObject parent, string name)
+        {
+            SettingsToggle toggle = Child<SettingsToggle>(parent, name);
+            toggle.gameObject.AddComponent<BoxCollider>();
+            toggle.button = toggle.gameObject.AddComponent<UIButton>();
+            if (name.Contains("tool="))
+            {
+                toggle.gameObject.AddComponent<UIWidget>();
+            }
+            toggle.on = Child<Transform>(toggle.gameObject, "On").gameObject;
+            toggle.off = Child<Transform>(toggle.gameObject, "Off").gameObject;
+            return toggle;
+        }
+
+        /// <summary>The QA panel: activity, mod and goal labels, and the auto-test button.</summary>
+        public static void QAUI()
+        {
+            GameObject root = new GameObject("QA_UI");
+            root.AddComponent<QAUIRoot>();
+
+            ActiveAdvInfoView info = Child<ActiveAdvInfoView>(root, "ActiveAdvInfo");
+            info.activityIDLabel = Child<UILabel>(info.gameObject, "ActivityID");
+            info.modLabel = Child<UILabel>(info.gameObject, "Mod");
+            info.goalIDLabel = Child<UILabel>(info.gameObject, "GoalID");
+
+            AutoTestButtonView autoTest = Child<AutoTestButtonView>(root, "AutoTest");
+            autoTest.buttonArea = Child<UIWidget>(autoTest.gameObject, "Button");
+            autoTest.buttonArea.SetDimensions(200, 80);
+        }
+
+        /// <summary>The template module: one label, set by Space.</summary>
+        public static void Template()
+        {
+            GameObject root = new GameObject("Template");
+            root.AddComponent<TemplateRoot>();
+            SimpleView view = Child<SimpleView>(root, "Simple");
+            view.label = Child<UILabel>(view.gameObject, "Label");
+        }
+
+        private static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+        }
+    }
+}

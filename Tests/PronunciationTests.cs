@@ -1,0 +1,353 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using SpeechServer;
+using strange.extensions.context.impl;
+using UnityEngine;
+using VIEW.RENRODEX.Common;
+using VIEW.RENRODEX.Common.Model;
+using VIEW.RENRODEX.Jug.Adv;
+using VIEW.RENRODEX.Jug.Common;
+using VIEW.RENRODEX.Jug.Pronunciation;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The pronunciation jobs through PronunciationContext and the recognizer client (CobaltRequest)
+    /// against the stand-in speech server, which the settings (env.voiceServer) point at: a
+    /// pronunciation activity (adv_1_pronun, the content's pronun_sample sheet: a focus phoneme,
+    /// TH, then the prompt "Thank you very much."), and voice answers in the adventure (AdvVoiceRecorder). The
+    /// learner's voice is what the test feeds the microphone: each burst of tone is a spoken word.
+    /// </summary>
+    [Collection("Engine")]
+    public class PronunciationTests : IDisposable
+    {
+        private const int RATE = 16000;
+
+        private readonly string root;
+        private readonly List<string> log = new List<string>();
+        private readonly Application.LogCallback capture;
+        private readonly StandInSpeechServer server;
+
+        public PronunciationTests()
+        {
+            root = Path.Combine(Path.GetTempPath(), "pronunciation-tests-" + Guid.NewGuid().ToString("N"));
+            EngineLoop.Reset(root);
+            Context.firstContext = null;
+            ShellExecuter.Instance.console = null;
+            capture = (condition, stackTrace, type) => log.Add(type + ": " + condition + (type == LogType.Exception ? "\n" + stackTrace : ""));
+            Application.logMessageReceived += capture;
+            Player.Scenes.Prepare();
+            EngineLoop.RegisterScene("Pronunciation", Player.PronunciationScene.Build);
+            server = StandInSpeechServer.Start();
+
+            // The microphone's reader (MicrophoneData) is made once for the life of the app; an
+            // earlier test's engine reset took its object, so it gets a new one, as at app start.
+            FieldInfo script = typeof(MicrophoneData).GetField("dataScript", BindingFlags.NonPublic | BindingFlags.Instance);
+            if ((MicrophoneDataScript)script.GetValue(MicrophoneData.Instance) == null)
+            {
+                GameObject reader = new GameObject("MicrophoneData");
+                UnityEngine.Object.DontDestroyOnLoad(reader);
+                script.SetValue(MicrophoneData.Instance, reader.AddComponent<MicrophoneDataScript>());
+            }
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            Application.logMessageReceived -= capture;
+            EngineLoop.Reset(null, true);
+            Context.firstContext = null;
+            Directory.Delete(root, true);
+        }
+
+        /// <summary>The module under the activity (the map's role), which starts it and reads its posts.</summary>
+        private class LauncherContext : JugContext
+        {
+            public LauncherContext(MonoBehaviour view) : base(view)
+            {
+            }
+
+            protected override void mapBindings()
+            {
+                // Analytics that only log, as in the other module tests.
+                foreach (AnalyticsServiceType type in Enum.GetValues(typeof(AnalyticsServiceType)))
+                {
+                    injectionBinder.Bind<IAnalyticsService>().To<UnityAnalyticsService>().ToName(type).ToSingleton().CrossContext();
+                }
+                base.mapBindings();
+            }
+        }
+
+        private static bool RunFor(Func<bool> condition, double seconds = 10)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition() && watch.Elapsed.TotalSeconds < seconds)
+            {
+                EngineLoop.Step();
+                Thread.Sleep(1);
+            }
+            return condition();
+        }
+
+        private static bool SceneLoaded(string scene)
+        {
+            try
+            {
+                UnityEngine.SceneManagement.SceneManager.GetSceneByName(scene).GetRootGameObjects();
+                return true;
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+        }
+
+        private static string State(string key)
+        {
+            return Globals.Instance.Get<string>(key);
+        }
+
+        private static GameObject Widget(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<UIButton>().Select(b => b.gameObject)
+                .First(go => go.name.EndsWith("?tool=" + name));
+        }
+
+        /// <summary>Words as bursts of tone (0.3 s each, 0.25 s apart), then a little quiet.</summary>
+        private static float[] Voice(int words, float seconds = 0.3f)
+        {
+            List<float> samples = new List<float>();
+            for (int w = 0; w < words; w++)
+            {
+                for (int i = 0; i < (int)(RATE * seconds); i++)
+                {
+                    samples.Add(0.4f * (float)Math.Sin(2 * Math.PI * 220 * i / RATE));
+                }
+                samples.AddRange(new float[RATE / 4]);
+            }
+            return samples.ToArray();
+        }
+
+        /// <summary>Holds the record button while the voice is heard, then lets go.</summary>
+        private static void Speak(float[] voice, string button = "pronun_record")
+        {
+            GameObject record = Widget(button);
+            Microphone.Feed(voice);
+            UICamera.Press(record, true);
+            int frames = (int)Math.Ceiling(voice.Length / (float)RATE / EngineLoop.FixedDeltaTime) + 5;
+            for (int i = 0; i < frames; i++)
+            {
+                EngineLoop.Step();
+            }
+            UICamera.Press(record, false);
+        }
+
+        private LauncherContext StartLauncher()
+        {
+            GameObject mapObject = new GameObject("Map");
+            mapObject.AddComponent<Preserve>();
+            ContextView view = mapObject.AddComponent<ContextView>();
+            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = mapObject.transform;
+            LauncherContext launcher = new LauncherContext(view);
+            launcher.injectionBinder.GetInstance<IVCTModel>().root = view;
+            // The settings, then the server list in them pointing at the stand-in.
+            launcher.injectionBinder.GetInstance<EnvModel>();
+            // Made by the Loader's start in the game (AudioDownloadService.Instance).
+            launcher.injectionBinder.GetInstance<IAudioDownloadService>();
+            Globals.Instance.Set("env.voiceServer", server.Url);
+            Globals.Instance.Set("prefs.gender", "male");
+            return launcher;
+        }
+
+        [Fact]
+        public void ActivityRunsFromIntroThroughRecordingAndResultsToCompletion()
+        {
+            LauncherContext launcher = StartLauncher();
+            List<string> mapLines = new List<string>();
+            IConsoleService console = launcher.injectionBinder.GetInstance<IConsoleService>();
+            console.Register("map_advance", args => mapLines.Add(string.Join(" ", args)));
+            console.Register("map_focus", args => mapLines.Add(string.Join(" ", args)));
+
+            // The map's start_pronun: the activity (the launch sheet's adv_1_pronun) and its sheet,
+            // then the module.
+            Globals.Instance.Set("runtime.pronunciation.activity", "adv_1_pronun");
+            Globals.Instance.Set("runtime.pronunciation.sheet", "pronun_sample");
+            launcher.dispatcher.Dispatch("COMMAND_START_MODULE", new string[] { "COMMAND_START_MODULE", "Pronunciation" });
+
+            // The AssetLoader loads the sheet, then the level (Single: the modules stay).
+            Assert.True(RunFor(() => Globals.Instance.Get<HashSet<string>>("sheet.pronunciation.Pronunciation") != null
+                && SceneLoaded("AdvSampleLevel")),
+                "the activity did not load:\n" + string.Join("\n", log));
+            Assert.NotNull(GameObject.Find("Map"));
+            // The level's avatars (AvatarData's models, preloaded by the first-time menu, and the
+            // ActorPrefab's parts) are not in the stand-in world yet, so the first row is chosen
+            // here, as the AssetLoader's ChooseContent does once the actors stand in place.
+            EngineLoop.Step();
+            Data.Set(0);
+            Assert.True(RunFor(() => Widget("pronun_intro_ok").activeInHierarchy));
+            Assert.Equal("Intro", State(PronunciationVars.OVERALL_STATE));
+            Assert.Equal("I think so.", State(PronunciationVars.TEXT));
+
+            // The microphone has heard only silence: the learner is told, and acknowledges.
+            Assert.True(UICamera.Click(Widget("pronun_intro_ok")));
+            Assert.Equal("MicInactive", State(PronunciationVars.OVERALL_STATE));
+            Assert.True(UICamera.Click(Widget("pronun_mic_ok")));
+
+            // The focus phoneme, shown in IPA and played.
+            Assert.Equal("ChangeFocus", State(PronunciationVars.OVERALL_STATE));
+            EngineLoop.Step();
+            Assert.Equal("/θ/", GameObject.Find("Phoneme").GetComponent<UILabel>().text);
+            Assert.True(UICamera.Click(Widget("pronun_play_phoneme")));
+            AudioSource phonemeAudio = GameObject.Find("PhonemeAudio").GetComponent<AudioSource>();
+            Assert.True(phonemeAudio.isPlaying);
+            Assert.Equal("TH_Male", phonemeAudio.clip.name);
+            Assert.True(UICamera.Click(Widget("pronun_focus_ok")));
+
+            // The prompt.
+            Assert.Equal("Gameplay", State(PronunciationVars.OVERALL_STATE));
+            Assert.Equal("Thank you very much.", State(PronunciationVars.TEXT));
+            Assert.Equal("/θ/", State(PronunciationVars.LEARNED_PHONEMES));
+            AudioSource promptAudio = GameObject.Find("PromptAudio").GetComponent<AudioSource>();
+            Assert.True(RunFor(() => promptAudio.isPlaying), "the prompt did not play");
+            Assert.Equal(1.6f, promptAudio.clip.length, 1);
+            Assert.True(RunFor(() => !promptAudio.isPlaying, 5));
+            Assert.True(UICamera.Click(Widget("pronun_play_prompt")));
+            Assert.True(promptAudio.isPlaying);
+
+            // Nothing said: not recognized, and the learner tries again.
+            Speak(new float[RATE / 2]);
+            Assert.True(RunFor(() => State(PronunciationVars.GAMEPLAY_STATE) == "Unrecognized"), string.Join("\n", log));
+            Assert.True(UICamera.Click(Widget("pronun_retry")));
+            Assert.Equal("SentencePrompt", State(PronunciationVars.GAMEPLAY_STATE));
+
+            // Two words of four: "very" and "much" are wrong, "very" (the first) the worst.
+            Speak(Voice(2));
+            Assert.True(RunFor(() => State(PronunciationVars.GAMEPLAY_STATE) == "Incorrect"), string.Join("\n", log));
+            Assert.Equal(new[] { false, false, true, true }, Globals.Instance.Get<bool[]>(PronunciationVars.RATINGS));
+            Assert.Equal(2, Globals.Instance.Get<int>(PronunciationVars.WORST));
+            string prompt = GameObject.Find("Prompt").GetComponent<UILabel>().text;
+            Assert.Contains(Color.green.ToHexString() + "Thank", prompt);
+            Assert.Contains(Color.red.ToHexString() + "very", prompt);
+            Assert.Contains(Color.yellow.ToHexString() + "much", prompt);
+            Assert.Equal(new[] { "V", "ER", "IY" }, Globals.Instance.Get<string[]>(PronunciationVars.PHONEMES));
+            Assert.Equal(new[] { 0f, 0f, 0f }, Globals.Instance.Get<float[]>(PronunciationVars.PHONEME_SCORES));
+            string phonemes = GameObject.Find("Phonemes").GetComponent<UILabel>().text;
+            Assert.Contains(Color.red.ToHexString() + "\\v\\", phonemes);
+            Assert.Contains(Color.red.ToHexString() + "\\ɝ\\", phonemes);
+
+            // Replay of the recording, then of the worst word alone.
+            AudioSource repeat = GameObject.Find("RepeatAudio").GetComponent<AudioSource>();
+            Assert.True(UICamera.Click(Widget("pronun_replay")));
+            Assert.True(repeat.isPlaying);
+            Assert.True(UICamera.Click(Widget("pronun_replay_word")));
+            Assert.Equal(Globals.Instance.Get<float>(PronunciationVars.REPLAY_START_TIME), repeat.time, 2);
+
+            // Retry: all four words this time.
+            Assert.True(UICamera.Click(Widget("pronun_retry")));
+            int completions = 0;
+            Dispatcher.Instance.AddListener("CORRECT", () => completions++);
+            Speak(Voice(4));
+            Assert.True(RunFor(() => completions == 1), State(PronunciationVars.GAMEPLAY_STATE) + " " + string.Join(",", Globals.Instance.Get<bool[]>(PronunciationVars.RATINGS)) + "\n" + string.Join("\n", server.Log) + string.Join("\n", log));
+            Assert.Equal(new[] { false, false, false, false }, Globals.Instance.Get<bool[]>(PronunciationVars.RATINGS));
+
+            // The last row done: the completion is counted and the map told to advance.
+            Dispatcher.Instance.Dispatch("ACK");
+            Assert.Equal("Complete", State(PronunciationVars.OVERALL_STATE));
+            Assert.Equal(1, Globals.Instance.Get<int>("progress.activities.adv_1_pronun.complete_count"));
+            Assert.Contains("/θ/", Globals.Instance.Get<HashSet<string>>(PronunciationVars.ALL_LEARNED_PHONEMES));
+            PostOffice.Instance.Process("map");
+            Assert.True(RunFor(() => mapLines.Count == 2));
+            Assert.Equal(new[] { "map_focus adv_1_pronun false", "map_advance true adv_1_pronun" }, mapLines);
+
+            // Each recording was one recognizer session on the stand-in.
+            lock (server.Log)
+            {
+                Assert.Equal(3, server.Log.Count(l => l == "create-recognizer"));
+                Assert.Equal(3, server.Log.Count(l => l == "get-result"));
+            }
+        }
+
+        /// <summary>The adventure's context, not launched: its model and its voice analytics.</summary>
+        private class AdventureContext : AdvContext
+        {
+            public AdventureContext(MonoBehaviour view) : base(view, strange.extensions.context.api.ContextStartupFlags.MANUAL_LAUNCH)
+            {
+            }
+
+            protected override void mapBindings()
+            {
+                foreach (AnalyticsServiceType type in Enum.GetValues(typeof(AnalyticsServiceType)))
+                {
+                    injectionBinder.Bind<IAnalyticsService>().To<UnityAnalyticsService>().ToName(type).ToSingleton().CrossContext();
+                }
+                base.mapBindings();
+            }
+        }
+
+        [Fact]
+        public void VoiceAnswersInTheAdventureComeBackAsResults()
+        {
+            GameObject adventure = new GameObject("Adventure");
+            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = adventure.transform;
+            AdventureContext context = new AdventureContext(adventure.AddComponent<ContextView>());
+            context.injectionBinder.GetInstance<EnvModel>();
+            Globals.Instance.Set("env.voiceServer", server.Url);
+            context.injectionBinder.GetInstance<IAdvModel>().activityState = new ActivityState(new ActivityVO("adv_sample"));
+            // As AdvStartCommand does, for the voice recorder.
+            context.injectionBinder.GetInstance<AdvVoiceAnalytics>();
+            // The conversation's record button (AdvRecordingButton).
+            GameObject button = new GameObject("Button?tool=adv_record");
+            button.transform.parent = adventure.transform;
+            button.AddComponent<BoxCollider>();
+            button.AddComponent<UIButton>();
+            button.AddComponent<AdvRecordingButton>();
+            EngineLoop.Step();
+
+            List<string> results = new List<string>();
+            Dispatcher.Instance.AddListener<string>("ADV_VOICE_RESULT", option => results.Add("result " + option));
+            Dispatcher.Instance.AddListener<List<string>>("ADV_SCRAMBLE_RESULT", words => results.Add("scramble " + string.Join("|", words)));
+            Dispatcher.Instance.AddListener("ADV_VOICE_UNRECOGNIZED", () => results.Add("unrecognized"));
+            Dispatcher.Instance.AddListener("ADV_VOICE_TOO_SHORT", () => results.Add("too short"));
+            Func<string, bool> answered = expected => RunFor(() => results.Count > 0) && results[results.Count - 1] == expected;
+
+            // A choice (as ScriptActionInputChoice sets it): two words said, the two-word answer.
+            Globals.Instance.Set("runtime.adv.mode", "choice");
+            Globals.Instance.Set("runtime.adv.options", new List<string> { "I'm fine, thanks.", "Blue, please." });
+            AdvVoiceRecorder.Instance.Reset();
+            Speak(Voice(2, 0.2f), "adv_record");
+            Assert.True(answered("result Blue, please."), string.Join("\n", results) + string.Join("\n", server.Log));
+
+            // Silence is not recognized; a tap is too short.
+            results.Clear();
+            AdvVoiceRecorder.Instance.Reset();
+            Speak(new float[RATE / 2], "adv_record");
+            Assert.True(answered("unrecognized"), string.Join("\n", results));
+            results.Clear();
+            AdvVoiceRecorder.Instance.Reset();
+            UICamera.Press(Widget("adv_record"), true);
+            EngineLoop.Step();
+            UICamera.Press(Widget("adv_record"), false);
+            Assert.True(answered("too short"), string.Join("\n", results));
+
+            // A word scramble (as ScriptActionInputWordScramble sets it): the words heard, in order.
+            results.Clear();
+            Globals.Instance.Set("runtime.adv.mode", "scramble");
+            Globals.Instance.Set("runtime.adv.options", new List<string> { "My", "name", "is", "Sam", "blue" });
+            AdvVoiceRecorder.Instance.Reset();
+            Speak(Voice(4, 0.15f), "adv_record");
+            Assert.True(answered("scramble My|name|is|Sam"), string.Join("\n", results));
+
+            lock (server.Log)
+            {
+                Assert.Contains(server.Log, l => l.StartsWith("result constrained"));
+                Assert.Contains(server.Log, l => l.StartsWith("result limited-vocab"));
+            }
+        }
+    }
+}
