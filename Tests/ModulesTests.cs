@@ -375,7 +375,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LexiconOpensAtTheFirstLetterAndAtAWordShowingItsEntry()
+        public void LexiconOpensAtAWordShowingItsEntryThenClosesAndReopens()
         {
             // A new player: no word chosen yet.
             Globals.Instance.Set("lexicon.active_word", string.Empty);
@@ -383,11 +383,10 @@ namespace Tests
             Assert.True(RunFor(() => Find<VIEW.RENRODEX.Jug.Manager.LexiconMenuView>() != null && log.Contains("Starting JugUI")));
             VIEW.RENRODEX.Jug.Manager.LexiconMenuView lexicon = Find<VIEW.RENRODEX.Jug.Manager.LexiconMenuView>();
             Assert.False(lexicon.Showing);
-            Type("show_lexicon true");
-            Assert.True(lexicon.Showing);
-            Assert.Equal(26, lexicon.LetterGrid.transform.childCount);
 
+            // Opened at a word: its letter's list, and its entry.
             Type("show_lexicon_word Hello");
+            Assert.True(lexicon.Showing);
             Assert.Equal("H", Globals.Instance.Get<string>("lexicon.active_letter"));
             Assert.Equal("hello", lexicon.WordsGrid.GetComponentInChildren<UILabel>().name);
             Assert.Equal("hello", lexicon.WordLabel.text);
@@ -397,6 +396,9 @@ namespace Tests
 
             Type("show_lexicon false");
             Assert.False(lexicon.Showing);
+            Type("show_lexicon true");
+            Assert.True(lexicon.Showing);
+            Assert.Equal(26, lexicon.LetterGrid.transform.childCount);
         }
 
         [Fact]
