@@ -1,5 +1,6 @@
 using UnityEngine;
 using VIEW.RENRODEX.ACC;
+using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Controller;
 using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core;
@@ -22,6 +23,7 @@ namespace Player
         {
             GameObject root = new GameObject("Adventure");
             root.AddComponent<AdvRoot>();
+            root.AddComponent<Arrival>();
 
             GameObject ui = Child(root, "UI Root");
             ui.AddComponent<UIRoot>();
@@ -41,7 +43,138 @@ namespace Player
             Child(root, "LevelLoadChain").AddComponent<LevelLoadChainView>();
             Child(root, "RulesCheck").AddComponent<RulesCheckView>();
 
+            BuildConversationUI(ui);
+
             QuestScene.Build(root.transform);
+        }
+
+        /// <summary>
+        /// The conversation UI (ConversationUIView, the panel the input script actions open):
+        /// the question, the four choice buttons (widgets "adv_answer_1".."adv_answer_4"), the
+        /// word scramble (each word the widget "ws_WORD", with "ws_submit" and "ws_clear"), the
+        /// sorting (each word "sort_WORD", each category's drop place "sort_to_CATEGORY", the
+        /// unsorted words' place "sort_to_none", with "sort_submit" and "sort_clear": pressing a
+        /// word then a place drops it there, as a drag does), the rating, and the history tab.
+        /// </summary>
+        private static void BuildConversationUI(GameObject ui)
+        {
+            GameObject panel = Child(ui, "ConversationUI");
+            ConversationUIHelper h = panel.AddComponent<ConversationUIHelper>();
+            // The prefabs the view copies, under a holder that stays hidden.
+            GameObject templates = Prefab(ui, "ConversationUITemplates");
+
+            h.questionLabel = Child(panel, "Question").AddComponent<UILabel>();
+            h.questionProgressLabel = Child(panel, "Progress").AddComponent<UILabel>();
+            h.questions = Child(panel, "QuestionsTab").AddComponent<UIToggle>();
+            h.history = Child(panel, "HistoryTab").AddComponent<UIToggle>();
+            h.currentQuestionPanel = Child(panel, "CurrentQuestion");
+            h.conversationHistoryPanel = Child(panel, "History");
+
+            h.choicePanel = Child(h.currentQuestionPanel, "Choice");
+            h.choiceInstructionsLabel = Child(h.choicePanel, "Instructions").AddComponent<UILabel>();
+            UILabel label;
+            h.button1 = Answer(h.choicePanel, 1, out label);
+            h.button1Label = label;
+            h.button2 = Answer(h.choicePanel, 2, out label);
+            h.button2Label = label;
+            h.button3 = Answer(h.choicePanel, 3, out label);
+            h.button3Label = label;
+            h.button4 = Answer(h.choicePanel, 4, out label);
+            h.button4Label = label;
+
+            h.feedbackPanel = Child(h.currentQuestionPanel, "Feedback");
+            h.feedbackInstructionsLabel = Child(h.feedbackPanel, "Instructions").AddComponent<UILabel>();
+            h.ratingQuestion = Child(h.feedbackPanel, "Question").AddComponent<UILabel>();
+            h.ratingSlider = Child(h.feedbackPanel, "Rating").AddComponent<UISlider>();
+            h.ratingNAButton = Button(h.feedbackPanel, "adv_rating_na");
+            Tool(h.ratingNAButton.gameObject, "adv_rating_na");
+
+            h.wordScramblePanel = Child(h.currentQuestionPanel, "WordScramble");
+            h.wordScrambleInstructionsLabel = Child(h.wordScramblePanel, "Instructions").AddComponent<UILabel>();
+            h.wordScrambleAvailableTable = Child(h.wordScramblePanel, "AvailableWords").AddComponent<UIWordCloud>();
+            h.wordScrambleSentenceTable = Child(h.wordScramblePanel, "Sentence").AddComponent<UIWordCloud>();
+            h.wordScrambleTextPrefab = Word(templates, "ScrambleWord", "ws_");
+            h.wordScrambleTextPrefab.AddComponent<UIEventTrigger>();
+            h.wordScrambleSubmitButton = Button(h.wordScramblePanel, "ws_submit");
+            Tool(h.wordScrambleSubmitButton.gameObject, "ws_submit");
+            h.wordScrambleClearButton = Button(h.wordScramblePanel, "ws_clear");
+            Tool(h.wordScrambleClearButton.gameObject, "ws_clear");
+
+            h.sortingPanel = Child(h.currentQuestionPanel, "Sorting");
+            h.sortingInstructionLabel = Child(h.sortingPanel, "Instructions").AddComponent<UILabel>();
+            GameObject available = Child(h.sortingPanel, "AvailableScroll");
+            UIDragDropContainer container = available.AddComponent<UIDragDropContainer>();
+            available.AddComponent<UIScrollView>();
+            h.sortingAvailableTable = Child(available, "AvailableWords").AddComponent<UIWordCloud>();
+            container.reparentTarget = h.sortingAvailableTable.transform;
+            available.AddComponent<UISprite>();
+            available.AddComponent<UIButton>();
+            available.AddComponent<DropPlace>();
+            Tool(available, "sort_to_none");
+            GameObject grid = Child(h.sortingPanel, "Categories");
+            grid.AddComponent<UIWidget>().width = 600;
+            h.sortingCategoryGrid = grid.AddComponent<UIGrid>();
+            h.sortingCategoryPrefab = Child(templates, "Category");
+            Child(h.sortingCategoryPrefab, "Name").AddComponent<UILabel>();
+            GameObject column = Child(h.sortingCategoryPrefab, "Column");
+            column.AddComponent<UIScrollView>();
+            Child(column, "Words").AddComponent<UIWordCloud>();
+            h.sortingCategoryPrefab.AddComponent<UIWidget>();
+            h.sortingCategoryPrefab.AddComponent<UIButton>();
+            h.sortingCategoryPrefab.AddComponent<DropPlace>();
+            h.sortingCategoryPrefab.AddComponent<ToolWidget>().prefix = "sort_to_";
+            h.sortingWordPrefab = Word(templates, "SortingWord", "sort_");
+            h.sortingSubmitButton = Button(h.sortingPanel, "sort_submit");
+            Tool(h.sortingSubmitButton.gameObject, "sort_submit");
+            h.sortingClearButton = Button(h.sortingPanel, "sort_clear");
+            Tool(h.sortingClearButton.gameObject, "sort_clear");
+
+            h.scrollView = Child(h.conversationHistoryPanel, "Scroll").AddComponent<UIScrollView>();
+            h.scrollBar = Child(h.conversationHistoryPanel, "ScrollBar").AddComponent<UIScrollBar>();
+            h.messageGrid = Child(h.scrollView.gameObject, "Messages").AddComponent<UITable>();
+            h.messagePrefab = Child(templates, "Message");
+            h.messagePrefab.AddComponent<UIDragScrollView>();
+            h.messagePrefab.AddComponent<UILabel>();
+
+            panel.AddComponent<ConversationUIView>();
+        }
+
+        /// <summary>
+        /// A choice button (widget "adv_answer_N") with its label, beside its wrong-answer mark
+        /// and its correct-answer sparkle, as the view looks for them.
+        /// </summary>
+        private static UIButton Answer(GameObject panel, int n, out UILabel label)
+        {
+            GameObject holder = Child(panel, "Answer" + n);
+            UIButton button = Button(holder, "adv_answer_" + n);
+            Tool(button.gameObject, "adv_answer_" + n);
+            label = Child(button.gameObject, "Label").AddComponent<UILabel>();
+            Child(holder, "WrongAnswer").SetActive(false);
+            GameObject sparkle = Child(holder, "CorrectAnswer");
+            sparkle.AddComponent<ConversationCorrectAnswerDeactivate>();
+            sparkle.SetActive(false);
+            return button;
+        }
+
+        /// <summary>A word prefab: a tappable widget with its label, named by its text.</summary>
+        private static GameObject Word(GameObject parent, string name, string prefix)
+        {
+            GameObject word = Child(parent, name);
+            word.AddComponent<UISprite>();
+            word.AddComponent<BoxCollider>();
+            word.AddComponent<UIButton>();
+            Child(word, "Label").AddComponent<UILabel>();
+            word.AddComponent<ToolWidget>().prefix = prefix;
+            if (prefix == "sort_")
+            {
+                word.AddComponent<DropPlace.Dragged>();
+            }
+            return word;
+        }
+
+        private static void Tool(GameObject go, string tool)
+        {
+            go.AddComponent<ToolWidget>().tool = tool;
         }
 
         /// <summary>
@@ -221,6 +354,123 @@ namespace Player
             ArtCodeContract contract = go.AddComponent<ArtCodeContract>();
             contract.label = label;
             contract.id = id;
+        }
+    }
+
+    /// <summary>
+    /// Registers its widget with the game's widget registry (Widgets, what the console's press
+    /// finds) under tool, or under prefix and its label's text once shown (a word copied from
+    /// a prefab gets its text after it is made); unregisters it when destroyed.
+    /// </summary>
+    public class ToolWidget : MonoBehaviour
+    {
+        public string tool;
+        public string prefix;
+
+        private string registered;
+
+        void Start()
+        {
+            if (prefix != null)
+            {
+                UILabel label = GetComponentInChildren<UILabel>();
+                tool = prefix + (label != null ? label.text : name).Replace(' ', '_');
+                // What the screen shows, for the one typing.
+                Debug.Log("Shown: " + tool);
+            }
+            UIWidget widget = GetComponent<UIWidget>();
+            if (widget != null)
+            {
+                registered = tool;
+                VIEW.RENRODEX.Tutorial.Widgets.Instance.Add(tool, widget);
+            }
+        }
+
+        void OnDestroy()
+        {
+            if (registered != null)
+            {
+                VIEW.RENRODEX.Tutorial.Widgets.Instance.Remove(registered, GetComponent<UIWidget>());
+            }
+        }
+    }
+
+    /// <summary>
+    /// A place a sorting word is dragged to (a category's column or the unsorted words), for
+    /// taps: a press on a word picks it up (Dragged), a press here drops it in the place's word
+    /// table.
+    /// </summary>
+    public class DropPlace : MonoBehaviour
+    {
+        private static Dragged held;
+
+        void OnClick()
+        {
+            UIWordCloud cloud = GetComponentInChildren<UIWordCloud>();
+            if (held == null || cloud == null)
+            {
+                return;
+            }
+            held.transform.parent = cloud.transform;
+            ToolWidget place = GetComponent<ToolWidget>();
+            Debug.Log("Dropped " + held.GetComponentInChildren<UILabel>().text + " on " + (place != null ? place.tool : name));
+            held = null;
+            cloud.repositionNow = true;
+        }
+
+        /// <summary>A word that can be dragged: a press picks it up.</summary>
+        public class Dragged : MonoBehaviour
+        {
+            void OnClick()
+            {
+                held = this;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The walk that the engine stand-in cannot do (its physics moves no body by velocity, so an
+    /// actor sent to a goal never gets there): the console line "arrive" puts each actor that
+    /// is navigating where it is heading, as its walk would end; the game sees the arrival
+    /// itself (ActorView's goal distance) and engages the goal.
+    /// </summary>
+    public class Arrival : MonoBehaviour
+    {
+        private const string COMMAND = "arrive";
+
+        private bool registered;
+
+        void Update()
+        {
+            if (!registered && ShellExecuter.Instance.console != null)
+            {
+                ShellExecuter.Instance.console.Register(COMMAND, Arrive);
+                registered = true;
+            }
+        }
+
+        void OnDestroy()
+        {
+            if (registered && ShellExecuter.Instance.console != null)
+            {
+                ShellExecuter.Instance.console.UnRegister(COMMAND);
+            }
+        }
+
+        private static void Arrive()
+        {
+            foreach (ActorView actor in Object.FindObjectsOfType<ActorView>())
+            {
+                NavHybrid nav = actor.GetComponent<NavHybrid>();
+                ActorControllerCrossbar crossbar = actor.GetComponent<ActorControllerCrossbar>();
+                if (nav == null || nav.navInfo == null || nav.navInfo.complete || !crossbar.IsController(nav))
+                {
+                    continue;
+                }
+                Vector3 destination = nav.navInfo.dest;
+                actor.GetComponent<ActorMovement>().Warp(destination, actor.transform.rotation);
+                Debug.Log("Arrived: " + actor.actorID + " at " + destination);
+            }
         }
     }
 }

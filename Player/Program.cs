@@ -46,11 +46,12 @@ namespace Player
                 if (lines.TryPeek(out line) && Scenes.Type(line))
                 {
                     lines.TryDequeue(out line);
+                    framesWaiting = 0;
                 }
                 EngineLoop.Step();
                 Scenes.ReleaseKeys();
                 // Lines wait for the console to be there; at the end of input a few seconds run
-                // for what they started (or for a console that never comes).
+                // for what they started (or, with lines left, for a console that stops taking them).
                 if (endOfInput)
                 {
                     if (lines.IsEmpty)

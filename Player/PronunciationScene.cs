@@ -47,6 +47,11 @@ namespace Player
             Child<UILabel>(gameplay, "Prompt").gameObject.AddComponent<Prompt>();
             Button<PlayPromptButton>(gameplay, "pronun_play_prompt");
             Button<RecordingButton>(gameplay, "pronun_record");
+            // Said right: the effect plays (a second), then acknowledges on its own.
+            CorrectEffects correct = Child<CorrectEffects>(gameplay, "CorrectEffects");
+            correct.fx = Child<ParticleSystem>(correct.gameObject, "Particles");
+            correct.fx.duration = 1f;
+            correct.parent = correct.fx.gameObject;
             StateView results = Child<StateView>(gameplay, "Results");
             results.variable = "runtime.pronunciation.gameplayState";
             Panel(results, "SentencePrompt");
@@ -68,6 +73,22 @@ namespace Player
 
             FillBackground(Resources.Load<GameObject>("PronunciationPromptBackground"));
             FillBackground(Resources.Load<GameObject>("PronunciationPhonemeBackground"));
+
+            if (!logging)
+            {
+                // The results in the log: each turn of the exercise, with the prompt as the
+                // learner sees it (its words coloured by the recognition result).
+                logging = true;
+                VIEW.RENRODEX.Common.Model.Globals.Instance.AddListener<string>(PronunciationVars.CONTENT_STATE, LogTurn, false);
+            }
+        }
+
+        private static bool logging;
+
+        private static void LogTurn(string state)
+        {
+            GameObject prompt = GameObject.Find("Prompt");
+            Debug.Log("Pronunciation: " + state + (prompt != null ? " " + prompt.GetComponent<UILabel>().text : ""));
         }
 
         /// <summary>The word and phoneme background prefabs: a sprite that LabelBackground colours.</summary>
@@ -93,11 +114,18 @@ namespace Player
             return panel;
         }
 
+        /// <summary>
+        /// A button that is a widget registered under its name (WidgetToolView, when its panel is
+        /// first shown), for the console's press. The result panels' pronun_retry and pronun_ack
+        /// share names: the name goes to the panel shown most recently for the first time.
+        /// </summary>
         private static void Button<T>(GameObject parent, string widget) where T : Component
         {
             UIButton button = Child<UIButton>(parent, "Button?tool=" + widget);
             button.gameObject.AddComponent<BoxCollider>();
             button.gameObject.AddComponent<T>();
+            button.gameObject.AddComponent<UIWidget>();
+            button.gameObject.AddComponent<WidgetToolView>().expression = widget;
         }
 
         private static T Child<T>(GameObject parent, string name) where T : Component

@@ -26,6 +26,8 @@ namespace Player
             IntroRhythmView intro = Child<IntroRhythmView>(root, "Intro");
             intro.okButton = Child<UIButton>(intro.gameObject, "OK?tool=rhythm_intro_ok");
             intro.okButton.gameObject.AddComponent<BoxCollider>();
+            // The button's sprite: the widget the intro registers under its "tool=" name.
+            intro.okButton.gameObject.AddComponent<UISprite>();
 
             ScoreView score = Child<ScoreView>(root, "Score");
             score.scoreParent = score.gameObject;
@@ -53,6 +55,27 @@ namespace Player
             DevToolsView devTools = Child<DevToolsView>(root, "DevTools");
             devTools.skip = Child<UIButton>(devTools.gameObject, "Skip");
             devTools.skip.gameObject.AddComponent<BoxCollider>();
+        }
+
+        /// <summary>
+        /// The results window (popup RhythmResultsWindow) that the adventure's rhythm action opens
+        /// after the round: the victory and defeat banners, the score, the background and its OK
+        /// button, the widget "rhythm_results_ok".
+        /// </summary>
+        public static void FillResultsWindow(GameObject prefab)
+        {
+            RhythmResultsWindowView view = prefab.AddComponent<RhythmResultsWindowView>();
+            view.victory = new GameObject("Victory");
+            view.victory.transform.parent = prefab.transform;
+            view.defeat = new GameObject("Defeat");
+            view.defeat.transform.parent = prefab.transform;
+            view.score = Child<UILabel>(prefab, "Score");
+            view.message = Child<UILabel>(prefab, "Message");
+            view.background = Child<UITexture>(prefab, "Background");
+            view.confirmButton = Child<UIButton>(prefab, "OK?tool=rhythm_results_ok");
+            view.confirmButton.gameObject.AddComponent<BoxCollider>();
+            view.confirmButton.gameObject.AddComponent<UISprite>();
+            view.buttonLabel = Child<UILabel>(view.confirmButton.gameObject, "Label");
         }
 
         private static T Child<T>(GameObject parent, string name) where T : Component

@@ -72,6 +72,38 @@ namespace Player
         /// </summary>
         public static bool Type(string line)
         {
+            // Lines wait while a widget is held down by "!mic".
+            if (held != null)
+            {
+                return false;
+            }
+            // "!mic 2 pronun_record" holds the widget down while the microphone hears two words
+            // (bursts of tone, 0.3 s each with a quarter second of quiet after); "!mic 0 ..." half
+            // a second of silence. The line waits for the widget to be shown.
+            if (line.StartsWith("!mic "))
+            {
+                string[] args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                UIWidget widget = VIEW.RENRODEX.Tutorial.Widgets.Instance.Get(args[2]);
+                if (widget == null || !widget.gameObject.activeInHierarchy)
+                {
+                    return false;
+                }
+                const int RATE = VIEW.RENRODEX.Jug.Pronunciation.MicrophoneDataScript.RECORDING_FREQ;
+                System.Collections.Generic.List<float> voice = new System.Collections.Generic.List<float>(new float[int.Parse(args[1]) == 0 ? RATE / 2 : 0]);
+                for (int word = 0; word < int.Parse(args[1]); word++)
+                {
+                    for (int i = 0; i < RATE * 3 / 10; i++)
+                    {
+                        voice.Add(0.4f * (float)Math.Sin(2 * Math.PI * 220 * i / RATE));
+                    }
+                    voice.AddRange(new float[RATE / 4]);
+                }
+                Microphone.Feed(voice.ToArray());
+                held = widget.gameObject;
+                heldFrames = (int)Math.Ceiling(voice.Count / (float)RATE / EngineLoop.FixedDeltaTime) + 5;
+                UICamera.Press(held, true);
+                return true;
+            }
             // "!Space Return" presses keys for one frame: the keyboard, for what reads Input.
             if (line.StartsWith("!"))
             {
@@ -95,7 +127,10 @@ namespace Player
 
         private static readonly System.Collections.Generic.List<KeyCode> pressed = new System.Collections.Generic.List<KeyCode>();
 
-        /// <summary>Lets go of the keys pressed by a typed line, after the frame that saw them.</summary>
+        /// <summary>
+        /// Lets go of the keys pressed by a typed line, after the frame that saw them, and of the
+        /// widget held by "!mic" once the microphone has heard its words.
+        /// </summary>
         public static void ReleaseKeys()
         {
             foreach (KeyCode key in pressed)
@@ -103,7 +138,15 @@ namespace Player
                 Input.ReleaseKey(key);
             }
             pressed.Clear();
+            if (held != null && --heldFrames <= 0)
+            {
+                UICamera.Press(held, false);
+                held = null;
+            }
         }
+
+        private static GameObject held;
+        private static int heldFrames;
 
         private static GameObject Root<T>(string name) where T : Component
         {

@@ -359,8 +359,9 @@ namespace VIEW.RENRODEX.Jug.Adv
             }
             // Words sorted correctly on an earlier wrong attempt are placed straight into their
             // category again, so the learner keeps that progress. This is keyed by the same
-            // textInstructed argument order that WordSortedCorrectly uses.
-            Dictionary<string, string> sortedWords = Globals.Instance.Get<Dictionary<string, string>>("adventure.correctlySortedWords");
+            // textInstructed argument order that WordSortedCorrectly uses. None are saved before a
+            // first sorting.
+            Dictionary<string, string> sortedWords = Globals.Instance.Get<Dictionary<string, string>>("adventure.correctlySortedWords") ?? new Dictionary<string, string>();
             foreach (ScriptContentVO content in tempList)
             {
                 // The label text is the key for matching and grading. Two words with the same text
