@@ -64,6 +64,7 @@ namespace Player
             Resources.Register(VIEW.RENRODEX.Jug.Adv.PopupNames.SubtitlePromptPopup, AdventureScene.FillPromptPopup);
             Resources.Register(VIEW.RENRODEX.Jug.Adv.ShowEndAdventureUI.POPUP, AdventureScene.FillRewardPopup);
             Resources.Register(VIEW.RENRODEX.Jug.Map.MapStartCommand.CONFIRM_POPUP, MapScene.FillConfirmWindow);
+            Resources.Register(VIEW.RENRODEX.Jug.Adv.PopupNames.RhythmResultsWindow, RhythmScene.FillResultsWindow);
         }
 
         /// <summary>
