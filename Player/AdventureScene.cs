@@ -188,16 +188,16 @@ namespace Player
             GameObject setup = Child(level, "LevelSetup");
             setup.tag = Tags.LevelSetup;
             LevelSetup levelSetup = setup.AddComponent<LevelSetup>();
-            GameObject rig = Prefab(setup, "CameraRig");
-            rig.AddComponent<CamControl>();
-            rig.AddComponent<OrbitalCam>();
-            rig.AddComponent<CollisionPrevention>();
-            rig.AddComponent<FaceCam>();
-            rig.AddComponent<FollowCam>();
-            rig.AddComponent<FirstPersonCam>();
-            rig.AddComponent<SimpleCam>();
-            rig.AddComponent<StationaryCam>();
-            levelSetup.cameraPrefab = rig;
+            // The camera rig is a prefab asset (in no scene), so its copy is active; the main
+            // camera, which SetupCamera hangs under that copy, holds the screenshot camera the
+            // rhythm game renders.
+            Resources.Register(SAMPLE_LEVEL + "/CameraRig", FillCameraRig);
+            levelSetup.cameraPrefab = Resources.Load<GameObject>(SAMPLE_LEVEL + "/CameraRig");
+            GameObject cam = Child(level, "Main Camera");
+            cam.tag = "MainCamera";
+            cam.AddComponent<Camera>();
+            cam.AddComponent<AudioListener>();
+            Child(cam, "Screenshot Camera").AddComponent<Camera>();
             levelSetup.GoalIndicatorPrefab = Prefab(setup, "GoalIndicator");
             levelSetup.dynamicSkyboxCameraPrefab = Prefab(setup, "SkyboxCamera");
 
@@ -210,6 +210,19 @@ namespace Player
             Place(level, ArtLabels.GoalIndicatorPosition, "loc2", new Vector3(20f, 2.5f, 0f));
             Place(level, ArtLabels.ActorPosition, "loc2", new Vector3(20f, 0f, -1f));
             Place(level, ArtLabels.ActorPosition, "guide@loc2", new Vector3(20f, 0f, 1f));
+        }
+
+        /// <summary>The sample level's camera rig: the camera control and its camera modes, off until it picks one.</summary>
+        public static void FillCameraRig(GameObject rig)
+        {
+            rig.AddComponent<CamControl>();
+            rig.AddComponent<OrbitalCam>().enabled = false;
+            rig.AddComponent<CollisionPrevention>().enabled = false;
+            rig.AddComponent<FaceCam>().enabled = false;
+            rig.AddComponent<FollowCam>().enabled = false;
+            rig.AddComponent<FirstPersonCam>().enabled = false;
+            rig.AddComponent<SimpleCam>().enabled = false;
+            rig.AddComponent<StationaryCam>().enabled = false;
         }
 
         /// <summary>
@@ -327,8 +340,8 @@ namespace Player
         }
 
         /// <summary>
-        /// An inactive object standing as a prefab: its copies stay inactive too, so the camera
-        /// rig's controllers and the goal balloon wait for art this level does not have.
+        /// An inactive object standing as a prefab: its copies stay inactive too, so the goal
+        /// balloon waits for art this level does not have.
         /// </summary>
         private static GameObject Prefab(GameObject parent, string name)
         {
