@@ -9,6 +9,7 @@ using UnityEngine.SceneManagement;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Jug.Loader;
 using Xunit;
+using static Tests.Frames;
 
 namespace Tests
 {
@@ -44,19 +45,6 @@ namespace Tests
             Directory.Delete(root, true);
         }
 
-        /// <summary>
-        /// Downloads finish on other threads, so frames are spread over up to ten seconds.
-        /// </summary>
-        private static bool RunFor(Func<bool> condition)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed.TotalSeconds < 10)
-            {
-                EngineLoop.Step();
-                Thread.Sleep(1);
-            }
-            return condition();
-        }
 
         private static bool Loaded(string scene)
         {

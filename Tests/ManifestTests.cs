@@ -7,6 +7,7 @@ using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 using Xunit;
+using static Tests.Frames;
 
 namespace Tests
 {
@@ -54,20 +55,6 @@ namespace Tests
             }
         }
 
-        /// <summary>
-        /// Runs frames until the condition holds; downloads finish on other threads, so frames
-        /// are spread over up to ten seconds.
-        /// </summary>
-        private static bool RunFor(Func<bool> condition)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed.TotalSeconds < 10)
-            {
-                EngineLoop.Step();
-                Thread.Sleep(1);
-            }
-            return condition();
-        }
 
         /// <summary>
         /// The Loader scene's context view, with the UI root that popups hang under, and the

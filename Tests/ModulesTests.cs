@@ -12,6 +12,7 @@ using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Tutorial;
 using Xunit;
+using static Tests.Frames;
 
 namespace Tests
 {
@@ -59,17 +60,6 @@ namespace Tests
                 .SetValue(null, Activator.CreateInstance(typeof(AvatarData), true));
         }
 
-        /// <summary>Downloads finish on other threads, so frames are spread over up to ten seconds.</summary>
-        private static bool RunFor(Func<bool> condition)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed.TotalSeconds < 10)
-            {
-                EngineLoop.Step();
-                Thread.Sleep(1);
-            }
-            return condition();
-        }
 
         private static void Type(string line)
         {

@@ -14,6 +14,7 @@ using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Pronunciation;
 using Xunit;
+using static Tests.Frames;
 
 namespace Tests
 {
@@ -84,16 +85,6 @@ namespace Tests
             }
         }
 
-        private static bool RunFor(Func<bool> condition, double seconds = 10)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed.TotalSeconds < seconds)
-            {
-                EngineLoop.Step();
-                Thread.Sleep(1);
-            }
-            return condition();
-        }
 
         private static bool SceneLoaded(string scene)
         {

@@ -12,6 +12,7 @@ using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Rhythm;
 using Xunit;
+using static Tests.Frames;
 
 namespace Tests
 {
@@ -76,16 +77,6 @@ namespace Tests
         private IScoreModel score;
         private ISequenceModel sequence;
 
-        private static bool RunFor(Func<bool> condition, double seconds = 20)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed.TotalSeconds < seconds)
-            {
-                EngineLoop.Step();
-                Thread.Sleep(0);
-            }
-            return condition();
-        }
 
         /// <summary>
         /// The launcher module with the launch sheet loaded, then COMMAND_LAUNCH_RHYTHM: the Rhythm
@@ -127,7 +118,7 @@ namespace Tests
             model = rhythm.injectionBinder.GetInstance<IRhythmModel>();
             score = rhythm.injectionBinder.GetInstance<IScoreModel>();
             sequence = rhythm.injectionBinder.GetInstance<ISequenceModel>();
-            Assert.True(RunFor(() => Intro().activeSelf), "the round did not finish loading");
+            Assert.True(RunFor(() => Intro().activeSelf, 20), "the round did not finish loading");
         }
 
         private GameObject Intro()
@@ -151,7 +142,7 @@ namespace Tests
         /// <summary>Steps until the song time reaches t (the song runs with the frames).</summary>
         private void RunToSongTime(double t)
         {
-            Assert.True(RunFor(() => model.time >= t - EngineLoop.FixedDeltaTime / 2), "the song stopped before " + t);
+            Assert.True(RunFor(() => model.time >= t - EngineLoop.FixedDeltaTime / 2, 20), "the song stopped before " + t);
         }
 
         private List<MomentVO> Moments()
