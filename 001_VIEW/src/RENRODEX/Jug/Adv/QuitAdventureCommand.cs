@@ -17,7 +17,6 @@ namespace VIEW.RENRODEX.Jug.Adv
 		public override void ShellExec(string[] args)
 		{
 			MyArgs a = ArgParse<MyArgs>(args);
-			// The flag is passed as a bool here.
 			dispatcher.Dispatch("COMMAND_QUIT", a.restart.ToString());
 		}
 	}

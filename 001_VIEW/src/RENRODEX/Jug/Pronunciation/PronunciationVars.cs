@@ -66,7 +66,7 @@ namespace VIEW.RENRODEX.Jug.Pronunciation
 		// Accessors for getting the reward once we complete a phoneme level for the first time
 		public const string ACTIVITY_JUG_SHEET_PREFIX = "sheet.activities.";
 		/// <summary>
-		/// Begins with a dot, unlike ACTIVITY_PROGRESS_COUNT; the key reads
+		/// Begins with a dot, as ACTIVITY_PROGRESS_COUNT does; the key reads
 		/// "sheet.activities.&lt;id&gt;.first_time_reward".
 		/// </summary>
 		public const string ACTIVITY_JUG_SHEET_REWARD = ".first_time_reward";

@@ -42,7 +42,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 			dispatcher.Dispatch(RhythmEvent.START_INTRO);
 
 			// Start timing the gameplay
-			analytics.LogEvent ("RHYTHM", "LOAD_COMPLETE", model.label, 0);
+			analytics.LogEvent ("RHYTHM", "LOAD_COMPLETE", model.label);
 			analytics.LogScreen("rhythm_intro_" + model.label);
 			// The timer is stopped before its elapsed time is read. The time is logged in
 			// milliseconds, e.g. 2.5 s is logged as 2500.

@@ -36,7 +36,6 @@ namespace VIEW.RENRODEX.Jug.Rhythm
                 }
 
                 score.text = string.Empty + param.results.score;
-                Debug.Log("Rhythm results: " + (param.results.victory ? "victory" : "defeat") + ", score " + score.text);
 
                 if(param.background != null)
                 {

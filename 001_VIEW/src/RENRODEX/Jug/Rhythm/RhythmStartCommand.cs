@@ -73,7 +73,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 			model.activity = miniGameDataModel.activity;
 			// Analytics fall back to the activity id when no label is given.
 			model.label = (miniGameDataModel.label != null) ? miniGameDataModel.label : model.activity;
-			analytics.LogEvent ("RHYTHM", "LOAD_START", model.label, 0);
+			analytics.LogEvent ("RHYTHM", "LOAD_START", model.label);
 
 			//Register dev commands
 			consoleRegisterService.RegisterAll(new DevCommands());

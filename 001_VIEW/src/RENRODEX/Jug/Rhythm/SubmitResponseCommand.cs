@@ -34,7 +34,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
             // Logged whenever the score model reports that play has not started.
             if (!score.PlayStarted())
             {
-                analytics.LogEvent("RHYTHM", "PLAY_START", model.label, 0);
+                analytics.LogEvent("RHYTHM", "PLAY_START", model.label);
             }
 
             MomentVO moment = sequence.Get(model.time, model.hitWindow);
