@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Player.Parts;
 using VIEW.RENRODEX.ACC;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Jug.Adv;
@@ -86,7 +87,7 @@ namespace Player
             h.feedbackInstructionsLabel = Child(h.feedbackPanel, "Instructions").AddComponent<UILabel>();
             h.ratingQuestion = Child(h.feedbackPanel, "Question").AddComponent<UILabel>();
             h.ratingSlider = Child(h.feedbackPanel, "Rating").AddComponent<UISlider>();
-            h.ratingNAButton = Button(h.feedbackPanel, "adv_rating_na");
+            h.ratingNAButton = Button(h.feedbackPanel, "Button?tool=adv_rating_na");
             Tool(h.ratingNAButton.gameObject, "adv_rating_na");
 
             h.wordScramblePanel = Child(h.currentQuestionPanel, "WordScramble");
@@ -95,9 +96,9 @@ namespace Player
             h.wordScrambleSentenceTable = Child(h.wordScramblePanel, "Sentence").AddComponent<UIWordCloud>();
             h.wordScrambleTextPrefab = Word(templates, "ScrambleWord", "ws_");
             h.wordScrambleTextPrefab.AddComponent<UIEventTrigger>();
-            h.wordScrambleSubmitButton = Button(h.wordScramblePanel, "ws_submit");
+            h.wordScrambleSubmitButton = Button(h.wordScramblePanel, "Button?tool=ws_submit");
             Tool(h.wordScrambleSubmitButton.gameObject, "ws_submit");
-            h.wordScrambleClearButton = Button(h.wordScramblePanel, "ws_clear");
+            h.wordScrambleClearButton = Button(h.wordScramblePanel, "Button?tool=ws_clear");
             Tool(h.wordScrambleClearButton.gameObject, "ws_clear");
 
             h.sortingPanel = Child(h.currentQuestionPanel, "Sorting");
@@ -124,9 +125,9 @@ namespace Player
             h.sortingCategoryPrefab.AddComponent<DropPlace>();
             h.sortingCategoryPrefab.AddComponent<ToolWidget>().prefix = "sort_to_";
             h.sortingWordPrefab = Word(templates, "SortingWord", "sort_");
-            h.sortingSubmitButton = Button(h.sortingPanel, "sort_submit");
+            h.sortingSubmitButton = Button(h.sortingPanel, "Button?tool=sort_submit");
             Tool(h.sortingSubmitButton.gameObject, "sort_submit");
-            h.sortingClearButton = Button(h.sortingPanel, "sort_clear");
+            h.sortingClearButton = Button(h.sortingPanel, "Button?tool=sort_clear");
             Tool(h.sortingClearButton.gameObject, "sort_clear");
 
             h.scrollView = Child(h.conversationHistoryPanel, "Scroll").AddComponent<UIScrollView>();
@@ -146,7 +147,7 @@ namespace Player
         private static UIButton Answer(GameObject panel, int n, out UILabel label)
         {
             GameObject holder = Child(panel, "Answer" + n);
-            UIButton button = Button(holder, "adv_answer_" + n);
+            UIButton button = Button(holder, "Button?tool=adv_answer_" + n);
             Tool(button.gameObject, "adv_answer_" + n);
             label = Child(button.gameObject, "Label").AddComponent<UILabel>();
             Child(holder, "WrongAnswer").SetActive(false);
@@ -267,7 +268,7 @@ namespace Player
             ConfirmView view = prefab.AddComponent<ConfirmView>();
             view.message = Child(prefab, "Message").AddComponent<UILabel>();
             // Under its own holder, which hideButton hides.
-            view.confirmButton = Button(Child(prefab, "Buttons"), "adv_prompt_ok");
+            view.confirmButton = Button(Child(prefab, "Buttons"), "Button?tool=adv_prompt_ok");
             view.buttonLabel = Child(view.confirmButton.gameObject, "Label").AddComponent<UILabel>();
         }
 
@@ -298,22 +299,13 @@ namespace Player
             view.modsSection = Child(prefab, "Mods");
             view.newlyLearnedSection = Child(prefab, "NewlyLearned");
             view.replayButtonSection = Child(prefab, "Replay");
-            view.replayActivityButton = Button(view.replayButtonSection, "adv_reward_replay");
+            view.replayActivityButton = Button(view.replayButtonSection, "Button?tool=adv_reward_replay");
             view.returnToMapButtonSection = Child(prefab, "Return");
-            view.returnToMapButton = Button(view.returnToMapButtonSection, "adv_reward_map");
+            view.returnToMapButton = Button(view.returnToMapButtonSection, "Button?tool=adv_reward_map");
             view.tutorialReturnButtonSection = Child(prefab, "TutorialReturn");
-            view.tutorialReturnToMapButton = Button(view.tutorialReturnButtonSection, "adv_reward_tutorial_map");
+            view.tutorialReturnToMapButton = Button(view.tutorialReturnButtonSection, "Button?tool=adv_reward_tutorial_map");
             view.icon = Child(prefab, "Icon").AddComponent<UITexture>();
             view.otherTweenReference = new TweenReferences[0];
-        }
-
-        /// <summary>A clickable widget registered under its tool name (press NAME).</summary>
-        private static UIButton Button(GameObject parent, string tool)
-        {
-            GameObject go = Child(parent, "Button?tool=" + tool);
-            go.AddComponent<UISprite>();
-            go.AddComponent<BoxCollider>();
-            return go.AddComponent<UIButton>();
         }
 
         /// <summary>
@@ -330,13 +322,6 @@ namespace Player
             {
                 actor.AddComponent<T>();
             }
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Player.Parts;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Jug.Common.Views;
@@ -166,13 +167,6 @@ namespace Player
             go.AddComponent<UISprite>();
             go.AddComponent<BoxCollider>();
             return go.AddComponent<UIButton>();
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go;
         }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Player.Parts;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Jug.Common;
@@ -207,21 +208,6 @@ namespace Player
             }
         }
 
-        /// <summary>
-        /// A button, with the collider that takes its clicks (and, named with "tool=", the widget
-        /// its menu registers under that name).
-        /// </summary>
-        private static UIButton Button(GameObject parent, string name)
-        {
-            UIButton button = Child<UIButton>(parent, name);
-            button.gameObject.AddComponent<BoxCollider>();
-            if (name.Contains("tool="))
-            {
-                button.gameObject.AddComponent<UIWidget>();
-            }
-            return button;
-        }
-
         /// <summary>A settings toggle: its button with an "on" and an "off" look.</summary>
         private static SettingsToggle Toggle(GameObject parent, string name)
         {
@@ -260,13 +246,6 @@ namespace Player
             root.AddComponent<TemplateRoot>();
             SimpleView view = Child<SimpleView>(root, "Simple");
             view.label = Child<UILabel>(view.gameObject, "Label");
-        }
-
-        private static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
         }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Player.Parts;
 using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Jug.Pronunciation;
 
@@ -126,13 +127,6 @@ namespace Player
             button.gameObject.AddComponent<T>();
             button.gameObject.AddComponent<UIWidget>();
             button.gameObject.AddComponent<WidgetToolView>().expression = widget;
-        }
-
-        private static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go.AddComponent<T>();
         }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Player.Parts;
 using VIEW.RENRODEX.Jug.Manager;
 using VIEW.RENRODEX.Jug.Quest;
 
@@ -72,13 +73,6 @@ namespace Player
             marker.AddComponent<UISprite>();
             marker.transform.parent = icon.transform;
             return marker;
-        }
-
-        private static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go.AddComponent<T>();
         }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Player.Parts;
 using VIEW.RENRODEX.Jug.Rhythm;
 
 namespace Player
@@ -76,13 +77,6 @@ namespace Player
             view.confirmButton.gameObject.AddComponent<BoxCollider>();
             view.confirmButton.gameObject.AddComponent<UISprite>();
             view.buttonLabel = Child<UILabel>(view.confirmButton.gameObject, "Label");
-        }
-
-        private static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go.AddComponent<T>();
         }
     }
 }

@@ -28,8 +28,18 @@ public class UIGrid : MonoBehaviour
     /// <summary>The children to lay out, in layout order.</summary>
     public List<Transform> GetChildList()
     {
+        List<Transform> list = Children(transform, hideInactive);
+        if (sorting == Sorting.Alphabetic)
+        {
+            list = list.OrderBy(c => c.name, System.StringComparer.Ordinal).ToList();
+        }
+        return list;
+    }
+
+    /// <summary>The children of t in order, without the inactive ones when hideInactive.</summary>
+    internal static List<Transform> Children(Transform t, bool hideInactive)
+    {
         List<Transform> list = new List<Transform>();
-        Transform t = transform;
         for (int i = 0; i < t.childCount; ++i)
         {
             Transform child = t.GetChild(i);
@@ -37,10 +47,6 @@ public class UIGrid : MonoBehaviour
             {
                 list.Add(child);
             }
-        }
-        if (sorting == Sorting.Alphabetic)
-        {
-            list = list.OrderBy(c => c.name, System.StringComparer.Ordinal).ToList();
         }
         return list;
     }
@@ -92,17 +98,7 @@ public class UITable : MonoBehaviour
 
     public List<Transform> GetChildList()
     {
-        List<Transform> list = new List<Transform>();
-        Transform t = transform;
-        for (int i = 0; i < t.childCount; ++i)
-        {
-            Transform child = t.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf)
-            {
-                list.Add(child);
-            }
-        }
-        return list;
+        return UIGrid.Children(transform, hideInactive);
     }
 
     public void Reposition()

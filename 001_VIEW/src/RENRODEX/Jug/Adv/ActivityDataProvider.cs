@@ -1,6 +1,6 @@
-using System;
 using System.Collections.Generic;
 using VIEW.RENRODEX.Common.Model;
+using VIEW.RENRODEX.Common.Views;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {
@@ -12,7 +12,6 @@ namespace VIEW.RENRODEX.Jug.Adv
     /// </summary>
     public class ActivityDataProvider : IGlobalStringDataProvider
     {
-        private const string THIS = "this.";
         private static readonly string[] WORDS = { "sheet", "progress", "state", "runtime" };
 
         private readonly Globals globals;
@@ -29,19 +28,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 
         private string Resolve(string key)
         {
-            if (key == null || !key.StartsWith(THIS, StringComparison.Ordinal))
-            {
-                return key;
-            }
-            string rest = key.Substring(THIS.Length);
-            int dot = rest.IndexOf('.');
-            string word = dot < 0 ? rest : rest.Substring(0, dot);
-            string target;
-            if (!map.TryGetValue(word, out target))
-            {
-                return key;
-            }
-            return dot < 0 ? target : target + rest.Substring(dot);
+            return UICompositeDataProvider.ResolveIn(map, key);
         }
 
         public object Get(string key) { return globals.Get(Resolve(key)); }

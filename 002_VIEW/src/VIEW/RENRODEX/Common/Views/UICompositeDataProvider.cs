@@ -20,6 +20,14 @@ namespace VIEW.RENRODEX.Common.Views
 
         protected override string Resolve(string key)
         {
+            return ResolveIn(map, key);
+        }
+
+        /// <summary>
+        /// The Globals key that a key stands for, read through the map of words as above.
+        /// </summary>
+        public static string ResolveIn(Dictionary<string, string> map, string key)
+        {
             if (key == null || !key.StartsWith(THIS + ".", StringComparison.Ordinal))
             {
                 return key;
