@@ -76,11 +76,7 @@ namespace Tests
 
             protected override void mapBindings()
             {
-                // Analytics that only log, as in the other module tests.
-                foreach (AnalyticsServiceType type in Enum.GetValues(typeof(AnalyticsServiceType)))
-                {
-                    injectionBinder.Bind<IAnalyticsService>().To<UnityAnalyticsService>().ToName(type).ToSingleton().CrossContext();
-                }
+                LoggingAnalytics.Bind(injectionBinder);
                 base.mapBindings();
             }
         }
@@ -273,10 +269,7 @@ namespace Tests
 
             protected override void mapBindings()
             {
-                foreach (AnalyticsServiceType type in Enum.GetValues(typeof(AnalyticsServiceType)))
-                {
-                    injectionBinder.Bind<IAnalyticsService>().To<UnityAnalyticsService>().ToName(type).ToSingleton().CrossContext();
-                }
+                LoggingAnalytics.Bind(injectionBinder);
                 base.mapBindings();
             }
         }

@@ -60,10 +60,7 @@ namespace Tests
 
             protected override void mapBindings()
             {
-                foreach (AnalyticsServiceType type in Enum.GetValues(typeof(AnalyticsServiceType)))
-                {
-                    injectionBinder.Bind<IAnalyticsService>().To<UnityAnalyticsService>().ToName(type).ToSingleton().CrossContext();
-                }
+                LoggingAnalytics.Bind(injectionBinder);
                 base.mapBindings();
                 commandBinder.Bind("COMMAND_LAUNCH_RHYTHM").To<LaunchRhythmCommand>();
             }

@@ -27,14 +27,9 @@ namespace VIEW.RENRODEX.Jug.Map
 		public override void ShellExec(string[] args)
 		{
 			MyArgs a = ArgParse<MyArgs>(args);
-			ActivityVO activity;
-			if (!objectivesModel.activities.TryGetValue(a.activity, out activity))
+			ActivityVO activity = AvailableActivity(objectivesModel, a.activity, ShowSubscriptionWindow);
+			if (activity == null)
 			{
-				throw new ShellArgException("Unknown activity: " + a.activity);
-			}
-			if (!(bool)activity.Available())
-			{
-				ShowSubscriptionWindow(a.activity);
 				return;
 			}
 			// Played before: the activity before it on the map is complete (or there is none).
@@ -42,6 +37,25 @@ namespace VIEW.RENRODEX.Jug.Map
 			ActivityVO previous;
 			bool previousPlayed = index <= 0 || !objectivesModel.activities.TryGetValue(mapModel.adventures[index - 1], out previous) || new ActivityState(previous).IsComplete();
 			popupFactory.createAndAddPopup(MapStartCommand.CONFIRM_POPUP, new MapConfirmParams { activity = activity, previous_played = previousPlayed });
+		}
+
+		/// <summary>
+		/// The activity of that id when it is available to the player; otherwise null, after
+		/// showing the subscription. An unknown id is an error.
+		/// </summary>
+		public static ActivityVO AvailableActivity(IObjectivesModel objectivesModel, string id, System.Action<string> showSubscriptionWindow)
+		{
+			ActivityVO activity;
+			if (!objectivesModel.activities.TryGetValue(id, out activity))
+			{
+				throw new ShellArgException("Unknown activity: " + id);
+			}
+			if (!(bool)activity.Available())
+			{
+				showSubscriptionWindow(id);
+				return null;
+			}
+			return activity;
 		}
 
 		public void ShowSubscriptionWindow(string activity)

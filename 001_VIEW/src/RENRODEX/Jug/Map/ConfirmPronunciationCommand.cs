@@ -27,14 +27,8 @@ namespace VIEW.RENRODEX.Jug.Map
 		public override void ShellExec(string[] args)
 		{
 			MyArgs a = ArgParse<MyArgs>(args);
-			ActivityVO activity;
-			if (!objectivesModel.activities.TryGetValue(a.activity, out activity))
+			if (ConfirmPopupCommand.AvailableActivity(objectivesModel, a.activity, ShowSubscriptionWindow) == null)
 			{
-				throw new ShellArgException("Unknown activity: " + a.activity);
-			}
-			if (!(bool)activity.Available())
-			{
-				ShowSubscriptionWindow(a.activity);
 				return;
 			}
 			VIEW.RENRODEX.Common.ShellExecuter.Instance.Execute("start_pronun " + a.activity, null);
