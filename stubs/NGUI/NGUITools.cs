@@ -16,31 +16,29 @@ public static class NGUITools
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         GameObject go = Object.Instantiate(prefab);
-        if (go != null && parent != null)
+        Adopt(parent, go);
+        return go;
+    }
+
+    /// <summary>Puts child under parent at its origin, with no rotation and unit scale, on its layer.</summary>
+    private static void Adopt(GameObject parent, GameObject child)
+    {
+        if (child != null && parent != null)
         {
-            Transform t = go.transform;
+            Transform t = child.transform;
             t.parent = parent.transform;
             t.localPosition = Vector3.zero;
             t.localRotation = Quaternion.identity;
             t.localScale = Vector3.one;
-            go.layer = parent.layer;
+            child.layer = parent.layer;
         }
-        return go;
     }
 
     /// <summary>A new child object of go carrying a new widget of type T at the given depth.</summary>
     public static T AddWidget<T>(GameObject go, int depth) where T : UIWidget
     {
         GameObject child = new GameObject(typeof(T).Name);
-        if (go != null)
-        {
-            Transform t = child.transform;
-            t.parent = go.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            child.layer = go.layer;
-        }
+        Adopt(go, child);
         T widget = child.AddComponent<T>();
         widget.depth = depth;
         return widget;
