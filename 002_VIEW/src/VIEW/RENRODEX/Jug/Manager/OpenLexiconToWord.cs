@@ -29,8 +29,8 @@ namespace VIEW.RENRODEX.Jug.Manager
             // An empty word makes this index throw; the letter is stored in upper case and the
             // word in lower case.
             char theLetter = char.ToUpper(myArgs.word[0]);
-            // Shown first: a closed menu's parts are inactive, and its word list and entry can
-            // only be filled once they are active.
+            // Shown first: the letter and word listeners reset the list's and entry's scroll bars,
+            // which GetComponentInChildren finds only while the menu's parts are active.
             model.showLexiconMenu = true;
             Globals.Instance.Set("lexicon.active_letter", theLetter);
             Globals.Instance.Set("lexicon.active_word", myArgs.word.ToLower());
