@@ -22,8 +22,7 @@ namespace Tests
     public class AdventureTests : IDisposable
     {
         // The launch sheet as the map's objectives hold it: the activity and the adventure data
-        // sheet it plays. Each test plays its own activity id, since saved progress (Globals) is
-        // process-wide.
+        // sheet it plays.
         const string Launch = @"{
             ""activities"": [ { ""id"": ""ID"", ""name"": ""Sample adventure"" } ],
             ""adventure_activities"": [ { ""id"": ""ID"", ""json_data_sheet"": ""adv_sample"" } ],
@@ -35,15 +34,13 @@ namespace Tests
 
         public AdventureTests()
         {
-            EngineLoop.Reset(Path.Combine(Path.GetTempPath(), "adventure-tests-" + Guid.NewGuid().ToString("N")), true);
-            Context.firstContext = null;
+            Fixture.Fresh(Path.Combine(Path.GetTempPath(), "adventure-tests-" + Guid.NewGuid().ToString("N")), true);
             Player.Scenes.RegisterAll();
         }
 
         public void Dispose()
         {
-            EngineLoop.Reset();
-            Context.firstContext = null;
+            Fixture.End();
         }
 
         /// <summary>
@@ -73,23 +70,7 @@ namespace Tests
             reward.transform.parent = root.transform;
             popups.RegisterPrefab(ShowEndAdventureUI.POPUP, reward);
 
-            // The actors' bodies: the avatars loaded (AvatarData, preloaded by the first-time
-            // menu) if any, else new ones, with the avatar prefab's parts, which the Resources
-            // stand-in cannot give.
-            AdventureTestLocalAvatars.localAvatars = null;
-            context.dispatcher.AddListener(EventManager.LEVEL_LOAD_COMPLETE, () =>
-            {
-                foreach (ActorVO actor in model.actors)
-                {
-                    if (actor.gameObject == null)
-                    {
-                        actor.gameObject = actor.maleObject = actor.femaleObject = new GameObject(actor.id);
-                        actor.gameObject.transform.parent = root.transform;
-                    }
-                    Player.AdventureScene.EquipActor(actor.maleObject);
-                    Player.AdventureScene.EquipActor(actor.femaleObject);
-                }
-            });
+            Fixture.GiveActorsBodies(context.dispatcher, model, root);
         }
 
         private static bool Until(Func<bool> done, int frames = 5000)

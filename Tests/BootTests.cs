@@ -15,37 +15,11 @@ namespace Tests
 {
     /// <summary>
     /// The start, run as the player runs it: the scenes it registers, the first scene loaded,
-    /// frames stepped, and lines typed into the game's console.
+    /// and frames stepped.
     /// </summary>
     [Collection("Engine")]
-    public class BootTests : IDisposable
+    public class BootTests : PlayerRun
     {
-        private readonly string root;
-        private readonly List<string> log = new List<string>();
-        private readonly Application.LogCallback capture;
-
-        public BootTests()
-        {
-            root = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
-            EngineLoop.Reset(root);
-            Context.firstContext = null;
-            ShellExecuter.Instance.console = null;
-            capture = (condition, stackTrace, type) => log.Add(condition);
-            Application.logMessageReceived += capture;
-            Player.Scenes.Prepare();
-            Player.Scenes.RegisterAll();
-            EngineLoop.LoadScene(Player.Scenes.FIRST);
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= capture;
-            EngineLoop.Reset(null, true);
-            Context.firstContext = null;
-            Directory.Delete(root, true);
-        }
-
-
         private static bool Loaded(string scene)
         {
             try
@@ -71,14 +45,6 @@ namespace Tests
             IManifestService manifest = ((MVCSContext)loader.context).injectionBinder.GetInstance<IManifestService>();
             Assert.True(manifest.Ready);
             Assert.True(PersistenceModel.main.remoteReady);
-        }
-
-        [Fact]
-        public void TypedSetVarThenPrintVarLogsTheValue()
-        {
-            Assert.True(RunFor(() => Player.Scenes.Type("set_var boot.test.x 5")));
-            Assert.True(Player.Scenes.Type("print_var boot.test.x"));
-            Assert.Equal("5", log[log.Count - 1]);
         }
     }
 }

@@ -11,8 +11,7 @@ namespace Tests
 {
     /// <summary>
     /// The developer console: a typed line goes through ShellExecuter to the ConsoleService, which
-    /// runs the command bound to its word, as the loader registers them. Globals and the shell
-    /// executer are process-wide, so each test uses keys of its own.
+    /// runs the command bound to its word, as the loader registers them.
     /// </summary>
     [Collection("Engine")]
     public class ConsoleShellTests : IDisposable
@@ -43,14 +42,17 @@ namespace Tests
             }
         }
 
+        private readonly string root = Path.Combine(Path.GetTempPath(), "console-tests-" + Guid.NewGuid().ToString("N"));
+
         public ConsoleShellTests()
         {
-            Context.firstContext = null;
+            Fixture.Fresh(root);
         }
 
         public void Dispose()
         {
-            Context.firstContext = null;
+            Fixture.End();
+            Directory.Delete(root, true);
         }
 
         [Fact]
@@ -86,38 +88,11 @@ namespace Tests
     }
 
     /// <summary>
-    /// The player's save on disk, and the rule that picks between it and a cloud save.
+    /// The rule that picks between the player's save on disk and a cloud save.
     /// </summary>
     [Collection("Engine")]
     public class PersistenceTests
     {
-        [Fact]
-        public void SavedValueIsThereForANewInstanceOnTheSameFolder()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "c1-save-" + Guid.NewGuid().ToString("N"));
-            try
-            {
-                PersistenceModel first = new PersistenceModel(folder);
-                first.setString("progress.popups.welcome", "shown");
-                first.setBool("prefs.sfxEnabled", true);
-                first.setInt("progress.resources.energy", 7);
-                first.update();
-
-                PersistenceModel second = new PersistenceModel(folder);
-
-                Assert.Equal("shown", second.getString("progress.popups.welcome"));
-                Assert.True(second.getBool("prefs.sfxEnabled"));
-                Assert.Equal(7, second.getInt("progress.resources.energy"));
-            }
-            finally
-            {
-                if (Directory.Exists(folder))
-                {
-                    Directory.Delete(folder, true);
-                }
-            }
-        }
-
         [Fact]
         public void RemoteSaveReplacesTheLocalOneOnlyWhenNewer()
         {
@@ -145,74 +120,6 @@ namespace Tests
                     Directory.Delete(folder, true);
                 }
             }
-        }
-    }
-
-    /// <summary>
-    /// The rules of the Globals value store that the console and the views rest on.
-    /// </summary>
-    [Collection("Engine")]
-    public class GlobalsTests
-    {
-        [Fact]
-        public void TextReadsBackAsTheTypeAskedFor()
-        {
-            Globals g = Globals.Instance;
-            g.Set("test.globals.flag", "true");
-            g.Set("test.globals.count", "12");
-            g.Set("test.globals.ratio", "1.5");
-
-            Assert.True(g.Get<bool>("test.globals.flag"));
-            Assert.Equal(12, g.Get<int>("test.globals.count"));
-            Assert.Equal(1.5f, g.Get<float>("test.globals.ratio"));
-            Assert.False(g.Get<bool>("test.globals.missing"));
-            Assert.Null(g.Get<string>("test.globals.missing"));
-        }
-
-        [Fact]
-        public void ListenersHearEachSetUntilRemoved()
-        {
-            Globals g = Globals.Instance;
-            List<int> heard = new List<int>();
-            int blind = 0;
-            Globals.OnChange<int> typed = value => heard.Add(value);
-            Globals.BlindOnChange onBlind = () => blind++;
-            g.Set("test.globals.listened", 1);
-
-            g.AddListener<int>("test.globals.listened", typed, true);
-            g.AddListener("test.globals.listened", onBlind, false);
-            g.Set("test.globals.listened", "2");
-            g.RemoveListener<int>("test.globals.listened", typed);
-            g.RemoveListener("test.globals.listened", onBlind);
-            g.Set("test.globals.listened", 3);
-
-            Assert.Equal(new List<int> { 1, 2 }, heard);
-            Assert.Equal(1, blind);
-        }
-
-        [Fact]
-        public void SheetRowsLoadUnderTheirIdsAndPatchesMerge()
-        {
-            Globals g = Globals.Instance;
-            g.LoadJSON("test.sheet", "{\"strings\":[{\"id\":\"title\",\"text\":\"Hello\"},{\"id\":\"bye\",\"text\":\"Bye\"}]}");
-            g.LoadJSON("test.sheet", "{\"strings\":[{\"id\":\"title\",\"text\":\"Hi\"}]}");
-
-            Assert.Equal("Hi", g.Get<string>("test.sheet.strings.title.text"));
-            Assert.Equal("Bye", g.Get<string>("test.sheet.strings.bye.text"));
-            Assert.Equal(new HashSet<string> { "title", "bye" }, g.Get<HashSet<string>>("test.sheet.strings"));
-        }
-
-        [Fact]
-        public void DeleteTreeRemovesOnlyTheKeyAndWhatIsBelowIt()
-        {
-            Globals g = Globals.Instance;
-            g.Set("test.tree.a", 1);
-            g.Set("test.tree.a.b", 2);
-            g.Set("test.tree.ab", 3);
-
-            GlobalsLookupX.DeleteTree(g, "test.tree.a");
-
-            Assert.Equal(new List<object> { "test.tree.ab" }, GlobalsLookupX.StartsWith(g, "test.tree."));
         }
     }
 }

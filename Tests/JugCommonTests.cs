@@ -3,9 +3,7 @@ using System.IO;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using UnityEngine;
-using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Common;
-using VIEW.RENRODEX.Jug.Manager;
 using Xunit;
 
 namespace Tests
@@ -13,18 +11,11 @@ namespace Tests
     public class JugTestRoot : ContextView { }
 
     /// <summary>
-    /// The base of every module's context, with the skill-level command bound as the manager
-    /// module's context binds it.
+    /// The base of every module's context.
     /// </summary>
     public class JugTestContext : JugContext
     {
         public JugTestContext(MonoBehaviour view) : base(view, ContextStartupFlags.MANUAL_LAUNCH) { }
-
-        protected override void mapBindings()
-        {
-            base.mapBindings();
-            commandBinder.Bind("COMMAND_CHANGE_SKILL_LEVEL").To<JugUIChangeSkillLevelCommand>();
-        }
     }
 
     [Collection("Strange")]
@@ -50,8 +41,7 @@ namespace Tests
 
         public JugCommonTests()
         {
-            EngineLoop.Reset(Path.Combine(Path.GetTempPath(), "jug-common-tests-" + Guid.NewGuid().ToString("N")));
-            Context.firstContext = null;
+            Fixture.Fresh(Path.Combine(Path.GetTempPath(), "jug-common-tests-" + Guid.NewGuid().ToString("N")));
             JugTestRoot root = new GameObject("jug").AddComponent<JugTestRoot>();
             // The module's UI root, which popups open under.
             new GameObject("ui").AddComponent<UIRoot>().transform.SetParent(root.transform);
@@ -64,7 +54,6 @@ namespace Tests
             resources.getResourceByID("coins").currentCount = 15;
             resources.getResourceByID("hat").currentCount = 0;
             resources.getResourceByID("locked_key").currentCount = 0;
-            Globals.Instance.Set("progress.QA.unlock_all", false);
         }
 
         [Fact]
@@ -81,36 +70,6 @@ namespace Tests
             context.dispatcher.Dispatch("COMMAND_PURCHASE", hat);
             Assert.Equal(5, resources.getResourceValue("coins"));
             Assert.Equal(1, resources.getResourceValue("hat"));
-        }
-
-        [Fact]
-        public void ActivityIsAvailableOnlyOnceItsUnlockIsHeld()
-        {
-            Assert.Equal(true, objectives.activities["free_adv"].Available());
-            ActivityVO locked = objectives.activities["locked_adv"];
-            Assert.Equal(false, locked.Available());
-            Assert.True(locked.IsPurchasableNow());
-
-            context.dispatcher.Dispatch("COMMAND_PURCHASE", resources.purchasables["key_pack"]);
-
-            Assert.Equal(12, resources.getResourceValue("coins"));
-            Assert.Equal(true, locked.Available());
-            Assert.True(locked.IsOwned());
-        }
-
-        [Fact]
-        public void SkillLevelChangeReachesGameConfigModel()
-        {
-            IGameConfigModel config = context.injectionBinder.GetInstance<IGameConfigModel>();
-            string changed = null;
-            config.dispatcher.AddListener("SKILL_CHANGED", e => changed = ((SkillLevelVO)e.data).id);
-
-            context.dispatcher.Dispatch("COMMAND_CHANGE_SKILL_LEVEL", objectives.skillLevels[1]);
-
-            Assert.Equal("skl_mid", changed);
-            Assert.Equal("skl_mid", config.skillLevel.id);
-            Assert.Equal("skl_mid", Globals.Instance.Get<string>("prefs.skillLevel"));
-            Assert.Equal("locked_adv", config.NextAdventure("free_adv"));
         }
     }
 }

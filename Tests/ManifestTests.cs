@@ -24,20 +24,17 @@ namespace Tests
         public ManifestTests()
         {
             root = Path.Combine(Path.GetTempPath(), "manifest-tests-" + Guid.NewGuid().ToString("N"));
-            EngineLoop.Reset(Path.Combine(root, "data"));
-            Context.firstContext = null;
+            Fixture.Fresh(Path.Combine(root, "data"));
         }
 
         public void Dispose()
         {
-            EngineLoop.Reset();
-            Context.firstContext = null;
+            Fixture.End();
             Directory.Delete(root, true);
         }
 
         /// <summary>
-        /// The game's base context; the analytics SDKs are not under test, so every analytics
-        /// name gets the tree's own no-op service.
+        /// The game's base context, with analytics that only log.
         /// </summary>
         private class LoaderTestContext : RENRODEXContext
         {
@@ -47,10 +44,7 @@ namespace Tests
 
             protected override void mapBindings()
             {
-                foreach (AnalyticsServiceType type in Enum.GetValues(typeof(AnalyticsServiceType)))
-                {
-                    injectionBinder.Bind<IAnalyticsService>().To<UnityAnalyticsService>().ToName(type).ToSingleton().CrossContext();
-                }
+                Fixture.BindLogOnlyAnalytics(injectionBinder);
                 base.mapBindings();
             }
         }

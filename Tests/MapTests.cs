@@ -30,10 +30,7 @@ namespace Tests
         public MapTests()
         {
             root = Path.Combine(Path.GetTempPath(), "map-tests-" + Guid.NewGuid().ToString("N"));
-            EngineLoop.Reset(root);
-            Context.firstContext = null;
-            ShellExecuter.Instance.console = null;
-            ForgetGlobals();
+            Fixture.Fresh(root);
             capture = (condition, stackTrace, type) => log.Add(type == LogType.Exception ? condition + "\n" + stackTrace : condition);
             Application.logMessageReceived += capture;
             Player.Scenes.Prepare();
@@ -43,19 +40,8 @@ namespace Tests
         public void Dispose()
         {
             Application.logMessageReceived -= capture;
-            EngineLoop.Reset(null, true);
-            Context.firstContext = null;
-            ShellExecuter.Instance.console = null;
-            ForgetGlobals();
+            Fixture.End();
             Directory.Delete(root, true);
-        }
-
-        private static void ForgetGlobals()
-        {
-            foreach (string tree in new[] { "sheet", "prefs", "progress", "runtime" })
-            {
-                GlobalsLookupX.DeleteTree(Globals.Instance, tree);
-            }
         }
 
         private T Get<T>()

@@ -22,45 +22,8 @@ namespace Tests
     /// into the game's console, as a person at the console would.
     /// </summary>
     [Collection("Engine")]
-    public class ModulesTests : IDisposable
+    public class ModulesTests : PlayerRun
     {
-        private readonly List<string> log = new List<string>();
-        private readonly Application.LogCallback capture;
-
-        public ModulesTests()
-        {
-            EngineLoop.Reset(Path.Combine(Path.GetTempPath(), "modules-tests-" + Guid.NewGuid().ToString("N")));
-            Context.firstContext = null;
-            // UnityCallbacks' persistent object (the coroutines of commands) went with the last engine.
-            typeof(UnityCallbacks).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                .SetValue(null, Activator.CreateInstance(typeof(UnityCallbacks), true));
-            ShellExecuter.Instance.console = null;
-            // A new player: Globals outlives each run, so the answers of an earlier test go.
-            Globals.Instance.Set("prefs.nativeLanguage", string.Empty);
-            Globals.Instance.Set("prefs.gender", string.Empty);
-            Globals.Instance.Set("prefs.verification.partner", string.Empty);
-            // The widget registry of an earlier run names widgets that are gone.
-            WidgetService.instance = null;
-            capture = (condition, stackTrace, type) => log.Add(condition + (type == LogType.Exception ? "\n" + stackTrace : ""));
-            Application.logMessageReceived += capture;
-            Player.Scenes.Prepare();
-            Player.Scenes.RegisterAll();
-            EngineLoop.LoadScene(Player.Scenes.FIRST);
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= capture;
-            EngineLoop.Reset(null, true);
-            Context.firstContext = null;
-            Application.systemLanguage = SystemLanguage.English;
-            // The first-time menu preloads the avatars into AvatarData's process-wide instance,
-            // whose models the reset has just destroyed: a fresh instance for the next test.
-            typeof(AvatarData).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                .SetValue(null, Activator.CreateInstance(typeof(AvatarData), true));
-        }
-
-
         private static void Type(string line)
         {
             bool typed = false;
@@ -221,10 +184,7 @@ namespace Tests
             Assert.True(RunFor(() => Find<VIEW.RENRODEX.Jug.Autobot.AutobotRoot>() != null && log.Contains("tut_block_input true")));
         }
 
-        /// <summary>
-        /// A widget registered under the name and still there (views of an earlier run, which
-        /// stay subscribed to Globals, may register their gone widgets again).
-        /// </summary>
+        /// <summary>A widget registered under the name.</summary>
         private static bool Shown(string name)
         {
             return Widgets.Instance.Get(name) != null;
@@ -367,8 +327,6 @@ namespace Tests
         [Fact]
         public void LexiconOpensAtAWordShowingItsEntryThenClosesAndReopens()
         {
-            // A new player: no word chosen yet.
-            Globals.Instance.Set("lexicon.active_word", string.Empty);
             AnswerFirstTimeMenu("en", "male");
             Assert.True(RunFor(() => Find<VIEW.RENRODEX.Jug.Manager.LexiconMenuView>() != null && log.Contains("Starting JugUI")));
             VIEW.RENRODEX.Jug.Manager.LexiconMenuView lexicon = Find<VIEW.RENRODEX.Jug.Manager.LexiconMenuView>();

@@ -38,51 +38,20 @@ namespace Tests
         public PronunciationTests()
         {
             root = Path.Combine(Path.GetTempPath(), "pronunciation-tests-" + Guid.NewGuid().ToString("N"));
-            EngineLoop.Reset(root);
-            Context.firstContext = null;
-            ShellExecuter.Instance.console = null;
+            Fixture.Fresh(root);
             capture = (condition, stackTrace, type) => log.Add(type + ": " + condition + (type == LogType.Exception ? "\n" + stackTrace : ""));
             Application.logMessageReceived += capture;
             Player.Scenes.Prepare();
             EngineLoop.RegisterScene("Pronunciation", Player.PronunciationScene.Build);
             server = StandInSpeechServer.Start();
-
-            // The microphone's reader (MicrophoneData) is made once for the life of the app; an
-            // earlier test's engine reset took its object, so it gets a new one, as at app start.
-            FieldInfo script = typeof(MicrophoneData).GetField("dataScript", BindingFlags.NonPublic | BindingFlags.Instance);
-            if ((MicrophoneDataScript)script.GetValue(MicrophoneData.Instance) == null)
-            {
-                GameObject reader = new GameObject("MicrophoneData");
-                UnityEngine.Object.DontDestroyOnLoad(reader);
-                script.SetValue(MicrophoneData.Instance, reader.AddComponent<MicrophoneDataScript>());
-            }
         }
 
         public void Dispose()
         {
             server.Dispose();
             Application.logMessageReceived -= capture;
-            EngineLoop.Reset(null, true);
-            Context.firstContext = null;
+            Fixture.End();
             Directory.Delete(root, true);
-        }
-
-        /// <summary>The module under the activity (the map's role), which starts it and reads its posts.</summary>
-        private class LauncherContext : JugContext
-        {
-            public LauncherContext(MonoBehaviour view) : base(view)
-            {
-            }
-
-            protected override void mapBindings()
-            {
-                // Analytics that only log, as in the other module tests.
-                foreach (AnalyticsServiceType type in Enum.GetValues(typeof(AnalyticsServiceType)))
-                {
-                    injectionBinder.Bind<IAnalyticsService>().To<UnityAnalyticsService>().ToName(type).ToSingleton().CrossContext();
-                }
-                base.mapBindings();
-            }
         }
 
 
@@ -139,14 +108,11 @@ namespace Tests
             UICamera.Press(record, false);
         }
 
+        /// <summary>The module under the activity (the map's role), which starts it and reads its posts.</summary>
         private LauncherContext StartLauncher()
         {
-            GameObject mapObject = new GameObject("Map");
-            mapObject.AddComponent<Preserve>();
-            ContextView view = mapObject.AddComponent<ContextView>();
-            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = mapObject.transform;
-            LauncherContext launcher = new LauncherContext(view);
-            launcher.injectionBinder.GetInstance<IVCTModel>().root = view;
+            LauncherContext launcher = Fixture.StartLauncher("Map");
+            ((ContextView)launcher.contextView).gameObject.AddComponent<Preserve>();
             // The settings, then the server list in them pointing at the stand-in.
             launcher.injectionBinder.GetInstance<EnvModel>();
             // Made by the Loader's start in the game (AudioDownloadService.Instance).
@@ -273,10 +239,7 @@ namespace Tests
 
             protected override void mapBindings()
             {
-                foreach (AnalyticsServiceType type in Enum.GetValues(typeof(AnalyticsServiceType)))
-                {
-                    injectionBinder.Bind<IAnalyticsService>().To<UnityAnalyticsService>().ToName(type).ToSingleton().CrossContext();
-                }
+                Fixture.BindLogOnlyAnalytics(injectionBinder);
                 base.mapBindings();
             }
         }

@@ -29,8 +29,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The jobs of issue 15: quests, the friends leaderboard, viewboards, avatar appearance, the
-    /// A/B variation self-test and the adventure's camera modes, each through the game's own code.
+    /// Quests, the friends leaderboard, viewboards, avatar appearance, the A/B variation self-test
+    /// and the adventure's camera modes, each through the game's own code.
     /// </summary>
     [Collection("Engine")]
     public class QuestTests : IDisposable
@@ -41,18 +41,15 @@ namespace Tests
         public QuestTests()
         {
             root = Path.Combine(Path.GetTempPath(), "quest-tests-" + Guid.NewGuid().ToString("N"));
-            EngineLoop.Reset(root);
-            Context.firstContext = null;
+            Fixture.Fresh(root);
             Application.logMessageReceived += OnLog;
         }
 
         public void Dispose()
         {
             FB.SetTestAccount(null, null, null);
-            ForgetAvatars();
             Application.logMessageReceived -= OnLog;
-            EngineLoop.Reset(null, true);
-            Context.firstContext = null;
+            Fixture.End();
             Directory.Delete(root, true);
         }
 
@@ -186,13 +183,14 @@ namespace Tests
             Assert.False(quests.questStatusVisible);
             Assert.True(quests.questIconVisible);
 
-            // The goal is played to its end: its progress is saved.
+            // The goal is played to its end: its progress is saved (written to disk, as the
+            // Loader's timer does each second).
             model.getGoalByID("kitchen").isComplete = true;
+            PersistenceModel.main.update();
 
-            // The next session: the saved goal completes its step and opens the next, and the
-            // status page opens by itself to show it (which counts as seen).
-            EngineLoop.Reset(Path.Combine(root, "second"));
-            Context.firstContext = null;
+            // The next session, on the same save: the saved goal completes its step and opens the
+            // next, and the status page opens by itself to show it (which counts as seen).
+            Fixture.Fresh(null);
             adv = StartAdventureWithQuestUI(adventureId);
             quests = adv.injectionBinder.GetInstance<IQuestModel>();
             quest = Assert.Single(quests.active.Values);
@@ -282,21 +280,7 @@ namespace Tests
                     model.screens.Add(screen);
                 }
             });
-            // The actors' bodies (as the Adventure tests give them), with the avatar prefab's parts.
-            AdventureTestLocalAvatars.localAvatars = null;
-            adv.dispatcher.AddListener(EventManager.LEVEL_LOAD_COMPLETE, () =>
-            {
-                foreach (ActorVO actor in model.actors)
-                {
-                    if (actor.gameObject == null)
-                    {
-                        actor.gameObject = actor.maleObject = actor.femaleObject = new GameObject(actor.id);
-                        actor.gameObject.transform.parent = adventure.transform;
-                    }
-                    Player.AdventureScene.EquipActor(actor.maleObject);
-                    Player.AdventureScene.EquipActor(actor.femaleObject);
-                }
-            });
+            Fixture.GiveActorsBodies(adv.dispatcher, model, adventure);
             bool up = Until(() => AdvFiniteController.main != null && AdvFiniteController.main.state.step == AdvFlowStep.PLAYING);
             Assert.True(up, "world not set up: " + string.Join(" | ", log.Where(l => !l.StartsWith("Log:")).Take(10)));
             return adv;
@@ -532,18 +516,6 @@ namespace Tests
                 part.transform.parent = model.transform;
             }
             Resources.Load<GameObject>("AvatarArt/" + model.name + "_head").transform.parent = model.transform;
-        }
-
-        /// <summary>
-        /// AvatarData is process-wide: its models die with the test's objects, so it is put back
-        /// to not preloaded for the tests that follow.
-        /// </summary>
-        private static void ForgetAvatars()
-        {
-            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-            typeof(AvatarData).GetProperty("Ready", flags).SetValue(AvatarData.Instance, false);
-            ((Dictionary<string, GameObject>)typeof(AvatarData).GetField("models", flags).GetValue(AvatarData.Instance)).Clear();
-            typeof(AvatarData).GetField("OnReady", flags).SetValue(AvatarData.Instance, null);
         }
 
         private static Color MeshColor(GameObject avatar, string mesh)

@@ -35,39 +35,18 @@ namespace Tests
         public RhythmTests()
         {
             root = Path.Combine(Path.GetTempPath(), "rhythm-tests-" + Guid.NewGuid().ToString("N"));
-            EngineLoop.Reset(root);
-            Context.firstContext = null;
-            ShellExecuter.Instance.console = null;
+            Fixture.Fresh(root);
             Player.Scenes.Prepare();
             EngineLoop.RegisterScene("Rhythm", Player.RhythmScene.Build);
         }
 
         public void Dispose()
         {
-            EngineLoop.Reset(null, true);
-            Context.firstContext = null;
+            Fixture.End();
             Directory.Delete(root, true);
         }
 
         // ---- running ---------------------------------------------------------------------------------
-
-        /// <summary>The module that launches the round (Adventure's role) and stands under it.</summary>
-        private class LauncherContext : JugContext
-        {
-            public LauncherContext(MonoBehaviour view) : base(view)
-            {
-            }
-
-            protected override void mapBindings()
-            {
-                foreach (AnalyticsServiceType type in Enum.GetValues(typeof(AnalyticsServiceType)))
-                {
-                    injectionBinder.Bind<IAnalyticsService>().To<UnityAnalyticsService>().ToName(type).ToSingleton().CrossContext();
-                }
-                base.mapBindings();
-                commandBinder.Bind("COMMAND_LAUNCH_RHYTHM").To<LaunchRhythmCommand>();
-            }
-        }
 
         private LauncherContext launcher;
         private RhythmResultsVO results;
@@ -79,8 +58,9 @@ namespace Tests
 
 
         /// <summary>
-        /// The launcher module with the launch sheet loaded, then COMMAND_LAUNCH_RHYTHM: the Rhythm
-        /// scene loads, its context sets the round up, and the intro shows once everything is ready.
+        /// The module that launches the round (Adventure's role) and stands under it, with the
+        /// launch sheet loaded, then COMMAND_LAUNCH_RHYTHM: the Rhythm scene loads, its context
+        /// sets the round up, and the intro shows once everything is ready.
         /// </summary>
         private void Launch(int maxHealth = 5)
         {
@@ -93,11 +73,8 @@ namespace Tests
             screenshotCamera.transform.parent = camera.transform;
             screenshotCamera.AddComponent<Camera>();
 
-            GameObject launcherObject = new GameObject("Launcher");
-            ContextView view = launcherObject.AddComponent<ContextView>();
-            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = launcherObject.transform;
-            launcher = new LauncherContext(view);
-            launcher.injectionBinder.GetInstance<IVCTModel>().root = view;
+            launcher = Fixture.StartLauncher("Launcher");
+            launcher.commandBinder.Bind("COMMAND_LAUNCH_RHYTHM").To<LaunchRhythmCommand>();
             launcher.injectionBinder.GetInstance<EnvModel>().allowQATools = true;
             // The config value the voice clips are found under (the content's config table).
             launcher.injectionBinder.GetInstance<IConfigDataService>().Add("vocab_audio_path", "audio/vocab");

@@ -23,12 +23,6 @@ namespace VIEW.RENRODEX.Jug.FTM
 			Globals.Instance.AddListener<List<SystemLanguage>>("variations.options", OnOptionsChanged, true);
 		}
 
-		void OnDestroy()
-		{
-			// Globals outlives the popup: a destroyed list must stop hearing about options.
-			Globals.Instance.RemoveListener<List<SystemLanguage>>("variations.options", OnOptionsChanged);
-		}
-
 		private void OnOptionsChanged(List<SystemLanguage> options)
 		{
 			// clear all child objects

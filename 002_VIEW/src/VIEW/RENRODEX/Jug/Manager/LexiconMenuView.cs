@@ -71,14 +71,6 @@ namespace VIEW.RENRODEX.Jug.Manager {
 			base.init();
 		}
 
-		protected override void OnDestroy() {
-			// Globals outlives the menu: a destroyed menu must stop hearing about letters and words.
-			Globals.Instance.RemoveListener<string>("lexicon.active_letter", LetterOnClick);
-			Globals.Instance.RemoveListener("lexicon.active_word", SetWordInfo);
-			Globals.Instance.RemoveListener("lexicon.use_native", ChangeAlphabet);
-			base.OnDestroy();
-		}
-
 		private void ChangeAlphabet() {
 			ClearLetters();
 
