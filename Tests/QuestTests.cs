@@ -463,8 +463,7 @@ namespace Tests
                 }
             }, r => seeded = r);
             Assert.True(Until(() => seeded != null));
-            // The launch sheet's activities (process-wide, put back at the end).
-            object sheetActivities = Globals.Instance.Get("sheet.activities");
+            // The launch sheet's activities.
             Globals.Instance.Set("sheet.activities", new HashSet<string> { adventure });
 
             // The player logs in (console fb_login): the friends are read, and the board reloads.
@@ -501,7 +500,6 @@ namespace Tests
             Dictionary<string, AttributeValue> mine = Assert.Single(got.Response.Responses["users_by_item"]);
             Assert.Equal("3", mine["score"].N);
             Assert.Equal("85", mine["perc"].N);
-            Globals.Instance.Set("sheet.activities", sheetActivities);
         }
 
         // ---- avatar appearance -------------------------------------------------------------------------
