@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using strange.extensions.context.impl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using VIEW.RENRODEX.Common;
+using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Loader;
 using Xunit;
 using static Tests.Frames;
@@ -45,6 +48,56 @@ namespace Tests
             IManifestService manifest = ((MVCSContext)loader.context).injectionBinder.GetInstance<IManifestService>();
             Assert.True(manifest.Ready);
             Assert.True(PersistenceModel.main.remoteReady);
+        }
+
+        private static void Type(string line)
+        {
+            bool typed = false;
+            Assert.True(RunFor(() => typed = typed || Player.Scenes.Type(line)));
+            EngineLoop.Step();
+        }
+
+        [Fact]
+        public void ReviewWordsPostTheRatingAndTheIntroPlaysForASpanishSpeaker()
+        {
+            // The review endpoint (env.json's reviewDivertURL) pointed at a listener on this machine.
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/review/";
+            free.Stop();
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            string posted = null;
+            listener.GetContextAsync().ContinueWith(t =>
+            {
+                string body = new StreamReader(t.Result.Request.InputStream).ReadToEnd();
+                t.Result.Response.Close();
+                posted = t.Result.Request.HttpMethod + " " + body;
+            });
+            try
+            {
+                Type("review_app");
+                Assert.Contains("Review Command only works on Android", log);
+
+                EnvModel.instance.reviewDivertURL = url;
+                Type("set_var feedback.rating 4");
+                Type("review_divert");
+                Assert.True(RunFor(() => posted != null));
+                Assert.StartsWith("POST client_id=", posted);
+                Assert.Contains("&rating=4&feedback=&platform=standalone&", posted);
+
+                Type("set_var env.playIntro true");
+                Type("play_intro");
+                Assert.False(Globals.Instance.Get<bool>("prefs.introWatched"));
+                Type("set_var prefs.nativeLanguage Spanish");
+                Type("play_intro");
+                Assert.True(Globals.Instance.Get<bool>("prefs.introWatched"));
+            }
+            finally
+            {
+                listener.Close();
+            }
         }
     }
 }
