@@ -9,7 +9,7 @@ namespace Player
     /// <summary>
     /// The speech server setting: when the settings (Resources env) ask for the stand-in speech
     /// server ("voiceServerStandIn": true), the player starts it on a free loopback port, and the
-    /// settings' server list (env.voiceServer) points at it once the game has read them. Its
+    /// settings' server list (env.voiceServer) names it once the game has read them. Its
     /// results go to the log.
     /// </summary>
     public static class SpeechServerSetting
@@ -29,11 +29,20 @@ namespace Player
             Globals.Instance.AddListener<string>("env.voiceServer", PointAtStandIn, true);
         }
 
+        /// <summary>
+        /// The listed servers stay (none answers here), and the stand-in follows them at the path of
+        /// the first, so the game's pick (Cobalt.Pick) finds the live one.
+        /// </summary>
         private static void PointAtStandIn(string servers)
         {
-            if (servers != server.Url)
+            if (string.IsNullOrEmpty(servers))
             {
                 Globals.Instance.Set("env.voiceServer", server.Url);
+            }
+            else if (!servers.Contains(server.Url))
+            {
+                string path = new Uri(servers.Split(' ', StringSplitOptions.RemoveEmptyEntries)[0]).AbsolutePath.TrimEnd('/');
+                Globals.Instance.Set("env.voiceServer", servers + " " + server.Url + path);
             }
         }
     }

@@ -264,6 +264,27 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void WordPromptWithoutAudioAndServerPickFromUrlsWithAPath()
+        {
+            StartLauncher();
+            // The word prompt (ContentStateMachine's WORD_PROMPT_1) sets the worst word with no audio.
+            Data.Set("you", null);
+            Assert.Null(Data.Timings);
+
+            // A closed port listed first, the live server second, both with a path.
+            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            string closed = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/voice";
+            probe.Stop();
+            Globals.Instance.Set("env.voiceServer", closed + " " + server.Url + "/voice");
+            VIEW.RENRODEX.VoiceRecognition.Cobalt.Instance.Pick();
+            Assert.True(RunFor(() => Globals.Instance.Get<bool>("runtime.cobalt.override")));
+            Assert.Equal(server.Url + "/voice", Globals.Instance.Get<string>("runtime.cobalt.override.url"));
+            // The pick outlives this test's server; the other tests take the first listed URL.
+            Globals.Instance.Set("runtime.cobalt.override", false);
+        }
+
         /// <summary>The adventure's context, not launched: its model and its voice analytics.</summary>
         private class AdventureContext : AdvContext
         {

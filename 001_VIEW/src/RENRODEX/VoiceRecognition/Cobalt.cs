@@ -547,6 +547,8 @@ namespace VIEW.RENRODEX.VoiceRecognition
 			List<PickServer.Host> urlsTyped = new List<PickServer.Host>();
 			foreach (var u in urls) {
 				string url = u;
+				// Port 80 is assumed for http and 443 for https; a port that does not parse sets port to 0.
+				int port = 80;
 				if (url.StartsWith("http://"))
 				{
 					url = url.Substring("http://".Length);
@@ -554,14 +556,12 @@ namespace VIEW.RENRODEX.VoiceRecognition
 				if (url.StartsWith("https://"))
 				{
 					url = url.Substring("https://".Length);
+					port = 443;
 				}
 
-				// Port 80 is assumed even for https; a port that does not parse sets port to 0.
-				int port = 80;
+				url = url.Split('/')[0];
 				if (url.Contains(":"))
 				{
-					// Any path after the port is left in split[1], so TryParse fails on it and the
-					// port is 0.
 					string[] split = url.Split(new char[]{':'}, 2);
 					url = split[0];
 					int.TryParse(split[1], out port);

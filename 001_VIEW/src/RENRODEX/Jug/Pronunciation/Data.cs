@@ -193,7 +193,7 @@ namespace VIEW.RENRODEX.Jug.Pronunciation
 				if (timings == null)
 					LoadAudioFileTimings();
 
-				if (timings.ContainsKey(audioFile))
+				if (audioFile != null && timings.ContainsKey(audioFile))
 					return timings[audioFile];
 
 				return null;
