@@ -89,7 +89,7 @@ namespace VIEW.RENRODEX.Jug.Common
 			foreach (string id in activityList)
 			{
 				string stars = Globals.Instance.Get<string>("progress.activities." + id + ".stars");
-				if (stars != string.Empty && stars != "0")
+				if (!string.IsNullOrEmpty(stars) && stars != "0")
 					checklist.Add(id);
 			}
 			return checklist;
