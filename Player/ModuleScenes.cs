@@ -60,6 +60,8 @@ namespace Player
         public static void Manager()
         {
             GameObject root = new GameObject("Manager");
+            // Kept through a level's Single load (Adventure, Pronunciation), as Preserve keeps it.
+            root.AddComponent<Preserve>();
             root.AddComponent<ManagerRoot>();
 
             MenuButtonView menuButton = Child<MenuButtonView>(root, "MenuButton");
@@ -87,17 +89,17 @@ namespace Player
             settings.social = Toggle(panel, "Social");
             settings.gameplay = Toggle(panel, "Gameplay");
             settings.gender = Toggle(panel, "Gender?tool=settings_gender");
-            settings.restoreTransactions = Button(panel, "Restore");
+            settings.restoreTransactions = Button(panel, "Restore?tool=settings_restore");
             settings.syncButton = Toggle(panel, "SyncAuto");
             settings.syncNowButton = Button(panel, "SyncNow");
             settings.qaToolsParent = Child<Transform>(panel, "QATools").gameObject;
             settings.unlockAllToggle = Toggle(settings.qaToolsParent, "UnlockAll");
             settings.remoteLogButton = Button(settings.qaToolsParent, "RemoteLog");
             settings.resetSaveButton = Button(settings.qaToolsParent, "ResetSave");
-            settings.showQAUIToggle = Toggle(settings.qaToolsParent, "ShowQAUI");
+            settings.showQAUIToggle = Toggle(settings.qaToolsParent, "ShowQAUI?tool=settings_show_qa_ui");
             settings.showConsoleButton = Button(settings.qaToolsParent, "ShowConsole");
             settings.stagingToggle = Toggle(settings.qaToolsParent, "Staging");
-            settings.secretQAButton = Button(panel, "SecretQA");
+            settings.secretQAButton = Button(panel, "SecretQA?tool=settings_secret_qa");
             settings.cheatButton = Button(settings.qaToolsParent, "Cheat");
 
             JugUICreateAccountView account = Child<JugUICreateAccountView>(root, "CreateAccount");
@@ -107,6 +109,66 @@ namespace Player
             account.submit = Button(account.gameObject, "Submit?tool=create_account_submit");
             account.facebook = Button(account.gameObject, "Facebook?tool=create_account_facebook");
             account.google = Button(account.gameObject, "Google?tool=create_account_google");
+
+            // The exit button (widget "exit_button"), which quits the focused module.
+            JugUIExitButtonView exit = Child<JugUIExitButtonView>(root, "ExitButton");
+            exit.exitButton = Button(exit.gameObject, "Button?tool=exit_button");
+
+            // The share menu: its account button ("share_account") offers the first purchase.
+            JugUIShareMenuView share = Child<JugUIShareMenuView>(root, "ShareMenu");
+            share.accountButton = Button(share.gameObject, "Account?tool=share_account");
+            share.facebookButton = Button(share.gameObject, "Facebook?tool=share_facebook");
+
+            // The resources HUD: a grid of counts and a grid of progression bars, and their rows.
+            ResourcesView resources = Child<ResourcesView>(root, "Resources");
+            resources.normalGrid = Child<UIGrid>(resources.gameObject, "Normal");
+            resources.progressiveGrid = Child<UIGrid>(resources.gameObject, "Progressive");
+            resources.hudResourceNormalPrefab = Resources.Load("HudResourceNormal") as GameObject;
+            resources.hudResourceProgressionPrefab = Resources.Load("HudResourceProgression") as GameObject;
+            if (resources.hudResourceNormalPrefab.GetComponentInChildren<UILabel>() == null)
+            {
+                Child<UILabel>(resources.hudResourceNormalPrefab, "Count");
+                Child<UITexture>(resources.hudResourceNormalPrefab, "Icon");
+                Child<UILabel>(resources.hudResourceProgressionPrefab, "Count");
+                Child<UIProgressBar>(resources.hudResourceProgressionPrefab, "Bar");
+            }
+
+            // The inventory: the scrolled grid of items, each a count, an icon and a click.
+            JugUIInventoryView inventory = Child<JugUIInventoryView>(root, "Inventory");
+            inventory.stepScrollView = Child<UIScrollView>(inventory.gameObject, "Scroll");
+            inventory.stepListGrid = Child<UIGrid>(inventory.stepScrollView.gameObject, "Grid");
+            inventory.InvItemPrefab = Resources.Load("InventoryItem") as GameObject;
+            if (inventory.InvItemPrefab.GetComponent<UIClickIndex>() == null)
+            {
+                inventory.InvItemPrefab.AddComponent<UIClickIndex>();
+                inventory.InvItemPrefab.AddComponent<BoxCollider>();
+                Child<UILabel>(inventory.InvItemPrefab, "Count");
+                Child<UITexture>(inventory.InvItemPrefab, "Icon");
+            }
+
+            // The info panel: session id, version and remote save status.
+            JugUIInfoView info = Child<JugUIInfoView>(root, "Info");
+            info.idLabel = Child<UILabel>(info.gameObject, "Id");
+            info.versionLabel = Child<UILabel>(info.gameObject, "Version");
+            info.serverLabel = Child<UILabel>(info.gameObject, "Server");
+
+            // The secret QA menu: its password field (widget "secret_qa_password") and the
+            // background that closes it.
+            SecrectQaMenuView secret = Child<SecrectQaMenuView>(root, "SecretQA?menu=secret_qa");
+            secret.input = Child<UIInput>(secret.gameObject, "Password?tool=secret_qa_password");
+            secret.input.gameObject.AddComponent<UIWidget>();
+            secret.backgroundClose = Button(secret.gameObject, "Background");
+
+            // The dictionary: a scrolled grid of rows, each the word and its count.
+            DictionaryMenuView dictionary = Child<DictionaryMenuView>(root, "Dictionary");
+            dictionary.scrollView = Child<UIScrollView>(dictionary.gameObject, "Scroll");
+            dictionary.grid = Child<UIGrid>(dictionary.scrollView.gameObject, "Grid");
+            dictionary.wordPrefab = Resources.Load("DictionaryWord") as GameObject;
+            if (dictionary.wordPrefab.GetComponentInChildren<UILabel>() == null)
+            {
+                Child<UILabel>(dictionary.wordPrefab, "Word");
+                Child<UILabel>(dictionary.wordPrefab, "Count");
+            }
 
             Lexicon(root);
             HardCurrencyPopup();
@@ -241,6 +303,8 @@ namespace Player
         public static void QAUI()
         {
             GameObject root = new GameObject("QA_UI");
+            // Kept through a level's Single load, as Preserve keeps it.
+            root.AddComponent<Preserve>();
             root.AddComponent<QAUIRoot>();
 
             ActiveAdvInfoView info = Child<ActiveAdvInfoView>(root, "ActiveAdvInfo");

@@ -59,6 +59,8 @@ namespace Tests
             context.injectionBinder.GetInstance<EnvModel>().isAdventureTest = adventureTest;
             context.injectionBinder.GetInstance<IObjectivesModel>().OverrideJSON(Launch.Replace("ID", activity));
             context.injectionBinder.GetInstance<IMiniGameDataModel>().activity = activity;
+            // The menu's settings, which the Manager module shares in a run.
+            context.injectionBinder.Bind<VIEW.RENRODEX.Jug.Manager.IManagerConfigModel>().To<VIEW.RENRODEX.Jug.Manager.ManagerConfigModel>().ToSingleton();
 
             // The prompt popup (a confirm window) and the reward popup, kept under the context
             // view so the level's scene load leaves them.

@@ -50,7 +50,9 @@ namespace Tests
         {
             try
             {
-                return SceneManager.GetSceneByName(scene).GetRootGameObjects().Length > 0;
+                // Loaded, though Preserve may have moved its root out of it (DontDestroyOnLoad).
+                SceneManager.GetSceneByName(scene).GetRootGameObjects();
+                return true;
             }
             catch (ArgumentException)
             {

@@ -5,6 +5,7 @@ using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Common;
+using VIEW.RENRODEX.Jug.Manager;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {
@@ -54,6 +55,9 @@ namespace VIEW.RENRODEX.Jug.Adv
         [Inject]
         public IPopupFactoryService popupFactoryService { get; set; }
 
+        [Inject]
+        public IManagerConfigModel managerConfigModel { get; set; }
+
         public override void Execute()
         {
             moduleManagerService.Add(model.moduleName, contextView, dispatcher, "COMMAND_QUIT");
@@ -68,6 +72,11 @@ namespace VIEW.RENRODEX.Jug.Adv
             ee.RegisterExternalActions(model.moduleName, eeActions);
             // Built now so AdvVoiceAnalytics.Instance is there for the voice recorder.
             injectionBinder.GetInstance<AdvVoiceAnalytics>();
+            // The menu while the adventure runs: what QuitCommand turns back off on the way out.
+            managerConfigModel.enableSkillSelection = false;
+            managerConfigModel.enableExitButton = true;
+            managerConfigModel.enableChangeCourseButton = false;
+            managerConfigModel.enableQAUIButton = true;
 
             if (envModel.isAdventureTest)
             {

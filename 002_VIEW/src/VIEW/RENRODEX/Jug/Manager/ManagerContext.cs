@@ -61,6 +61,7 @@ namespace VIEW.RENRODEX.Jug.Manager
             commandBinder.Bind("COMMAND_TOGGLE_GAME_MENU").To<JugUIToggleGameMenuCommand>();
             commandBinder.Bind("COMMAND_TOGGLE_INVENTORY_MENU").To<JugUIToggleInventoryCommand>();
             commandBinder.Bind("COMMAND_PURCHASE_STORE").To<JugUIStorePurchaseCommand>();
+            commandBinder.Bind("COMMAND_PURCHASE_POPUP").To<JugUIPurchasePopupCommand>();
             commandBinder.Bind("COMMAND_EXECUTE_EXPRESSION").To<JugUIExpressionEngineCommand>();
 
 
