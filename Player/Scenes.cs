@@ -46,7 +46,7 @@ namespace Player
                 console.transform.parent = ui.transform;
                 console.AddComponent<ConsoleView>().input = console.AddComponent<UIInput>();
             });
-            EngineLoop.RegisterScene("Tutorial", () => Root<VIEW.RENRODEX.Tutorial.TutorialRoot>("Tutorial"));
+            EngineLoop.RegisterScene("Tutorial", TutorialScene.Build);
             EngineLoop.RegisterScene("Rhythm", RhythmScene.Build);
             EngineLoop.RegisterScene("Map", MapScene.Build);
             EngineLoop.RegisterScene("Autobot", () => Root<VIEW.RENRODEX.Jug.Autobot.AutobotRoot>("Autobot"));

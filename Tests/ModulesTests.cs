@@ -119,20 +119,19 @@ namespace Tests
         [Fact]
         public void TutorialCommandsHighlightAWidgetAndWaitForItsPress()
         {
-            Assert.True(RunFor(() => Modules.Contains("QAUI") || Find<TutorialRoot>() != null));
+            AnswerFirstTimeMenu("en", "male");
+            Assert.True(RunFor(() => Shown("menu_button")));
             MVCSContext loader = ContextOf<VIEW.RENRODEX.Jug.Loader.LoaderRoot>();
             ITutorialService tutorial = loader.injectionBinder.GetInstance<ITutorialService>();
-            UIButton play = Widget("play_button");
-            UIWidget widget = play.GetComponent<UIWidget>();
-            BaseMenuView menu = new GameObject("settings").AddComponent<BaseMenuView>();
-            loader.injectionBinder.GetInstance<IMenuService>().Add("settings", menu);
+            UIWidget widget = Widgets.Instance.Get("menu_button");
+            BaseMenuView menu = Find<SecrectQaMenuView>();
 
-            Type("tut_arrow play_button 90 10");
-            Type("tut_text play_button 0 0 Tap here");
-            Type("tut_particles play_button EDGE CIRCLE");
-            Type("tut_modal play_button");
+            Type("tut_arrow menu_button 90 10");
+            Type("tut_text menu_button 0 0 Tap here");
+            Type("tut_particles menu_button EDGE CIRCLE");
+            Type("tut_modal menu_button");
             Type("tut_block_input true");
-            Type("show_menu settings");
+            Type("show_menu secret_qa");
             Assert.True(tutorial.highlights[HighlightStyle.ARROW].ContainsKey(widget));
             Assert.Equal("Tap here ", ((TextBoxVO)tutorial.highlights[HighlightStyle.LABEL][widget]).text);
             ParticlesVO particles = (ParticlesVO)tutorial.highlights[HighlightStyle.PARTICLES][widget];
@@ -141,9 +140,17 @@ namespace Tests
             Assert.True(tutorial.highlights[HighlightStyle.MODAL].ContainsKey(widget));
             Assert.True(tutorial.blockClicks);
             Assert.True(menu.Showing);
+            // Drawn by the Tutorial scene's views: the arrow, the text box, the particles, the
+            // cut-out's four pieces and the click blocker.
+            EngineLoop.Step();
+            Assert.Single(Find<ArrowView>().GetComponentsInChildren<UISprite>());
+            Assert.Equal("Tap here ", Find<TextView>().GetComponentInChildren<UILabel>().text);
+            Assert.Single(Find<ParticleView>().GetComponentsInChildren<MeshRenderer>());
+            Assert.Equal(4, Find<ModalView>().GetComponentsInChildren<UISprite>().Length);
+            Assert.True(Find<BlockClicksView>().blocker.activeSelf);
 
-            Type("hide_menu settings");
-            Type("tut_clear play_button");
+            Type("hide_menu secret_qa");
+            Type("tut_clear menu_button");
             Type("tut_block_input false");
             Assert.False(menu.Showing);
             Assert.False(tutorial.highlights[HighlightStyle.ARROW].ContainsKey(widget));
@@ -151,12 +158,16 @@ namespace Tests
             Assert.False(tutorial.highlights[HighlightStyle.PARTICLES].ContainsKey(widget));
             Assert.False(tutorial.highlights[HighlightStyle.MODAL].ContainsKey(widget));
             Assert.False(tutorial.blockClicks);
+            EngineLoop.Step();
+            Assert.Empty(Find<ArrowView>().GetComponentsInChildren<UISprite>());
+            Assert.Empty(Find<ModalView>().GetComponentsInChildren<UISprite>());
+            Assert.False(Find<BlockClicksView>().blocker.activeSelf);
 
             // A script highlights the button and waits for its press.
-            loader.dispatcher.Dispatch("COMMAND_CLEAR_ON_PRESS", new string[] { "COMMAND_CLEAR_ON_PRESS", "play_button" });
+            loader.dispatcher.Dispatch("COMMAND_CLEAR_ON_PRESS", new string[] { "COMMAND_CLEAR_ON_PRESS", "menu_button" });
             EngineLoop.Step();
             Assert.True(tutorial.highlights[HighlightStyle.PRESS].ContainsKey(widget));
-            Type("press play_button");
+            Type("press menu_button");
             Assert.False(tutorial.highlights[HighlightStyle.PRESS].ContainsKey(widget));
         }
 
@@ -273,14 +284,14 @@ namespace Tests
             IResourceModel resources = manager.injectionBinder.GetInstance<IResourceModel>();
             Assert.True(RunFor(() => resources.hard != null && resources.getResourceValue("energy") == 3));
 
-            // Opened for a purchase the player cannot pay (five gems, none owned): its packs, then
-            // that purchase, are given before it shows.
-            GameObject popup = NGUITools.AddChild(Find<VIEW.RENRODEX.Jug.Manager.ManagerRoot>().gameObject, Resources.Load("JugUIHardCurrencyPopup") as GameObject);
-            JugUIHardCurrencyPopupView view = popup.GetComponent<JugUIHardCurrencyPopupView>();
-            view.SetData(new List<HardPriceVO>(resources.hardPrices.Values), resources.purchasables["energy_refill"]);
-            popup.SetActive(true);
+            // The share menu's account button opens it (COMMAND_PURCHASE_POPUP) for the first
+            // purchase, which the player cannot pay (five gems, none owned).
+            Type("press menu_button");
+            Type("press share_account");
+            JugUIHardCurrencyPopupView view = Find<JugUIHardCurrencyPopupView>();
             Assert.True(view.Showing);
-            JugUIHardCurrencyChoice pack = popup.GetComponentInChildren<JugUIHardCurrencyChoice>();
+            Assert.Same(resources.purchasables["FIRST_PURCHASE_KEY"], view.purchase);
+            JugUIHardCurrencyChoice pack = view.GetComponentInChildren<JugUIHardCurrencyChoice>();
             Assert.Equal("50", pack.count.text);
             Assert.Equal("$4.99", pack.price.text);
             Assert.Equal("A pouch of gems", pack.description.text);
