@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): a plain version with no Facebook behind it.
 // Init completes and nobody can log in unless a test gives the account to log in to
-// (SetTestAccount): then a log-in opens a session with its token and the Graph request for the
-// user's friends answers that account's friends. Every other request answers with a cancelled or
+// (SetTestAccount), or the setting FACEBOOK_STANDIN_ACCOUNT (an environment variable) does, as
+// {"user_id": "...", "token": "...", "friends": {"<id>": "<name>"}}: then a log-in opens a session
+// with its token and the Graph request for the user's friends answers that account's friends. Every other request answers with a cancelled or
 // error result of the type its caller expects, so the game's own failure paths run.
 using System;
 using System.Collections.Generic;
@@ -38,7 +39,7 @@ namespace Facebook.Unity
         }
 
         /// <summary>
-        /// Only a test's own call: the account a log-in reaches (its user id, access token and
+        /// A test's own call (or the setting's, at a log-in): the account a log-in reaches (its user id, access token and
         /// friends as id to name, all with the app installed). A null user id takes it away and
         /// ends any session.
         /// </summary>
@@ -81,6 +82,13 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
+            string setting = Environment.GetEnvironmentVariable("FACEBOOK_STANDIN_ACCOUNT");
+            if (s_AccountUserId == null && !string.IsNullOrEmpty(setting))
+            {
+                Newtonsoft.Json.Linq.JObject account = Newtonsoft.Json.Linq.JObject.Parse(setting);
+                Newtonsoft.Json.Linq.JToken friends = account["friends"];
+                SetTestAccount((string)account["user_id"], (string)account["token"], friends == null ? null : friends.ToObject<Dictionary<string, string>>());
+            }
             if (s_AccountUserId == null)
             {
                 Answer(callback, FacebookResult.ForCancel());

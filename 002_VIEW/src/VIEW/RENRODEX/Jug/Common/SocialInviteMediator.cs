@@ -15,7 +15,7 @@ namespace VIEW.RENRODEX.Jug.Common {
 			view.dispatcher.AddListener(SocialInviteView.INVITE_PRESSED, OnInvitePressed);
 			// The completion and failure events are shared by every invite view, so the
 			// IsPendingInvite check in the handlers keeps other views from reacting to a result.
-			FacebookService.instance.dispatcher.AddListener("FACEBOOK_INVITE_COMPLETE", OnInviteComplete);
+			FacebookService.instance.dispatcher.AddListener(FacebookServiceEvents.INVITE_COMPLETE, OnInviteComplete);
 			FacebookService.instance.dispatcher.AddListener("FACEBOOK_INVITE_FAILED", OnInviteFailed);
         }
 
@@ -25,7 +25,7 @@ namespace VIEW.RENRODEX.Jug.Common {
         /// </summary>
         public override void OnRemove () {
             view.dispatcher.RemoveListener(SocialInviteView.INVITE_PRESSED, OnInvitePressed);
-			FacebookService.instance.dispatcher.RemoveListener("FACEBOOK_INVITE_COMPLETE", OnInviteComplete);
+			FacebookService.instance.dispatcher.RemoveListener(FacebookServiceEvents.INVITE_COMPLETE, OnInviteComplete);
 			FacebookService.instance.dispatcher.RemoveListener("FACEBOOK_INVITE_FAILED", OnInviteFailed);
 }
 
