@@ -467,18 +467,22 @@ namespace Tests
             Assert.True(view.fbConnectButton.activeSelf);
             Assert.False(view.fbInviteButton.activeSelf);
 
-            // A friend has played the adventure (her device posted her score).
-            AmazonServiceResult<PutItemRequest, PutItemResponse> seeded = null;
-            new AmazonDynamoDBClient(new CognitoAWSCredentials("pool", RegionEndpoint.USEast1), RegionEndpoint.USEast1).PutItemAsync(new PutItemRequest
+            // A friend has played the adventure (her device posted her score), and so has the
+            // player on another device.
+            foreach (string[] row in new[] { new[] { "f1", "96", "3" }, new[] { "me", "40", "1" } })
             {
-                TableName = "users_by_item",
-                Item = new Dictionary<string, AttributeValue>
+                AmazonServiceResult<PutItemRequest, PutItemResponse> seeded = null;
+                new AmazonDynamoDBClient(new CognitoAWSCredentials("pool", RegionEndpoint.USEast1), RegionEndpoint.USEast1).PutItemAsync(new PutItemRequest
                 {
-                    { "UserID", new AttributeValue { S = "f1" } }, { "ItemID", new AttributeValue { S = adventure } },
-                    { "perc", new AttributeValue { N = "96" } }, { "score", new AttributeValue { N = "3" } },
-                }
-            }, r => seeded = r);
-            Assert.True(Until(() => seeded != null));
+                    TableName = "users_by_item",
+                    Item = new Dictionary<string, AttributeValue>
+                    {
+                        { "UserID", new AttributeValue { S = row[0] } }, { "ItemID", new AttributeValue { S = adventure } },
+                        { "perc", new AttributeValue { N = row[1] } }, { "score", new AttributeValue { N = row[2] } },
+                    }
+                }, r => seeded = r);
+                Assert.True(Until(() => seeded != null));
+            }
             // The launch sheet's activities (process-wide, put back at the end).
             object sheetActivities = Globals.Instance.Get("sheet.activities");
             Globals.Instance.Set("sheet.activities", new HashSet<string> { adventure });
@@ -494,6 +498,8 @@ namespace Tests
             EngineLoop.RunFrames(40);
             Assert.False(view.fbConnectButton.activeSelf);
             Assert.True(view.fbInviteButton.activeSelf);
+            // No local score here yet: the login's check of previous scores leaves the saved row.
+            Assert.Equal("1", Mine()["score"].N);
 
             // The player's score is posted; later the local progress is better, and the check of
             // previous scores posts it again.
@@ -504,20 +510,26 @@ namespace Tests
             LeaderBoard.Instance.UpdatePreviousScores();
             EngineLoop.RunFrames(3);
 
-            AmazonServiceResult<BatchGetItemRequest, BatchGetItemResponse> got = null;
-            new AmazonDynamoDBClient(new CognitoAWSCredentials("pool", RegionEndpoint.USEast1), RegionEndpoint.USEast1).BatchGetItemAsync(new BatchGetItemRequest
-            {
-                RequestItems = new Dictionary<string, KeysAndAttributes>
-                {
-                    { "users_by_item", new KeysAndAttributes { Keys = new List<Dictionary<string, AttributeValue>>
-                        { new Dictionary<string, AttributeValue> { { "UserID", new AttributeValue { S = "me" } }, { "ItemID", new AttributeValue { S = adventure } } } } } }
-                }
-            }, r => got = r);
-            Assert.True(Until(() => got != null));
-            Dictionary<string, AttributeValue> mine = Assert.Single(got.Response.Responses["users_by_item"]);
+            Dictionary<string, AttributeValue> mine = Mine();
             Assert.Equal("3", mine["score"].N);
             Assert.Equal("85", mine["perc"].N);
             Globals.Instance.Set("sheet.activities", sheetActivities);
+
+            // The player's saved row for the adventure.
+            Dictionary<string, AttributeValue> Mine()
+            {
+                AmazonServiceResult<BatchGetItemRequest, BatchGetItemResponse> got = null;
+                new AmazonDynamoDBClient(new CognitoAWSCredentials("pool", RegionEndpoint.USEast1), RegionEndpoint.USEast1).BatchGetItemAsync(new BatchGetItemRequest
+                {
+                    RequestItems = new Dictionary<string, KeysAndAttributes>
+                    {
+                        { "users_by_item", new KeysAndAttributes { Keys = new List<Dictionary<string, AttributeValue>>
+                            { new Dictionary<string, AttributeValue> { { "UserID", new AttributeValue { S = "me" } }, { "ItemID", new AttributeValue { S = adventure } } } } } }
+                    }
+                }, r => got = r);
+                Assert.True(Until(() => got != null));
+                return Assert.Single(got.Response.Responses["users_by_item"]);
+            }
         }
 
         // ---- avatar appearance -------------------------------------------------------------------------
