@@ -1,18 +1,22 @@
 using UnityEngine;
+using VIEW.RENRODEX.ACC;
+using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Rhythm;
 
 namespace Player
 {
     /// <summary>
     /// The Rhythm scene: its root (RhythmRoot) and the views of a round, each with the parts the
-    /// editor gives it (audio sources, labels, bars, buttons). The intro's OK button is the widget
-    /// "rhythm_intro_ok".
+    /// editor gives it (audio sources, labels, bars, buttons), and the background scene's view. The
+    /// intro's OK button is the widget "rhythm_intro_ok".
     /// </summary>
     public static class RhythmScene
     {
         public static void Build()
         {
             GameObject root = new GameObject("Rhythm");
+            // Kept through the background scene's Single load, as Preserve keeps it.
+            root.AddComponent<Preserve>();
             root.AddComponent<RhythmRoot>();
 
             MusicView music = Child<MusicView>(root, "Music");
@@ -55,6 +59,31 @@ namespace Player
             DevToolsView devTools = Child<DevToolsView>(root, "DevTools");
             devTools.skip = Child<UIButton>(devTools.gameObject, "Skip");
             devTools.skip.gameObject.AddComponent<BoxCollider>();
+
+            // Where the round's downloaded background scene is loaded and gathered.
+            Child<BackgroundSceneView>(root, "BackgroundScene");
+        }
+
+        /// <summary>
+        /// The scene of the sample content's background bundle (levels/RhythmBackground.unity3d):
+        /// a light, the art's own camera, and the camera path's waypoints, numbered 1, 2 and 10.
+        /// </summary>
+        public static void BuildBackground()
+        {
+            new GameObject("Light").AddComponent<Light>();
+            new GameObject("Camera").AddComponent<Camera>();
+            Waypoint("1", new Vector3(0f, 2f, -10f));
+            Waypoint("2", new Vector3(5f, 2f, -10f));
+            Waypoint("10", new Vector3(10f, 2f, -10f));
+        }
+
+        private static void Waypoint(string id, Vector3 position)
+        {
+            GameObject go = new GameObject(CommonArtLabels.Waypoint + ":" + id);
+            go.transform.position = position;
+            ArtCodeContract contract = go.AddComponent<ArtCodeContract>();
+            contract.label = CommonArtLabels.Waypoint;
+            contract.id = id;
         }
 
         /// <summary>

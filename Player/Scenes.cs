@@ -48,6 +48,7 @@ namespace Player
             });
             EngineLoop.RegisterScene("Tutorial", TutorialScene.Build);
             EngineLoop.RegisterScene("Rhythm", RhythmScene.Build);
+            EngineLoop.RegisterScene("RhythmBackground", RhythmScene.BuildBackground);
             EngineLoop.RegisterScene("Map", MapScene.Build);
             EngineLoop.RegisterScene("Autobot", () => Root<VIEW.RENRODEX.Jug.Autobot.AutobotRoot>("Autobot"));
             EngineLoop.RegisterScene("Empty", () => { });

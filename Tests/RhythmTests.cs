@@ -40,6 +40,7 @@ namespace Tests
             ShellExecuter.Instance.console = null;
             Player.Scenes.Prepare();
             EngineLoop.RegisterScene("Rhythm", Player.RhythmScene.Build);
+            EngineLoop.RegisterScene("RhythmBackground", Player.RhythmScene.BuildBackground);
         }
 
         public void Dispose()
@@ -161,6 +162,10 @@ namespace Tests
         public void LaunchedRoundIsPlayedWithTypedInputToItsResults()
         {
             Launch();
+            // The round survived its background scene's load, and the camera path follows the
+            // waypoints' numbers.
+            Transform[] path = rhythm.injectionBinder.GetInstance<IBackgroundSceneModel>().path;
+            Assert.Equal(new[] { "waypoint:1", "waypoint:2", "waypoint:10" }, Array.ConvertAll(path, t => t.name));
             // Training volleys first (a SWITCH then the subject), then subject volleys.
             List<MomentVO> moments = Moments();
             Assert.Equal(BeatCount, moments.Count);

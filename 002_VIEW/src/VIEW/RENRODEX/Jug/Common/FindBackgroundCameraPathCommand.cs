@@ -24,12 +24,11 @@ namespace VIEW.RENRODEX.Jug.Common
 			// have to be in a specific order
 			ArtCodeContract[] marks = ArtCodeContractLibrary.Instance.FindAll (CommonArtLabels.Waypoint);
 
-			// Insertion sort by string id with ordinal-culture compare. The inner loop runs to 0
-			// even after the mark is placed, so equal ids are reported more than once. String
-			// order puts "10" before "2".
+			// Insertion sort by the ids' numbers. The inner loop runs to 0 even after the mark is
+			// placed, so equal ids are reported more than once.
 			for (int i = 1; i < marks.Length; i++) {
 				for (int j = i-1; j >= 0; j--) {
-					int comparison = string.Compare (marks [j].id, marks [j+1].id);
+					int comparison = int.Parse (marks [j].id).CompareTo (int.Parse (marks [j+1].id));
 					if (comparison > 0) {
 						//then swap em
 						ArtCodeContract swap = marks [j];
