@@ -634,6 +634,10 @@ namespace Tests
             Assert.Equal(0.1f, head.localPosition.y, 4);
             Assert.Equal(1.2f, head.localScale.x, 4);
             Assert.Contains("male_head", parser.onlyBoneJSON);
+            // The appearance dump writes each shown mesh's materials as the shader manifest lists them.
+            actor.AddComponent<AvatarShaderManifest>();
+            string dump = actor.AddComponent<AppearanceJSONDump>().ToString();
+            Assert.Contains("\"name\":\"body_m\",\"materials\":[{\"name\":\"Standard (Instance)\",\"shader\":\"Standard\",\"properties\":[{\"name\":\"_MainTex\"", dump);
 
             // The morphed skeleton's pose, copied onto a second actor.
             actor.AddComponent<GetBoneMorphs>();
