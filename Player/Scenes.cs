@@ -46,8 +46,9 @@ namespace Player
                 console.transform.parent = ui.transform;
                 console.AddComponent<ConsoleView>().input = console.AddComponent<UIInput>();
             });
-            EngineLoop.RegisterScene("Tutorial", () => Root<VIEW.RENRODEX.Tutorial.TutorialRoot>("Tutorial"));
+            EngineLoop.RegisterScene("Tutorial", TutorialScene.Build);
             EngineLoop.RegisterScene("Rhythm", RhythmScene.Build);
+            EngineLoop.RegisterScene("RhythmBackground", RhythmScene.BuildBackground);
             EngineLoop.RegisterScene("Map", MapScene.Build);
             EngineLoop.RegisterScene("Autobot", () => Root<VIEW.RENRODEX.Jug.Autobot.AutobotRoot>("Autobot"));
             EngineLoop.RegisterScene("Empty", () => { });
