@@ -102,7 +102,7 @@ namespace Player
                 Microphone.Feed(voice.ToArray());
                 held = widget.gameObject;
                 heldFrames = (int)Math.Ceiling(voice.Count / (float)RATE / EngineLoop.FixedDeltaTime) + 5;
-                UICamera.Press(held, true);
+                Run(() => UICamera.Press(held, true));
                 return true;
             }
             // "!Space Return" presses keys for one frame: the keyboard, for what reads Input.
@@ -122,7 +122,7 @@ namespace Player
                 return false;
             }
             console.input.value = line;
-            console.input.Submit();
+            Run(console.input.Submit);
             return true;
         }
 
@@ -141,8 +141,22 @@ namespace Player
             pressed.Clear();
             if (held != null && --heldFrames <= 0)
             {
-                UICamera.Press(held, false);
+                GameObject widget = held;
                 held = null;
+                Run(() => UICamera.Press(widget, false));
+            }
+        }
+
+        /// <summary>Runs input into the game as Unity does: a throw is logged and the frame goes on.</summary>
+        private static void Run(Action input)
+        {
+            try
+            {
+                input();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
         }
 

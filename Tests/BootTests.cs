@@ -80,5 +80,15 @@ namespace Tests
             Assert.True(Player.Scenes.Type("print_var boot.test.x"));
             Assert.Equal("5", log[log.Count - 1]);
         }
+
+        [Fact]
+        public void TypedLineThatThrowsIsLoggedAndTheNextLineRuns()
+        {
+            Assert.True(RunFor(() => Loaded("Tutorial") && Player.Scenes.Type("tut_arrow menu_button ninety")));
+            Assert.Contains(log, l => l.StartsWith("FormatException"));
+            Assert.True(Player.Scenes.Type("set_var boot.test.y 7"));
+            Assert.True(Player.Scenes.Type("print_var boot.test.y"));
+            Assert.Equal("7", log[log.Count - 1]);
+        }
     }
 }
