@@ -102,6 +102,13 @@ namespace Tests
             Assert.True(RunFor(() => result != null));
             Assert.Equal("config/strings", result.url);
             Assert.Equal("{\"page\":[]}", result.www.text);
+
+            // The second time it is read back from the cache (a file:/// URL), the host's copy gone.
+            File.Delete(Path.Combine(host, "files", "c0ffee"));
+            result = null;
+            downloads.RequestRelativePath("config/strings", vo => result = vo);
+            Assert.True(RunFor(() => result != null));
+            Assert.Equal("{\"page\":[]}", result.www.text);
         }
 
         /// <summary>

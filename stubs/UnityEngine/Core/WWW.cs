@@ -62,7 +62,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    string path = m_Url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(m_Url).LocalPath : m_Url;
+                    // A file: URL names one absolute path however many slashes follow "file:".
+                    string path = m_Url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? "/" + Uri.UnescapeDataString(m_Url.Substring(5)).TrimStart('/') : m_Url;
                     if (File.Exists(path))
                     {
                         m_Bytes = File.ReadAllBytes(path);
