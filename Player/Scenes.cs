@@ -105,6 +105,12 @@ namespace Player
                 Run(() => UICamera.Press(held, true));
                 return true;
             }
+            // "!pause" and "!resume": the application goes to the background and comes back.
+            if (line == "!pause" || line == "!resume")
+            {
+                EngineLoop.Pause(line == "!pause");
+                return true;
+            }
             // "!Space Return" presses keys for one frame: the keyboard, for what reads Input.
             if (line.StartsWith("!"))
             {

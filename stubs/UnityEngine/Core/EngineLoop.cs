@@ -228,6 +228,25 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
+        /// <summary>
+        /// The application goes to the background (paused true) or comes back (false), as the OS tells
+        /// Unity: every behaviour of an active object gets OnApplicationFocus and OnApplicationPause,
+        /// focus lost before the pause, and on resume the pause ended before focus comes back.
+        /// </summary>
+        public static void Pause(bool paused)
+        {
+            foreach (string message in paused ? new[] { "OnApplicationFocus", "OnApplicationPause" } : new[] { "OnApplicationPause", "OnApplicationFocus" })
+            {
+                foreach (MonoBehaviour mb in behaviours.ToArray())
+                {
+                    if (mb.IsLiveObject && mb.gameObject.activeInHierarchy)
+                    {
+                        LifecycleMethods.Call(mb, message, message == "OnApplicationPause" ? paused : !paused);
+                    }
+                }
+            }
+        }
+
         /// <summary>Destroys every object, forgets the loaded scenes (and the registry if asked), resets Time,
         /// and with a dataRoot points the persistent and cache folders at fresh folders under it.</summary>
         public static void Reset(string dataRoot = null, bool forgetSceneRegistry = false)

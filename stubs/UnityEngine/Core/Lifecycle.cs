@@ -52,6 +52,16 @@ namespace UnityEngine
             return Invoke(mb, m, null);
         }
 
+        /// <summary>Calls a one-parameter message method (such as OnApplicationPause(bool)) if the script has one.</summary>
+        internal static void Call(MonoBehaviour mb, string name, object arg)
+        {
+            MethodInfo m = Find(mb.GetType(), name, 1);
+            if (m != null)
+            {
+                Invoke(mb, m, new object[] { arg });
+            }
+        }
+
         private static object Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
         {
             try
