@@ -111,6 +111,24 @@ namespace Player
                 EngineLoop.Pause(line == "!pause");
                 return true;
             }
+            // "!tap NAME": the mouse button and a touch, for one frame, at the screen point where the
+            // main camera sees the object (its collider's middle). The line waits for both to be there.
+            if (line.StartsWith("!tap "))
+            {
+                GameObject target = GameObject.Find(line.Substring(5).Trim());
+                Camera camera = Camera.main;
+                if (target == null || camera == null)
+                {
+                    return false;
+                }
+                Collider collider = target.GetComponent<Collider>();
+                Vector3 point = camera.WorldToScreenPoint(collider != null ? collider.bounds.center : target.transform.position);
+                Input.SetMousePosition(new Vector3(point.x, point.y, 0f));
+                Input.PressMouseButton(0);
+                Input.AddTouch(0, new Vector2(point.x, point.y), TouchPhase.Began);
+                tapped = true;
+                return true;
+            }
             // "!Space Return" presses keys for one frame: the keyboard, for what reads Input.
             if (line.StartsWith("!"))
             {
@@ -135,8 +153,8 @@ namespace Player
         private static readonly System.Collections.Generic.List<KeyCode> pressed = new System.Collections.Generic.List<KeyCode>();
 
         /// <summary>
-        /// Lets go of the keys pressed by a typed line, after the frame that saw them, and of the
-        /// widget held by "!mic" once the microphone has heard its words.
+        /// Lets go of the keys and the mouse button pressed by a typed line, after the frame that saw
+        /// them, and of the widget held by "!mic" once the microphone has heard its words.
         /// </summary>
         public static void ReleaseKeys()
         {
@@ -145,6 +163,11 @@ namespace Player
                 Input.ReleaseKey(key);
             }
             pressed.Clear();
+            if (tapped)
+            {
+                Input.ReleaseMouseButton(0);
+                tapped = false;
+            }
             if (held != null && --heldFrames <= 0)
             {
                 GameObject widget = held;
@@ -167,6 +190,7 @@ namespace Player
         }
 
         private static GameObject held;
+        private static bool tapped;
         private static int heldFrames;
 
         private static GameObject Root<T>(string name) where T : Component

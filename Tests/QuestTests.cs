@@ -260,6 +260,8 @@ namespace Tests
                 if (screen != null)
                 {
                     GameObject board = new GameObject(ArtLabels.Viewboard + ":" + screen.id);
+                    // In front of the camera, away from the UI at the origin.
+                    board.transform.position = new Vector3(0f, 1f, 3f);
                     board.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
                     board.AddComponent<BoxCollider>();
                     ArtCodeContract contract = board.AddComponent<ArtCodeContract>();
@@ -343,8 +345,11 @@ namespace Tests
             Assert.True(Until(() => firstImage.material.mainTexture != null), "image not shown");
             Assert.Equal("Unlit/Texture", firstImage.material.shader.name);
 
-            // An image takes no click itself: the tap goes to the next item.
-            board.SendMessage("OnClicked");
+            // An image takes no click itself: the tap goes to the next item. This one is a touch where
+            // the main camera sees the board, the ray from it hitting the board.
+            Assert.True(Player.Scenes.Type("!tap " + board.name));
+            EngineLoop.Step();
+            Player.Scenes.ReleaseKeys();
             Assert.NotSame(firstImage, channel.decoder);
             Assert.Equal("Streaming Image", channel.decoder.material.name);
             Assert.Same(channel.decoder.material, renderer.sharedMaterials[0]);

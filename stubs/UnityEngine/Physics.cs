@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): a plain version that lets the game's code run.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -38,43 +40,102 @@ namespace UnityEngine
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
-    // No physics runs: nothing is ever hit.
+    // No simulation here (see Rigidbody); rays and lines are cast against the world-space boxes
+    // (Collider.bounds) of the enabled colliders on active objects, the nearest hit first. As in
+    // Unity, a ray starting inside a collider does not hit it, and the default mask leaves out the
+    // "Ignore Raycast" layer.
     public static class Physics
     {
+        public const int DefaultRaycastLayers = ~(1 << 2);
+
         private static Vector3 mGravity = new Vector3(0f, -9.81f, 0f);
 
         public static Vector3 gravity { get { return mGravity; } set { mGravity = value; } }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(ray, out hitInfo, float.PositiveInfinity);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            RaycastHit[] hits = Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, true);
+            hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
+            return hits.Length > 0;
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
         {
-            return new RaycastHit[0];
+            return Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, true);
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
-            return new RaycastHit[0];
+            return Cast(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction != QueryTriggerInteraction.Ignore);
         }
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
-            return new RaycastHit[0];
+            return Cast(origin, direction, maxDistance, layerMask, true);
         }
 
         public static bool Linecast(Vector3 start, Vector3 end)
         {
-            return false;
+            return Cast(start, end - start, (end - start).magnitude, DefaultRaycastLayers, true).Length > 0;
+        }
+
+        private static RaycastHit[] Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, bool hitTriggers)
+        {
+            Vector3 dir = direction.normalized;
+            List<RaycastHit> hits = new List<RaycastHit>();
+            if (dir == Vector3.zero)
+            {
+                return hits.ToArray();
+            }
+            foreach (Object found in EngineLoop.FindObjects(typeof(Collider), false))
+            {
+                Collider collider = (Collider)found;
+                float distance;
+                if (collider.enabled && (layerMask & (1 << collider.gameObject.layer)) != 0 && (hitTriggers || !collider.isTrigger)
+                    && Enters(collider.bounds, origin, dir, out distance) && distance <= maxDistance)
+                {
+                    RaycastHit hit = new RaycastHit();
+                    hit.collider = collider;
+                    hit.distance = distance;
+                    hit.point = origin + dir * distance;
+                    hits.Add(hit);
+                }
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+
+        // Where the ray enters the box (slab by slab); false when it misses or starts inside.
+        private static bool Enters(Bounds box, Vector3 origin, Vector3 dir, out float distance)
+        {
+            float[] o = { origin.x, origin.y, origin.z };
+            float[] d = { dir.x, dir.y, dir.z };
+            float[] lo = { box.min.x, box.min.y, box.min.z };
+            float[] hi = { box.max.x, box.max.y, box.max.z };
+            float near = float.NegativeInfinity;
+            float far = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                if (d[i] == 0f)
+                {
+                    if (o[i] < lo[i] || o[i] > hi[i])
+                    {
+                        distance = 0f;
+                        return false;
+                    }
+                    continue;
+                }
+                float t1 = (lo[i] - o[i]) / d[i];
+                float t2 = (hi[i] - o[i]) / d[i];
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+            }
+            distance = near;
+            return near <= far && near >= 0f;
         }
     }
 
