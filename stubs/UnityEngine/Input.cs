@@ -50,7 +50,8 @@ namespace UnityEngine
         private static readonly bool[] buttonsDown = new bool[3];
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static readonly List<Touch> touches = new List<Touch>();
-        private static Vector3 mouse;
+        // The mouse rests far off the screen, off every widget, until the player moves it.
+        private static Vector3 mouse = new Vector3(-10000f, -10000f, 0f);
         private static Vector3 mouseDelta;
 
         public static Vector3 mousePosition { get { return mouse; } }
