@@ -48,7 +48,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         private static readonly bool[] buttonsHeld = new bool[3];
         private static readonly bool[] buttonsDown = new bool[3];
-        private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static readonly List<Touch> touches = new List<Touch>();
         // The mouse rests far off the screen, off every widget, until the player moves it.
         private static Vector3 mouse = new Vector3(-10000f, -10000f, 0f);
@@ -67,12 +66,10 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index) { return touches[index]; }
 
-        // A fed axis; else "Horizontal"/"Vertical" from the arrow and WASD keys, "Mouse X"/"Mouse Y"
-        // from the mouse's movement in the frame (0.1 per pixel).
+        // "Horizontal"/"Vertical" from the arrow and WASD keys, "Mouse X"/"Mouse Y" from the mouse's
+        // movement in the frame (0.1 per pixel).
         public static float GetAxis(string axisName)
         {
-            float value;
-            if (axes.TryGetValue(axisName, out value)) return value;
             switch (axisName)
             {
                 case "Horizontal":
@@ -120,13 +117,6 @@ namespace UnityEngine
         public static void ReleaseMouseButton(int button)
         {
             buttonsHeld[button] = false;
-        }
-
-        // Sets a named axis until it is set again (0 clears it back to its key/mouse reading).
-        public static void SetAxis(string axisName, float value)
-        {
-            if (value == 0f) axes.Remove(axisName);
-            else axes[axisName] = value;
         }
 
         // Adds a touch for the next frame (touches last one frame each).
