@@ -23,7 +23,6 @@ namespace Player
         {
             GameObject root = new GameObject("Adventure");
             root.AddComponent<AdvRoot>();
-            root.AddComponent<Arrival>();
 
             GameObject ui = Child(root, "UI Root");
             ui.AddComponent<UIRoot>();
@@ -437,52 +436,6 @@ namespace Player
             void OnClick()
             {
                 held = this;
-            }
-        }
-    }
-
-    /// <summary>
-    /// The walk that the engine stand-in cannot do (its physics moves no body by velocity, so an
-    /// actor sent to a goal never gets there): the console line "arrive" puts each actor that
-    /// is navigating where it is heading, as its walk would end; the game sees the arrival
-    /// itself (ActorView's goal distance) and engages the goal.
-    /// </summary>
-    public class Arrival : MonoBehaviour
-    {
-        private const string COMMAND = "arrive";
-
-        private bool registered;
-
-        void Update()
-        {
-            if (!registered && ShellExecuter.Instance.console != null)
-            {
-                ShellExecuter.Instance.console.Register(COMMAND, Arrive);
-                registered = true;
-            }
-        }
-
-        void OnDestroy()
-        {
-            if (registered && ShellExecuter.Instance.console != null)
-            {
-                ShellExecuter.Instance.console.UnRegister(COMMAND);
-            }
-        }
-
-        private static void Arrive()
-        {
-            foreach (ActorView actor in Object.FindObjectsOfType<ActorView>())
-            {
-                NavHybrid nav = actor.GetComponent<NavHybrid>();
-                ActorControllerCrossbar crossbar = actor.GetComponent<ActorControllerCrossbar>();
-                if (nav == null || nav.navInfo == null || nav.navInfo.complete || !crossbar.IsController(nav))
-                {
-                    continue;
-                }
-                Vector3 destination = nav.navInfo.dest;
-                actor.GetComponent<ActorMovement>().Warp(destination, actor.transform.rotation);
-                Debug.Log("Arrived: " + actor.actorID + " at " + destination);
             }
         }
     }

@@ -183,9 +183,9 @@ namespace Tests
             Assert.Equal("market", model.currentGoal.id);
             Assert.Equal("market", model.nextGoal.id);
 
-            // The market is 20 m away: the cast is teleported to its marks.
-            Engage("market");
-            Assert.Equal(new Vector3(20f, 0f, -1f), player.position);
+            // The market is 20 m away: the player walks there, and arriving engages it.
+            Assert.True(Until(() => model.activeGoal != null && model.activeGoal.id == "market", 1000), "market not reached");
+            Assert.True(Vector3.Distance(new Vector3(20f, 0f, -1f), player.position) < 0.5f);
             Ok();
             Assert.True(Until(() => Running == "input_sorting", 100));
             Answer(0);

@@ -1,11 +1,11 @@
 #!/bin/bash
 # Plays the sample adventure from the README's start: the map, the adventure launched from its
 # confirm popup, goal meet_guide (prompt; choice answered wrong, the retry prompt, then right;
-# word scramble built and submitted), the walk to goal market ("arrive": the engine stand-in
-# cannot walk actors, the game engages the goal on arrival), its prompt, the sorting (one word
-# dropped in the wrong category: answered wrong), the goodbye prompt, the reward popup, back to
-# the map (progress saved: the activity complete, both goals done; the map's confirm offers the
-# next mod). The conversation UI logs "Shown: NAME" for each word it puts up (press NAME).
+# word scramble built and submitted), the walk to goal market (the game engages the goal on
+# arrival), its prompt, the sorting (one word dropped in the wrong category: answered wrong), the
+# goodbye prompt, the reward popup, back to the map (progress saved: the activity complete, both
+# goals done; the map's confirm offers the next mod). The conversation UI logs "Shown: NAME" for
+# each word it puts up (press NAME).
 # Run from the repository root with a fresh profile (the save lives under $HOME):
 #   export HOME=$(mktemp -d); bash Player/examples/adventure.sh | dotnet run --project Player --no-build
 sleep 10; echo "start Map"; sleep 4; echo "award_energy 5"; echo "map_confirm adv_1"; sleep 2
@@ -20,8 +20,8 @@ echo "press adv_answer_1"; sleep 3; echo "show_goal_id"
 echo "press ws_name"; echo "press ws_My"; echo "press ws_clear"
 echo "press ws_My"; echo "press ws_name"; echo "press ws_is"; echo "press ws_Sam"; echo "press ws_submit"; sleep 3
 echo "show_goal_id"
-# Goal market: the player is on the way there.
-echo "arrive"; sleep 3; echo "show_goal_id"
+# Goal market: the player walks there (20 m).
+sleep 14; echo "show_goal_id"
 echo "press adv_prompt_ok"; sleep 2; echo "show_goal_id"
 # The sorting: pick a word up, drop it on a place; chair (a distractor) in fruit is wrong.
 echo "press sort_apple"; echo "press sort_to_fruit"

@@ -229,9 +229,32 @@ namespace UnityEngine
         }
     }
 
-    // No simulation: keeps the values set on it; position and rotation are its transform's.
+    // Position and rotation are its transform's. The only simulation: on each fixed step a
+    // non-kinematic body on an active object moves by its velocity and turns by its angular velocity
+    // (held to maxAngularVelocity). Nothing collides, and as there is no ground to land on nothing
+    // falls: no gravity is applied, and the part of a velocity along Physics.gravity is dropped.
     public class Rigidbody : Component
     {
+        internal static void Step(float deltaTime)
+        {
+            foreach (Object found in EngineLoop.FindObjects(typeof(Rigidbody), false))
+            {
+                Rigidbody body = (Rigidbody)found;
+                if (body.isKinematic)
+                {
+                    continue;
+                }
+                body.velocity = Vector3.ProjectOnPlane(body.velocity, Physics.gravity);
+                body.position += body.velocity * deltaTime;
+                Vector3 spin = body.angularVelocity;
+                if (spin != Vector3.zero)
+                {
+                    float radians = Math.Min(spin.magnitude, body.maxAngularVelocity) * deltaTime;
+                    body.rotation = Quaternion.AngleAxis(radians * Mathf.Rad2Deg, spin) * body.rotation;
+                }
+            }
+        }
+
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }

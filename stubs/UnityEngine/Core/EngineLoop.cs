@@ -2,8 +2,8 @@
 // EngineLoop has no Unity counterpart: it is the stand-in's own frame loop, driven by the player
 // program and by tests. It keeps the live objects, the scene registry (name -> code creating the
 // scene's root objects) and runs one frame per Step with a fixed time step:
-//   async operations due, Start, FixedUpdate, Update, coroutines, Invoke calls, LateUpdate,
-//   WaitForEndOfFrame, destruction of the objects destroyed this frame, then scene loads asked for.
+//   async operations due, Start, FixedUpdate, bodies moved by their velocity, Update, coroutines,
+//   Invoke calls, LateUpdate, WaitForEndOfFrame, destruction of the objects destroyed this frame, then scene loads asked for.
 // Awake/OnEnable run at once when a component is added to (or an object becomes) active; while a
 // scene's roots are being created they wait until the whole scene is built, as Unity does.
 using System;
@@ -165,6 +165,7 @@ namespace UnityEngine
 
             RunStarts();
             ForEachRunning("FixedUpdate");
+            Rigidbody.Step(FixedDeltaTime);
             ForEachRunning("Update");
             Coroutines.Resume(false);
             Invokes.Run();
