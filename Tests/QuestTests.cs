@@ -372,6 +372,9 @@ namespace Tests
             Assert.True(((MovieTexture)film.material.mainTexture).isPlaying);
             Assert.True(speaking());
             Assert.Same(film, channel.decoder);
+
+            // Once its length (two seconds of sound) has played, the movie ends and the channel goes on.
+            Assert.True(Until(() => !((MovieTexture)film.material.mainTexture).isPlaying && channel.decoder != film), "movie never ended");
         }
 
         /// <summary>

@@ -3,7 +3,8 @@
 // program and by tests. It keeps the live objects, the scene registry (name -> code creating the
 // scene's root objects) and runs one frame per Step with a fixed time step:
 //   async operations due, Start, FixedUpdate, bodies moved by their velocity, Update, coroutines,
-//   Invoke calls, LateUpdate, WaitForEndOfFrame, destruction of the objects destroyed this frame, then scene loads asked for.
+//   Invoke calls, movies played on, LateUpdate, WaitForEndOfFrame, destruction of the objects
+//   destroyed this frame, then scene loads asked for.
 // Awake/OnEnable run at once when a component is added to (or an object becomes) active; while a
 // scene's roots are being created they wait until the whole scene is built, as Unity does.
 using System;
@@ -169,6 +170,7 @@ namespace UnityEngine
             ForEachRunning("Update");
             Coroutines.Resume(false);
             Invokes.Run();
+            Movies.Advance(FixedDeltaTime);
             RunStarts();
             ForEachRunning("LateUpdate");
             Coroutines.Resume(true);
@@ -266,6 +268,7 @@ namespace UnityEngine
             pendingSceneLoads.Clear();
             Coroutines.Clear();
             Invokes.Clear();
+            Movies.Clear();
             foreach (SceneRecord s in loadedScenes)
             {
                 s.isLoaded = false;

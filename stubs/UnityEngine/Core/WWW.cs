@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): a plain version that lets the game's code run.
 // WWW and WWWForm: real requests on a worker thread, http(s) through HttpClient, file:// URLs and
 // plain paths from disk. Textures and audio clips made from the bytes are blank ones of the right size;
-// a movie is the game's MovieTexture holder, ready once downloaded, with a clip of the bytes as sound.
+// a movie is the game's MovieTexture holder, ready once downloaded, with a clip of the bytes as sound,
+// played on by the loop until its duration has passed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -215,6 +216,7 @@ namespace UnityEngine
                     if (m_Movie == null)
                     {
                         m_Movie = new global::MovieTexture();
+                        Movies.Add(m_Movie);
                         if (m_Done)
                         {
                             FillMovie();
@@ -255,6 +257,60 @@ namespace UnityEngine
 
         public void Dispose()
         {
+        }
+    }
+
+    /// <summary>
+    /// The movies that WWW handed out, played on by the loop in frame time: a movie ready and
+    /// playing stops once its duration has passed (a looping one starts over). A pause keeps the
+    /// place.
+    /// </summary>
+    internal static class Movies
+    {
+        private sealed class Played
+        {
+            public global::MovieTexture movie;
+            public float seconds;
+        }
+
+        private static readonly List<Played> movies = new List<Played>();
+
+        internal static void Add(global::MovieTexture movie)
+        {
+            lock (movies)
+            {
+                movies.Add(new Played { movie = movie });
+            }
+        }
+
+        internal static void Clear()
+        {
+            lock (movies)
+            {
+                movies.Clear();
+            }
+        }
+
+        internal static void Advance(float deltaTime)
+        {
+            Played[] all;
+            lock (movies)
+            {
+                all = movies.ToArray();
+            }
+            foreach (Played p in all)
+            {
+                if (!p.movie.isPlaying || !p.movie.isReadyToPlay)
+                {
+                    continue;
+                }
+                p.seconds += deltaTime;
+                if (p.seconds >= p.movie.duration)
+                {
+                    p.seconds = p.movie.loop && p.movie.duration > 0f ? p.seconds % p.movie.duration : 0f;
+                    p.movie.isPlaying = p.movie.loop;
+                }
+            }
         }
     }
 
