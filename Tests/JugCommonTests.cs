@@ -3,6 +3,7 @@ using System.IO;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using UnityEngine;
+using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Manager;
@@ -111,6 +112,32 @@ namespace Tests
             Assert.Equal("skl_mid", config.skillLevel.id);
             Assert.Equal("skl_mid", Globals.Instance.Get<string>("prefs.skillLevel"));
             Assert.Equal("locked_adv", config.NextAdventure("free_adv"));
+        }
+
+        /// <summary>
+        /// An object pack (a bundle from the content host) is unpacked by its ArtCodeContract ids:
+        /// each item's prefab under its id, as spawn_item finds it.
+        /// </summary>
+        [Fact]
+        public void ObjectPackIsUnpackedByItsItemsIds()
+        {
+            string host = Path.Combine(Application.temporaryCachePath, "host");
+            Directory.CreateDirectory(Path.Combine(host, "standalone", "objects"));
+            File.WriteAllText(Path.Combine(host, "standalone", "version.json"), "{}");
+            File.WriteAllText(Path.Combine(host, "standalone", "manifest.json"), "{\"files\":{}}");
+            File.WriteAllText(Path.Combine(host, "standalone", "objects", "fruit.unity3d"),
+                "{\"assets\":[\"fruit\"],\"children\":{\"fruit\":{\"Apple\":[\"MeshRenderer\"," +
+                "{\"type\":\"VIEW.RENRODEX.ACC.ArtCodeContract\",\"label\":\"item\",\"id\":\"apple\"}]}}}");
+            EnvModel env = context.injectionBinder.GetInstance<EnvModel>();
+            env.host = new Uri(host).AbsoluteUri;
+            env.platform = "standalone";
+
+            IObjectPacksModel packs = context.injectionBinder.GetInstance<IObjectPacksModel>();
+            context.dispatcher.Dispatch("COMMAND_GET_OBJECT_PACK", new[] { "get_object_pack", "objects/fruit.unity3d" });
+            Assert.True(Frames.RunFor(() => packs.packs.ContainsKey("fruit")));
+            GameObject apple = packs.packs["fruit"]["apple"];
+            Assert.Equal("Apple", apple.name);
+            Assert.Equal("item", apple.GetComponent<VIEW.RENRODEX.ACC.ArtCodeContract>().label);
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the Unity engine (UnityEngine): a plain version that lets the game's code run.
 // AssetBundle: a placeholder bundle. If its bytes are JSON {"scenes":[...],"assets":[...]} it names
 // those scene paths and assets, else none; an asset asked for by one of its names is a blank object of
-// the asked type. "children": {"<asset>": {"<child>": ["<UnityEngine component>", ...]}} gives a prefab
-// asset its named child objects (the parts of a model) with those blank components (a renderer with one
-// blank material). The scenes of a loaded bundle can be loaded by name (empty unless registered).
+// the asked type. "children": {"<asset>": {"<child>": [<component>, ...]}} gives a prefab asset its
+// named child objects (the parts of a model, or the items of an object pack) with those components: a
+// UnityEngine component by its name (blank; a renderer with one blank material), or a game component by
+// its full type name, given as a string or as {"type": "<name>", "<field>": <value>, ...} with the
+// values of its fields. The scenes of a loaded bundle can be loaded by name (empty unless registered).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -147,12 +149,24 @@ namespace UnityEngine
                 child.transform.SetParentRaw(prefab.transform);
                 foreach (JToken component in (JArray)part.Value)
                 {
-                    Type type = typeof(GameObject).Assembly.GetType("UnityEngine." + (string)component);
-                    Renderer renderer = EngineLoop.AddComponent(child, type, false) as Renderer;
+                    JObject values = component as JObject;
+                    string typeName = values != null ? (string)values["type"] : (string)component;
+                    Type type = typeof(GameObject).Assembly.GetType("UnityEngine." + typeName)
+                        ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
+                    Component added = EngineLoop.AddComponent(child, type, false);
+                    Renderer renderer = added as Renderer;
                     if (renderer != null)
                     {
                         // An imported mesh comes with its default material.
                         renderer.sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+                    }
+                    if (added != null && values != null)
+                    {
+                        foreach (JProperty value in values.Properties().Where(v => v.Name != "type"))
+                        {
+                            System.Reflection.FieldInfo field = type.GetField(value.Name);
+                            field.SetValue(added, value.Value.ToObject(field.FieldType));
+                        }
                     }
                 }
             }
