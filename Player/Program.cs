@@ -40,6 +40,7 @@ namespace Player
             int framesAfterInput = 0;
             int framesWaiting = 0;
             Stopwatch clock = Stopwatch.StartNew();
+            double due = 0;
             while (!EngineLoop.QuitRequested)
             {
                 string line;
@@ -67,8 +68,10 @@ namespace Player
                         break;
                     }
                 }
-                // One frame per time step of the clock, as a device would show them.
-                int wait = (int)(EngineLoop.Frame * EngineLoop.FixedDeltaTime * 1000 - clock.ElapsedMilliseconds);
+                // One frame per time step of the clock (which the frame rate sets), as a device
+                // would show them.
+                due += EngineLoop.FixedDeltaTime * 1000;
+                int wait = (int)(due - clock.ElapsedMilliseconds);
                 if (wait > 0)
                 {
                     Thread.Sleep(wait);

@@ -50,7 +50,7 @@ public class VariationTestMain : MonoBehaviour
 		Debug.Log("VariationTestMain oneOneOneUSerID2Test: "+testit( get3varVO(1, 1, 1), expectedPatches, 2));
 
 		expectedPatches = new Dictionary<string, List<string>> { {"quest1", new List<string>( new string[]{ "justQuest1_cheap"})} };
-		Debug.Log("VariationTestMain oneOneOneUSerID2Test: "+testit( get3varVO(1, 1, 1), expectedPatches, 3));
+		Debug.Log("VariationTestMain oneOneOneUSerID3Test: "+testit( get3varVO(1, 1, 1), expectedPatches, 3));
 	}
 
 	bool testit( VariationVO variationVO, Dictionary<string, List<string>> expectedPatches, int userID=0)

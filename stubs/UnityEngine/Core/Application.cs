@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): a plain version that lets the game's code run.
 // Application: the game's folders on disk, platform and language (settable by the player or a test),
-// OpenURL/External* logged, Quit reported to the loop.
+// OpenURL/External* logged, Quit reported to the loop, the target frame rate setting the loop's step.
 using System;
 using System.IO;
 
@@ -42,7 +42,21 @@ namespace UnityEngine
 
         public static string identifier { get; set; } = "game";
 
-        public static int targetFrameRate { get; set; } = -1;
+        private static int s_TargetFrameRate = -1;
+
+        /// <summary>A rate above 0 sets the time step of the frames the loop steps; -1 keeps it.</summary>
+        public static int targetFrameRate
+        {
+            get { return s_TargetFrameRate; }
+            set
+            {
+                s_TargetFrameRate = value;
+                if (value > 0)
+                {
+                    EngineLoop.FixedDeltaTime = 1f / value;
+                }
+            }
+        }
 
         /// <summary>The game's data folder (holding Resources/ and StreamingAssets/): Assets/ beside the
         /// running assembly, else the nearest Assets/ folder above the current directory.</summary>

@@ -262,6 +262,8 @@ namespace UnityEngine
             Resources.ClearCache();
             Frame = 0;
             QuitRequested = false;
+            Application.targetFrameRate = -1;
+            FixedDeltaTime = 1f / 30f;
             Time.Reset();
             if (dataRoot != null)
             {

@@ -24,6 +24,9 @@ namespace strange.extensions.command.api
     public interface ICommandBinder
     {
         ICommandBinding Bind(object key);
+
+        /// The binding of the key, or null.
+        ICommandBinding GetBinding(object key);
     }
 }
 
@@ -109,7 +112,7 @@ namespace strange.extensions.command.impl
 
         public ICommandBinding Bind(object key)
         {
-            CommandBinding binding = GetBinding(key);
+            CommandBinding binding = Find(key);
             if (binding == null)
             {
                 binding = new CommandBinding(key);
@@ -118,7 +121,12 @@ namespace strange.extensions.command.impl
             return binding;
         }
 
-        CommandBinding GetBinding(object key)
+        public ICommandBinding GetBinding(object key)
+        {
+            return Find(key);
+        }
+
+        CommandBinding Find(object key)
         {
             return bindings.Find(b => Equals(b.key, key));
         }
@@ -130,7 +138,7 @@ namespace strange.extensions.command.impl
 
         public bool Trigger(object key, object data)
         {
-            CommandBinding binding = GetBinding(key);
+            CommandBinding binding = Find(key);
             if (binding == null)
             {
                 return true;

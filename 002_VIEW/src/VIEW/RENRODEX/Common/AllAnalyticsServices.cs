@@ -4,8 +4,9 @@ namespace VIEW.RENRODEX.Common
 {
     /// <summary>
     /// Passes every call on to each analytics service (Google, Amazon, Lyks, Unity, Firebase), in
-    /// that order. Each service decides for itself whether analytics is on. The instance is also
-    /// reachable as AllAnalyticsServices.instance for code outside injection.
+    /// that order, each with its own copy of the parameters. Each service decides for itself
+    /// whether analytics is on. The instance is also reachable as AllAnalyticsServices.instance
+    /// for code outside injection.
     /// </summary>
     public class AllAnalyticsServices : IAnalyticsService
     {
@@ -47,7 +48,7 @@ namespace VIEW.RENRODEX.Common
         {
             foreach (IAnalyticsService service in services)
             {
-                service.LogScreen(title, p);
+                service.LogScreen(title, Copy(p));
             }
         }
 
@@ -55,7 +56,7 @@ namespace VIEW.RENRODEX.Common
         {
             foreach (IAnalyticsService service in services)
             {
-                service.LogEvent(eventCategory, eventAction, eventLabel, value, p);
+                service.LogEvent(eventCategory, eventAction, eventLabel, value, Copy(p));
             }
         }
 
@@ -63,7 +64,7 @@ namespace VIEW.RENRODEX.Common
         {
             foreach (IAnalyticsService service in services)
             {
-                service.LogTransaction(transID, affiliation, revenue, tax, shipping, p);
+                service.LogTransaction(transID, affiliation, revenue, tax, shipping, Copy(p));
             }
         }
 
@@ -71,7 +72,7 @@ namespace VIEW.RENRODEX.Common
         {
             foreach (IAnalyticsService service in services)
             {
-                service.LogException(exceptionDescription, isFatal, p);
+                service.LogException(exceptionDescription, isFatal, Copy(p));
             }
         }
 
@@ -79,7 +80,7 @@ namespace VIEW.RENRODEX.Common
         {
             foreach (IAnalyticsService service in services)
             {
-                service.LogSocial(socialNetwork, socialAction, socialTarget, p);
+                service.LogSocial(socialNetwork, socialAction, socialTarget, Copy(p));
             }
         }
 
@@ -87,7 +88,7 @@ namespace VIEW.RENRODEX.Common
         {
             foreach (IAnalyticsService service in services)
             {
-                service.LogProgression(info, p);
+                service.LogProgression(info, Copy(p));
             }
         }
 
@@ -127,7 +128,7 @@ namespace VIEW.RENRODEX.Common
         {
             foreach (IAnalyticsService service in services)
             {
-                service.LogTiming(timingCategory, timingInterval, timingName, timingLabel, p);
+                service.LogTiming(timingCategory, timingInterval, timingName, timingLabel, Copy(p));
             }
         }
 
@@ -137,6 +138,15 @@ namespace VIEW.RENRODEX.Common
             {
                 service.UpdateABTests(segments);
             }
+        }
+
+        /// <summary>
+        /// Each service gets its own copy of the parameters, since a service may add its own
+        /// fields to them.
+        /// </summary>
+        private static Dictionary<string, string> Copy(Dictionary<string, string> p)
+        {
+            return p == null ? null : new Dictionary<string, string>(p);
         }
     }
 }

@@ -374,7 +374,7 @@ namespace VIEW.RENRODEX.Common
 			{
 				// A test with no segments gives a null segment here, and the next line then
 				// throws.
-				TestSegmentVO segment = getABTestSegment(abTest, userID, systemLabels);
+				TestSegmentVO segment = getABTestSegment(abTest, userID + abTests.IndexOf(abTest), systemLabels);
 				addToDict(retVal, segment.patches);
 				// Add throws if two tests share an ID.
 				ActiveABTests.Add(abTest.id, segment.id);

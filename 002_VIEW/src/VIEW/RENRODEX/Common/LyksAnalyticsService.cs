@@ -697,6 +697,7 @@ namespace VIEW.RENRODEX.Common
         
 		private void Send (string eventType, UnityEngine.WWWForm form)
 		{
+			service.Request (lyksURLPrefixBase + eventType, form, OperationImportance.NOT_NECESSARY);
 		}
 
 		private bool canRequestPush = false;

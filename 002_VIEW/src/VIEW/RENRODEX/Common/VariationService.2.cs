@@ -105,7 +105,7 @@ namespace VIEW.RENRODEX.Common
 				
 				// The device ID hash is the input to the patch choice, so the same device gets the
 				// same variants on each run.
-				patchInfo = GetPatchesHelper.determineAndComitPatches(_variationDefinition.variations, env.deviceID.GetHashCode(), env.label);
+				patchInfo = GetPatchesHelper.determineAndComitPatches(_variationDefinition.variations, System.BitConverter.ToInt32(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(env.deviceID)), 0), env.label);
                 
 				SetPatches(patchInfo);
 				    

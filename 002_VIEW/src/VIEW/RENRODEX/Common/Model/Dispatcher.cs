@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using strange.extensions.context.impl;
 
 namespace VIEW.RENRODEX.Common.Model
 {
@@ -7,7 +8,8 @@ namespace VIEW.RENRODEX.Common.Model
     /// An event bus keyed by event name. Instance is the game-wide bus that views in different
     /// scenes use to reach each other; a Shell keeps its own. A listener with a type gets the
     /// event's data when it is of that type, and the type's default otherwise (also when the event
-    /// carries no data).
+    /// carries no data). An event on the game-wide bus that the first context binds to a command
+    /// also runs that command, as if dispatched there.
     /// </summary>
     public class Dispatcher
     {
@@ -64,13 +66,17 @@ namespace VIEW.RENRODEX.Common.Model
         public void Dispatch(string evt, object data)
         {
             List<Listener> list;
-            if (evt == null || !listeners.TryGetValue(evt, out list))
+            if (evt != null && listeners.TryGetValue(evt, out list))
             {
-                return;
+                foreach (Listener l in list.ToArray())
+                {
+                    l.call(data);
+                }
             }
-            foreach (Listener l in list.ToArray())
+            MVCSContext root = Context.firstContext as MVCSContext;
+            if (this == instance && evt != null && root != null && root.commandBinder.GetBinding(evt) != null)
             {
-                l.call(data);
+                root.dispatcher.Dispatch(evt, data);
             }
         }
 

@@ -34,7 +34,7 @@ namespace VIEW.RENRODEX.Jug.Common
 
             WWWForm form = new WWWForm();
             form.AddField("email", email);
-            form.AddField("list", "cross_promo");
+            form.AddField("list", myargs.ListID);
 
             UnityCallbacks.Instance.StartCoroutine(SendToMailingList(url, form));
         }

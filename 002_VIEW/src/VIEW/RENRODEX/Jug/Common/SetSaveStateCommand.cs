@@ -1,4 +1,5 @@
 using strange.extensions.command.impl;
+using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
@@ -7,11 +8,13 @@ namespace VIEW.RENRODEX.Jug.Common
 {
     public class SetSaveStateCommand : EventCommand
     {
+        [Inject(ContextKeys.CROSS_CONTEXT_DISPATCHER)]
         public IEventDispatcher crossDispatcher { get; set; }
 
         public override void Execute()
         {
-            PersistenceModel.main.setFullStateString(evt.data as string);
+            string[] args = evt.data as string[];
+            PersistenceModel.main.setFullStateString(string.Join(" ", args, 1, args.Length - 1));
             crossDispatcher.Dispatch("MODEL_RESOURCE_CHANGED");
         }
     }

@@ -40,6 +40,7 @@ namespace VIEW.RENRODEX.Jug.Loader
 			commandBinder.Bind("COMMAND_TOGGLE_STATS").To<StatsToggleCommand>();
 			commandBinder.Bind("COMMAND_DEV_ANALYTICS").To<DevConsoleAnalyticsCommand>();
             commandBinder.Bind("COMMAND_RUNJS").To<RunJSCommand>();
+            commandBinder.Bind(LoaderEvent.COMMAND_SET_FPS).To<SetFPSCommand>();
 			commandBinder.Bind("COMMAND_DOWNLOAD_RELATIVE_PATHED_ASSET"). To<TestDownloadRelativeAssetCommand>();
             commandBinder.Bind("COMMAND_DOWNLOAD_AUDIO_ASSET"). To<TestDownloadAudioCommand>();
 			commandBinder.Bind("COMMAND_DOWNLOAD_RELATIVE_CACHED_ASSET"). To<TestDownloadRelativeCachedCommand>();

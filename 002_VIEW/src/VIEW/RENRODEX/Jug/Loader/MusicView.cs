@@ -47,7 +47,7 @@ namespace VIEW.RENRODEX.Jug.Loader
 
         public void Play()
         {
-            if (src.isPlaying)
+            if (!src.isPlaying)
             {
                 src.Play();
             }
