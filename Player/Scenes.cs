@@ -29,23 +29,7 @@ namespace Player
         public static void RegisterAll()
         {
             EngineLoop.RegisterScene(FIRST, () => Root<SplashScreen>("Splash"));
-            EngineLoop.RegisterScene("Loader", () =>
-            {
-                GameObject loader = Root<LoaderRoot>("Loader");
-                // The shell is kept through a level's Single load (Adventure, Pronunciation), as
-                // Preserve on its root keeps it.
-                loader.AddComponent<Preserve>();
-                // Chooses the remote save strategy, which the start waits for.
-                loader.AddComponent<PersistenceInit>();
-                // The UI root that popups hang under, with the developer console, under the
-                // context view so that the console registers with LoaderContext.
-                GameObject ui = new GameObject("UI Root");
-                ui.AddComponent<UIRoot>();
-                ui.transform.parent = loader.transform;
-                GameObject console = new GameObject("Console");
-                console.transform.parent = ui.transform;
-                console.AddComponent<ConsoleView>().input = console.AddComponent<UIInput>();
-            });
+            EngineLoop.RegisterScene("Loader", LoaderScene.Build);
             EngineLoop.RegisterScene("Tutorial", () => Root<VIEW.RENRODEX.Tutorial.TutorialRoot>("Tutorial"));
             EngineLoop.RegisterScene("Rhythm", RhythmScene.Build);
             EngineLoop.RegisterScene("Map", MapScene.Build);
@@ -65,6 +49,14 @@ namespace Player
             Resources.Register(VIEW.RENRODEX.Jug.Adv.ShowEndAdventureUI.POPUP, AdventureScene.FillRewardPopup);
             Resources.Register(VIEW.RENRODEX.Jug.Map.MapStartCommand.CONFIRM_POPUP, MapScene.FillConfirmWindow);
             Resources.Register(VIEW.RENRODEX.Jug.Adv.PopupNames.RhythmResultsWindow, RhythmScene.FillResultsWindow);
+            // The popups of the common layer, loaded by name.
+            Resources.Register("ErrorConfirmWindow", LoaderScene.FillErrorConfirmWindow);
+            Resources.Register("ErrorConfirmCancelWindow", LoaderScene.FillErrorConfirmCancelWindow);
+            Resources.Register("SubscribeCTA", LoaderScene.FillSubscribePopup);
+            Resources.Register("Authentication", LoaderScene.FillAuthentication);
+            Resources.Register("Subscribe_Enterprise_Lisa", LoaderScene.FillEnterpriseSubscribe);
+            Resources.Register("SetDailyReminderPrompt", LoaderScene.FillReminderPrompt);
+            Resources.Register("WaitForEnergy", LoaderScene.FillWaitForEnergy);
         }
 
         /// <summary>

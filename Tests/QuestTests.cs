@@ -644,14 +644,8 @@ namespace Tests
 
             List<string> results = log.FindAll(l => l.StartsWith("Log: VariationTestMain "));
             Assert.Equal(10, results.Count);
-            // GetPatchesHelper picks by the user id alone, so with equal weights a user gets the
-            // same segment position in both tests (user 0: cheap and enabled); the two cases that
-            // expect the second test to be placed apart from the first report False.
-            List<string> failed = results.FindAll(l => !l.EndsWith(": True"));
-            Assert.Equal(new[] { "Log: VariationTestMain oneOneTest: False", "Log: VariationTestMain oneOneUserID1Test: False" }, failed.ToArray());
-            Assert.Equal(new[] { "Error: Patches at quest1  should but does not contain justQuest1_disabled",
-                                 "Error: Patches at quest1  should but does not contain justQuest1_enabled" },
-                         log.FindAll(l => l.StartsWith("Error:")).ToArray());
+            Assert.Empty(results.FindAll(l => !l.EndsWith(": True")));
+            Assert.Empty(log.FindAll(l => l.StartsWith("Error:")));
         }
     }
 }

@@ -14,7 +14,8 @@ namespace VIEW.RENRODEX.Common
     /// On the host, "/platform/version.json" ({manifest, player, file}) names the manifest file
     /// (manifest.json when file is empty), the data version and the newest player version; the
     /// manifest ({file, folder, files}) maps each key to a checksum, stored under folder. A
-    /// player version other than this build's suggests an update. A failed download sets
+    /// player version other than this build's suggests an update, and forces it when its major
+    /// number (the part before the first '.') differs from this build's. A failed download sets
     /// ConnectionFailure until Retry. Each change of state dispatches its ManifestServiceEvents
     /// name.
     /// </summary>
@@ -136,6 +137,12 @@ namespace VIEW.RENRODEX.Common
             loading = false;
 
             bool newerPlayer = !string.IsNullOrEmpty(version.player) && version.player.Trim() != versionService.Version;
+            bool newerMajor = newerPlayer && version.player.Trim().Split('.')[0] != versionService.Version.Split('.')[0];
+            if (newerMajor != forceUpdate)
+            {
+                forceUpdate = newerMajor;
+                dispatcher.Dispatch(ManifestServiceEvents.FORCE_UPDATE_CHANGED);
+            }
             if (newerPlayer != suggestUpdate)
             {
                 suggestUpdate = newerPlayer;

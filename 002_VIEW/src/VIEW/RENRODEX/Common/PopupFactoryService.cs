@@ -7,7 +7,7 @@ namespace VIEW.RENRODEX.Common
 {
 	public class PopupFactoryService: IPopupFactoryService
 	{
-		Dictionary<string,GameObject> popups;
+		Dictionary<string,GameObject> popups = new Dictionary<string,GameObject> ();
 		Transform anchor;
 
 		[Inject(ContextKeys.CONTEXT_VIEW)]
@@ -26,8 +26,6 @@ namespace VIEW.RENRODEX.Common
 		[PostConstruct]
 		public void PostConstruct()
 		{
-			popups = new Dictionary<string,GameObject> ();
-
 			UIRoot root = contextView.GetComponentInChildren<UIRoot>();
 			if (root == null) {
 				Debug.LogWarning ("Could not find UI root within module, defaulting to the default.");
