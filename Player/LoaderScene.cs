@@ -220,25 +220,18 @@ namespace Player
             return go.AddComponent<UIButton>();
         }
 
-        /// <summary>
-        /// A button that is a widget registered under its tool name (WidgetToolView, when its
-        /// panel is first shown), for the console's press.
-        /// </summary>
+        /// <summary>A panel's button, registered under its tool name when its panel is first shown.</summary>
         private static UIButton Button(GameObject parent, string name, string tool)
         {
-            GameObject go = Child(parent, name + "?tool=" + tool);
-            go.AddComponent<BoxCollider>();
-            UIButton button = go.AddComponent<UIButton>();
-            go.AddComponent<UIWidget>();
-            go.AddComponent<WidgetToolView>().expression = tool;
-            return button;
+            return MenuButton(parent, name + "?tool=" + tool);
         }
 
-        /// <summary>A panel, hidden until its view shows it.</summary>
+        /// <summary>A panel (a menu, which names its buttons' widgets), hidden until its view shows it.</summary>
         private static GameObject Panel(GameObject parent, string name)
         {
             GameObject panel = Child(parent, name);
             panel.SetActive(false);
+            panel.AddComponent<MenuView>();
             return panel;
         }
 
