@@ -103,7 +103,10 @@ namespace Player
             }
         }
 
-        /// <summary>The subscribe popup (SubscribeCTA): the grid of subscription products and the product button prefab.</summary>
+        /// <summary>
+        /// The subscribe popup (SubscribeCTA): the grid of subscription products, the product
+        /// button prefab, and the button "subscribe_close" that closes it.
+        /// </summary>
         public static void FillSubscribePopup(GameObject prefab)
         {
             if (prefab.GetComponent<SubscriptionGroupView>() != null)
@@ -120,6 +123,7 @@ namespace Player
             Child(product, "Label").AddComponent<UILabel>().gameObject.AddComponent<StringExpressionView>();
             Child(product.transform.Find("Sale").gameObject, "Percent").AddComponent<UILabel>().gameObject.AddComponent<StringExpressionView>();
             view.ProductButtonPrefab = product;
+            MenuButton(prefab, "Close?tool=subscribe_close").gameObject.AddComponent<CommandView>();
         }
 
         /// <summary>
@@ -189,7 +193,7 @@ namespace Player
             if (prefab.GetComponent<MenuView>() == null)
             {
                 prefab.AddComponent<MenuView>();
-                MenuButton(prefab, "Play?tool=energy_play").gameObject.AddComponent<CommandView>().closeOnClick = true;
+                MenuButton(prefab, "Play?tool=energy_play").gameObject.AddComponent<CommandView>();
             }
         }
 

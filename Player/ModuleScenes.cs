@@ -61,6 +61,8 @@ namespace Player
         {
             GameObject root = new GameObject("Manager");
             root.AddComponent<ManagerRoot>();
+            // The UI root its popups hang under, so that they register with ManagerContext.
+            Child<UIRoot>(root, "UI Root");
 
             MenuButtonView menuButton = Child<MenuButtonView>(root, "MenuButton");
             menuButton.button = Button(menuButton.gameObject, "Button?tool=menu_button");

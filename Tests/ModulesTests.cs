@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.IO;
 using System.Threading;
 using strange.extensions.context.impl;
@@ -41,6 +42,8 @@ namespace Tests
             Globals.Instance.Set("prefs.verification.partner", string.Empty);
             // The widget registry of an earlier run names widgets that are gone.
             WidgetService.instance = null;
+            // The patches are chosen once a launch; an earlier run's language patches go with it.
+            GetPatchesHelper.returnPatches = null;
             capture = (condition, stackTrace, type) => log.Add(condition + (type == LogType.Exception ? "\n" + stackTrace : ""));
             Application.logMessageReceived += capture;
             Player.Scenes.Prepare();
@@ -464,7 +467,7 @@ namespace Tests
             // An exception anywhere shows the error popup.
             manager.crossContextDispatcher.Dispatch("EXCEPTION", "test failure");
             EngineLoop.Step();
-            Assert.Contains(UIRoot.list[0].GetComponentsInChildren<Transform>(true), t => t.name == "AdvConfirmCancelWindow(Clone)");
+            Assert.Contains(UIRoot.list.SelectMany(root => root.GetComponentsInChildren<Transform>(true)), t => t.name == "AdvConfirmCancelWindow(Clone)");
         }
     }
 }
