@@ -90,5 +90,43 @@ namespace Tests
             Assert.True(Player.Scenes.Type("print_var boot.test.y"));
             Assert.Equal("7", log[log.Count - 1]);
         }
+
+        /// <summary>
+        /// Loader console lines that had slipped: set_save puts back a text taken by get_save
+        /// (the console hands its words, the text's spaces among them), and set_fps sets the
+        /// frame rate.
+        /// </summary>
+        [Fact]
+        public void SetSaveRestoresASavedTextAndSetFpsSetsTheFrameRate()
+        {
+            Assert.True(RunFor(() => Loaded("FirstTimeMenu") && Player.Scenes.Type("set_var prefs.gender male")));
+            string saved = PersistenceModel.main.getFullStateString();
+            Assert.True(Player.Scenes.Type("set_var prefs.gender female"));
+            Assert.True(Player.Scenes.Type("set_save " + saved));
+            Assert.Equal("male", VIEW.RENRODEX.Common.Model.Globals.Instance.Get<string>("prefs.gender"));
+
+            Assert.True(Player.Scenes.Type("set_fps 20"));
+            EngineLoop.Step();
+            Assert.Equal(0.05f, Time.deltaTime, 4);
+        }
+
+        /// <summary>
+        /// An event on the game-wide bus runs the command bound under its name (the mailing-list
+        /// popup's analytics), and each analytics service gets its own parameters: the fields Lyks
+        /// adds do not reach Firebase, and Lyks sends its form to its host.
+        /// </summary>
+        [Fact]
+        public void GameWideBusReachesBoundCommandsAndEachAnalyticsServiceGetsItsOwnParameters()
+        {
+            Assert.True(RunFor(() => Loaded("FirstTimeMenu")));
+            EnvModel.instance.useAnalytics = true;
+            new GameObject("MailingList").AddComponent<MailingListPopupView>();
+            Assert.Contains("FirebaseAnalytics.LogEvent: MAILING_LIST_opened [action=MAILING_LIST, label=opened]", log);
+
+            AllAnalyticsServices.instance.LogEvent("MAP", "TEST", "copy", 1, new Dictionary<string, string> { { "k", "v" } });
+            string firebase = log.FindLast(l => l.StartsWith("FirebaseAnalytics.LogEvent: ") && l.Contains("k=v"));
+            Assert.DoesNotContain("eventLabel", firebase);
+            Assert.True(RunFor(() => log.Exists(l => l.Contains("https://api.analytics.example/process/stats"))));
+        }
     }
 }

@@ -112,6 +112,21 @@ namespace Tests
         }
 
         /// <summary>
+        /// A newer player on the host suggests an update; a newer major version forces it.
+        /// </summary>
+        [Fact]
+        public void NewerMajorPlayerVersionForcesTheUpdate()
+        {
+            string host = Path.Combine(root, "host");
+            WriteHost(host);
+            File.WriteAllText(Path.Combine(host, "standalone", "version.json"), "{\"manifest\":\"42\",\"player\":\"9.0.0\"}");
+            IManifestService manifest = StartLoader(host).injectionBinder.GetInstance<IManifestService>();
+            Assert.True(RunFor(() => manifest.Ready));
+            Assert.True(manifest.SuggestUpdate);
+            Assert.True(manifest.ForceUpdate);
+        }
+
+        /// <summary>
         /// On resume the game retries a manifest that failed to download (ResumeCommand).
         /// </summary>
         [Fact]
