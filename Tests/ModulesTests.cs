@@ -297,6 +297,7 @@ namespace Tests
             // The store's purchase, over the billing stand-in: nothing bought, no subscription.
             manager.dispatcher.Dispatch("COMMAND_PURCHASE_STORE");
             Type("store_energy_purchase");
+            Assert.Contains("FirebaseAnalytics.SetCurrentScreen: OS_purchase ()", log);
             Assert.Equal(3, resources.getResourceValue("energy"));
             Assert.Equal(0, resources.hard.currentCount);
             Assert.False(Globals.Instance.Get<bool>("hasSubscription"));

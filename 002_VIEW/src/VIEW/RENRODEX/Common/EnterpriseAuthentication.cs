@@ -108,7 +108,7 @@ namespace VIEW.RENRODEX.Common
         {
             // A saved session is verified against the server instead of asking for credentials
             // again.
-            if (session.Length == 0 || Globals.Instance.Get<bool>("env.dont_save_session"))
+            if (string.IsNullOrEmpty(session) || Globals.Instance.Get<bool>("env.dont_save_session"))
             {
                 state = State.INPUT_CREDS;
                 ui = UIState.INPUT_CREDS;
