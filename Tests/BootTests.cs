@@ -73,6 +73,31 @@ namespace Tests
             Assert.True(PersistenceModel.main.remoteReady);
         }
 
+        /// <summary>
+        /// A host that cannot be reached (the content folder, env.host, is not where the player
+        /// runs) shows the connection error with its Retry button, and Retry boots once the host
+        /// is there.
+        /// </summary>
+        [Fact]
+        public void HostThatIsDownShowsTheConnectionErrorAndRetryBootsOnceItIsUp()
+        {
+            VIEW.RENRODEX.Tutorial.WidgetService.instance = null;
+            string player = Directory.GetCurrentDirectory();
+            Directory.CreateDirectory(root);
+            Directory.SetCurrentDirectory(root);
+            try
+            {
+                Assert.True(RunFor(() => VIEW.RENRODEX.Tutorial.Widgets.Instance.Contains("connection_retry")));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(player);
+            }
+            Assert.False(Loaded("FirstTimeMenu"));
+            Assert.True(Player.Scenes.Type("press connection_retry"));
+            Assert.True(RunFor(() => Loaded("FirstTimeMenu")));
+        }
+
         [Fact]
         public void TypedSetVarThenPrintVarLogsTheValue()
         {
