@@ -64,6 +64,8 @@ namespace Player
             // Kept through a level's Single load (Adventure, Pronunciation), as Preserve keeps it.
             root.AddComponent<Preserve>();
             root.AddComponent<ManagerRoot>();
+            // The UI root its popups hang under, so that they register with ManagerContext.
+            Child<UIRoot>(root, "UI Root");
 
             MenuButtonView menuButton = Child<MenuButtonView>(root, "MenuButton");
             menuButton.button = Button(menuButton.gameObject, "Button?tool=menu_button");

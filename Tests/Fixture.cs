@@ -66,6 +66,8 @@ namespace Tests
             {
                 Instance(type).SetValue(null, Activator.CreateInstance(type, true));
             }
+            // The patches are chosen once a launch.
+            GetPatchesHelper.returnPatches = null;
         }
 
         /// <summary>The end of a run: every object and scene gone.</summary>
@@ -147,7 +149,7 @@ namespace Tests
     public abstract class PlayerRun : IDisposable
     {
         protected readonly List<string> log = new List<string>();
-        private readonly string root;
+        protected readonly string root;
         private readonly Application.LogCallback capture;
 
         protected PlayerRun()

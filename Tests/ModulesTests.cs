@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.IO;
 using System.Threading;
 using strange.extensions.context.impl;
@@ -265,6 +266,7 @@ namespace Tests
             // The store's purchase, over the billing stand-in: nothing bought, no subscription.
             manager.dispatcher.Dispatch("COMMAND_PURCHASE_STORE");
             Type("store_energy_purchase");
+            Assert.Contains("FirebaseAnalytics.SetCurrentScreen: OS_purchase ()", log);
             Assert.Equal(3, resources.getResourceValue("energy"));
             Assert.Equal(0, resources.hard.currentCount);
             Assert.False(Globals.Instance.Get<bool>("hasSubscription"));
@@ -433,7 +435,7 @@ namespace Tests
             // An exception anywhere shows the error popup.
             manager.crossContextDispatcher.Dispatch("EXCEPTION", "test failure");
             EngineLoop.Step();
-            Assert.Contains(UIRoot.list[0].GetComponentsInChildren<Transform>(true), t => t.name == "AdvConfirmCancelWindow(Clone)");
+            Assert.Contains(UIRoot.list.SelectMany(root => root.GetComponentsInChildren<Transform>(true)), t => t.name == "AdvConfirmCancelWindow(Clone)");
         }
     }
 }
