@@ -60,7 +60,6 @@ namespace Tests
         [Fact]
         public void HostThatIsDownShowsTheConnectionErrorAndRetryBootsOnceItIsUp()
         {
-            VIEW.RENRODEX.Tutorial.WidgetService.instance = null;
             string player = Directory.GetCurrentDirectory();
             Directory.CreateDirectory(root);
             Directory.SetCurrentDirectory(root);
