@@ -9,14 +9,14 @@ namespace Player
     /// <summary>
     /// The Map scene: its root (MapRoot) with a UI root for its popups, the camera that focuses on
     /// buttons (MapCamView, MapFocusOnAdventure), the skill relay, and the map holder (MapDexView)
-    /// whose map prefab has one path of three buttons per objective, a root button, and next/prev
+    /// whose map prefab has one path of four buttons per objective, a root button, and next/prev
     /// buttons. The confirmation popup (MapStartCommand.CONFIRM_POPUP) is the Resources prefab of
     /// that name, filled by FillConfirmWindow (registered in Scenes) as the editor fills a prefab.
     /// </summary>
     public static class MapScene
     {
         public const int PATHS = 2;
-        public const int BUTTONS_PER_PATH = 3;
+        public const int BUTTONS_PER_PATH = 4;
 
         public static void Build()
         {
@@ -80,7 +80,8 @@ namespace Player
             GameObject go = Child(parent, name);
             go.transform.localPosition = new Vector3(0, 0, step * 2f);
             AdventureButtonChallengeElements e = go.AddComponent<AdventureButtonChallengeElements>();
-            e.button = ClickTarget(go, "Button");
+            // A tap opens the confirm popup of the button's activity (its data provider's sheet).
+            e.button = ClickTarget(go, "Button?exec=map_confirm #[this.sheet.id]#");
             e.adventureTitle = Child(go, "Title").AddComponent<UILabel>();
             e.progressLabel = Child(go, "ProgressLabel").AddComponent<UILabel>();
             e.progress = Child(go, "Progress");

@@ -19,7 +19,8 @@ namespace Player
         /// <summary>
         /// The first-time menu: its root, and its popups. The language list makes one row per
         /// language of the variations, whose button (widget "language_&lt;id&gt;") chooses it; the
-        /// gender popup's buttons are the widgets "male_button" and "female_button".
+        /// welcome popup's play button is the widget "welcome_play"; the gender popup's buttons are
+        /// the widgets "male_button" and "female_button".
         /// </summary>
         public static void FirstTimeMenu()
         {
@@ -40,6 +41,15 @@ namespace Player
                 LanguageSelectView list = Child<LanguageSelectView>(languages, "List");
                 list.gameObject.AddComponent<UIGrid>();
                 list.prefab = row;
+            }
+
+            // The welcome popup (sheet.config.ftm_welcome_screen): its play button (widget
+            // "welcome_play") closes it.
+            GameObject welcome = Resources.Load("WelcomePopup") as GameObject;
+            if (welcome.GetComponent<MenuView>() == null)
+            {
+                welcome.AddComponent<MenuView>();
+                Button(welcome, "Play?tool=welcome_play").gameObject.AddComponent<CommandView>();
             }
 
             GameObject gender = Resources.Load("GenderSelectPopup") as GameObject;

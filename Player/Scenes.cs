@@ -105,6 +105,21 @@ namespace Player
                 UICamera.Press(held, true);
                 return true;
             }
+            // "!type secret_qa_password abc" types into the text field of that widget and presses
+            // Enter, once the field is shown.
+            if (line.StartsWith("!type "))
+            {
+                string[] args = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                UIWidget widget = VIEW.RENRODEX.Tutorial.Widgets.Instance.Get(args[1]);
+                if (widget == null || !widget.gameObject.activeInHierarchy)
+                {
+                    return false;
+                }
+                UIInput field = widget.GetComponent<UIInput>();
+                field.value = args.Length > 2 ? args[2] : "";
+                field.Submit();
+                return true;
+            }
             // "!Space Return" presses keys for one frame: the keyboard, for what reads Input.
             if (line.StartsWith("!"))
             {

@@ -164,7 +164,7 @@ namespace Tests
             Type("map_skill_down");
             Assert.Equal("beginner", Globals.Instance.Get<string>("prefs.skillLevel"));
             Assert.Equal("objective_1", Get<IMapModel>().map);
-            Assert.Equal(new[] { "adv_1", "adv_1_pronun", "adv_2" }, Get<IMapModel>().adventures);
+            Assert.Equal(new[] { "adv_1", "adv_1_pronun", "adv_2", "mini_level_1" }, Get<IMapModel>().adventures);
         }
 
         [Fact]

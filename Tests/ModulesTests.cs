@@ -84,19 +84,6 @@ namespace Tests
             get { return ContextOf<VIEW.RENRODEX.Jug.Loader.LoaderRoot>().injectionBinder.GetInstance<IModuleManagerService>(); }
         }
 
-        /// <summary>A named widget with a button, as a module's UI (here the Loader's) registers it.</summary>
-        private UIButton Widget(string name)
-        {
-            ContextOf<VIEW.RENRODEX.Jug.Loader.LoaderRoot>().injectionBinder.GetInstance<IWidgetService>();
-            GameObject go = new GameObject(name);
-            go.transform.parent = Find<VIEW.RENRODEX.Jug.Loader.LoaderRoot>().transform;
-            UIWidget widget = go.AddComponent<UIWidget>();
-            go.AddComponent<BoxCollider>();
-            UIButton button = go.AddComponent<UIButton>();
-            Widgets.Instance.Add(name, widget);
-            return button;
-        }
-
         [Fact]
         public void TemplateSetsItsLabelOnSpaceAndCompletesOnEscape()
         {
@@ -184,27 +171,15 @@ namespace Tests
             Assert.True(RunFor(() => tutorial.blockClicks));
 
             // Its script answers the first-time menu (a Spanish device's, so no language list):
-            // the welcome popup's play button (a stand-in here, no welcome popup being
-            // configured), the gender popup's male button, then the map's button and the
-            // confirm popup's go button (stand-ins too), each pressed once it appears.
-            List<string> pressed = new List<string>();
-            EventDelegate.Add(Widget("welcome_play").onClick, () => pressed.Add("welcome_play"));
-            Assert.True(RunFor(() => pressed.Contains("welcome_play")));
-            Assert.True(RunFor(() => !Modules.Contains("FirstTimeMenu")));
+            // the welcome popup's play button, the gender popup's male button, then the map's
+            // button of the first mini level and the confirm popup's go button, each pressed once
+            // it appears; it ends when the adventure has started.
+            Assert.True(RunFor(() => log.Contains("Autobot complete."), 30));
             Assert.True(config.isMale);
-            foreach (string name in new string[] { "map_button_mini_level_1", "go_now" })
-            {
-                string widget = name;
-                EventDelegate.Add(Widget(widget).onClick, () => pressed.Add(widget));
-                Assert.True(RunFor(() => pressed.Contains(widget)));
-            }
-            Assert.Equal(new string[] { "welcome_play", "map_button_mini_level_1", "go_now" }, pressed);
             Assert.True(Globals.Instance.Get<bool>("progress.QA.unlock_all"));
-            Assert.True(tutorial.blockClicks);
-
-            // The Adventure module, as its start registers it.
-            Modules.Add("Adventure", new GameObject("Adventure"), new strange.extensions.dispatcher.eventdispatcher.impl.EventDispatcher(), "COMMAND_QUIT");
-            Assert.True(RunFor(() => log.Contains("Autobot complete.")));
+            Assert.Contains("Starting adventure mini_level_1", log);
+            Assert.True(Modules.Contains("Adventure"));
+            Assert.False(Modules.Contains("FirstTimeMenu"));
             Assert.False(tutorial.blockClicks);
         }
 
@@ -246,6 +221,8 @@ namespace Tests
         {
             Assert.True(RunFor(() => Shown("language_" + language)));
             Type("press language_" + language);
+            Assert.True(RunFor(() => Shown("welcome_play")));
+            Type("press welcome_play");
             Assert.True(RunFor(() => Shown(gender + "_button")));
             Type("press " + gender + "_button");
         }

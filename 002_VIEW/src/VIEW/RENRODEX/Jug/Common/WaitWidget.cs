@@ -46,13 +46,20 @@ namespace VIEW.RENRODEX.Jug.Common
             return widget != null && widget.gameObject.activeInHierarchy;
         }
 
+        /// <summary>
+        /// A widget that appears while the shell waits is taken from the next check on: the
+        /// scripts of a button shown this frame (its command view) start on the next one.
+        /// </summary>
         private void Check()
         {
-            if (IsShown())
+            if (IsShown() && seen)
             {
                 eventTimerService.Remove(Check);
                 Release();
             }
+            seen = IsShown();
         }
+
+        private bool seen;
     }
 }
