@@ -441,8 +441,27 @@ namespace Tests
             Assert.DoesNotContain("menu_test", PersistenceModel.main.getString("forced_abtests"));
             Type("reset_force_abtest");
             Assert.False(PersistenceModel.main.hasValue("forced_abtests"));
+            // Words granted count by their word-meter word; the dictionary lists each with its count.
+            Type("grant_words hello hi thanks");
             Type("show_dictionary true");
             Assert.True(manager.injectionBinder.GetInstance<VIEW.RENRODEX.Jug.Manager.IManagerModel>().showDictionaryMenu);
+            List<string> rows = new List<string>();
+            foreach (UILabel label in Find<VIEW.RENRODEX.Jug.Manager.DictionaryMenuView>().grid.GetComponentsInChildren<UILabel>())
+            {
+                rows.Add(label.text);
+            }
+            Assert.Equal(new string[] { "hello", "2", "thank_you", "1" }, rows);
+
+            // Eight taps open the secret QA menu; a wrong password closes it and leaves the tools.
+            bool tools = manager.injectionBinder.GetInstance<IQAModel>().allowQATools;
+            for (int tap = 0; tap < 8; tap++)
+            {
+                Type("press settings_secret_qa");
+            }
+            Assert.True(Find<SecrectQaMenuView>().Showing);
+            Type("!type secret_qa_password wrong");
+            Assert.False(Find<SecrectQaMenuView>().Showing);
+            Assert.Equal(tools, manager.injectionBinder.GetInstance<IQAModel>().allowQATools);
             Type("set_daily_reminder 8 30 PM");
             Assert.True(config.practiceReminderEnabled);
             Assert.Equal(20 * 60 + 30, config.practiceReminderTime);
