@@ -305,6 +305,12 @@ namespace Player
             view.tutorialReturnToMapButton = Button(view.tutorialReturnButtonSection, "adv_reward_tutorial_map");
             view.icon = Child(prefab, "Icon").AddComponent<UITexture>();
             view.otherTweenReference = new TweenReferences[0];
+            // The Facebook share, by the SocialShareView beside the popup (its ISocialShareable):
+            // the share button and its in-progress and done marks.
+            view.facebookShare = Button(prefab, "adv_reward_share");
+            view.facebookShareInProgress = Child(prefab, "ShareInProgress");
+            view.facebookShareComplete = Child(prefab, "ShareComplete");
+            prefab.AddComponent<VIEW.RENRODEX.Jug.Common.SocialShareView>();
         }
 
         /// <summary>A clickable widget registered under its tool name (press NAME).</summary>
