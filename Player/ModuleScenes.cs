@@ -65,7 +65,10 @@ namespace Player
         /// The in-game menu: the menu button (widget "menu_button"), the game menu with its
         /// account button ("settings_button"), and the account settings panel (options, sync,
         /// QA tools), whose voice, SFX and gender toggles are the widgets "settings_voice",
-        /// "settings_sfx" and "settings_gender".
+        /// "settings_sfx" and "settings_gender", its restore, secret QA and QA UI buttons
+        /// "settings_restore", "settings_secret_qa" and "settings_show_qa_ui"; the exit button,
+        /// share menu, resources HUD, inventory, info panel, secret QA menu and dictionary. Kept
+        /// through a level's Single load, as Map and Pronunciation are.
         /// </summary>
         public static void Manager()
         {
