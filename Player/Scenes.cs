@@ -102,7 +102,31 @@ namespace Player
                 Microphone.Feed(voice.ToArray());
                 held = widget.gameObject;
                 heldFrames = (int)Math.Ceiling(voice.Count / (float)RATE / EngineLoop.FixedDeltaTime) + 5;
-                UICamera.Press(held, true);
+                Run(() => UICamera.Press(held, true));
+                return true;
+            }
+            // "!pause" and "!resume": the application goes to the background and comes back.
+            if (line == "!pause" || line == "!resume")
+            {
+                EngineLoop.Pause(line == "!pause");
+                return true;
+            }
+            // "!tap NAME": the mouse button and a touch, for one frame, at the screen point where the
+            // main camera sees the object (its collider's middle). The line waits for both to be there.
+            if (line.StartsWith("!tap "))
+            {
+                GameObject target = GameObject.Find(line.Substring(5).Trim());
+                Camera camera = Camera.main;
+                if (target == null || camera == null)
+                {
+                    return false;
+                }
+                Collider collider = target.GetComponent<Collider>();
+                Vector3 point = camera.WorldToScreenPoint(collider != null ? collider.bounds.center : target.transform.position);
+                Input.SetMousePosition(new Vector3(point.x, point.y, 0f));
+                Input.PressMouseButton(0);
+                Input.AddTouch(0, new Vector2(point.x, point.y), TouchPhase.Began);
+                tapped = true;
                 return true;
             }
             // "!type secret_qa_password abc" types into the text field of that widget and presses
@@ -137,15 +161,15 @@ namespace Player
                 return false;
             }
             console.input.value = line;
-            console.input.Submit();
+            Run(console.input.Submit);
             return true;
         }
 
         private static readonly System.Collections.Generic.List<KeyCode> pressed = new System.Collections.Generic.List<KeyCode>();
 
         /// <summary>
-        /// Lets go of the keys pressed by a typed line, after the frame that saw them, and of the
-        /// widget held by "!mic" once the microphone has heard its words.
+        /// Lets go of the keys and the mouse button pressed by a typed line, after the frame that saw
+        /// them, and of the widget held by "!mic" once the microphone has heard its words.
         /// </summary>
         public static void ReleaseKeys()
         {
@@ -154,14 +178,34 @@ namespace Player
                 Input.ReleaseKey(key);
             }
             pressed.Clear();
+            if (tapped)
+            {
+                Input.ReleaseMouseButton(0);
+                tapped = false;
+            }
             if (held != null && --heldFrames <= 0)
             {
-                UICamera.Press(held, false);
+                GameObject widget = held;
                 held = null;
+                Run(() => UICamera.Press(widget, false));
+            }
+        }
+
+        /// <summary>Runs input into the game as Unity does: a throw is logged and the frame goes on.</summary>
+        private static void Run(Action input)
+        {
+            try
+            {
+                input();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
         }
 
         private static GameObject held;
+        private static bool tapped;
         private static int heldFrames;
 
         private static GameObject Root<T>(string name) where T : Component

@@ -2,8 +2,9 @@
 // EngineLoop has no Unity counterpart: it is the stand-in's own frame loop, driven by the player
 // program and by tests. It keeps the live objects, the scene registry (name -> code creating the
 // scene's root objects) and runs one frame per Step with a fixed time step:
-//   async operations due, Start, FixedUpdate, Update, coroutines, Invoke calls, LateUpdate,
-//   WaitForEndOfFrame, destruction of the objects destroyed this frame, then scene loads asked for.
+//   async operations due, Start, FixedUpdate, bodies moved by their velocity, Update, coroutines,
+//   Invoke calls, movies played on, LateUpdate, WaitForEndOfFrame, destruction of the objects
+//   destroyed this frame, then scene loads asked for.
 // Awake/OnEnable run at once when a component is added to (or an object becomes) active; while a
 // scene's roots are being created they wait until the whole scene is built, as Unity does.
 using System;
@@ -165,9 +166,11 @@ namespace UnityEngine
 
             RunStarts();
             ForEachRunning("FixedUpdate");
+            Rigidbody.Step(FixedDeltaTime);
             ForEachRunning("Update");
             Coroutines.Resume(false);
             Invokes.Run();
+            Movies.Advance(FixedDeltaTime);
             RunStarts();
             ForEachRunning("LateUpdate");
             Coroutines.Resume(true);
@@ -228,6 +231,25 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
+        /// <summary>
+        /// The application goes to the background (paused true) or comes back (false), as the OS tells
+        /// Unity: every behaviour of an active object gets OnApplicationFocus and OnApplicationPause,
+        /// focus lost before the pause, and on resume the pause ended before focus comes back.
+        /// </summary>
+        public static void Pause(bool paused)
+        {
+            foreach (string message in paused ? new[] { "OnApplicationFocus", "OnApplicationPause" } : new[] { "OnApplicationPause", "OnApplicationFocus" })
+            {
+                foreach (MonoBehaviour mb in behaviours.ToArray())
+                {
+                    if (mb.IsLiveObject && mb.gameObject.activeInHierarchy)
+                    {
+                        LifecycleMethods.Call(mb, message, message == "OnApplicationPause" ? paused : !paused);
+                    }
+                }
+            }
+        }
+
         /// <summary>Destroys every object, forgets the loaded scenes (and the registry if asked), resets Time,
         /// and with a dataRoot points the persistent and cache folders at fresh folders under it.</summary>
         public static void Reset(string dataRoot = null, bool forgetSceneRegistry = false)
@@ -246,6 +268,7 @@ namespace UnityEngine
             pendingSceneLoads.Clear();
             Coroutines.Clear();
             Invokes.Clear();
+            Movies.Clear();
             foreach (SceneRecord s in loadedScenes)
             {
                 s.isLoaded = false;
