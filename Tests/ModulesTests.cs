@@ -253,6 +253,28 @@ namespace Tests
         }
 
         [Fact]
+        public void TheMenuOutlivesTheAdventuresLevelLoadAndItsExitButtonQuitsTheAdventure()
+        {
+            AnswerFirstTimeMenu("en", "male");
+            Assert.True(RunFor(() => log.Contains("Starting JugUI") && log.Contains("Starting Map")));
+            Type("award_energy 5");
+            Type("map_confirm adv_1");
+            Assert.True(RunFor(() => Shown("go_now")));
+            Type("press go_now");
+            Assert.True(RunFor(() => log.Contains("Adventure flow: world set up, current goal meet_guide"), 20));
+
+            // The menu, kept through the level's load, and its exit button, turned on by the start.
+            VIEW.RENRODEX.Jug.Manager.IManagerModel menu = ContextOf<VIEW.RENRODEX.Jug.Manager.ManagerRoot>().injectionBinder.GetInstance<VIEW.RENRODEX.Jug.Manager.IManagerModel>();
+            Type("press menu_button");
+            Assert.True(menu.showExitButton);
+            Type("press exit_button");
+            Assert.True(RunFor(() => log.Contains("Quitting Adventure")));
+            Assert.True(RunFor(() => !Modules.Contains("Adventure")));
+            Type("press menu_button");
+            Assert.True(menu.showGameMenu);
+        }
+
+        [Fact]
         public void HardCurrencyPopupShowsItsPacksAndNeitherItNorTheStoreMakesAnUnpaidPurchase()
         {
             AnswerFirstTimeMenu("en", "male");
