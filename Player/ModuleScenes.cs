@@ -20,7 +20,8 @@ namespace Player
         /// <summary>
         /// The first-time menu: its root, and its popups. The language list makes one row per
         /// language of the variations, whose button (widget "language_&lt;id&gt;") chooses it; the
-        /// gender popup's buttons are the widgets "male_button" and "female_button".
+        /// welcome popup's play button is the widget "welcome_play"; the gender popup's buttons are
+        /// the widgets "male_button" and "female_button".
         /// </summary>
         public static void FirstTimeMenu()
         {
@@ -43,6 +44,15 @@ namespace Player
                 list.prefab = row;
             }
 
+            // The welcome popup (sheet.config.ftm_welcome_screen): its play button (widget
+            // "welcome_play") closes it.
+            GameObject welcome = Resources.Load("WelcomePopup") as GameObject;
+            if (welcome.GetComponent<MenuView>() == null)
+            {
+                welcome.AddComponent<MenuView>();
+                Button(welcome, "Play?tool=welcome_play").gameObject.AddComponent<CommandView>();
+            }
+
             GameObject gender = Resources.Load("GenderSelectPopup") as GameObject;
             if (gender.GetComponent<MenuView>() == null)
             {
@@ -56,7 +66,10 @@ namespace Player
         /// The in-game menu: the menu button (widget "menu_button"), the game menu with its
         /// account button ("settings_button"), and the account settings panel (options, sync,
         /// QA tools), whose voice, SFX and gender toggles are the widgets "settings_voice",
-        /// "settings_sfx" and "settings_gender".
+        /// "settings_sfx" and "settings_gender", its restore, secret QA and QA UI buttons
+        /// "settings_restore", "settings_secret_qa" and "settings_show_qa_ui"; the exit button,
+        /// share menu, resources HUD, inventory, info panel, secret QA menu and dictionary. Kept
+        /// through a level's Single load, as Map and Pronunciation are.
         /// </summary>
         public static void Manager()
         {

@@ -48,19 +48,6 @@ namespace Tests
             get { return ContextOf<VIEW.RENRODEX.Jug.Loader.LoaderRoot>().injectionBinder.GetInstance<IModuleManagerService>(); }
         }
 
-        /// <summary>A named widget with a button, as a module's UI (here the Loader's) registers it.</summary>
-        private UIButton Widget(string name)
-        {
-            ContextOf<VIEW.RENRODEX.Jug.Loader.LoaderRoot>().injectionBinder.GetInstance<IWidgetService>();
-            GameObject go = new GameObject(name);
-            go.transform.parent = Find<VIEW.RENRODEX.Jug.Loader.LoaderRoot>().transform;
-            UIWidget widget = go.AddComponent<UIWidget>();
-            go.AddComponent<BoxCollider>();
-            UIButton button = go.AddComponent<UIButton>();
-            Widgets.Instance.Add(name, widget);
-            return button;
-        }
-
         [Fact]
         public void TemplateSetsItsLabelOnSpaceAndCompletesOnEscape()
         {
@@ -148,27 +135,15 @@ namespace Tests
             Assert.True(RunFor(() => tutorial.blockClicks));
 
             // Its script answers the first-time menu (a Spanish device's, so no language list):
-            // the welcome popup's play button (a stand-in here, no welcome popup being
-            // configured), the gender popup's male button, then the map's button and the
-            // confirm popup's go button (stand-ins too), each pressed once it appears.
-            List<string> pressed = new List<string>();
-            EventDelegate.Add(Widget("welcome_play").onClick, () => pressed.Add("welcome_play"));
-            Assert.True(RunFor(() => pressed.Contains("welcome_play")));
-            Assert.True(RunFor(() => !Modules.Contains("FirstTimeMenu")));
+            // the welcome popup's play button, the gender popup's male button, then the map's
+            // button of the first mini level and the confirm popup's go button, each pressed once
+            // it appears; it ends when the adventure has started.
+            Assert.True(RunFor(() => log.Contains("Autobot complete."), 30));
             Assert.True(config.isMale);
-            foreach (string name in new string[] { "map_button_mini_level_1", "go_now" })
-            {
-                string widget = name;
-                EventDelegate.Add(Widget(widget).onClick, () => pressed.Add(widget));
-                Assert.True(RunFor(() => pressed.Contains(widget)));
-            }
-            Assert.Equal(new string[] { "welcome_play", "map_button_mini_level_1", "go_now" }, pressed);
             Assert.True(Globals.Instance.Get<bool>("progress.QA.unlock_all"));
-            Assert.True(tutorial.blockClicks);
-
-            // The Adventure module, as its start registers it.
-            Modules.Add("Adventure", new GameObject("Adventure"), new strange.extensions.dispatcher.eventdispatcher.impl.EventDispatcher(), "COMMAND_QUIT");
-            Assert.True(RunFor(() => log.Contains("Autobot complete.")));
+            Assert.Contains("Starting adventure mini_level_1", log);
+            Assert.True(Modules.Contains("Adventure"));
+            Assert.False(Modules.Contains("FirstTimeMenu"));
             Assert.False(tutorial.blockClicks);
         }
 
@@ -207,6 +182,8 @@ namespace Tests
         {
             Assert.True(RunFor(() => Shown("language_" + language)));
             Type("press language_" + language);
+            Assert.True(RunFor(() => Shown("welcome_play")));
+            Type("press welcome_play");
             Assert.True(RunFor(() => Shown(gender + "_button")));
             Type("press " + gender + "_button");
         }
@@ -234,6 +211,28 @@ namespace Tests
             // The config's new-game action (set_resource(energy,3)) has run.
             Assert.Equal(3, ContextOf<VIEW.RENRODEX.Jug.Loader.LoaderRoot>().injectionBinder.GetInstance<IResourceModel>().getResourceValue("energy"));
             Assert.False(Modules.Contains("FirstTimeMenu"));
+        }
+
+        [Fact]
+        public void TheMenuOutlivesTheAdventuresLevelLoadAndItsExitButtonQuitsTheAdventure()
+        {
+            AnswerFirstTimeMenu("en", "male");
+            Assert.True(RunFor(() => log.Contains("Starting JugUI") && log.Contains("Starting Map")));
+            Type("award_energy 5");
+            Type("map_confirm adv_1");
+            Assert.True(RunFor(() => Shown("go_now")));
+            Type("press go_now");
+            Assert.True(RunFor(() => log.Contains("Adventure flow: world set up, current goal meet_guide"), 20));
+
+            // The menu, kept through the level's load, and its exit button, turned on by the start.
+            VIEW.RENRODEX.Jug.Manager.IManagerModel menu = ContextOf<VIEW.RENRODEX.Jug.Manager.ManagerRoot>().injectionBinder.GetInstance<VIEW.RENRODEX.Jug.Manager.IManagerModel>();
+            Type("press menu_button");
+            Assert.True(menu.showExitButton);
+            Type("press exit_button");
+            Assert.True(RunFor(() => log.Contains("Quitting Adventure")));
+            Assert.True(RunFor(() => !Modules.Contains("Adventure")));
+            Type("press menu_button");
+            Assert.True(menu.showGameMenu);
         }
 
         [Fact]
@@ -424,8 +423,27 @@ namespace Tests
             Assert.DoesNotContain("menu_test", PersistenceModel.main.getString("forced_abtests"));
             Type("reset_force_abtest");
             Assert.False(PersistenceModel.main.hasValue("forced_abtests"));
+            // Words granted count by their word-meter word; the dictionary lists each with its count.
+            Type("grant_words hello hi thanks");
             Type("show_dictionary true");
             Assert.True(manager.injectionBinder.GetInstance<VIEW.RENRODEX.Jug.Manager.IManagerModel>().showDictionaryMenu);
+            List<string> rows = new List<string>();
+            foreach (UILabel label in Find<VIEW.RENRODEX.Jug.Manager.DictionaryMenuView>().grid.GetComponentsInChildren<UILabel>())
+            {
+                rows.Add(label.text);
+            }
+            Assert.Equal(new string[] { "hello", "2", "thank_you", "1" }, rows);
+
+            // Eight taps open the secret QA menu; a wrong password closes it and leaves the tools.
+            bool tools = manager.injectionBinder.GetInstance<IQAModel>().allowQATools;
+            for (int tap = 0; tap < 8; tap++)
+            {
+                Type("press settings_secret_qa");
+            }
+            Assert.True(Find<SecrectQaMenuView>().Showing);
+            Type("!type secret_qa_password wrong");
+            Assert.False(Find<SecrectQaMenuView>().Showing);
+            Assert.Equal(tools, manager.injectionBinder.GetInstance<IQAModel>().allowQATools);
             Type("set_daily_reminder 8 30 PM");
             Assert.True(config.practiceReminderEnabled);
             Assert.Equal(20 * 60 + 30, config.practiceReminderTime);
