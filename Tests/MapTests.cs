@@ -216,12 +216,12 @@ namespace Tests
         }
 
         [Fact]
-        public void RefocusAfterAnAdventureAdvancesToItsPronunciation()
+        public void RefocusAfterAFinishedAdventureAdvancesToItsPronunciation()
         {
             StartMap();
             IModuleManagerService modules = Get<IModuleManagerService>();
             modules.Add("Adventure", new GameObject("Adventure"), new EventDispatcher(), "COMMAND_QUIT");
-            PostOffice.Instance.Post("map", "map_start_adv adv_1");
+            PostOffice.Instance.Post("map", "map_advance false adv_1");
 
             modules.Remove("Adventure");
             EngineLoop.RunFrames(10);

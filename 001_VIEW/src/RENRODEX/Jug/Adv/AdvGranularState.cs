@@ -1,5 +1,7 @@
 using System.Linq;
 using UnityEngine;
+using VIEW.RENRODEX.Common;
+using VIEW.RENRODEX.Jug.Quest;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {
@@ -106,9 +108,10 @@ namespace VIEW.RENRODEX.Jug.Adv
 
         /// <summary>
         /// The active goal's last script element is done: its on-complete actions run, progress is
-        /// counted, the goal is left (COMMAND_DISENGAGE_GOAL), and either its next goal starts or,
-        /// with every goal done, the adventure completes (MODEL_ALL_GOALS_COMPLETED opens the
-        /// reward popup).
+        /// counted, its quest step completes, the goal is left (COMMAND_DISENGAGE_GOAL), and either
+        /// its next goal starts or, with every goal done, the adventure completes
+        /// (MODEL_ALL_GOALS_COMPLETED opens the reward popup; a first completion runs the
+        /// activity's first-time reward and moves the map on, as a pronunciation's does).
         /// </summary>
         public void GoalCompleted()
         {
@@ -133,6 +136,11 @@ namespace VIEW.RENRODEX.Jug.Adv
             {
                 model.activityState.SetGoalsCompleted(completed);
             }
+            ActiveQuestStep questStep = model.questModel != null ? model.questModel.getActiveQuestStep(goal.id) : null;
+            if (questStep != null && questStep.progress.state != ObjectiveState.Rewarded)
+            {
+                questStep.completeAndAdvance();
+            }
 
             controller.dispatcher.Dispatch("MODEL_GOAL_COMPLETED", goal);
             controller.dispatcher.Dispatch("COMMAND_DISENGAGE_GOAL");
@@ -143,6 +151,15 @@ namespace VIEW.RENRODEX.Jug.Adv
                 model.complete = true;
                 model.currentGoal = null;
                 Debug.Log("Adventure flow: all goals completed");
+                if (model.activityState != null && model.activityState.IsNewUserAdv())
+                {
+                    string reward = model.dataProvider.Get<string>(Adventure.Activities.first_time_reward);
+                    if (!string.IsNullOrEmpty(reward))
+                    {
+                        new Shell().Queue(reward);
+                    }
+                    PostOffice.Instance.Post("map", "map_advance false " + model.id);
+                }
                 controller.dispatcher.Dispatch("MODEL_ALL_GOALS_COMPLETED");
                 return;
             }

@@ -58,10 +58,11 @@ namespace VIEW.RENRODEX.Jug.Adv
         {
             moduleManagerService.Add(model.moduleName, contextView, dispatcher, "COMMAND_QUIT");
             consoleRegisterService.RegisterAll(new AdvCommands());
-            // The popups the script opens (prompts, system messages, rhythm results).
+            // The popups the script opens (prompts, system messages, rhythm results, the rhythm offer).
             popupFactoryService.RegisterResource(PopupNames.SubtitlePromptPopup);
             popupFactoryService.RegisterResource(PopupNames.SystemMessageWindow);
             popupFactoryService.RegisterResource(PopupNames.RhythmResultsWindow);
+            popupFactoryService.RegisterResource("AdvConfirmCancelWindow");
             // The script's expressions reach the model and the adventure verbs (rewind, ffwd,
             // popup, ...) under the module's name; QuitCommand unregisters the domain.
             ee.RegisterModel(model.moduleName, model);

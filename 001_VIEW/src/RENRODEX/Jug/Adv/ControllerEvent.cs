@@ -1,7 +1,7 @@
 namespace VIEW.RENRODEX.Jug.Adv
 {
     /// <summary>
-    /// Event names sent between the adventure's views and the script actions; the value of each equals its constant name.
+    /// Event names sent between the adventure's views and the script actions; the value of each equals its constant name, but SET_SUBTITLE_VOICE is the command AdvContext binds.
     /// </summary>
     public class ControllerEvent
     {
@@ -15,7 +15,7 @@ namespace VIEW.RENRODEX.Jug.Adv
         public const string PAUSE_CONVERSATION = "PAUSE_CONVERSATION";
         public const string PLAY_AUDIO = "PLAY_AUDIO";
         public const string RESPONSE_AUDIO_COMPLETE = "RESPONSE_AUDIO_COMPLETE";
-        public const string SET_SUBTITLE_VOICE = "SET_SUBTITLE_VOICE";
+        public const string SET_SUBTITLE_VOICE = "COMMAND_SET_SUBTITLE_VOICE";
         public const string SHOW_CONVERSATION_UI = "SHOW_CONVERSATION_UI";
         public const string UNPAUSE_CONVERSATION = "UNPAUSE_CONVERSATION";
     }

@@ -14,7 +14,7 @@ namespace VIEW.RENRODEX.Jug.Adv
         public override void Execute()
         {
             GameObject target = evt.data as GameObject;
-            model.TurnOff(target);
+            model.TurnOn(target);
         }
     }
 }

@@ -43,9 +43,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                 if (string.IsNullOrEmpty(url))
                 {
                     Debug.LogError("PrecacheObjectsCommand: Could not find object pack URL for script item: " + item.id);
-                    // A missing pack URL returns while the command is retained and the listener is
-                    // still attached, so MODEL_PRECACHE_OBJECTS_COMPLETE is not sent on that path.
-                    return;
+                    continue;
                 }
 
                 if (!currentRequests.ContainsKey(url))

@@ -91,9 +91,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 				message = displayText,
 				buttonLabel = stringIndirectionService.Get("ok_button")
 			};
-			// Logging uses the script content's ID, so the content slot must be filled even when
-			// plain text is shown.
-			LogPrompt(contentSC.id);
+			LogPrompt(contentSC != null ? contentSC.id : null);
 			GameObject vo = popupFactoryService.createAndAddPopup(PopupNames.SystemMessageWindow, parameters, true);
 			BaseMenuView smv = vo.GetComponent<BaseMenuView>();
 			smv.AddCloseCallback(PopupComplete);
@@ -117,7 +115,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 		/// </summary>
 		protected virtual void PopupComplete()
 		{
-			LogComplete((long)LogEvent.PROMPT_OK, contentSC.id);
+			LogComplete((long)LogEvent.PROMPT_OK, contentSC != null ? contentSC.id : null);
 			thePopup = null;
 			if (!aborted)
 			{

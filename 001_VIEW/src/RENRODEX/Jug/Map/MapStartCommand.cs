@@ -32,6 +32,9 @@ namespace VIEW.RENRODEX.Jug.Map
 			popupFactory.RegisterResource(CONFIRM_POPUP);
 			popupFactory.RegisterResource(COMING_SOON_POPUP);
 			popupFactory.RegisterResource("AdvConfirmCancelWindow");
+			// What the map resumes from (AdvanceCommand, MapModel.UpdateHighlight), kept across restarts.
+			PersistenceShim.Instance.Persist("progress.effects.lastPlayed");
+			PersistenceShim.Instance.Persist("progress.effects.highlighted");
 
 			if (objectivesModel.ready)
 			{

@@ -3,8 +3,8 @@ namespace VIEW.RENRODEX.Jug.Map
 	using VIEW.RENRODEX.Common;
 
 	/// <summary>
-	/// Console command map_start_adv, posted by the adventure when it ends: advances the map from
-	/// the adventure just played (map_advance false &lt;adventure&gt;).
+	/// Console command map_start_adv, posted by the adventure when it restarts: launches the
+	/// adventure again (COMMAND_LAUNCH_ADVENTURE).
 	/// </summary>
 	public class StartAdventureCommand : ShellCommand
 	{
@@ -17,7 +17,7 @@ namespace VIEW.RENRODEX.Jug.Map
 		public override void ShellExec(string[] args)
 		{
 			MyArgs a = ArgParse<MyArgs>(args);
-			ShellExecuter.Instance.Execute("map_advance false " + a.adventure);
+			dispatcher.Dispatch("COMMAND_LAUNCH_ADVENTURE", a.adventure);
 		}
 	}
 }

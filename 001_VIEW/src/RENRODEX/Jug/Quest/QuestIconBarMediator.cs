@@ -39,6 +39,7 @@ namespace VIEW.RENRODEX.Jug.Quest {
 			model.dispatcher.RemoveListener(QuestEvent.MODEL_QUEST_UPDATE, OnQuestDataChange);
 			model.dispatcher.RemoveListener(QuestEvent.QUEST_PROGRESS_VIEWED, OnQuestDataChange);
 			model.dispatcher.RemoveListener(QuestEvent.QUEST_ICON_UI_VISIBLE_CHANGED, OnVisibleChanged);
+			Globals.Instance.RemoveListener("runtime.touchtag.enabled", OnQuestDataChange);
 
 			dispatcher.RemoveListener("UI_IDLE", OnIdle);
 		}

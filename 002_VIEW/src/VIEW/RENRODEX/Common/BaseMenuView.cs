@@ -74,7 +74,7 @@ namespace VIEW.RENRODEX.Common {
         }
 
         private List<Binding> bindings = new List<Binding>();
-        private HashSet<string> myWidgets = new HashSet<string>();
+        private Dictionary<string, UIWidget> myWidgets = new Dictionary<string, UIWidget>();
 
         /// <summary>
         /// Order matters: widgets and the menu itself are registered before buttons and labels, and
@@ -445,7 +445,7 @@ namespace VIEW.RENRODEX.Common {
                     string title = m.Groups[1].Value;
 
                     widgetService.Add(title, widget);
-                    myWidgets.Add(title);
+                    myWidgets[title] = widget;
                 }
 
                 // visibility
@@ -527,8 +527,8 @@ namespace VIEW.RENRODEX.Common {
         }
 
         private void ReleaseWidgets() {
-            foreach (string title in myWidgets) {
-                widgetService.Remove(title);
+            foreach (KeyValuePair<string, UIWidget> kvp in myWidgets) {
+                widgetService.Remove(kvp.Key, kvp.Value);
             }
             myWidgets.Clear();
         }
