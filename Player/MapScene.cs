@@ -32,7 +32,8 @@ namespace Player
             GameObject camera = Child(world, "MapCamera");
             camera.transform.position = new Vector3(0, 0, -10);
             MapCamView cam = world.AddComponent<MapCamView>();
-            cam.effectPrefab = new GameObject("TransitionEffect");
+            // Under the preserved root, so it is there when the map is back from a level's load.
+            cam.effectPrefab = Child(root, "TransitionEffect");
             cam.effectPrefab.SetActive(false);
             cam.pronunciationEffectPrefab = cam.effectPrefab;
             MapFocusOnAdventure focus = world.AddComponent<MapFocusOnAdventure>();
@@ -50,8 +51,8 @@ namespace Player
 
         /// <summary>
         /// The map prefab: a panel (MapPanelElements) holding PATHS paths of BUTTONS_PER_PATH
-        /// buttons each, one z step apart, a root button and the next/prev buttons. Inactive, as a
-        /// template.
+        /// buttons each, one z step apart, a root button and the next/prev buttons (the widgets
+        /// "map_next" and "map_prev"). Inactive, as a template.
         /// </summary>
         private static GameObject BuildMapTemplate()
         {
@@ -69,9 +70,9 @@ namespace Player
                 }
             }
             GameObject next = Child(map, "Next");
-            next.AddComponent<MapNextElements>().button = ClickTarget(next, "Button");
+            next.AddComponent<MapNextElements>().button = ClickTarget(next, "Button?tool=map_next");
             GameObject prev = Child(map, "Prev");
-            prev.AddComponent<MapPrevElements>().button = ClickTarget(prev, "Button");
+            prev.AddComponent<MapPrevElements>().button = ClickTarget(prev, "Button?tool=map_prev");
             return map;
         }
 

@@ -35,6 +35,7 @@ namespace VIEW.RENRODEX.Jug.Map
 
 			view.dispatcher.AddListener(AdventureButtonView.CHANGED, OnAdventureChanged);
 			view.dispatcher.AddListener(AdventureButtonView.REGISTER_BUTTON, OnRegisterButton);
+			view.dispatcher.AddListener(AdventureButtonView.PRESSED, OnPressed);
 
 			objectivesModel.dispatcher.AddListener("READY", OnActivitiesChanged);
 
@@ -51,6 +52,7 @@ namespace VIEW.RENRODEX.Jug.Map
 		{
 			view.dispatcher.RemoveListener(AdventureButtonView.CHANGED, OnAdventureChanged);
 			view.dispatcher.RemoveListener(AdventureButtonView.REGISTER_BUTTON, OnRegisterButton);
+			view.dispatcher.RemoveListener(AdventureButtonView.PRESSED, OnPressed);
 
 			objectivesModel.dispatcher.RemoveListener("READY", OnActivitiesChanged);
 
@@ -97,6 +99,23 @@ namespace VIEW.RENRODEX.Jug.Map
 
 			Util.SetDataProviderParent(gameObject, properties);
 
+		}
+
+		/// <summary>
+		/// A tap selects the button's activity: an adventure (map_select) or the pronunciation
+		/// node after one (map_select_pronun).
+		/// </summary>
+		private void OnPressed()
+		{
+			string adventure = view.adventure;
+			if (adventure.EndsWith(SelectPronunciationCommand.SUFFIX))
+			{
+				ShellExecuter.Instance.Execute("map_select_pronun " + adventure.Substring(0, adventure.Length - SelectPronunciationCommand.SUFFIX.Length));
+			}
+			else
+			{
+				ShellExecuter.Instance.Execute("map_select " + adventure);
+			}
 		}
 
 		private void onResourceChanged()

@@ -53,6 +53,10 @@ namespace VIEW.RENRODEX.Jug.Map
 			{
 				Debug.LogError("Must provide a progress label reference to " + GetType());
 			}
+			if (elements != null && elements.button != null)
+			{
+				EventDelegate.Add(elements.button.onClick, OnButtonClick);
+			}
 			
 			// Finish the initialization
 			base.init();
