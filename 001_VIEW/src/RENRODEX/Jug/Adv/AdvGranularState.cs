@@ -111,7 +111,7 @@ namespace VIEW.RENRODEX.Jug.Adv
         /// counted, its quest step completes, the goal is left (COMMAND_DISENGAGE_GOAL), and either
         /// its next goal starts or, with every goal done, the adventure completes
         /// (MODEL_ALL_GOALS_COMPLETED opens the reward popup; a first completion runs the
-        /// activity's first-time reward and moves the map on, as a pronunciation's does).
+        /// activity's first-time reward, as a pronunciation's does).
         /// </summary>
         public void GoalCompleted()
         {
@@ -158,7 +158,6 @@ namespace VIEW.RENRODEX.Jug.Adv
                     {
                         new Shell().Queue(reward);
                     }
-                    PostOffice.Instance.Post("map", "map_advance false " + model.id);
                 }
                 controller.dispatcher.Dispatch("MODEL_ALL_GOALS_COMPLETED");
                 return;
@@ -173,7 +172,8 @@ namespace VIEW.RENRODEX.Jug.Adv
 
         /// <summary>
         /// The player chose to leave the finished adventure (reward popup): it quits, and with
-        /// replay set the map starts it again.
+        /// replay set the map starts it again; leaving a first completion moves the map on from
+        /// it (map_advance, as a finished pronunciation does).
         /// </summary>
         public void CompleteExit(bool replay)
         {
@@ -185,6 +185,10 @@ namespace VIEW.RENRODEX.Jug.Adv
 
             Debug.Log("Adventure flow: exit" + (replay ? " and replay" : string.Empty));
             step = AdvFlowStep.EXITED;
+            if (!replay && model.complete && model.activityState != null && model.activityState.IsNewUserAdv())
+            {
+                PostOffice.Instance.Post("map", "map_advance false " + model.id);
+            }
             controller.dispatcher.Dispatch("COMMAND_QUIT", replay.ToString());
         }
 
