@@ -5,6 +5,7 @@ using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Controller;
 using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core;
 using VIEW.RENRODEX.Jug.Common;
+using VIEW.Viewboards;
 
 namespace Player
 {
@@ -44,8 +45,104 @@ namespace Player
             Child(root, "RulesCheck").AddComponent<RulesCheckView>();
 
             BuildConversationUI(ui);
+            BuildHud(root, ui);
 
             QuestScene.Build(root.transform);
+        }
+
+        /// <summary>
+        /// The views around the conversation that AdvContext binds, built inactive and then woken
+        /// with their parts given: the keys (F labels, T answer, Y finish goal), the labels' toggle
+        /// (widget "adv_labels") and the labels over vocab objects, the subtitle (its replay button
+        /// the widget "adv_replay_audio"), the word meter's rising words and its tally wheels, the
+        /// touch tag's bubble and the explore-it list, and the object tagged GameController with
+        /// the viewboards' materials. What they show is logged ("Subtitle: ...").
+        /// </summary>
+        private static void BuildHud(GameObject root, GameObject ui)
+        {
+            GameObject hud = Child(ui, "Hud");
+            hud.SetActive(false);
+            GameObject templates = Prefab(hud, "HudTemplates");
+
+            Child(root, "KeyboardInput").AddComponent<KeyboardInputView>();
+
+            GameObject toggle = Child(hud, "VocabToggle");
+            GameObject toggleContainer = Child(toggle, "Container");
+            Tool(Button(toggleContainer, "adv_labels").gameObject, "adv_labels");
+            VocabToggleView toggleView = toggle.AddComponent<VocabToggleView>();
+            toggleView.container = toggleContainer;
+            toggleView.labelsCurrentlyVisibleForeignState = Child(toggleContainer, "Foreign");
+            toggleView.labelsCurrentlyVisibleNativeState = Child(toggleContainer, "Native");
+            toggleView.labelsCurrentlyHiddenState = Child(toggleContainer, "Hidden");
+
+            GameObject labels = Child(hud, "VocabLabels");
+            GameObject labelPrefab = Child(templates, "VocabLabel");
+            labelPrefab.AddComponent<UILabel>();
+            labelPrefab.AddComponent<ShownText>().what = "Label";
+            labels.AddComponent<UILabelPrefabContainer>().LabelPrefab = labelPrefab;
+            labels.AddComponent<VocabManagerView>();
+
+            GameObject subtitle = Child(hud, "Subtitle");
+            GameObject subtitleText = Child(subtitle, "Text");
+            subtitleText.AddComponent<UILabel>();
+            subtitleText.AddComponent<ShownText>().what = "Subtitle";
+            SubtitleView.Subtitle face = new SubtitleView.Subtitle();
+            face.go = Child(subtitle, "FaceCam");
+            face.replayAudioObj = Child(face.go, "Replay");
+            face.replayAudioButton = Button(face.replayAudioObj, "adv_replay_audio");
+            Tool(face.replayAudioButton.gameObject, "adv_replay_audio");
+            subtitle.AddComponent<SubtitleView>().subtitles = new[] { face };
+
+            GameObject meter = Child(hud, "WordMeter");
+            WordMeterWordListView words = meter.AddComponent<WordMeterWordListView>();
+            words.wordPrefab = Child(templates, "MeterWord");
+            words.wordPrefab.AddComponent<UILabel>();
+            words.wordPrefab.AddComponent<ShownText>().what = "Word meter word";
+            words.wordGrid = Child(meter, "Words").AddComponent<UIGrid>();
+            words.wordFloatPanel = Child(meter, "FloatPanel");
+            words.wordFX = Child(templates, "WordFX").transform;
+            words.tweenTarget = Child(meter, "Target").transform;
+            words.tweenTarget.localPosition = new Vector3(0f, 1f, 0f);
+            words.spawnOrigins = new Transform[0];
+            words.audioSource = meter.AddComponent<AudioSource>();
+            GameObject counter = Child(hud, "WordCounter");
+            WordCounterView tally = counter.AddComponent<WordCounterView>();
+            tally.onesCounter = Wheel(counter, "Ones");
+            tally.tensCounter = Wheel(counter, "Tens");
+            tally.hundredsCounter = Wheel(counter, "Hundreds");
+            tally.thousandsCounter = Wheel(counter, "Thousands");
+
+            GameObject tag = Child(hud, "TouchTag");
+            tag.AddComponent<UISprite>();
+            tag.AddComponent<TouchTagView>();
+            tag.AddComponent<ShownText>().what = "Touch tag";
+            GameObject explore = Prefab(hud, "ExploreIt");
+            TouchTagListView list = explore.AddComponent<TouchTagListView>();
+            list.ListGrid = Child(explore, "Tags").AddComponent<UIGrid>();
+            list.ListItemPrefab = Child(templates, "Tag");
+            list.ListItemPrefab.AddComponent<UILabel>();
+
+            GameObject controller = Child(root, "GameController");
+            controller.tag = "GameController";
+            ViewboardMaterials materials = controller.AddComponent<ViewboardMaterials>();
+            materials.downloading = new Material(Shader.Find("Unlit/Texture"));
+            materials.error = new Material(Shader.Find("Unlit/Texture"));
+
+            hud.SetActive(true);
+        }
+
+        /// <summary>A tally wheel: its digits 0..9 one step apart, and 0 again below 9 (slot 10).</summary>
+        private static TallyCounterPositions Wheel(GameObject counter, string name)
+        {
+            TallyCounterPositions wheel = Child(counter, name).AddComponent<TallyCounterPositions>();
+            wheel.speed = 10f;
+            wheel.positions = new int[11];
+            for (int i = 0; i < 11; i++)
+            {
+                wheel.positions[i] = i * 20;
+            }
+            wheel.gameObject.AddComponent<ShownWheel>();
+            return wheel;
         }
 
         /// <summary>
@@ -54,7 +151,8 @@ namespace Player
         /// word scramble (each word the widget "ws_WORD", with "ws_submit" and "ws_clear"), the
         /// sorting (each word "sort_WORD", each category's drop place "sort_to_CATEGORY", the
         /// unsorted words' place "sort_to_none", with "sort_submit" and "sort_clear": pressing a
-        /// word then a place drops it there, as a drag does), the rating, and the history tab.
+        /// word then a place drops it there, as a drag does), the rating, the record button held
+        /// while an answer is said (widget "adv_record"), and the history tab.
         /// </summary>
         private static void BuildConversationUI(GameObject ui)
         {
@@ -81,6 +179,11 @@ namespace Player
             h.button3Label = label;
             h.button4 = Answer(h.choicePanel, 4, out label);
             h.button4Label = label;
+
+            // The record button: held down while the answer is said (AdvRecordingButton).
+            UIButton record = Button(h.currentQuestionPanel, "adv_record");
+            Tool(record.gameObject, "adv_record");
+            record.gameObject.AddComponent<AdvRecordingButton>();
 
             h.feedbackPanel = Child(h.currentQuestionPanel, "Feedback");
             h.feedbackInstructionsLabel = Child(h.feedbackPanel, "Instructions").AddComponent<UILabel>();
@@ -198,7 +301,8 @@ namespace Player
             cam.AddComponent<Camera>();
             cam.AddComponent<AudioListener>();
             Child(cam, "Screenshot Camera").AddComponent<Camera>();
-            levelSetup.GoalIndicatorPrefab = Prefab(setup, "GoalIndicator");
+            Resources.Register(SAMPLE_LEVEL + "/GoalIndicator", FillGoalIndicator);
+            levelSetup.GoalIndicatorPrefab = Resources.Load<GameObject>(SAMPLE_LEVEL + "/GoalIndicator");
             levelSetup.dynamicSkyboxCameraPrefab = Prefab(setup, "SkyboxCamera");
 
             Place(level, ArtLabels.GoalLocation, "loc1", new Vector3(0f, 0f, 0f));
@@ -210,6 +314,18 @@ namespace Player
             Place(level, ArtLabels.GoalIndicatorPosition, "loc2", new Vector3(20f, 2.5f, 0f));
             Place(level, ArtLabels.ActorPosition, "loc2", new Vector3(20f, 0f, -1f));
             Place(level, ArtLabels.ActorPosition, "guide@loc2", new Vector3(20f, 0f, 1f));
+        }
+
+        /// <summary>
+        /// The sample level's goal balloon (a prefab asset): its past, present and future looks,
+        /// each a button.
+        /// </summary>
+        public static void FillGoalIndicator(GameObject balloon)
+        {
+            GoalIndicatorView view = balloon.AddComponent<GoalIndicatorView>();
+            view.pastStateGameObject = Button(balloon, "past").gameObject;
+            view.presentStateGameObject = Button(balloon, "present").gameObject;
+            view.futureStateGameObject = Button(balloon, "future").gameObject;
         }
 
         /// <summary>The sample level's camera rig: the camera control and its camera modes, off until it picks one.</summary>
@@ -404,6 +520,66 @@ namespace Player
             if (registered != null)
             {
                 VIEW.RENRODEX.Tutorial.Widgets.Instance.Remove(registered, GetComponent<UIWidget>());
+            }
+        }
+    }
+
+    /// <summary>
+    /// Logs what its label shows while it is on screen ("Subtitle: Hi, I'm Maya."), and when it
+    /// goes ("Subtitle hidden"), for the one typing.
+    /// </summary>
+    public class ShownText : MonoBehaviour
+    {
+        public string what;
+
+        private string shown;
+
+        void Update()
+        {
+            UILabel label = GetComponent<UILabel>();
+            string text = label != null ? label.text : name;
+            if (text != shown && !string.IsNullOrEmpty(text))
+            {
+                shown = text;
+                Debug.Log(what + ": " + text);
+            }
+        }
+
+        void OnDisable()
+        {
+            if (shown != null)
+            {
+                Debug.Log(what + " hidden");
+                shown = null;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Logs the digit a tally wheel comes to rest on ("Word meter Ones: 3"), for the one typing.
+    /// </summary>
+    public class ShownWheel : MonoBehaviour
+    {
+        private int shown;
+        private float lastY;
+
+        void Update()
+        {
+            TallyCounterPositions wheel = GetComponent<TallyCounterPositions>();
+            float y = transform.localPosition.y;
+            bool resting = Mathf.Abs(y - lastY) < 0.01f;
+            lastY = y;
+            if (!resting)
+            {
+                return;
+            }
+            for (int i = 0; i < wheel.positions.Length; i++)
+            {
+                if (Mathf.Abs(wheel.positions[i] - y) < 1f && i % 10 != shown)
+                {
+                    shown = i % 10;
+                    Debug.Log("Word meter " + name + ": " + shown);
+                }
             }
         }
     }
