@@ -282,7 +282,8 @@ namespace Player
 
         /// <summary>
         /// The sample level: goal locations loc1 and loc2, each with the player's mark and the
-        /// guide's (guide@locN), and the level's LevelSetup.
+        /// guide's (guide@locN), an item location, vocab objects, a touch tag and a viewboard,
+        /// and the level's LevelSetup.
         /// </summary>
         public static void BuildSampleLevel()
         {
@@ -314,6 +315,17 @@ namespace Player
             Place(level, ArtLabels.GoalIndicatorPosition, "loc2", new Vector3(20f, 2.5f, 0f));
             Place(level, ArtLabels.ActorPosition, "loc2", new Vector3(20f, 0f, -1f));
             Place(level, ArtLabels.ActorPosition, "guide@loc2", new Vector3(20f, 0f, 1f));
+
+            // What the level has to look at: the market stall where an item is put (the sheet's
+            // script items), labelled things (vocab cat and dog), the fountain to tap (a touch
+            // tag) and the board that shows the sheet's screen.
+            Place(level, ArtLabels.ItemLocation, "stall", new Vector3(22f, 0f, 2f));
+            Place(level, ArtLabels.Vocab, "cat", new Vector3(2f, 0f, 2f));
+            Place(level, ArtLabels.Vocab, "dog", new Vector3(-2f, 0f, 2f));
+            Place(level, ArtLabels.Touchtag, "fountain", new Vector3(0f, 0f, 5f)).AddComponent<BoxCollider>();
+            GameObject board = Place(level, ArtLabels.Viewboard, "board", new Vector3(4f, 2f, 5f));
+            board.AddComponent<MeshRenderer>();
+            board.AddComponent<BoxCollider>();
         }
 
         /// <summary>
@@ -476,13 +488,14 @@ namespace Player
             return tween;
         }
 
-        private static void Place(GameObject level, string label, string id, Vector3 position)
+        private static GameObject Place(GameObject level, string label, string id, Vector3 position)
         {
             GameObject go = Child(level, label + ":" + id);
             go.transform.position = position;
             ArtCodeContract contract = go.AddComponent<ArtCodeContract>();
             contract.label = label;
             contract.id = id;
+            return go;
         }
     }
 
