@@ -37,12 +37,13 @@ namespace Player
             return root;
         }
 
-        /// <summary>The HUD icon: a clickable widget with its NEW/UPDATED/FINISHED markers.</summary>
+        /// <summary>The HUD icon: a button (widget "quest_button") with its NEW/UPDATED/FINISHED markers.</summary>
         private static GameObject IconPrefab()
         {
             GameObject icon = Resources.Load<GameObject>("Quest/QuestHudIcon");
             icon.AddComponent<UISprite>();
             icon.AddComponent<BoxCollider>();
+            icon.AddComponent<UIButton>();
             icon.AddComponent<UIClickIndex>();
             QuestIcon markers = icon.AddComponent<QuestIcon>();
             markers.statusNew = Marker(icon, "Quest/QuestHudIcon_New");
@@ -51,12 +52,16 @@ namespace Player
             return icon;
         }
 
-        /// <summary>A step row: its go button (with the click index) and its description.</summary>
+        /// <summary>
+        /// A step row: its go button (a widget with the click index, "STEP_button") and its
+        /// description.
+        /// </summary>
         private static GameObject StepPrefab(string name)
         {
             GameObject row = Resources.Load<GameObject>("Quest/" + name);
             GameObject button = Resources.Load<GameObject>("Quest/" + name + "_Go");
             button.transform.parent = row.transform;
+            button.AddComponent<UISprite>();
             button.AddComponent<UIButton>();
             button.AddComponent<BoxCollider>();
             button.AddComponent<UIClickIndex>();
