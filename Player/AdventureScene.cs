@@ -19,6 +19,7 @@ namespace Player
     public static class AdventureScene
     {
         public const string SAMPLE_LEVEL = "AdvSampleLevel";
+        public const string TEST_HARNESS = "AdventureTest";
 
         public static void Build()
         {
@@ -289,22 +290,7 @@ namespace Player
         {
             GameObject level = new GameObject(SAMPLE_LEVEL);
 
-            GameObject setup = Child(level, "LevelSetup");
-            setup.tag = Tags.LevelSetup;
-            LevelSetup levelSetup = setup.AddComponent<LevelSetup>();
-            // The camera rig is a prefab asset (in no scene), so its copy is active; the main
-            // camera, which SetupCamera hangs under that copy, holds the screenshot camera the
-            // rhythm game renders.
-            Resources.Register(SAMPLE_LEVEL + "/CameraRig", FillCameraRig);
-            levelSetup.cameraPrefab = Resources.Load<GameObject>(SAMPLE_LEVEL + "/CameraRig");
-            GameObject cam = Child(level, "Main Camera");
-            cam.tag = "MainCamera";
-            cam.AddComponent<Camera>();
-            cam.AddComponent<AudioListener>();
-            Child(cam, "Screenshot Camera").AddComponent<Camera>();
-            Resources.Register(SAMPLE_LEVEL + "/GoalIndicator", FillGoalIndicator);
-            levelSetup.GoalIndicatorPrefab = Resources.Load<GameObject>(SAMPLE_LEVEL + "/GoalIndicator");
-            levelSetup.dynamicSkyboxCameraPrefab = Prefab(setup, "SkyboxCamera");
+            SetUpLevel(level);
 
             Place(level, ArtLabels.GoalLocation, "loc1", new Vector3(0f, 0f, 0f));
             Place(level, ArtLabels.GoalIndicatorPosition, "loc1", new Vector3(0f, 2.5f, 0f));
@@ -326,6 +312,58 @@ namespace Player
             GameObject board = Place(level, ArtLabels.Viewboard, "board", new Vector3(4f, 2f, 5f));
             board.AddComponent<MeshRenderer>();
             board.AddComponent<BoxCollider>();
+        }
+
+        /// <summary>
+        /// A level's LevelSetup (tagged so), with its camera rig and goal balloon prefabs, and
+        /// the main camera.
+        /// </summary>
+        private static void SetUpLevel(GameObject level)
+        {
+            GameObject setup = Child(level, "LevelSetup");
+            setup.tag = Tags.LevelSetup;
+            LevelSetup levelSetup = setup.AddComponent<LevelSetup>();
+            // The camera rig is a prefab asset (in no scene), so its copy is active; the main
+            // camera, which SetupCamera hangs under that copy, holds the screenshot camera the
+            // rhythm game renders.
+            Resources.Register(SAMPLE_LEVEL + "/CameraRig", FillCameraRig);
+            levelSetup.cameraPrefab = Resources.Load<GameObject>(SAMPLE_LEVEL + "/CameraRig");
+            GameObject cam = Child(level, "Main Camera");
+            cam.tag = "MainCamera";
+            cam.AddComponent<Camera>();
+            cam.AddComponent<AudioListener>();
+            Child(cam, "Screenshot Camera").AddComponent<Camera>();
+            Resources.Register(SAMPLE_LEVEL + "/GoalIndicator", FillGoalIndicator);
+            levelSetup.GoalIndicatorPrefab = Resources.Load<GameObject>(SAMPLE_LEVEL + "/GoalIndicator");
+            levelSetup.dynamicSkyboxCameraPrefab = Prefab(setup, "SkyboxCamera");
+        }
+
+        /// <summary>
+        /// The adventure test harness's scene (started by the player's first-scene argument):
+        /// its root (AdventureTestRoot marks the run as a test and loads the Loader beside it),
+        /// the local avatars (Resources AdventureTestAvatars) and, under the root, the level of
+        /// the adventure COMMAND_SETUP_ADVENTURE_TEST builds: loc1 and loc2 with their cast's
+        /// marks (loc8 is PERSON1's start).
+        /// </summary>
+        public static void BuildTestHarness()
+        {
+            GameObject root = new GameObject(TEST_HARNESS);
+            root.SetActive(false);
+            root.AddComponent<AdventureTestRoot>();
+            root.AddComponent<AdventureTestLocalAvatars>().avatarTextFile = Resources.Load<TextAsset>("AdventureTestAvatars");
+            GameObject level = Child(root, "Level");
+            SetUpLevel(level);
+            Place(level, ArtLabels.GoalLocation, "loc1", new Vector3(0f, 0f, 0f));
+            Place(level, ArtLabels.GoalIndicatorPosition, "loc1", new Vector3(0f, 2.5f, 0f));
+            Place(level, ArtLabels.ActorPosition, "loc1", new Vector3(0f, 0f, -1f));
+            Place(level, ArtLabels.ActorPosition, "middle@loc1", new Vector3(0f, 0f, 1f));
+            Place(level, ArtLabels.ActorPosition, "loc8", new Vector3(10f, 0f, 10f));
+            Place(level, ArtLabels.GoalLocation, "loc2", new Vector3(20f, 0f, 0f));
+            Place(level, ArtLabels.GoalIndicatorPosition, "loc2", new Vector3(20f, 2.5f, 0f));
+            Place(level, ArtLabels.ActorPosition, "loc2", new Vector3(20f, 0f, -1f));
+            Place(level, ArtLabels.ActorPosition, "middle@loc2", new Vector3(20f, 0f, 1f));
+            Place(level, ArtLabels.ActorPosition, "left@loc2", new Vector3(19f, 0f, 1f));
+            root.SetActive(true);
         }
 
         /// <summary>

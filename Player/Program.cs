@@ -36,7 +36,9 @@ namespace Player
             reader.IsBackground = true;
             reader.Start();
 
-            EngineLoop.LoadScene(Scenes.FIRST);
+            // A scene named on the command line starts in place of the first (AdventureTest: the
+            // adventure test harness).
+            EngineLoop.LoadScene(args.Length > 0 ? args[0] : Scenes.FIRST);
             int framesAfterInput = 0;
             int framesWaiting = 0;
             Stopwatch clock = Stopwatch.StartNew();

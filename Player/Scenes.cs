@@ -53,6 +53,7 @@ namespace Player
             EngineLoop.RegisterScene("Empty", () => { });
             EngineLoop.RegisterScene("Adventure", AdventureScene.Build);
             EngineLoop.RegisterScene(AdventureScene.SAMPLE_LEVEL, AdventureScene.BuildSampleLevel);
+            EngineLoop.RegisterScene(AdventureScene.TEST_HARNESS, AdventureScene.BuildTestHarness);
             EngineLoop.RegisterScene("QA_UI", ModuleScenes.QAUI);
             EngineLoop.RegisterScene("FirstTimeMenu", ModuleScenes.FirstTimeMenu);
             EngineLoop.RegisterScene("Manager", ModuleScenes.Manager);

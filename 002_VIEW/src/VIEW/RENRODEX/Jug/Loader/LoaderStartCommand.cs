@@ -242,6 +242,10 @@ namespace VIEW.RENRODEX.Jug.Loader
             // adventure modules.
             if (env.isAdventureTest)
             {
+                // The avatars the adventure dresses its actors with, which the skipped first-time
+                // menu would have preloaded.
+                AvatarData.Instance.downloadService = downloadService as DownloadService;
+                AvatarData.Instance.Preload();
                 dispatcher.Dispatch("COMMAND_START_MODULE", new string[] {"COMMAND_START_MODULE", "Manager"});
                 dispatcher.Dispatch("COMMAND_START_MODULE", new string[] {"COMMAND_START_MODULE", "Adventure"});
             }
