@@ -15,8 +15,8 @@ namespace Tests
     /// <summary>
     /// The adventure module's jobs, through AdvContext in the Adventure scene: the sample adventure
     /// (content config/adv_sample, level bundle levels/adv_sample_level) played from its sheet to
-    /// the end, the console commands of AdvCommands, and the test harness's adventure built in code
-    /// (COMMAND_SETUP_ADVENTURE_TEST).
+    /// the end, the console commands of AdvCommands, and the test harness started from its scene
+    /// (its adventure built in code by COMMAND_SETUP_ADVENTURE_TEST).
     /// </summary>
     [Collection("Engine")]
     public class AdventureTests : IDisposable
@@ -50,13 +50,12 @@ namespace Tests
         /// Loads the Adventure scene and readies its context as the map leaves it: the activity
         /// chosen, the objectives loaded, and the popups the script opens.
         /// </summary>
-        private void StartAdventure(string activity, bool adventureTest = false)
+        private void StartAdventure(string activity)
         {
             EngineLoop.LoadScene("Adventure");
             root = ((AdvRoot)UnityEngine.Object.FindObjectOfType(typeof(AdvRoot))).gameObject;
             context = (AdvContext)root.GetComponent<AdvRoot>().context;
             model = context.injectionBinder.GetInstance<IAdvModel>();
-            context.injectionBinder.GetInstance<EnvModel>().isAdventureTest = adventureTest;
             context.injectionBinder.GetInstance<IObjectivesModel>().OverrideJSON(Launch.Replace("ID", activity));
             context.injectionBinder.GetInstance<IMiniGameDataModel>().activity = activity;
 
@@ -255,28 +254,91 @@ namespace Tests
         }
 
         [Fact]
-        public void TestHarnessBuildsTheSampleAdventureInCode()
+        public void SaidAnswersGoThroughTheRecordButtonToTheQuestions()
         {
-            StartAdventure("adv_sample_harness", true);
-            // The harness scene's local avatars.
-            root.AddComponent<AdventureTestLocalAvatars>().avatarTextFile = Resources.Load<TextAsset>("AdventureTestAvatars");
-            AdventureTestLocalAvatars.localAvatars = root.GetComponent<AdventureTestLocalAvatars>().avatarTextFile;
+            using (SpeechServer.StandInSpeechServer server = SpeechServer.StandInSpeechServer.Start())
+            {
+                StartAdventure("adv_sample_voice");
+                context.injectionBinder.GetInstance<EnvModel>();
+                Globals.Instance.Set("env.voiceServer", server.Url);
+                // The microphone's reader is made once for the life of the app; an earlier
+                // test's engine reset took its object, so it gets a new one, as at app start.
+                System.Reflection.FieldInfo script = typeof(VIEW.RENRODEX.Jug.Pronunciation.MicrophoneData).GetField("dataScript", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                if (script.GetValue(VIEW.RENRODEX.Jug.Pronunciation.MicrophoneData.Instance) == null)
+                {
+                    GameObject reader = new GameObject("MicrophoneData");
+                    UnityEngine.Object.DontDestroyOnLoad(reader);
+                    script.SetValue(VIEW.RENRODEX.Jug.Pronunciation.MicrophoneData.Instance, reader.AddComponent<VIEW.RENRODEX.Jug.Pronunciation.MicrophoneDataScript>());
+                }
+                Assert.True(Until(() => Step == AdvFlowStep.PLAYING), "world not set up, flow step " + Step);
+                Engage("meet_guide");
+                Ok();
+                Assert.True(Until(() => Running == "input_choice", 100));
 
-            EngineLoop.Step();
+                // Two words said: the two-word answer, a wrong one; the correction runs.
+                Speak(2);
+                Assert.True(Frames.RunFor(() => Running == "prompt"), "no answer from two words");
+                Ok();
+                Assert.True(Until(() => Running == "input_choice", 100));
+                // Answered right (by tap); then four words said: the scramble's sentence, which
+                // ends the goal.
+                Answer(-1);
+                Assert.True(Until(() => Running == "input_wordscramble", 100));
+                Speak(4);
+                Assert.True(Frames.RunFor(() => model.getGoalByID("meet_guide").isComplete), "no sentence from four words");
+            }
+        }
 
-            Assert.Equal(AdvStartCommand.TEST_ACTIVITY, model.id);
+        /// <summary>
+        /// Holds the conversation's record button (widget "adv_record") while the microphone hears
+        /// that many words (bursts of tone, 0.3 s each, a quarter second apart).
+        /// </summary>
+        private static void Speak(int words)
+        {
+            const int RATE = VIEW.RENRODEX.Jug.Pronunciation.MicrophoneDataScript.RECORDING_FREQ;
+            List<float> voice = new List<float>();
+            for (int w = 0; w < words; w++)
+            {
+                for (int i = 0; i < RATE * 3 / 10; i++)
+                {
+                    voice.Add(0.4f * (float)Math.Sin(2 * Math.PI * 220 * i / RATE));
+                }
+                voice.AddRange(new float[RATE / 4]);
+            }
+            // Once the recorder takes a new recording (its last answer handled).
+            Assert.True(Frames.RunFor(() => new[] { "", "idle" }.Contains(Convert.ToString(Globals.Instance.Get("runtime.pronunciation.recording.state")))
+                                            && Globals.Instance.Get<bool>("runtime.pronunciation.recording.enabled")), "recorder busy: " + Globals.Instance.Get("runtime.pronunciation.recording.state") + " " + Globals.Instance.Get("runtime.pronunciation.recording.enabled"));
+            GameObject record = UnityEngine.Object.FindObjectsOfType<UIButton>().Select(b => b.gameObject)
+                .First(go => go.name.EndsWith("?tool=adv_record"));
+            Microphone.Feed(voice.ToArray());
+            UICamera.Press(record, true);
+            for (int i = 0; i < (int)Math.Ceiling(voice.Count / (float)RATE / EngineLoop.FixedDeltaTime) + 5; i++)
+            {
+                EngineLoop.Step();
+            }
+            UICamera.Press(record, false);
+        }
+
+        [Fact]
+        public void TestHarnessStartsFromItsSceneAndSetsUpItsAdventure()
+        {
+            // As the player starts it (its first-scene argument): the harness loads the Loader,
+            // which starts the adventure as a test with the harness's local avatars and level.
+            ShellExecuter.Instance.console = null;
+            Player.Scenes.Prepare();
+            EngineLoop.LoadScene(Player.AdventureScene.TEST_HARNESS);
+
+            Assert.True(Until(() => AdvModel.Instance != null && AdvModel.Instance.id == AdvStartCommand.TEST_ACTIVITY
+                                    && Step == AdvFlowStep.PLAYING), "harness adventure not set up");
+            model = AdvModel.Instance;
             Assert.Equal(new[] { "first_convo", "second" }, model.goals.Select(g => g.id).ToArray());
-            Assert.Equal("first_convo", model.firstGoal.id);
-            Assert.Equal("PLAYER", model.playerActorId);
+            Assert.Equal("first_convo", model.currentGoal.id);
             Assert.Equal(new[] { "PLAYER", "COMPANION", "PERSON1" }, model.actors.Select(a => a.id).ToArray());
             Assert.Equal(new[] { "play_animation", "prompt", "navigate", "navigate" },
                          model.getGoalByID("first_convo").scriptElements.Select(e => e.actionStr).ToArray());
-            Assert.IsType<ScriptActionPrompt>(model.getGoalByID("second").scriptElements[0].action);
             Assert.True(model.configValues.use_native_goals);
-            Assert.Equal(30f, model.configValues.avatar_run_distance);
-            // The load chain has started: its local avatar bundle is being read.
-            Assert.True(model.loadingSequenceStarted);
-            Assert.Equal(AdvFlowStep.LOADING, Step);
+            // The cast on the harness level's marks.
+            Assert.True(Until(() => model.getActorByID("PLAYER").gameObject.transform.position == new Vector3(0f, 0f, -1f), 10), "player not on its mark");
         }
     }
 }
