@@ -111,8 +111,8 @@ namespace Player
             Lexicon(root);
             HardCurrencyPopup();
 
-            // The message popups the menu's commands show: ConfirmWindow (OK) and
-            // AdvConfirmCancelWindow (OK and cancel).
+            // The message popups the menu's commands show: ConfirmWindow (OK, the widget
+            // "confirm_ok") and AdvConfirmCancelWindow (OK and cancel, "confirm_cancel").
             GameObject confirm = Resources.Load("ConfirmWindow") as GameObject;
             if (confirm.GetComponent<ConfirmView>() == null)
             {
@@ -123,7 +123,7 @@ namespace Player
             {
                 ConfirmCancelView view = confirmCancel.AddComponent<ConfirmCancelView>();
                 Confirm(view);
-                view.exitButton = Button(view.confirmButton.transform.parent.gameObject, "Cancel");
+                view.exitButton = Button(view.confirmButton.transform.parent.gameObject, "Cancel?tool=confirm_cancel");
                 view.cancelLabel = Child<UILabel>(view.exitButton.gameObject, "Label");
             }
         }
@@ -159,7 +159,7 @@ namespace Player
         private static void Confirm(ConfirmView view)
         {
             view.message = Child<UILabel>(view.gameObject, "Message");
-            view.confirmButton = Button(Child<Transform>(view.gameObject, "Buttons").gameObject, "Ok");
+            view.confirmButton = Button(Child<Transform>(view.gameObject, "Buttons").gameObject, "Ok?tool=confirm_ok");
             view.buttonLabel = Child<UILabel>(view.confirmButton.gameObject, "Label");
         }
 
