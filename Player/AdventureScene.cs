@@ -28,6 +28,10 @@ namespace Player
 
             GameObject ui = Child(root, "UI Root");
             ui.AddComponent<UIRoot>();
+            // The UI camera that takes the mouse (taps on the world fall through to CamView).
+            GameObject uiCamera = Child(ui, "Camera");
+            uiCamera.AddComponent<Camera>();
+            uiCamera.AddComponent<UICamera>();
             GameObject blocker = Child(ui, "ClickBlocker");
             blocker.tag = Tags.ClickBlocker;
             blocker.AddComponent<BoxCollider>();
@@ -125,8 +129,8 @@ namespace Player
             GameObject controller = Child(root, "GameController");
             controller.tag = "GameController";
             ViewboardMaterials materials = controller.AddComponent<ViewboardMaterials>();
-            materials.downloading = new Material(Shader.Find("Unlit/Texture"));
-            materials.error = new Material(Shader.Find("Unlit/Texture"));
+            materials.downloading = new Material(Shader.Find("VIEW/Viewboard/Downloading"));
+            materials.error = new Material(Shader.Find("VIEW/Viewboard/Error"));
 
             hud.SetActive(true);
         }
@@ -307,9 +311,9 @@ namespace Player
             Place(level, ArtLabels.ItemLocation, "stall", new Vector3(22f, 0f, 2f));
             Place(level, ArtLabels.Vocab, "cat", new Vector3(2f, 0f, 2f));
             Place(level, ArtLabels.Vocab, "dog", new Vector3(-2f, 0f, 2f));
-            Place(level, ArtLabels.Touchtag, "fountain", new Vector3(0f, 0f, 5f)).AddComponent<BoxCollider>();
+            Place(level, ArtLabels.Touchtag, "fountain", new Vector3(-5f, 0f, 5f)).AddComponent<BoxCollider>();
             GameObject board = Place(level, ArtLabels.Viewboard, "board", new Vector3(4f, 2f, 5f));
-            board.AddComponent<MeshRenderer>();
+            board.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
             board.AddComponent<BoxCollider>();
         }
 

@@ -252,21 +252,10 @@ namespace Tests
                 rig.AddComponent<StationaryCam>();
                 setup.cameraPrefab = rig;
 
-                GameObject controller = new GameObject("GameController");
-                controller.tag = "GameController";
-                ViewboardMaterials materials = controller.AddComponent<ViewboardMaterials>();
-                materials.downloading = new Material(Shader.Find("VIEW/Viewboard/Downloading"));
-                materials.error = new Material(Shader.Find("VIEW/Viewboard/Error"));
                 if (screen != null)
                 {
-                    GameObject board = new GameObject(ArtLabels.Viewboard + ":" + screen.id);
-                    // In front of the camera, away from the UI at the origin.
-                    board.transform.position = new Vector3(0f, 1f, 3f);
-                    board.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
-                    board.AddComponent<BoxCollider>();
-                    ArtCodeContract contract = board.AddComponent<ArtCodeContract>();
-                    contract.label = ArtLabels.Viewboard;
-                    contract.id = screen.id;
+                    // The level's board shows this test's screen.
+                    GameObject.Find(ArtLabels.Viewboard + ":board").GetComponent<ArtCodeContract>().id = screen.id;
                 }
             });
 
@@ -334,7 +323,7 @@ namespace Tests
             IDecoder firstImage = channel.decoder;
             Assert.Equal("Streaming Image", firstImage.material.name);
 
-            GameObject board = GameObject.Find(ArtLabels.Viewboard + ":" + id);
+            GameObject board = GameObject.Find(ArtLabels.Viewboard + ":board");
             Assert.NotNull(board.GetComponent<ViewboardView>());
             Renderer renderer = board.GetComponent<Renderer>();
             Assert.Equal("Standard", renderer.sharedMaterials[0].shader.name);

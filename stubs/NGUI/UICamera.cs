@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Delivers input to the UI: what was touched gets OnPress(true/false) and OnClick by message.
-/// There is no input reading here: the player or a test calls Press and Click with the object.
+/// The player or a test calls Press and Click with the object; the mouse, read by the first UI
+/// camera, presses and clicks where no widget is (fallThrough).
 /// </summary>
 public class UICamera : MonoBehaviour
 {
@@ -52,6 +53,38 @@ public class UICamera : MonoBehaviour
     void OnDestroy()
     {
         list.Remove(this);
+    }
+
+    private GameObject mousePressed;
+
+    /// <summary>
+    /// The mouse, as the first UI camera reads it each frame: a press of the left button goes
+    /// where no widget is (the stand-in draws none: to fallThrough), and on its release OnClick
+    /// follows there; lastEventPosition is where the mouse was.
+    /// </summary>
+    void Update()
+    {
+        if (list.Count == 0 || list[0] != this)
+        {
+            return;
+        }
+        if (Input.GetMouseButtonDown(0))
+        {
+            lastEventPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            mousePressed = Press(null, true);
+        }
+        else if (mousePressed != null && !Input.GetMouseButton(0))
+        {
+            lastEventPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            GameObject target = Press(mousePressed, false);
+            mousePressed = null;
+            if (target != null)
+            {
+                BeginEvent(target);
+                Notify(target, "OnClick", null);
+                EndEvent();
+            }
+        }
     }
 
     /// <summary>
