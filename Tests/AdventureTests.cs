@@ -179,6 +179,9 @@ namespace Tests
             Answer(-1);
 
             Assert.True(Until(() => model.getGoalByID("meet_guide").isComplete && model.activeGoal == null, 100));
+            // Its quest step is done, the next one open.
+            Assert.Equal(VIEW.RENRODEX.Jug.Quest.ObjectiveState.Rewarded, context.injectionBinder.GetInstance<VIEW.RENRODEX.Jug.Quest.IQuestModel>().getActiveQuestStep("meet_guide").progress.state);
+            Assert.NotEqual(VIEW.RENRODEX.Jug.Quest.ObjectiveState.Rewarded, context.injectionBinder.GetInstance<VIEW.RENRODEX.Jug.Quest.IQuestModel>().getActiveQuestStep("market").progress.state);
             Assert.Equal("market", model.currentGoal.id);
             Assert.Equal("market", model.nextGoal.id);
 

@@ -216,6 +216,17 @@ namespace Tests
         }
 
         [Fact]
+        public void RestartPostedByTheAdventureRelaunchesIt()
+        {
+            StartMap();
+            PostOffice.Instance.Post("map", "map_start_adv adv_2");
+            PostOffice.Instance.Process("map");
+
+            Assert.True(EngineLoop.RunUntil(() => Get<IModuleManagerService>().Contains("Adventure"), 30));
+            Assert.Equal("adv_2", Get<IMiniGameDataModel>().activity);
+        }
+
+        [Fact]
         public void RefocusAfterAFinishedAdventureAdvancesToItsPronunciation()
         {
             StartMap();
