@@ -2,13 +2,15 @@
 # Plays the sample adventure from the README's start: the map, the adventure launched from its
 # confirm popup, goal meet_guide (prompt; choice answered wrong, the retry prompt, then right;
 # word scramble built and submitted), the walk to goal market (the game engages the goal on
-# arrival), its prompt, the sorting (one word dropped in the wrong category: answered wrong), the
-# goodbye prompt, the reward popup, back to the map (progress saved: the activity complete, both
-# goals done; the map's confirm offers the next mod). The conversation UI logs "Shown: NAME" for
-# each word it puts up (press NAME).
+# arrival), its prompt, the basket put on the stall (spawn_item), the sorting (one word dropped in
+# the wrong category: answered wrong), the goodbye prompt, the reward popup, back to the map
+# (progress saved: the activity complete, both goals done, the quest's steps done; the first
+# completion moves the map on to the adventure's pronunciation, which it starts). The conversation
+# UI logs "Shown: NAME" for each word it puts up (press NAME); the subtitles ("Subtitle: ...") and
+# the word meter ("Word meter word: ...", "Word meter Ones: N") are logged too.
 # Run from the repository root with a fresh profile (the save lives under $HOME):
 #   export HOME=$(mktemp -d); bash Player/examples/adventure.sh | dotnet run --project Player --no-build
-sleep 10; echo "start Map"; sleep 4; echo "award_energy 5"; echo "map_confirm adv_1"; sleep 2
+sleep 10; echo "start Map"; sleep 4; echo "award_energy 5"; echo "print_var progress.effects.lastPlayed"; sleep 2
 echo "press go_now"; sleep 6
 echo "goal meet_guide"; sleep 3; echo "show_goal_id"
 echo "press adv_prompt_ok"; sleep 2; echo "show_goal_id"
@@ -35,4 +37,4 @@ echo "press adv_prompt_ok"; sleep 3
 echo "print_var progress.activities.adv_1.ACCURACY.total_wrong"; echo "print_var progress.activities.adv_1.ACCURACY.total_correct"
 echo "press adv_reward_map"; sleep 8
 echo "print_var progress.activities.adv_1.complete"; echo "print_var progress.activities.adv_1.goals_completed"
-echo "map_confirm adv_1"; sleep 2
+echo "print_var progress.effects.lastPlayed"; sleep 2
