@@ -10,7 +10,7 @@
 # the word meter ("Word meter word: ...", "Word meter Ones: N") are logged too.
 # Run from the repository root with a fresh profile (the save lives under $HOME):
 #   export HOME=$(mktemp -d); bash Player/examples/adventure.sh | dotnet run --project Player --no-build
-sleep 10; echo "start Map"; sleep 4; echo "award_energy 5"; echo "print_var progress.effects.lastPlayed"; sleep 2
+sleep 10; echo "start Map"; sleep 4; echo "award_energy 5"; echo "map_confirm adv_1"; sleep 2
 echo "press go_now"; sleep 6
 echo "goal meet_guide"; sleep 3; echo "show_goal_id"
 echo "press adv_prompt_ok"; sleep 2; echo "show_goal_id"
