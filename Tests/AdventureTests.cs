@@ -159,6 +159,13 @@ namespace Tests
             Assert.Equal("meet_guide", model.currentGoal.id);
             Transform player = model.getActorByID("PLAYER").gameObject.transform;
             Assert.True(Until(() => player.position == new Vector3(0f, 0f, -1f), 10), "player not on its mark");
+            // A vocab object's label is shown and hidden by its commands.
+            IVocabLabelModel labels = context.injectionBinder.GetInstance<IVocabLabelModel>();
+            GameObject cat = GameObject.Find("vocab_cat");
+            context.dispatcher.Dispatch("COMMAND_SHOW_LABEL", cat);
+            Assert.Contains(cat, labels.ActiveLabels);
+            context.dispatcher.Dispatch("COMMAND_HIDE_LABEL", cat);
+            Assert.DoesNotContain(cat, labels.ActiveLabels);
 
             // The first goal, started from its balloon: the player heads for it.
             context.dispatcher.Dispatch(AdvEvents.COMMAND_START_GOAL, "meet_guide");
@@ -176,6 +183,8 @@ namespace Tests
             Answer(-1);
             // Right: the correction is skipped.
             Assert.True(Until(() => Running == "input_wordscramble", 100));
+            // The scramble's question is the subtitle.
+            Assert.True(Until(() => model.subtitle == "What's your name?", 100), "subtitle: " + model.subtitle);
             Answer(-1);
 
             Assert.True(Until(() => model.getGoalByID("meet_guide").isComplete && model.activeGoal == null, 100));
