@@ -199,6 +199,8 @@ namespace Tests
             Assert.True(Vector3.Distance(new Vector3(20f, 0f, -1f), player.position) < 0.5f);
             Ok();
             Assert.True(Until(() => Running == "input_sorting", 100));
+            // Before the sorting the basket is put on the stall (spawn_item, from the object pack).
+            Assert.Equal(new Vector3(22f, 0f, 2f), GameObject.Find("basket").transform.position);
             Answer(0);
             Assert.True(Until(() => Running == "prompt", 100));
             bool allDone = false;
