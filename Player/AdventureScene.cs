@@ -6,6 +6,7 @@ using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Controller;
 using VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core;
 using VIEW.RENRODEX.Jug.Common;
+using VIEW.Viewboards;
 
 namespace Player
 {
@@ -19,6 +20,7 @@ namespace Player
     public static class AdventureScene
     {
         public const string SAMPLE_LEVEL = "AdvSampleLevel";
+        public const string TEST_HARNESS = "AdventureTest";
 
         public static void Build()
         {
@@ -27,6 +29,10 @@ namespace Player
 
             GameObject ui = Child(root, "UI Root");
             ui.AddComponent<UIRoot>();
+            // The UI camera that takes the mouse (taps on the world fall through to CamView).
+            GameObject uiCamera = Child(ui, "Camera");
+            uiCamera.AddComponent<Camera>();
+            uiCamera.AddComponent<UICamera>();
             GameObject blocker = Child(ui, "ClickBlocker");
             blocker.tag = Tags.ClickBlocker;
             blocker.AddComponent<BoxCollider>();
@@ -44,8 +50,104 @@ namespace Player
             Child(root, "RulesCheck").AddComponent<RulesCheckView>();
 
             BuildConversationUI(ui);
+            BuildHud(root, ui);
 
             QuestScene.Build(root.transform);
+        }
+
+        /// <summary>
+        /// The views around the conversation that AdvContext binds, built inactive and then woken
+        /// with their parts given: the keys (F labels, T answer, Y finish goal), the labels' toggle
+        /// (widget "adv_labels") and the labels over vocab objects, the subtitle (its replay button
+        /// the widget "adv_replay_audio"), the word meter's rising words and its tally wheels, the
+        /// touch tag's bubble and the explore-it list, and the object tagged GameController with
+        /// the viewboards' materials. What they show is logged ("Subtitle: ...").
+        /// </summary>
+        private static void BuildHud(GameObject root, GameObject ui)
+        {
+            GameObject hud = Child(ui, "Hud");
+            hud.SetActive(false);
+            GameObject templates = Prefab(hud, "HudTemplates");
+
+            Child(root, "KeyboardInput").AddComponent<KeyboardInputView>();
+
+            GameObject toggle = Child(hud, "VocabToggle");
+            GameObject toggleContainer = Child(toggle, "Container");
+            Tool(Button(toggleContainer, "Button?tool=adv_labels").gameObject, "adv_labels");
+            VocabToggleView toggleView = toggle.AddComponent<VocabToggleView>();
+            toggleView.container = toggleContainer;
+            toggleView.labelsCurrentlyVisibleForeignState = Child(toggleContainer, "Foreign");
+            toggleView.labelsCurrentlyVisibleNativeState = Child(toggleContainer, "Native");
+            toggleView.labelsCurrentlyHiddenState = Child(toggleContainer, "Hidden");
+
+            GameObject labels = Child(hud, "VocabLabels");
+            GameObject labelPrefab = Child(templates, "VocabLabel");
+            labelPrefab.AddComponent<UILabel>();
+            labelPrefab.AddComponent<ShownText>().what = "Label";
+            labels.AddComponent<UILabelPrefabContainer>().LabelPrefab = labelPrefab;
+            labels.AddComponent<VocabManagerView>();
+
+            GameObject subtitle = Child(hud, "Subtitle");
+            GameObject subtitleText = Child(subtitle, "Text");
+            subtitleText.AddComponent<UILabel>();
+            subtitleText.AddComponent<ShownText>().what = "Subtitle";
+            SubtitleView.Subtitle face = new SubtitleView.Subtitle();
+            face.go = Child(subtitle, "FaceCam");
+            face.replayAudioObj = Child(face.go, "Replay");
+            face.replayAudioButton = Button(face.replayAudioObj, "Button?tool=adv_replay_audio");
+            Tool(face.replayAudioButton.gameObject, "adv_replay_audio");
+            subtitle.AddComponent<SubtitleView>().subtitles = new[] { face };
+
+            GameObject meter = Child(hud, "WordMeter");
+            WordMeterWordListView words = meter.AddComponent<WordMeterWordListView>();
+            words.wordPrefab = Child(templates, "MeterWord");
+            words.wordPrefab.AddComponent<UILabel>();
+            words.wordPrefab.AddComponent<ShownText>().what = "Word meter word";
+            words.wordGrid = Child(meter, "Words").AddComponent<UIGrid>();
+            words.wordFloatPanel = Child(meter, "FloatPanel");
+            words.wordFX = Child(templates, "WordFX").transform;
+            words.tweenTarget = Child(meter, "Target").transform;
+            words.tweenTarget.localPosition = new Vector3(0f, 1f, 0f);
+            words.spawnOrigins = new Transform[0];
+            words.audioSource = meter.AddComponent<AudioSource>();
+            GameObject counter = Child(hud, "WordCounter");
+            WordCounterView tally = counter.AddComponent<WordCounterView>();
+            tally.onesCounter = Wheel(counter, "Ones");
+            tally.tensCounter = Wheel(counter, "Tens");
+            tally.hundredsCounter = Wheel(counter, "Hundreds");
+            tally.thousandsCounter = Wheel(counter, "Thousands");
+
+            GameObject tag = Child(hud, "TouchTag");
+            tag.AddComponent<UISprite>();
+            tag.AddComponent<TouchTagView>();
+            tag.AddComponent<ShownText>().what = "Touch tag";
+            GameObject explore = Prefab(hud, "ExploreIt");
+            TouchTagListView list = explore.AddComponent<TouchTagListView>();
+            list.ListGrid = Child(explore, "Tags").AddComponent<UIGrid>();
+            list.ListItemPrefab = Child(templates, "Tag");
+            list.ListItemPrefab.AddComponent<UILabel>();
+
+            GameObject controller = Child(root, "GameController");
+            controller.tag = "GameController";
+            ViewboardMaterials materials = controller.AddComponent<ViewboardMaterials>();
+            materials.downloading = new Material(Shader.Find("VIEW/Viewboard/Downloading"));
+            materials.error = new Material(Shader.Find("VIEW/Viewboard/Error"));
+
+            hud.SetActive(true);
+        }
+
+        /// <summary>A tally wheel: its digits 0..9 one step apart, and 0 again below 9 (slot 10).</summary>
+        private static TallyCounterPositions Wheel(GameObject counter, string name)
+        {
+            TallyCounterPositions wheel = Child(counter, name).AddComponent<TallyCounterPositions>();
+            wheel.speed = 10f;
+            wheel.positions = new int[11];
+            for (int i = 0; i < 11; i++)
+            {
+                wheel.positions[i] = i * 20;
+            }
+            wheel.gameObject.AddComponent<ShownWheel>();
+            return wheel;
         }
 
         /// <summary>
@@ -54,7 +156,8 @@ namespace Player
         /// word scramble (each word the widget "ws_WORD", with "ws_submit" and "ws_clear"), the
         /// sorting (each word "sort_WORD", each category's drop place "sort_to_CATEGORY", the
         /// unsorted words' place "sort_to_none", with "sort_submit" and "sort_clear": pressing a
-        /// word then a place drops it there, as a drag does), the rating, and the history tab.
+        /// word then a place drops it there, as a drag does), the rating, the record button held
+        /// while an answer is said (widget "adv_record"), and the history tab.
         /// </summary>
         private static void BuildConversationUI(GameObject ui)
         {
@@ -81,6 +184,11 @@ namespace Player
             h.button3Label = label;
             h.button4 = Answer(h.choicePanel, 4, out label);
             h.button4Label = label;
+
+            // The record button: held down while the answer is said (AdvRecordingButton).
+            UIButton record = Button(h.currentQuestionPanel, "Button?tool=adv_record");
+            Tool(record.gameObject, "adv_record");
+            record.gameObject.AddComponent<AdvRecordingButton>();
 
             h.feedbackPanel = Child(h.currentQuestionPanel, "Feedback");
             h.feedbackInstructionsLabel = Child(h.feedbackPanel, "Instructions").AddComponent<UILabel>();
@@ -179,12 +287,43 @@ namespace Player
 
         /// <summary>
         /// The sample level: goal locations loc1 and loc2, each with the player's mark and the
-        /// guide's (guide@locN), and the level's LevelSetup.
+        /// guide's (guide@locN), an item location, vocab objects, a touch tag and a viewboard,
+        /// and the level's LevelSetup.
         /// </summary>
         public static void BuildSampleLevel()
         {
             GameObject level = new GameObject(SAMPLE_LEVEL);
 
+            SetUpLevel(level);
+
+            Place(level, ArtLabels.GoalLocation, "loc1", new Vector3(0f, 0f, 0f));
+            Place(level, ArtLabels.GoalIndicatorPosition, "loc1", new Vector3(0f, 2.5f, 0f));
+            Place(level, ArtLabels.ActorPosition, "loc1", new Vector3(0f, 0f, -1f));
+            Place(level, ArtLabels.ActorPosition, "guide@loc1", new Vector3(0f, 0f, 1f));
+
+            Place(level, ArtLabels.GoalLocation, "loc2", new Vector3(20f, 0f, 0f));
+            Place(level, ArtLabels.GoalIndicatorPosition, "loc2", new Vector3(20f, 2.5f, 0f));
+            Place(level, ArtLabels.ActorPosition, "loc2", new Vector3(20f, 0f, -1f));
+            Place(level, ArtLabels.ActorPosition, "guide@loc2", new Vector3(20f, 0f, 1f));
+
+            // What the level has to look at: the market stall where an item is put (the sheet's
+            // script items), labelled things (vocab cat and dog), the fountain to tap (a touch
+            // tag) and the board that shows the sheet's screen.
+            Place(level, ArtLabels.ItemLocation, "stall", new Vector3(22f, 0f, 2f));
+            Place(level, ArtLabels.Vocab, "cat", new Vector3(2f, 0f, 2f));
+            Place(level, ArtLabels.Vocab, "dog", new Vector3(-2f, 0f, 2f));
+            Place(level, ArtLabels.Touchtag, "fountain", new Vector3(-5f, 0f, 5f)).AddComponent<BoxCollider>();
+            GameObject board = Place(level, ArtLabels.Viewboard, "board", new Vector3(4f, 2f, 5f));
+            board.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+            board.AddComponent<BoxCollider>();
+        }
+
+        /// <summary>
+        /// A level's LevelSetup (tagged so), with its camera rig and goal balloon prefabs, and
+        /// the main camera.
+        /// </summary>
+        private static void SetUpLevel(GameObject level)
+        {
             GameObject setup = Child(level, "LevelSetup");
             setup.tag = Tags.LevelSetup;
             LevelSetup levelSetup = setup.AddComponent<LevelSetup>();
@@ -198,18 +337,49 @@ namespace Player
             cam.AddComponent<Camera>();
             cam.AddComponent<AudioListener>();
             Child(cam, "Screenshot Camera").AddComponent<Camera>();
-            levelSetup.GoalIndicatorPrefab = Prefab(setup, "GoalIndicator");
+            Resources.Register(SAMPLE_LEVEL + "/GoalIndicator", FillGoalIndicator);
+            levelSetup.GoalIndicatorPrefab = Resources.Load<GameObject>(SAMPLE_LEVEL + "/GoalIndicator");
             levelSetup.dynamicSkyboxCameraPrefab = Prefab(setup, "SkyboxCamera");
+        }
 
+        /// <summary>
+        /// The adventure test harness's scene (started by the player's first-scene argument):
+        /// its root (AdventureTestRoot marks the run as a test and loads the Loader beside it),
+        /// the local avatars (Resources AdventureTestAvatars) and, under the root, the level of
+        /// the adventure COMMAND_SETUP_ADVENTURE_TEST builds: loc1 and loc2 with their cast's
+        /// marks (loc8 is PERSON1's start).
+        /// </summary>
+        public static void BuildTestHarness()
+        {
+            GameObject root = new GameObject(TEST_HARNESS);
+            root.SetActive(false);
+            root.AddComponent<AdventureTestRoot>();
+            root.AddComponent<AdventureTestLocalAvatars>().avatarTextFile = Resources.Load<TextAsset>("AdventureTestAvatars");
+            GameObject level = Child(root, "Level");
+            SetUpLevel(level);
             Place(level, ArtLabels.GoalLocation, "loc1", new Vector3(0f, 0f, 0f));
             Place(level, ArtLabels.GoalIndicatorPosition, "loc1", new Vector3(0f, 2.5f, 0f));
             Place(level, ArtLabels.ActorPosition, "loc1", new Vector3(0f, 0f, -1f));
-            Place(level, ArtLabels.ActorPosition, "guide@loc1", new Vector3(0f, 0f, 1f));
-
+            Place(level, ArtLabels.ActorPosition, "middle@loc1", new Vector3(0f, 0f, 1f));
+            Place(level, ArtLabels.ActorPosition, "loc8", new Vector3(10f, 0f, 10f));
             Place(level, ArtLabels.GoalLocation, "loc2", new Vector3(20f, 0f, 0f));
             Place(level, ArtLabels.GoalIndicatorPosition, "loc2", new Vector3(20f, 2.5f, 0f));
             Place(level, ArtLabels.ActorPosition, "loc2", new Vector3(20f, 0f, -1f));
-            Place(level, ArtLabels.ActorPosition, "guide@loc2", new Vector3(20f, 0f, 1f));
+            Place(level, ArtLabels.ActorPosition, "middle@loc2", new Vector3(20f, 0f, 1f));
+            Place(level, ArtLabels.ActorPosition, "left@loc2", new Vector3(19f, 0f, 1f));
+            root.SetActive(true);
+        }
+
+        /// <summary>
+        /// The sample level's goal balloon (a prefab asset): its past, present and future looks,
+        /// each a button.
+        /// </summary>
+        public static void FillGoalIndicator(GameObject balloon)
+        {
+            GoalIndicatorView view = balloon.AddComponent<GoalIndicatorView>();
+            view.pastStateGameObject = Button(balloon, "Button?tool=past").gameObject;
+            view.presentStateGameObject = Button(balloon, "Button?tool=present").gameObject;
+            view.futureStateGameObject = Button(balloon, "Button?tool=future").gameObject;
         }
 
         /// <summary>The sample level's camera rig: the camera control and its camera modes, off until it picks one.</summary>
@@ -307,7 +477,7 @@ namespace Player
             view.otherTweenReference = new TweenReferences[0];
             // The Facebook share, by the SocialShareView beside the popup (its ISocialShareable):
             // the share button and its in-progress and done marks.
-            view.facebookShare = Button(prefab, "adv_reward_share");
+            view.facebookShare = Button(prefab, "Button?tool=adv_reward_share");
             view.facebookShareInProgress = Child(prefab, "ShareInProgress");
             view.facebookShareComplete = Child(prefab, "ShareComplete");
             prefab.AddComponent<VIEW.RENRODEX.Jug.Common.SocialShareView>();
@@ -350,13 +520,14 @@ namespace Player
             return tween;
         }
 
-        private static void Place(GameObject level, string label, string id, Vector3 position)
+        private static GameObject Place(GameObject level, string label, string id, Vector3 position)
         {
             GameObject go = Child(level, label + ":" + id);
             go.transform.position = position;
             ArtCodeContract contract = go.AddComponent<ArtCodeContract>();
             contract.label = label;
             contract.id = id;
+            return go;
         }
     }
 
@@ -394,6 +565,66 @@ namespace Player
             if (registered != null)
             {
                 VIEW.RENRODEX.Tutorial.Widgets.Instance.Remove(registered, GetComponent<UIWidget>());
+            }
+        }
+    }
+
+    /// <summary>
+    /// Logs what its label shows while it is on screen ("Subtitle: Hi, I'm Maya."), and when it
+    /// goes ("Subtitle hidden"), for the one typing.
+    /// </summary>
+    public class ShownText : MonoBehaviour
+    {
+        public string what;
+
+        private string shown;
+
+        void Update()
+        {
+            UILabel label = GetComponent<UILabel>();
+            string text = label != null ? label.text : name;
+            if (text != shown && !string.IsNullOrEmpty(text))
+            {
+                shown = text;
+                Debug.Log(what + ": " + text);
+            }
+        }
+
+        void OnDisable()
+        {
+            if (shown != null)
+            {
+                Debug.Log(what + " hidden");
+                shown = null;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Logs the digit a tally wheel comes to rest on ("Word meter Ones: 3"), for the one typing.
+    /// </summary>
+    public class ShownWheel : MonoBehaviour
+    {
+        private int shown;
+        private float lastY;
+
+        void Update()
+        {
+            TallyCounterPositions wheel = GetComponent<TallyCounterPositions>();
+            float y = transform.localPosition.y;
+            bool resting = Mathf.Abs(y - lastY) < 0.01f;
+            lastY = y;
+            if (!resting)
+            {
+                return;
+            }
+            for (int i = 0; i < wheel.positions.Length; i++)
+            {
+                if (Mathf.Abs(wheel.positions[i] - y) < 1f && i % 10 != shown)
+                {
+                    shown = i % 10;
+                    Debug.Log("Word meter " + name + ": " + shown);
+                }
             }
         }
     }

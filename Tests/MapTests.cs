@@ -202,12 +202,23 @@ namespace Tests
         }
 
         [Fact]
-        public void RefocusAfterAnAdventureAdvancesToItsPronunciation()
+        public void RestartPostedByTheAdventureRelaunchesIt()
+        {
+            StartMap();
+            PostOffice.Instance.Post("map", "map_start_adv adv_2");
+            PostOffice.Instance.Process("map");
+
+            Assert.True(EngineLoop.RunUntil(() => Get<IModuleManagerService>().Contains("Adventure"), 30));
+            Assert.Equal("adv_2", Get<IMiniGameDataModel>().activity);
+        }
+
+        [Fact]
+        public void RefocusAfterAFinishedAdventureAdvancesToItsPronunciation()
         {
             StartMap();
             IModuleManagerService modules = Get<IModuleManagerService>();
             modules.Add("Adventure", new GameObject("Adventure"), new EventDispatcher(), "COMMAND_QUIT");
-            PostOffice.Instance.Post("map", "map_start_adv adv_1");
+            PostOffice.Instance.Post("map", "map_advance false adv_1");
 
             modules.Remove("Adventure");
             EngineLoop.RunFrames(10);
