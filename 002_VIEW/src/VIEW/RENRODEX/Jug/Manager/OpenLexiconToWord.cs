@@ -29,8 +29,9 @@ namespace VIEW.RENRODEX.Jug.Manager
             // An empty word makes this index throw; the letter is stored in upper case and the
             // word in lower case.
             char theLetter = char.ToUpper(myArgs.word[0]);
-            // Shown first: the letter and word listeners reset the list's and entry's scroll bars,
-            // which GetComponentInChildren finds only while the menu's parts are active.
+            // Shown first: a closed menu's parts are inactive, where the letter and word listeners'
+            // GetComponentInChildren finds no scroll bar to reset; set before the show, they threw
+            // and the menu was never shown.
             model.showLexiconMenu = true;
             Globals.Instance.Set("lexicon.active_letter", theLetter);
             Globals.Instance.Set("lexicon.active_word", myArgs.word.ToLower());
