@@ -168,32 +168,32 @@ namespace VIEW.RENRODEX.Common.Model
             GlobalsJSONX.LoadJSON(this, prefix, json);
         }
 
-        public void AddListener(object key, OnChange listener, bool init = true)
+        public void AddListener(object key, OnChange listener, bool init = false)
         {
             Add(KeyOf(key), listener, (g, k) => listener(g.Get(k)), init);
         }
 
-        public void AddListener(object key, BlindOnChange listener, bool init = true)
+        public void AddListener(object key, BlindOnChange listener, bool init = false)
         {
             Add(KeyOf(key), listener, (g, k) => listener(), init);
         }
 
-        public void AddListener<T>(object key, OnChange<T> listener, bool init = true)
+        public void AddListener<T>(object key, OnChange<T> listener, bool init = false)
         {
             Add(KeyOf(key), listener, (g, k) => listener(g.Get<T>(k)), init);
         }
 
-        public void AddListener(string key, OnChange listener, bool init = true)
+        public void AddListener(string key, OnChange listener, bool init = false)
         {
             AddListener((object)key, listener, init);
         }
 
-        public void AddListener(string key, BlindOnChange listener, bool init = true)
+        public void AddListener(string key, BlindOnChange listener, bool init = false)
         {
             AddListener((object)key, listener, init);
         }
 
-        public void AddListener<T>(string key, OnChange<T> listener, bool init = true)
+        public void AddListener<T>(string key, OnChange<T> listener, bool init = false)
         {
             AddListener<T>((object)key, listener, init);
         }

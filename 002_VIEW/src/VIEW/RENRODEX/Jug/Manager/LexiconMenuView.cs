@@ -220,11 +220,6 @@ namespace VIEW.RENRODEX.Jug.Manager {
 		private void SetWordInfo(object a) {
 			ClearInfoGrid();
 
-			// No word chosen yet (the listener's first call, before the menu is opened).
-			if (string.IsNullOrEmpty(a as string)) {
-				return;
-			}
-
 			string wordKey = "sheet.lexicon." + (a as string) + ".";
 
 			WordLabel.text = Globals.Instance.Get<string>(wordKey + "w");
