@@ -618,8 +618,9 @@ namespace VIEW.RENRODEX.Common
 			}
 			else if (download.url.Contains(lyksURLPrefixBase))
 			{
-				// The SOCIAL_SHARE and rewards/ markers are matched as substrings of the URL.
-				bool isShare = download.url.Contains(SHARE_KEY);
+				// A share is sent as a SOCIAL_SHARE stat, so its answer is that of process/stats;
+				// the rewards/ marker is matched as a substring of the URL.
+				bool isShare = download.url.Contains("process/stats");
 				bool isRewards = download.url.Contains(REWARDS_KEY);
 				string msg = handleResponse("Lykes", download);
 				// handleResponse returns an empty string only on success.
