@@ -173,5 +173,28 @@ namespace Tests
             Assert.DoesNotContain("eventLabel", firebase);
             Assert.True(RunFor(() => log.Exists(l => l.Contains("https://api.analytics.example/process/stats"))));
         }
+
+        /// <summary>
+        /// A Lyks share (after its Facebook log-in) is sent as a stat; its failed answer fails the
+        /// share with the error popup instead of leaving it pending.
+        /// </summary>
+        [Fact]
+        public void LyksShareGetsTheAnswerOfItsStat()
+        {
+            Assert.True(RunFor(() => Loaded("FirstTimeMenu")));
+            LoaderRoot loader = (LoaderRoot)UnityEngine.Object.FindObjectOfType(typeof(LoaderRoot));
+            ILyksService lyks = ((MVCSContext)loader.context).injectionBinder.GetInstance<ILyksService>(AnalyticsServiceType.LYKS);
+            Facebook.Unity.FB.SetTestAccount("me", "token", null);
+            try
+            {
+                lyks.Share(new VIEW.RENRODEX.Jug.Common.SocialShareParams { activityID = "adv_1" });
+                Assert.True(RunFor(() => log.Contains("LyksAnalyticsService: Failed share operation")));
+                Assert.Contains("FirebaseAnalytics.SetCurrentScreen: popup_ErrorConfirmWindow ()", log);
+            }
+            finally
+            {
+                Facebook.Unity.FB.SetTestAccount(null, null, null);
+            }
+        }
     }
 }
