@@ -82,8 +82,7 @@ namespace Player
             GameObject go = Child(parent, name);
             go.transform.localPosition = new Vector3(0, 0, step * 2f);
             AdventureButtonChallengeElements e = go.AddComponent<AdventureButtonChallengeElements>();
-            // A tap opens the confirm popup of the button's activity (its data provider's sheet).
-            e.button = ClickTarget(go, "Button?exec=map_confirm #[this.sheet.id]#");
+            e.button = ClickTarget(go, "Button");
             e.adventureTitle = Child(go, "Title").AddComponent<UILabel>();
             e.progressLabel = Child(go, "ProgressLabel").AddComponent<UILabel>();
             e.progress = Child(go, "Progress");

@@ -150,7 +150,8 @@ namespace VIEW.RENRODEX.Jug.Adv
         /// <summary>
         /// Resolves the data now in the model (configs first, then every tab), names the player,
         /// companion and first goal from the Config tab (player_actor, companion_actor,
-        /// first_goal; else PLAYER, COMPANION and the first goal), and sends
+        /// first_goal; else PLAYER, COMPANION and the first goal), clears the saved state when the
+        /// adventure starts over (reset_on_start), and sends
         /// MODEL_DATA_SHEET_CHANGED. Also used by the adventure test harness, whose data is built
         /// in code.
         /// </summary>
@@ -159,6 +160,11 @@ namespace VIEW.RENRODEX.Jug.Adv
             model.ResolveConfigs();
             model.configValues = new Configs(model.configs);
             ((AdvModel)model).ResolveAllData();
+            // A play from the map's Play or a replay (reset_on_start) starts over from the first goal.
+            if (model.activityState != null && model.dataProvider.Get<bool>(Adventure.Activities.reset_on_start))
+            {
+                model.ClearState();
+            }
 
             model.playerActorId = ConfigValue(model, "player_actor") ?? "PLAYER";
             model.companionId = ConfigValue(model, "companion_actor") ?? "COMPANION";
