@@ -204,6 +204,22 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAdventureStartedOverForgetsItsSavedGoals()
+        {
+            // The first goal saved as done (its elements, under the mod and activity), and the
+            // adventure started over (Play, Replay).
+            for (int i = 1; i <= 4; i++)
+            {
+                PersistenceModel.main.setBool("NORMALadv_sample_over.meet_guide_SE_" + i, true);
+            }
+            Globals.Instance.Set("runtime.activities.adv_sample_over.reset_on_start", true);
+            StartAdventure("adv_sample_over");
+            Assert.True(Until(() => Step == AdvFlowStep.PLAYING), "world not set up, flow step " + Step);
+            Assert.False(model.getGoalByID("meet_guide").isComplete);
+            Assert.Equal("meet_guide", model.currentGoal.id);
+        }
+
+        [Fact]
         public void ConsoleCommandsOfAdvCommandsDriveTheAdventure()
         {
             StartAdventure("adv_sample_console");
