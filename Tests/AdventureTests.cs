@@ -45,7 +45,7 @@ namespace Tests
 
         /// <summary>
         /// Loads the Adventure scene and readies its context as the map leaves it: the activity
-        /// chosen, the objectives loaded, and the popups the script opens.
+        /// chosen and the objectives loaded.
         /// </summary>
         private void StartAdventure(string activity)
         {
@@ -57,19 +57,6 @@ namespace Tests
             context.injectionBinder.GetInstance<IMiniGameDataModel>().activity = activity;
             // The menu's settings, which the Manager module shares in a run.
             context.injectionBinder.Bind<VIEW.RENRODEX.Jug.Manager.IManagerConfigModel>().To<VIEW.RENRODEX.Jug.Manager.ManagerConfigModel>().ToSingleton();
-
-            // The prompt popup (a confirm window) and the reward popup, kept under the context
-            // view so the level's scene load leaves them.
-            IPopupFactoryService popups = context.injectionBinder.GetInstance<IPopupFactoryService>();
-            GameObject prompt = new GameObject("SubtitlePromptPopup");
-            prompt.AddComponent<ConfirmView>();
-            prompt.SetActive(false);
-            prompt.transform.parent = root.transform;
-            popups.RegisterPrefab(PopupNames.SubtitlePromptPopup, prompt);
-            GameObject reward = new GameObject(ShowEndAdventureUI.POPUP);
-            reward.SetActive(false);
-            reward.transform.parent = root.transform;
-            popups.RegisterPrefab(ShowEndAdventureUI.POPUP, reward);
 
             Fixture.GiveActorsBodies(context.dispatcher, model, root);
         }
@@ -258,15 +245,6 @@ namespace Tests
                 StartAdventure("adv_sample_voice");
                 context.injectionBinder.GetInstance<EnvModel>();
                 Globals.Instance.Set("env.voiceServer", server.Url);
-                // The microphone's reader is made once for the life of the app; an earlier
-                // test's engine reset took its object, so it gets a new one, as at app start.
-                System.Reflection.FieldInfo script = typeof(VIEW.RENRODEX.Jug.Pronunciation.MicrophoneData).GetField("dataScript", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                if (script.GetValue(VIEW.RENRODEX.Jug.Pronunciation.MicrophoneData.Instance) == null)
-                {
-                    GameObject reader = new GameObject("MicrophoneData");
-                    UnityEngine.Object.DontDestroyOnLoad(reader);
-                    script.SetValue(VIEW.RENRODEX.Jug.Pronunciation.MicrophoneData.Instance, reader.AddComponent<VIEW.RENRODEX.Jug.Pronunciation.MicrophoneDataScript>());
-                }
                 Assert.True(Until(() => Step == AdvFlowStep.PLAYING), "world not set up, flow step " + Step);
                 Engage("meet_guide");
                 Ok();
