@@ -227,9 +227,8 @@ namespace Tests
 
         /// <summary>
         /// The sample adventure played in the Adventure scene up to its world set up
-        /// (SetupWorldCommand), its level dressed with what a level of the game carries: the
-        /// camera rig prefab, the object tagged GameController with the viewboard materials, and
-        /// a viewboard; screens adds a Screens row (id, pipe-separated media) to the sheet's data.
+        /// (SetupWorldCommand), in the sample level; screen adds a Screens row (id, pipe-separated
+        /// media) to the sheet's data, which the level's board shows.
         /// </summary>
         private AdvContext StartAdventureWorld(string activity, ScreenDataVO screen)
         {
@@ -238,18 +237,6 @@ namespace Tests
             EngineLoop.RegisterScene(Player.AdventureScene.SAMPLE_LEVEL, () =>
             {
                 Player.AdventureScene.BuildSampleLevel();
-                LevelSetup setup = ((GameObject)GameObject.FindGameObjectWithTag(Tags.LevelSetup)).GetComponent<LevelSetup>();
-                GameObject rig = Resources.Load<GameObject>("CameraRig");
-                rig.AddComponent<CamControl>();
-                rig.AddComponent<OrbitalCam>();
-                rig.AddComponent<CollisionPrevention>();
-                rig.AddComponent<FaceCam>();
-                rig.AddComponent<FollowCam>();
-                rig.AddComponent<FirstPersonCam>();
-                rig.AddComponent<SimpleCam>();
-                rig.AddComponent<StationaryCam>();
-                setup.cameraPrefab = rig;
-
                 if (screen != null)
                 {
                     // The level's board shows this test's screen.
@@ -320,6 +307,8 @@ namespace Tests
 
             // An image takes no click itself: the tap goes to the next item. This one is a touch where
             // the main camera sees the board, the ray from it hitting the board.
+            // The player turns the camera to the board, past the guide who stands between.
+            Camera.main.transform.position = board.transform.position - new Vector3(0f, 0f, 5f);
             Assert.True(Player.Scenes.Type("!tap " + board.name));
             EngineLoop.Step();
             Player.Scenes.ReleaseKeys();
