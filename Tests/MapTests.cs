@@ -2,12 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Amazon;
+using Amazon.CognitoIdentity;
+using Amazon.DynamoDBv2;
+using Amazon.DynamoDBv2.Model;
+using Amazon.Runtime;
+using Facebook.Unity;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.impl;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
+using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Jug.Common;
+using VIEW.RENRODEX.Jug.Common.Views;
 using VIEW.RENRODEX.Jug.Map;
 using VIEW.RENRODEX.Tutorial;
 using Xunit;
@@ -17,7 +25,7 @@ namespace Tests
     /// <summary>
     /// The map's jobs, through MapContext in the player's Map scene, with the content's launch
     /// sheet (launch, strings and config patched together, as the variations name them): browse,
-    /// change difficulty, confirm, launch, advance after play, and the dev sheet loader.
+    /// change difficulty, confirm (with the friends leaderboard), launch, advance after play, and the dev sheet loader.
     /// </summary>
     [Collection("Engine")]
     public class MapTests : IDisposable
@@ -39,6 +47,7 @@ namespace Tests
 
         public void Dispose()
         {
+            FB.SetTestAccount(null, null, null);
             Application.logMessageReceived -= capture;
             Fixture.End();
             Directory.Delete(root, true);
@@ -188,6 +197,94 @@ namespace Tests
             EngineLoop.RunFrames(2);
             Assert.Null(Get<IMiniGameDataModel>().activity);
             Assert.Contains(log, l => l.Contains("show_popup"));
+        }
+
+        /// <summary>
+        /// The confirm popup's friends leaderboard: before a Facebook login, sample friends and the
+        /// connect button. Logged in, the friends' rows for the adventure come from DynamoDB
+        /// (BatchGetItem keyed by each friend and the adventure); the player's own score is posted
+        /// (PutItem), and a saved score that differs from the local progress is posted again.
+        /// </summary>
+        [Fact]
+        public void ConfirmLeaderboardShowsSampleFriendsThenTheFriendsScoresAfterLogin()
+        {
+            StartMap();
+            Type("map_confirm adv_1");
+            LeaderBoardView view = Confirm().GetComponentInChildren<LeaderBoardView>();
+            EngineLoop.Step();
+            Assert.Equal(new[] { "social.friends.100000000000001", "social.friends.100000000000002", "social.friends.100000000000003" }, FriendRows(view));
+            Assert.Equal("Alex Sample", Globals.Instance.Get<string>("social.friends.100000000000001.name"));
+            Assert.True(view.fbConnectButton.activeSelf);
+            Assert.False(view.fbInviteButton.activeSelf);
+
+            // A friend has played the adventure (her device posted her score), and so has the
+            // player on another device.
+            foreach (string[] row in new[] { new[] { "f1", "96", "3" }, new[] { "me", "40", "1" } })
+            {
+                AmazonServiceResult<PutItemRequest, PutItemResponse> seeded = null;
+                Dynamo().PutItemAsync(new PutItemRequest
+                {
+                    TableName = "users_by_item",
+                    Item = new Dictionary<string, AttributeValue>
+                    {
+                        { "UserID", new AttributeValue { S = row[0] } }, { "ItemID", new AttributeValue { S = "adv_1" } },
+                        { "perc", new AttributeValue { N = row[1] } }, { "score", new AttributeValue { N = row[2] } },
+                    }
+                }, r => seeded = r);
+                Assert.True(EngineLoop.RunUntil(() => seeded != null, 20));
+            }
+
+            // The player logs in (console fb_login): the friends are read, and the board reloads.
+            FB.SetTestAccount("me", "token-me", new Dictionary<string, string> { { "f1", "Ann" }, { "f2", "Bob" } });
+            FacebookService.instance.ToggleLogin();
+            Assert.True(EngineLoop.RunUntil(() => FriendRows(view).Length == 1, 20));
+            Assert.Equal(new[] { "social.friends.f1" }, FriendRows(view));
+            Assert.Equal("Ann", Globals.Instance.Get<string>("social.friends.f1.name"));
+            Assert.Equal("3", Globals.Instance.Get<string>("social.friends.f1.score"));
+            Assert.Equal("96%", Globals.Instance.Get<string>("social.friends.f1.perc"));
+            EngineLoop.RunFrames(40);
+            Assert.False(view.fbConnectButton.activeSelf);
+            Assert.True(view.fbInviteButton.activeSelf);
+            // No local score here yet: the login's check of previous scores leaves the saved row.
+            Assert.Equal("1", Mine()["score"].N);
+
+            // The player's score is posted; later the local progress is better, and the check of
+            // previous scores posts it again.
+            LeaderBoard.Instance.PostScore("adv_1", "2", 70);
+            EngineLoop.RunFrames(2);
+            Globals.Instance.Set("progress.activities.adv_1.stars", "3");
+            Globals.Instance.Set("progress.activities.adv_1.perc", 85);
+            LeaderBoard.Instance.UpdatePreviousScores();
+            EngineLoop.RunFrames(3);
+            Dictionary<string, AttributeValue> mine = Mine();
+            Assert.Equal("3", mine["score"].N);
+            Assert.Equal("85", mine["perc"].N);
+
+            // The player's saved row for the adventure.
+            Dictionary<string, AttributeValue> Mine()
+            {
+                AmazonServiceResult<BatchGetItemRequest, BatchGetItemResponse> got = null;
+                Dynamo().BatchGetItemAsync(new BatchGetItemRequest
+                {
+                    RequestItems = new Dictionary<string, KeysAndAttributes>
+                    {
+                        { "users_by_item", new KeysAndAttributes { Keys = new List<Dictionary<string, AttributeValue>>
+                            { new Dictionary<string, AttributeValue> { { "UserID", new AttributeValue { S = "me" } }, { "ItemID", new AttributeValue { S = "adv_1" } } } } } }
+                    }
+                }, r => got = r);
+                Assert.True(EngineLoop.RunUntil(() => got != null, 20));
+                return Assert.Single(got.Response.Responses["users_by_item"]);
+            }
+        }
+
+        private static AmazonDynamoDBClient Dynamo()
+        {
+            return new AmazonDynamoDBClient(new CognitoAWSCredentials("pool", RegionEndpoint.USEast1), RegionEndpoint.USEast1);
+        }
+
+        private static string[] FriendRows(LeaderBoardView view)
+        {
+            return view.GetComponentsInChildren<UIDataProviderParent>().Select(row => row.Path).OrderBy(p => p, StringComparer.Ordinal).ToArray();
         }
 
         [Fact]

@@ -9,12 +9,6 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
-using Amazon;
-using Amazon.CognitoIdentity;
-using Amazon.DynamoDBv2;
-using Amazon.DynamoDBv2.Model;
-using Amazon.Runtime;
-using Facebook.Unity;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Jug.Adv;
@@ -29,7 +23,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Quests, the friends leaderboard, viewboards, avatar appearance, the A/B variation self-test
+    /// Quests, viewboards, avatar appearance, the A/B variation self-test
     /// and the adventure's camera modes, each through the game's own code.
     /// </summary>
     [Collection("Engine")]
@@ -47,7 +41,6 @@ namespace Tests
 
         public void Dispose()
         {
-            FB.SetTestAccount(null, null, null);
             Application.logMessageReceived -= OnLog;
             Fixture.End();
             Directory.Delete(root, true);
@@ -380,124 +373,6 @@ namespace Tests
             adv.crossContextDispatcher.AddListener("UI_IDLE", () => idle++);
             EngineLoop.RunFrames((int)(9 / EngineLoop.FixedDeltaTime));
             Assert.Equal(1, idle);
-        }
-
-        // ---- friends leaderboard ---------------------------------------------------------------------
-
-        /// <summary>The leaderboard of the adventure confirm popup: a grid of friend rows and the
-        /// Facebook connect and invite buttons.</summary>
-        private static LeaderBoardView LeaderBoardPopup()
-        {
-            GameObject board = new GameObject("LeaderBoard");
-            board.SetActive(false);
-            board.AddComponent<UIGrid>();
-            LeaderBoardView view = board.AddComponent<LeaderBoardView>();
-            view.prefab = Resources.Load<GameObject>("LeaderBoardFriend");
-            view.prefab.AddComponent<UIDataProviderParent>();
-            view.fbConnectButton = new GameObject("Connect");
-            view.fbInviteButton = new GameObject("Invite");
-            view.fbConnectButton.transform.parent = board.transform;
-            view.fbInviteButton.transform.parent = board.transform;
-            board.SetActive(true);
-            return view;
-        }
-
-        private static List<string> FriendRows(LeaderBoardView view)
-        {
-            List<string> rows = new List<string>();
-            foreach (UIDataProviderParent row in view.GetComponentsInChildren<UIDataProviderParent>())
-            {
-                rows.Add(row.Path);
-            }
-            rows.Sort(StringComparer.Ordinal);
-            return rows;
-        }
-
-        /// <summary>
-        /// Before a Facebook login the leaderboard shows sample friends and the connect button.
-        /// Logged in, the friends' rows for the adventure come from DynamoDB (BatchGetItem keyed by
-        /// each friend and the adventure); the player's own score is posted (PutItem), and a saved
-        /// score that differs from the local progress is posted again.
-        /// </summary>
-        [Fact]
-        public void FriendsLeaderboardShowsSampleFriendsThenTheFriendsScoresAfterLogin()
-        {
-            string adventure = "adv_" + Guid.NewGuid().ToString("N");
-            // The running game's module, whose analytics (ALL) the login reports to.
-            JugTestRoot module = new GameObject("Map").AddComponent<JugTestRoot>();
-            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = module.transform;
-            module.context = new JugTestContext(module);
-            ((JugTestContext)module.context).injectionBinder.GetInstance<IAnalyticsService>(AnalyticsServiceType.ALL);
-            LeaderBoardView view = LeaderBoardPopup();
-            // The confirm popup asks for its adventure's leaderboard.
-            LeaderBoard.Instance.LoadData(adventure);
-            EngineLoop.Step();
-            Assert.Equal(new[] { "social.friends.100000000000001", "social.friends.100000000000002", "social.friends.100000000000003" }, FriendRows(view).ToArray());
-            Assert.Equal("Alex Sample", Globals.Instance.Get<string>("social.friends.100000000000001.name"));
-            Assert.True(view.fbConnectButton.activeSelf);
-            Assert.False(view.fbInviteButton.activeSelf);
-
-            // A friend has played the adventure (her device posted her score), and so has the
-            // player on another device.
-            foreach (string[] row in new[] { new[] { "f1", "96", "3" }, new[] { "me", "40", "1" } })
-            {
-                AmazonServiceResult<PutItemRequest, PutItemResponse> seeded = null;
-                new AmazonDynamoDBClient(new CognitoAWSCredentials("pool", RegionEndpoint.USEast1), RegionEndpoint.USEast1).PutItemAsync(new PutItemRequest
-                {
-                    TableName = "users_by_item",
-                    Item = new Dictionary<string, AttributeValue>
-                    {
-                        { "UserID", new AttributeValue { S = row[0] } }, { "ItemID", new AttributeValue { S = adventure } },
-                        { "perc", new AttributeValue { N = row[1] } }, { "score", new AttributeValue { N = row[2] } },
-                    }
-                }, r => seeded = r);
-                Assert.True(Until(() => seeded != null));
-            }
-            // The launch sheet's activities.
-            Globals.Instance.Set("sheet.activities", new HashSet<string> { adventure });
-
-            // The player logs in (console fb_login): the friends are read, and the board reloads.
-            FB.SetTestAccount("me", "token-me", new Dictionary<string, string> { { "f1", "Ann" }, { "f2", "Bob" } });
-            FacebookService.instance.ToggleLogin();
-            Assert.True(Until(() => FriendRows(view).Count == 1));
-            Assert.Equal(new[] { "social.friends.f1" }, FriendRows(view).ToArray());
-            Assert.Equal("Ann", Globals.Instance.Get<string>("social.friends.f1.name"));
-            Assert.Equal("3", Globals.Instance.Get<string>("social.friends.f1.score"));
-            Assert.Equal("96%", Globals.Instance.Get<string>("social.friends.f1.perc"));
-            EngineLoop.RunFrames(40);
-            Assert.False(view.fbConnectButton.activeSelf);
-            Assert.True(view.fbInviteButton.activeSelf);
-            // No local score here yet: the login's check of previous scores leaves the saved row.
-            Assert.Equal("1", Mine()["score"].N);
-
-            // The player's score is posted; later the local progress is better, and the check of
-            // previous scores posts it again.
-            LeaderBoard.Instance.PostScore(adventure, "2", 70);
-            EngineLoop.RunFrames(2);
-            Globals.Instance.Set("progress.activities." + adventure + ".stars", "3");
-            Globals.Instance.Set("progress.activities." + adventure + ".perc", 85);
-            LeaderBoard.Instance.UpdatePreviousScores();
-            EngineLoop.RunFrames(3);
-
-            Dictionary<string, AttributeValue> mine = Mine();
-            Assert.Equal("3", mine["score"].N);
-            Assert.Equal("85", mine["perc"].N);
-
-            // The player's saved row for the adventure.
-            Dictionary<string, AttributeValue> Mine()
-            {
-                AmazonServiceResult<BatchGetItemRequest, BatchGetItemResponse> got = null;
-                new AmazonDynamoDBClient(new CognitoAWSCredentials("pool", RegionEndpoint.USEast1), RegionEndpoint.USEast1).BatchGetItemAsync(new BatchGetItemRequest
-                {
-                    RequestItems = new Dictionary<string, KeysAndAttributes>
-                    {
-                        { "users_by_item", new KeysAndAttributes { Keys = new List<Dictionary<string, AttributeValue>>
-                            { new Dictionary<string, AttributeValue> { { "UserID", new AttributeValue { S = "me" } }, { "ItemID", new AttributeValue { S = adventure } } } } } }
-                    }
-                }, r => got = r);
-                Assert.True(Until(() => got != null));
-                return Assert.Single(got.Response.Responses["users_by_item"]);
-            }
         }
 
         // ---- avatar appearance -------------------------------------------------------------------------
