@@ -377,18 +377,6 @@ namespace Tests
 
         // ---- avatar appearance -------------------------------------------------------------------------
 
-        /// <summary>Art for a model the avatar bundle gave: skinned meshes with one material, and a bone.</summary>
-        private static void GiveModelArt(GameObject model, params string[] meshes)
-        {
-            foreach (string mesh in meshes)
-            {
-                GameObject part = Resources.Load<GameObject>("AvatarArt/" + mesh);
-                part.AddComponent<SkinnedMeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
-                part.transform.parent = model.transform;
-            }
-            Resources.Load<GameObject>("AvatarArt/" + model.name + "_head").transform.parent = model.transform;
-        }
-
         private static Color MeshColor(GameObject avatar, string mesh)
         {
             foreach (SkinnedMeshRenderer renderer in avatar.GetComponentsInChildren<SkinnedMeshRenderer>(true))
@@ -422,17 +410,12 @@ namespace Tests
         [Fact]
         public void AvatarAppearanceIsAppliedFromItsCsvAndJson()
         {
+            // From the program's start: the first-time menu preloads the avatar bundle (content
+            // assets/objects/avatars).
             Player.Scenes.Prepare();
-            JugTestRoot module = new GameObject("FirstTimeMenu").AddComponent<JugTestRoot>();
-            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = module.transform;
-            JugTestContext context = new JugTestContext(module);
-            module.context = context;
-            AvatarData.Instance.downloadService = context.injectionBinder.GetInstance<IDownloadService>() as DownloadService;
-            AvatarData.Instance.Preload();
+            Player.Scenes.RegisterAll();
+            EngineLoop.LoadScene(Player.Scenes.FIRST);
             Assert.True(Until(() => AvatarData.Instance.Ready));
-            Transform models = GameObject.Find("Avatar Models").transform;
-            GiveModelArt(models.Find("male").gameObject, "body_m", "hair_m", "hat_m");
-            GiveModelArt(models.Find("female").gameObject, "body_f", "hair_f");
 
             // CSV: the male model only, its body and hair coloured, the hat not listed so hidden.
             GameObject actor = AvatarData.Instance.CreateAvatar("caucasian_male1");
