@@ -10,18 +10,8 @@ using Xunit;
 
 namespace Tests
 {
-    public class JugTestRoot : ContextView { }
-
-    /// <summary>
-    /// The base of every module's context.
-    /// </summary>
-    public class JugTestContext : JugContext
-    {
-        public JugTestContext(MonoBehaviour view) : base(view, ContextStartupFlags.MANUAL_LAUNCH) { }
-    }
-
-    [Collection("Strange")]
-    public class JugCommonTests
+    [Collection("Engine")]
+    public class JugCommonTests : IDisposable
     {
         // A launch sheet: one free and one locked activity, two skill levels, coins, a hat and the
         // key that unlocks the locked activity, each sold for coins.
@@ -37,18 +27,18 @@ namespace Tests
                                 { ""id"": ""key_pack"", ""cost"": ""coins-3"", ""reward"": ""locked_key+1"" } ]
         }";
 
-        readonly JugTestContext context;
+        readonly JugContext context;
         readonly IObjectivesModel objectives;
         readonly IResourceModel resources;
 
         public JugCommonTests()
         {
             Fixture.Fresh(Path.Combine(Path.GetTempPath(), "jug-common-tests-" + Guid.NewGuid().ToString("N")));
-            JugTestRoot root = new GameObject("jug").AddComponent<JugTestRoot>();
-            // The module's UI root, which popups open under.
-            new GameObject("ui").AddComponent<UIRoot>().transform.SetParent(root.transform);
-            context = new JugTestContext(root);
-            root.context = context;
+            // The module (a JugContext) these commands run in: the Map scene, as the player builds it.
+            Player.Scenes.Prepare();
+            Player.Scenes.RegisterAll();
+            EngineLoop.LoadScene("Map");
+            context = (JugContext)((VIEW.RENRODEX.Jug.Map.MapRoot)UnityEngine.Object.FindObjectOfType(typeof(VIEW.RENRODEX.Jug.Map.MapRoot))).context;
 
             objectives = context.injectionBinder.GetInstance<IObjectivesModel>();
             resources = context.injectionBinder.GetInstance<IResourceModel>();
@@ -56,6 +46,11 @@ namespace Tests
             resources.getResourceByID("coins").currentCount = 15;
             resources.getResourceByID("hat").currentCount = 0;
             resources.getResourceByID("locked_key").currentCount = 0;
+        }
+
+        public void Dispose()
+        {
+            Fixture.End();
         }
 
         [Fact]
