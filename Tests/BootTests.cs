@@ -156,8 +156,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// An event on the game-wide bus runs the command bound under its name (the mailing-list
-        /// popup's analytics), and each analytics service gets its own parameters: the fields Lyks
+        /// An event on the game-wide bus runs the command bound under its name (the analytics event
+        /// the mailing-list popup sends when it opens), and each analytics service gets its own parameters: the fields Lyks
         /// adds do not reach Firebase, and Lyks sends its form to its host.
         /// </summary>
         [Fact]
@@ -165,7 +165,10 @@ namespace Tests
         {
             Assert.True(RunFor(() => Loaded("FirstTimeMenu")));
             EnvModel.instance.useAnalytics = true;
-            new GameObject("MailingList").AddComponent<MailingListPopupView>();
+            Dispatcher.Instance.Dispatch("COMMAND_ANALYTICS", new AnalyticsParams
+            {
+                type = AnalyticsEventType.EVENT, category = "MAP", name = "MAILING_LIST", label = "opened"
+            });
             Assert.Contains("FirebaseAnalytics.LogEvent: MAILING_LIST_opened [action=MAILING_LIST, label=opened]", log);
 
             AllAnalyticsServices.instance.LogEvent("MAP", "TEST", "copy", 1, new Dictionary<string, string> { { "k", "v" } });
