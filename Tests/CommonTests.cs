@@ -10,80 +10,28 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The developer console: a typed line goes through ShellExecuter to the ConsoleService, which
-    /// runs the command bound to its word, as the loader registers them.
+    /// The developer console: lines posted to a module's box run through ShellExecuter and the
+    /// ConsoleService with the Loader's commands, from the program's start.
     /// </summary>
     [Collection("Engine")]
-    public class ConsoleShellTests : IDisposable
+    public class ConsoleShellTests : PlayerRun
     {
-        /// <summary>
-        /// The console's own command list for these two words, registered the way the loader
-        /// registers DevCommands.
-        /// </summary>
-        private class VarCommands
-        {
-#pragma warning disable CS0169
-            SetVarCommand set_var;
-            PrintVarCommand print_var;
-#pragma warning restore CS0169
-        }
-
-        private class ConsoleContext : MVCSContext
-        {
-            public ConsoleContext(MonoBehaviour view) : base(view)
-            {
-            }
-
-            protected override void mapBindings()
-            {
-                injectionBinder.Bind<IConsoleService>().To<ConsoleService>().ToSingleton().CrossContext();
-                injectionBinder.Bind<IConsoleRegisterService>().To<ConsoleRegisterService>().ToSingleton();
-                injectionBinder.Bind<EnvModel>().To<EnvModel>().ToSingleton().CrossContext();
-            }
-        }
-
-        private readonly string root = Path.Combine(Path.GetTempPath(), "console-tests-" + Guid.NewGuid().ToString("N"));
-
-        public ConsoleShellTests()
-        {
-            Fixture.Fresh(root);
-        }
-
-        public void Dispose()
-        {
-            Fixture.End();
-            Directory.Delete(root, true);
-        }
-
         [Fact]
         public void LinesPostedToAModuleRunInOrderWhenItProcessesThem()
         {
-            ConsoleContext context = new ConsoleContext(new GameObject("console").AddComponent<ContextView>());
-            List<string> printed = new List<string>();
-            Application.LogCallback capture = (condition, stackTrace, type) => printed.Add(condition);
-            Application.logMessageReceived += capture;
-            try
-            {
-                context.injectionBinder.GetInstance<IConsoleService>();
-                context.injectionBinder.GetInstance<IConsoleRegisterService>().RegisterAll(new VarCommands());
+            Assert.True(Frames.RunFor(() => Player.Scenes.Type("set_var test.post.a zero")));
 
-                PostOffice.Instance.Post("test_box", "set_var test.post.a one");
-                // Each line starts when the one before finishes, so a word no command answers
-                // must still finish, or the lines after it never run.
-                PostOffice.Instance.Post("test_box", "no_such_command");
-                PostOffice.Instance.Post("test_box", "set_var test.post.a two");
-                PostOffice.Instance.Post("test_box", "print_var test.post.a");
-                Assert.Null(Globals.Instance.Get<string>("test.post.a"));
+            PostOffice.Instance.Post("test_box", "set_var test.post.a one");
+            // Each line starts when the one before finishes, so a word no command answers
+            // must still finish, or the lines after it never run.
+            PostOffice.Instance.Post("test_box", "no_such_command");
+            PostOffice.Instance.Post("test_box", "set_var test.post.a two");
+            PostOffice.Instance.Post("test_box", "print_var test.post.a");
+            Assert.Equal("zero", Globals.Instance.Get<string>("test.post.a"));
 
-                PostOffice.Instance.Process("test_box");
+            PostOffice.Instance.Process("test_box");
 
-                Assert.Equal("two", printed[printed.Count - 1]);
-            }
-            finally
-            {
-                Application.logMessageReceived -= capture;
-                context.OnRemove();
-            }
+            Assert.Equal("two", log[log.Count - 1]);
         }
     }
 
