@@ -8,8 +8,6 @@ using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.Model;
 using Amazon.Runtime;
 using Facebook.Unity;
-using strange.extensions.context.impl;
-using strange.extensions.dispatcher.eventdispatcher.impl;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
@@ -314,7 +312,8 @@ namespace Tests
         {
             StartMap();
             IModuleManagerService modules = Get<IModuleManagerService>();
-            modules.Add("Adventure", new GameObject("Adventure"), new EventDispatcher(), "COMMAND_QUIT");
+            context.dispatcher.Dispatch("COMMAND_LAUNCH_ADVENTURE", "adv_1");
+            Assert.True(EngineLoop.RunUntil(() => modules.Contains("Adventure"), 30));
             PostOffice.Instance.Post("map", "map_advance false adv_1");
 
             modules.Remove("Adventure");
