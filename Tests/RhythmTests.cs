@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
@@ -37,8 +38,7 @@ namespace Tests
             root = Path.Combine(Path.GetTempPath(), "rhythm-tests-" + Guid.NewGuid().ToString("N"));
             Fixture.Fresh(root);
             Player.Scenes.Prepare();
-            EngineLoop.RegisterScene("Rhythm", Player.RhythmScene.Build);
-            EngineLoop.RegisterScene("RhythmBackground", Player.RhythmScene.BuildBackground);
+            Player.Scenes.RegisterAll();
         }
 
         public void Dispose()
@@ -49,7 +49,7 @@ namespace Tests
 
         // ---- running ---------------------------------------------------------------------------------
 
-        private LauncherContext launcher;
+        private AdvContext launcher;
         private RhythmResultsVO results;
         private int completions;
         private RhythmContext rhythm;
@@ -59,34 +59,29 @@ namespace Tests
 
 
         /// <summary>
-        /// The module that launches the round (Adventure's role) and stands under it, with the
-        /// launch sheet loaded, then COMMAND_LAUNCH_RHYTHM: the Rhythm scene loads, its context
-        /// sets the round up, and the intro shows once everything is ready.
+        /// The module that launches the round: the Adventure scene, its sample adventure (adv_1)
+        /// played up to its world set up in the sample level, with the content's launch sheet (launch,
+        /// strings and config patched together); then COMMAND_LAUNCH_RHYTHM: the Rhythm scene loads,
+        /// its context sets the round up, and the intro shows once everything is ready.
         /// </summary>
         private void Launch(int maxHealth = 5)
         {
-            GameObject camera = new GameObject("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
-            // The adventure's main camera renders through a child camera, which the launch's
-            // screenshot (the rhythm loading background) uses.
-            GameObject screenshotCamera = new GameObject("Screenshot Camera");
-            screenshotCamera.transform.parent = camera.transform;
-            screenshotCamera.AddComponent<Camera>();
+            EngineLoop.LoadScene("Adventure");
+            AdvRoot adventure = (AdvRoot)UnityEngine.Object.FindObjectOfType(typeof(AdvRoot));
+            launcher = (AdvContext)adventure.context;
+            // The Loader's root runs the coroutines that load modules.
+            launcher.injectionBinder.GetInstance<IVCTModel>().root = adventure;
+            string config = Path.Combine(AppContext.BaseDirectory, "Assets/StreamingAssets/content/standalone/config");
+            string[] sheets = { "launch", "strings", "config" };
+            string[] texts = sheets.Select(s => File.ReadAllText(Path.Combine(config, s))).ToArray();
+            texts[0] = texts[0].Replace("\"max_health\": 5", "\"max_health\": " + maxHealth);
+            launcher.injectionBinder.GetInstance<IObjectivesModel>().OverrideJSON(launcher.injectionBinder.GetInstance<IPatchesService>().Patch(texts, sheets));
+            launcher.injectionBinder.GetInstance<IMiniGameDataModel>().activity = "adv_1";
+            // The menu's settings, which the Manager module shares in a run.
+            launcher.injectionBinder.Bind<VIEW.RENRODEX.Jug.Manager.IManagerConfigModel>().To<VIEW.RENRODEX.Jug.Manager.ManagerConfigModel>().ToSingleton();
+            Fixture.GiveActorsBodies(launcher.dispatcher, launcher.injectionBinder.GetInstance<IAdvModel>(), adventure.gameObject);
+            Assert.True(RunFor(() => AdvFiniteController.main != null && AdvFiniteController.main.state.step == AdvFlowStep.PLAYING, 20), "the adventure did not start");
 
-            launcher = Fixture.StartLauncher("Launcher");
-            launcher.commandBinder.Bind("COMMAND_LAUNCH_RHYTHM").To<LaunchRhythmCommand>();
-            launcher.injectionBinder.GetInstance<EnvModel>().allowQATools = true;
-            // The config value the voice clips are found under (the content's config table).
-            launcher.injectionBinder.GetInstance<IConfigDataService>().Add("vocab_audio_path", "audio/vocab");
-            IObjectivesModel objectives = launcher.injectionBinder.GetInstance<IObjectivesModel>();
-            objectives.sheet = "launch";
-            objectives.LoadSheet();
-            Assert.True(RunFor(() => objectives.ready, 10), "the launch sheet did not load");
-            if (maxHealth != 5)
-            {
-                objectives.OverrideJSON(objectives.json.Replace("\"max_health\": 5", "\"max_health\": " + maxHealth));
-            }
             launcher.injectionBinder.GetInstance<IEventDispatcher>(ContextKeys.CROSS_CONTEXT_DISPATCHER)
                 .AddListener(RhythmEvent.RHYTHM_COMPLETE, evt => { results = (RhythmResultsVO)evt.data; completions++; });
 
