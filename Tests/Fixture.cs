@@ -92,20 +92,6 @@ namespace Tests
         }
 
         /// <summary>
-        /// The module under the one tested (the map's or the adventure's role), which launches it:
-        /// its context view with the UI root that popups hang under.
-        /// </summary>
-        public static LauncherContext StartLauncher(string name)
-        {
-            GameObject launcherObject = new GameObject(name);
-            ContextView view = launcherObject.AddComponent<ContextView>();
-            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = launcherObject.transform;
-            LauncherContext launcher = new LauncherContext(view);
-            launcher.injectionBinder.GetInstance<IVCTModel>().root = view;
-            return launcher;
-        }
-
-        /// <summary>
         /// The actors' bodies once the adventure's level is loaded: the avatars loaded (AvatarData,
         /// preloaded by the first-time menu) if any, else new ones, with the avatar prefab's parts.
         /// </summary>
@@ -125,20 +111,6 @@ namespace Tests
                     Player.AdventureScene.EquipActor(actor.femaleObject);
                 }
             });
-        }
-    }
-
-    /// <summary>A launching module's context, with analytics that only log.</summary>
-    public class LauncherContext : JugContext
-    {
-        public LauncherContext(MonoBehaviour view) : base(view)
-        {
-        }
-
-        protected override void mapBindings()
-        {
-            Fixture.BindLogOnlyAnalytics(injectionBinder);
-            base.mapBindings();
         }
     }
 

@@ -12,6 +12,7 @@ using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Common;
+using VIEW.RENRODEX.Jug.Map;
 using VIEW.RENRODEX.Jug.Pronunciation;
 using Xunit;
 using static Tests.Frames;
@@ -42,7 +43,7 @@ namespace Tests
             capture = (condition, stackTrace, type) => log.Add(type + ": " + condition + (type == LogType.Exception ? "\n" + stackTrace : ""));
             Application.logMessageReceived += capture;
             Player.Scenes.Prepare();
-            EngineLoop.RegisterScene("Pronunciation", Player.PronunciationScene.Build);
+            Player.Scenes.RegisterAll();
             server = StandInSpeechServer.Start();
         }
 
@@ -108,34 +109,37 @@ namespace Tests
             UICamera.Press(record, false);
         }
 
-        /// <summary>The module under the activity (the map's role), which starts it and reads its posts.</summary>
-        private LauncherContext StartLauncher()
+        /// <summary>
+        /// The module under the activity: the Map scene, with the content's launch sheet (launch,
+        /// strings and config patched together), which starts it and reads its posts.
+        /// </summary>
+        private MapContext StartMap()
         {
-            LauncherContext launcher = Fixture.StartLauncher("Map");
-            ((ContextView)launcher.contextView).gameObject.AddComponent<Preserve>();
-            // The settings, then the server list in them pointing at the stand-in.
-            launcher.injectionBinder.GetInstance<EnvModel>();
+            EngineLoop.LoadScene("Map");
+            MapRoot map = (MapRoot)UnityEngine.Object.FindObjectOfType(typeof(MapRoot));
+            MapContext context = (MapContext)map.context;
+            // The Loader's root runs the coroutines that load modules.
+            context.injectionBinder.GetInstance<IVCTModel>().root = map;
+            string config = Path.Combine(AppContext.BaseDirectory, "Assets/StreamingAssets/content/standalone/config");
+            string[] sheets = { "launch", "strings", "config" };
+            context.injectionBinder.GetInstance<IObjectivesModel>().OverrideJSON(context.injectionBinder.GetInstance<IPatchesService>()
+                .Patch(sheets.Select(sheet => File.ReadAllText(Path.Combine(config, sheet))).ToArray(), sheets));
             // Made by the Loader's start in the game (AudioDownloadService.Instance).
-            launcher.injectionBinder.GetInstance<IAudioDownloadService>();
+            context.injectionBinder.GetInstance<IAudioDownloadService>();
+            // The server list in the settings pointing at the stand-in.
             Globals.Instance.Set("env.voiceServer", server.Url);
             Globals.Instance.Set("prefs.gender", "male");
-            return launcher;
+            Assert.True(RunFor(() => MapAdventuresData.GetButton("adv_1") != null), "the map did not load");
+            return context;
         }
 
         [Fact]
         public void ActivityRunsFromIntroThroughRecordingAndResultsToCompletion()
         {
-            LauncherContext launcher = StartLauncher();
-            List<string> mapLines = new List<string>();
-            IConsoleService console = launcher.injectionBinder.GetInstance<IConsoleService>();
-            console.Register("map_advance", args => mapLines.Add(string.Join(" ", args)));
-            console.Register("map_focus", args => mapLines.Add(string.Join(" ", args)));
-
+            StartMap();
             // The map's start_pronun: the activity (the launch sheet's adv_1_pronun) and its sheet,
             // then the module.
-            Globals.Instance.Set("runtime.pronunciation.activity", "adv_1_pronun");
-            Globals.Instance.Set("runtime.pronunciation.sheet", "pronun_sample");
-            launcher.dispatcher.Dispatch("COMMAND_START_MODULE", new string[] { "COMMAND_START_MODULE", "Pronunciation" });
+            ShellExecuter.Instance.Execute("start_pronun adv_1_pronun");
 
             // The AssetLoader loads the sheet, then the level (Single: the modules stay).
             Assert.True(RunFor(() => Globals.Instance.Get<HashSet<string>>("sheet.pronunciation.Pronunciation") != null
@@ -218,9 +222,9 @@ namespace Tests
             Assert.Equal("Complete", State(PronunciationVars.OVERALL_STATE));
             Assert.Equal(1, Globals.Instance.Get<int>("progress.activities.adv_1_pronun.complete_count"));
             Assert.Contains("/θ/", Globals.Instance.Get<HashSet<string>>(PronunciationVars.ALL_LEARNED_PHONEMES));
+            // The map, told to advance after a pronunciation, moves on to the next adventure.
             PostOffice.Instance.Process("map");
-            Assert.True(RunFor(() => mapLines.Count == 2));
-            Assert.Equal(new[] { "map_focus adv_1_pronun false", "map_advance true adv_1_pronun" }, mapLines);
+            Assert.True(RunFor(() => Globals.Instance.Get<string>("progress.effects.lastPlayed") == "adv_2"));
 
             // Each recording was one recognizer session on the stand-in.
             lock (server.Log)
@@ -233,7 +237,7 @@ namespace Tests
         [Fact]
         public void WordPromptWithoutAudioAndServerPickFromUrlsWithAPath()
         {
-            StartLauncher();
+            StartMap();
             // The word prompt (ContentStateMachine's WORD_PROMPT_1) sets the worst word with no audio.
             Data.Set("you", null);
             Assert.Null(Data.Timings);
