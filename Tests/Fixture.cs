@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.injector.api;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
@@ -80,15 +79,6 @@ namespace Tests
         private static FieldInfo Instance(Type type)
         {
             return type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).First(f => f.FieldType == type);
-        }
-
-        /// <summary>The analytics SDKs are not under test: every analytics name gets the tree's service that only logs.</summary>
-        public static void BindLogOnlyAnalytics(ICrossContextInjectionBinder injectionBinder)
-        {
-            foreach (AnalyticsServiceType type in Enum.GetValues(typeof(AnalyticsServiceType)))
-            {
-                injectionBinder.Bind<IAnalyticsService>().To<UnityAnalyticsService>().ToName(type).ToSingleton().CrossContext();
-            }
         }
 
         /// <summary>

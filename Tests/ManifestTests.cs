@@ -6,65 +6,41 @@ using strange.extensions.context.impl;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
+using VIEW.RENRODEX.Jug.Loader;
 using Xunit;
 using static Tests.Frames;
 
 namespace Tests
 {
     /// <summary>
-    /// The manifest job: the manifest comes from env.host (a file:// folder here), and a relative
-    /// download is resolved through it by the DownloadService, as the game's services are bound
-    /// by RENRODEXContext.
+    /// The manifest job, from the program's start: the Loader's manifest comes from env.host (the
+    /// content folder, relative to where the player runs: here a folder of the test's), and a
+    /// relative download is resolved through it by the DownloadService.
     /// </summary>
     [Collection("Engine")]
-    public class ManifestTests : IDisposable
+    public class ManifestTests : PlayerRun
     {
-        private readonly string root;
+        private readonly string player = Directory.GetCurrentDirectory();
+        private readonly string host;
 
         public ManifestTests()
         {
-            root = Path.Combine(Path.GetTempPath(), "manifest-tests-" + Guid.NewGuid().ToString("N"));
-            Fixture.Fresh(Path.Combine(root, "data"));
+            Directory.CreateDirectory(Path.Combine(root, "run"));
+            Directory.SetCurrentDirectory(Path.Combine(root, "run"));
+            host = Path.Combine(root, "run", "Assets", "StreamingAssets", "content");
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            Fixture.End();
-            Directory.Delete(root, true);
+            Directory.SetCurrentDirectory(player);
+            base.Dispose();
         }
 
-        /// <summary>
-        /// The game's base context, with analytics that only log.
-        /// </summary>
-        private class LoaderTestContext : RENRODEXContext
+        /// <summary>The Loader's context, once its scene is loaded.</summary>
+        private static MVCSContext Loader()
         {
-            public LoaderTestContext(MonoBehaviour view) : base(view)
-            {
-            }
-
-            protected override void mapBindings()
-            {
-                Fixture.BindLogOnlyAnalytics(injectionBinder);
-                base.mapBindings();
-            }
-        }
-
-
-        /// <summary>
-        /// The Loader scene's context view, with the UI root that popups hang under, and the
-        /// environment pointed at the given folder.
-        /// </summary>
-        private static LoaderTestContext StartLoader(string host)
-        {
-            GameObject loader = new GameObject("Loader");
-            ContextView view = loader.AddComponent<ContextView>();
-            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = loader.transform;
-            LoaderTestContext context = new LoaderTestContext(view);
-            context.injectionBinder.GetInstance<IVCTModel>().root = view;
-            EnvModel env = context.injectionBinder.GetInstance<EnvModel>();
-            env.host = new Uri(host).AbsoluteUri;
-            env.platform = "standalone";
-            return context;
+            Assert.True(RunFor(() => UnityEngine.Object.FindObjectOfType(typeof(LoaderRoot)) != null));
+            return (MVCSContext)((LoaderRoot)UnityEngine.Object.FindObjectOfType(typeof(LoaderRoot))).context;
         }
 
         private static void WriteHost(string host)
@@ -81,10 +57,8 @@ namespace Tests
         [Fact]
         public void RelativeDownloadIsResolvedThroughTheManifestFromEnvHost()
         {
-            string host = Path.Combine(root, "host");
             WriteHost(host);
-
-            LoaderTestContext context = StartLoader(host);
+            MVCSContext context = Loader();
             IManifestService manifest = context.injectionBinder.GetInstance<IManifestService>();
             Assert.True(RunFor(() => manifest.Ready));
             Assert.False(manifest.ConnectionFailure);
@@ -111,10 +85,9 @@ namespace Tests
         [Fact]
         public void NewerMajorPlayerVersionForcesTheUpdate()
         {
-            string host = Path.Combine(root, "host");
             WriteHost(host);
             File.WriteAllText(Path.Combine(host, "standalone", "version.json"), "{\"manifest\":\"42\",\"player\":\"9.0.0\"}");
-            IManifestService manifest = StartLoader(host).injectionBinder.GetInstance<IManifestService>();
+            IManifestService manifest = Loader().injectionBinder.GetInstance<IManifestService>();
             Assert.True(RunFor(() => manifest.Ready));
             Assert.True(manifest.SuggestUpdate);
             Assert.True(manifest.ForceUpdate);
@@ -126,8 +99,7 @@ namespace Tests
         [Fact]
         public void FailedManifestIsReportedAndRetried()
         {
-            string host = Path.Combine(root, "host");
-            IManifestService manifest = StartLoader(host).injectionBinder.GetInstance<IManifestService>();
+            IManifestService manifest = Loader().injectionBinder.GetInstance<IManifestService>();
             Assert.True(RunFor(() => manifest.ConnectionFailure));
             Assert.False(manifest.Ready);
 
