@@ -58,7 +58,7 @@ namespace Tests
             // The menu's settings, which the Manager module shares in a run.
             context.injectionBinder.Bind<VIEW.RENRODEX.Jug.Manager.IManagerConfigModel>().To<VIEW.RENRODEX.Jug.Manager.ManagerConfigModel>().ToSingleton();
 
-            Fixture.GiveActorsBodies(context.dispatcher, model, root);
+            Fixture.PreloadAvatars(context.injectionBinder.GetInstance<IDownloadService>());
         }
 
         private static bool Until(Func<bool> done, int frames = 5000)

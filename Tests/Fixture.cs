@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using strange.extensions.context.impl;
-using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
@@ -82,25 +81,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// The actors' bodies once the adventure's level is loaded: the avatars loaded (AvatarData,
-        /// preloaded by the first-time menu) if any, else new ones, with the avatar prefab's parts.
+        /// The avatars the adventure dresses its actors with, preloaded as the first-time menu
+        /// preloads them in a run (FTMSetupCommand), through the module's download service.
         /// </summary>
-        public static void GiveActorsBodies(IEventDispatcher dispatcher, IAdvModel model, GameObject parent)
+        public static void PreloadAvatars(IDownloadService downloads)
         {
-            AdventureTestLocalAvatars.localAvatars = null;
-            dispatcher.AddListener(EventManager.LEVEL_LOAD_COMPLETE, () =>
-            {
-                foreach (ActorVO actor in model.actors)
-                {
-                    if (actor.gameObject == null)
-                    {
-                        actor.gameObject = actor.maleObject = actor.femaleObject = new GameObject(actor.id);
-                        actor.gameObject.transform.parent = parent.transform;
-                    }
-                    Player.AdventureScene.EquipActor(actor.maleObject);
-                    Player.AdventureScene.EquipActor(actor.femaleObject);
-                }
-            });
+            AvatarData.Instance.downloadService = downloads as DownloadService;
+            AvatarData.Instance.Preload();
         }
     }
 

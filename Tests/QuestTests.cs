@@ -251,7 +251,7 @@ namespace Tests
                     model.screens.Add(screen);
                 }
             });
-            Fixture.GiveActorsBodies(adv.dispatcher, model, adventure);
+            Fixture.PreloadAvatars(adv.injectionBinder.GetInstance<IDownloadService>());
             bool up = Until(() => AdvFiniteController.main != null && AdvFiniteController.main.state.step == AdvFlowStep.PLAYING);
             Assert.True(up, "world not set up: " + string.Join(" | ", log.Where(l => !l.StartsWith("Log:")).Take(10)));
             return adv;

@@ -79,7 +79,7 @@ namespace Tests
             launcher.injectionBinder.GetInstance<IMiniGameDataModel>().activity = "adv_1";
             // The menu's settings, which the Manager module shares in a run.
             launcher.injectionBinder.Bind<VIEW.RENRODEX.Jug.Manager.IManagerConfigModel>().To<VIEW.RENRODEX.Jug.Manager.ManagerConfigModel>().ToSingleton();
-            Fixture.GiveActorsBodies(launcher.dispatcher, launcher.injectionBinder.GetInstance<IAdvModel>(), adventure.gameObject);
+            Fixture.PreloadAvatars(launcher.injectionBinder.GetInstance<IDownloadService>());
             Assert.True(RunFor(() => AdvFiniteController.main != null && AdvFiniteController.main.state.step == AdvFlowStep.PLAYING, 20), "the adventure did not start");
 
             launcher.injectionBinder.GetInstance<IEventDispatcher>(ContextKeys.CROSS_CONTEXT_DISPATCHER)
