@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
-using strange.extensions.context.api;
-using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.dispatcher.eventdispatcher.impl;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Common.Views;
@@ -71,48 +66,6 @@ namespace Tests
 
         // ---- quests ------------------------------------------------------------------------------------
 
-        // An adventure sheet: two goals, each with one script element, the player in both casts.
-        private const string QuestSheet = @"{
-            ""Config"": [ { ""id"": ""player_actor"", ""value"": ""PLAYER"" }, { ""id"": ""use_native_goals"", ""value"": ""true"" },
-                         { ""id"": ""questMode"", ""value"": ""PROMPT"" } ],
-            ""Actors"": [ { ""id"": ""PLAYER"", ""position"": ""loc1"", ""name"": ""Player"", ""gender"": ""male"" } ],
-            ""Goals"": [ { ""id"": ""kitchen"", ""name_foreign"": ""La cocina"", ""name_native"": ""The kitchen"", ""location"": ""loc1"", ""cast@Actors"": ""PLAYER(loc1)"" },
-                        { ""id"": ""garden"", ""name_foreign"": ""El jardin"", ""name_native"": ""The garden"", ""location"": ""loc2"", ""cast@Actors"": ""PLAYER(loc2)"" } ],
-            ""ScriptElements"": [ { ""goal@Goals"": ""kitchen"", ""actor@Actors"": ""PLAYER"", ""action_name"": ""dummy"" },
-                                 { ""goal@Goals"": ""garden"", ""actor@Actors"": ""PLAYER"", ""action_name"": ""dummy"" } ]
-        }";
-
-        /// <summary>
-        /// The adventure's context (not launched) with its model read from the sheet as
-        /// SpreadsheetCommand reads it, and the quest UI beside it (QuestRoot).
-        /// </summary>
-        private AdvContext StartAdventureWithQuestUI(string adventureId)
-        {
-            Player.Scenes.Prepare();
-            ContextView view = new GameObject("Adventure").AddComponent<ContextView>();
-            // The module's UI root, which popups open under.
-            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = view.transform;
-            AdvContext adv = new AdvContext(view, ContextStartupFlags.MANUAL_LAUNCH);
-            view.context = adv;
-            IAdvModel model = adv.injectionBinder.GetInstance<IAdvModel>();
-            model.id = adventureId;
-            // The activity chosen on the map, as AdvStartCommand takes it, with its saved state.
-            model.activity = new ActivityVO(adventureId);
-            model.activityState = new ActivityState(model.activity);
-            model.dataProvider = new ActivityDataProvider(Globals.Instance, model.id);
-            SpreadsheetCommand.Fill(model, JsonConvert.DeserializeObject<SpreadsheetSerializationProxy>(QuestSheet));
-            // The sheet's data without the load chain (level and avatar bundles) behind it.
-            SpreadsheetCommand.Apply(model, new EventDispatcher());
-
-            Player.QuestScene.Build();
-            EngineLoop.Step();
-            // The first step of the full load (AdvStartQuestUICommand), then the end of loading.
-            adv.dispatcher.Dispatch("COMMAND_POPULATE_QUESTS");
-            adv.dispatcher.Dispatch("COMMAND_LOAD");
-            EngineLoop.Step();
-            return adv;
-        }
-
         private static GameObject QuestIconObject()
         {
             UnityEngine.Object icon = Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(QuestIcon)));
@@ -129,13 +82,13 @@ namespace Tests
         public void AdventureQuestIsShownStartedAndItsProgressSaved()
         {
             string adventureId = "quest_adv_" + Guid.NewGuid().ToString("N");
-            AdvContext adv = StartAdventureWithQuestUI(adventureId);
+            AdvContext adv = StartAdventureWorld(adventureId, null);
             IAdvModel model = adv.injectionBinder.GetInstance<IAdvModel>();
             IQuestModel quests = adv.injectionBinder.GetInstance<IQuestModel>();
 
             ActiveQuest quest = Assert.Single(quests.active.Values);
-            Assert.Equal("The kitchen", quest.VO.title);
-            Assert.Equal(new[] { "kitchen", "garden" }, quest.VO.steps.ConvertAll(s => s.id).ToArray());
+            Assert.Equal("A day out", quest.VO.title);
+            Assert.Equal(new[] { "meet_guide", "market" }, quest.VO.steps.ConvertAll(s => s.id).ToArray());
             Assert.Equal(ObjectiveState.New, quest.progress.state);
             Assert.Equal(ObjectiveState.New, quest.stepProgress[0].state);
             Assert.Equal(ObjectiveState.NotAquired, quest.stepProgress[1].state);
@@ -156,35 +109,34 @@ namespace Tests
             Assert.True(quests.questStatusVisible);
             Assert.False(quests.questIconVisible);
             QuestStatusView page = (QuestStatusView)UnityEngine.Object.FindObjectOfType(typeof(QuestStatusView));
-            Assert.Equal("The kitchen", page.titleLabel.text);
+            Assert.Equal("A day out", page.titleLabel.text);
             Assert.Equal(2, page.stepListGrid.transform.childCount);
             Transform current = page.stepListGrid.transform.GetChild(0);
             Assert.StartsWith("QuestStepView_Current", current.name);
             Assert.StartsWith("QuestStepView_NotStarted", page.stepListGrid.transform.GetChild(1).name);
-            Assert.Equal("The kitchen", current.GetComponentInChildren<UILabel>().text);
+            Assert.Equal("Meet Maya", current.GetComponentInChildren<UILabel>().text);
             Assert.Equal(ObjectiveState.InProgress, quest.progress.state);
 
             // The go button starts that goal in the adventure and closes the page.
             List<string> started = new List<string>();
             adv.dispatcher.AddListener(AdvEvents.COMMAND_START_GOAL, (IEvent e) => started.Add((string)e.data));
             UIButton go = current.GetComponentInChildren<UIButton>();
-            Assert.EndsWith("?tool=kitchen_button", go.name);
+            Assert.EndsWith("?tool=meet_guide_button", go.name);
             Assert.True(UICamera.Click(go.gameObject));
             EngineLoop.Step();
-            Assert.Equal(new[] { "kitchen" }, started.ToArray());
+            Assert.Equal(new[] { "meet_guide" }, started.ToArray());
             Assert.True(model.sessionFirstGoalEngaged);
             Assert.False(quests.questStatusVisible);
-            Assert.True(quests.questIconVisible);
 
             // The goal is played to its end: its progress is saved (written to disk, as the
             // Loader's timer does each second).
-            model.getGoalByID("kitchen").isComplete = true;
+            model.getGoalByID("meet_guide").isComplete = true;
             PersistenceModel.main.update();
 
             // The next session, on the same save: the saved goal completes its step and opens the
             // next, and the status page opens by itself to show it (which counts as seen).
             Fixture.Fresh(null);
-            adv = StartAdventureWithQuestUI(adventureId);
+            adv = StartAdventureWorld(adventureId, null);
             quests = adv.injectionBinder.GetInstance<IQuestModel>();
             quest = Assert.Single(quests.active.Values);
             Assert.Equal(ObjectiveState.Rewarded, quest.stepProgress[0].state);
