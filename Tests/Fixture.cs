@@ -38,7 +38,8 @@ namespace Tests
         {
             typeof(UnityCallbacks), typeof(MicrophoneData), typeof(AvatarData), typeof(Cache),
             typeof(EnterpriseAuthentication), typeof(Recorder), typeof(StateMachine),
-            typeof(ContentStateMachine), typeof(AdvVoiceRecorder), typeof(FacebookService), typeof(LeaderBoard)
+            typeof(ContentStateMachine), typeof(AdvVoiceRecorder), typeof(FacebookService), typeof(LeaderBoard),
+            typeof(VIEW.Viewboards.ChannelGuide)
         };
 
         /// <summary>

@@ -172,23 +172,13 @@ namespace Tests
 
         /// <summary>
         /// The sample adventure played in the Adventure scene up to its world set up
-        /// (SetupWorldCommand), in the sample level; screen adds a Screens row (id, pipe-separated
-        /// media) to the sheet's data, which the level's board shows.
+        /// (SetupWorldCommand), in the sample level; screen replaces the sheet's Screens row (id,
+        /// pipe-separated media) of the level's board.
         /// </summary>
         private AdvContext StartAdventureWorld(string activity, ScreenDataVO screen)
         {
             Player.Scenes.Prepare();
             Player.Scenes.RegisterAll();
-            EngineLoop.RegisterScene(Player.AdventureScene.SAMPLE_LEVEL, () =>
-            {
-                Player.AdventureScene.BuildSampleLevel();
-                if (screen != null)
-                {
-                    // The level's board shows this test's screen.
-                    GameObject.Find(ArtLabels.Viewboard + ":board").GetComponent<ArtCodeContract>().id = screen.id;
-                }
-            });
-
             EngineLoop.LoadScene("Adventure");
             GameObject adventure = ((AdvRoot)UnityEngine.Object.FindObjectOfType(typeof(AdvRoot))).gameObject;
             AdvContext adv = (AdvContext)adventure.GetComponent<AdvRoot>().context;
@@ -199,7 +189,9 @@ namespace Tests
             {
                 if (screen != null)
                 {
+                    // In place of the sheet's row for the level's board.
                     screen.ResolveData();
+                    model.screens.RemoveAll(row => row.id == screen.id);
                     model.screens.Add(screen);
                 }
             });
@@ -226,13 +218,13 @@ namespace Tests
             File.WriteAllBytes(first, png);
             File.WriteAllBytes(second, png);
             File.WriteAllBytes(movie, new byte[32000]);
-            string id = "tv_" + Guid.NewGuid().ToString("N");
+            string id = "board";
             ScreenDataVO screen = new ScreenDataVO
             {
                 id = id,
                 media = new Uri(first).AbsoluteUri + "|" + new Uri(second).AbsoluteUri + "|" + new Uri(movie).AbsoluteUri
             };
-            StartAdventureWorld("adv_viewboard_" + id, screen);
+            StartAdventureWorld("adv_viewboard", screen);
 
             Channel channel = ChannelGuide.Instance.GetChannel(id);
             Assert.NotNull(channel);
