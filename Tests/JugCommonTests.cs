@@ -1,10 +1,7 @@
 using System;
 using System.IO;
-using strange.extensions.context.api;
-using strange.extensions.context.impl;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Common;
 using Xunit;
 

@@ -1,11 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using strange.extensions.context.impl;
-using UnityEngine;
 using VIEW.RENRODEX.Common;
-using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Loader;
 using Xunit;
 using static Tests.Frames;

@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using SpeechServer;
-using strange.extensions.context.impl;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Map;
 using VIEW.RENRODEX.Jug.Pronunciation;

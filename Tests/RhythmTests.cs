@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using strange.extensions.context.api;
-using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
