@@ -119,6 +119,7 @@ namespace Tests
             string[] sheets = { "launch", "strings", "config" };
             context.injectionBinder.GetInstance<IObjectivesModel>().OverrideJSON(context.injectionBinder.GetInstance<IPatchesService>()
                 .Patch(sheets.Select(sheet => File.ReadAllText(Path.Combine(config, sheet))).ToArray(), sheets));
+            Fixture.PreloadAvatars(context.injectionBinder.GetInstance<IDownloadService>());
             // Made by the Loader's start in the game (AudioDownloadService.Instance).
             context.injectionBinder.GetInstance<IAudioDownloadService>();
             // The server list in the settings pointing at the stand-in.
@@ -141,12 +142,7 @@ namespace Tests
                 && SceneLoaded("AdvSampleLevel")),
                 "the activity did not load:\n" + string.Join("\n", log));
             Assert.NotNull(GameObject.Find("Map"));
-            // The level's avatars (AvatarData's models, preloaded by the first-time menu, and the
-            // ActorPrefab's parts) are not in the stand-in world yet, so the first row is chosen
-            // here, as the AssetLoader's ChooseContent does once the actors stand in place.
-            EngineLoop.Step();
-            Data.Set(0);
-            Assert.True(RunFor(() => Widget("pronun_intro_ok").activeInHierarchy));
+            Assert.True(RunFor(() => Widget("pronun_intro_ok").activeInHierarchy && State(PronunciationVars.TEXT) != null));
             Assert.Equal("Intro", State(PronunciationVars.OVERALL_STATE));
             Assert.Equal("I think so.", State(PronunciationVars.TEXT));
 
