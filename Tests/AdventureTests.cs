@@ -54,8 +54,6 @@ namespace Tests
             model = context.injectionBinder.GetInstance<IAdvModel>();
             context.injectionBinder.GetInstance<IObjectivesModel>().OverrideJSON(Launch.Replace("ID", activity));
             context.injectionBinder.GetInstance<IMiniGameDataModel>().activity = activity;
-            // The menu's settings, which the Manager module shares in a run.
-            context.injectionBinder.Bind<VIEW.RENRODEX.Jug.Manager.IManagerConfigModel>().To<VIEW.RENRODEX.Jug.Manager.ManagerConfigModel>().ToSingleton();
 
             Fixture.PreloadAvatars(context.injectionBinder.GetInstance<IDownloadService>());
         }

@@ -74,8 +74,6 @@ namespace Tests
             texts[0] = texts[0].Replace("\"max_health\": 5", "\"max_health\": " + maxHealth);
             launcher.injectionBinder.GetInstance<IObjectivesModel>().OverrideJSON(launcher.injectionBinder.GetInstance<IPatchesService>().Patch(texts, sheets));
             launcher.injectionBinder.GetInstance<IMiniGameDataModel>().activity = "adv_1";
-            // The menu's settings, which the Manager module shares in a run.
-            launcher.injectionBinder.Bind<VIEW.RENRODEX.Jug.Manager.IManagerConfigModel>().To<VIEW.RENRODEX.Jug.Manager.ManagerConfigModel>().ToSingleton();
             Fixture.PreloadAvatars(launcher.injectionBinder.GetInstance<IDownloadService>());
             Assert.True(RunFor(() => AdvFiniteController.main != null && AdvFiniteController.main.state.step == AdvFlowStep.PLAYING, 20), "the adventure did not start");
 
