@@ -5,8 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using strange.extensions.context.impl;
-using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.injector.api;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
@@ -40,7 +38,8 @@ namespace Tests
         {
             typeof(UnityCallbacks), typeof(MicrophoneData), typeof(AvatarData), typeof(Cache),
             typeof(EnterpriseAuthentication), typeof(Recorder), typeof(StateMachine),
-            typeof(ContentStateMachine), typeof(AdvVoiceRecorder), typeof(FacebookService), typeof(LeaderBoard)
+            typeof(ContentStateMachine), typeof(AdvVoiceRecorder), typeof(FacebookService), typeof(LeaderBoard),
+            typeof(VIEW.Viewboards.ChannelGuide)
         };
 
         /// <summary>
@@ -82,63 +81,14 @@ namespace Tests
             return type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).First(f => f.FieldType == type);
         }
 
-        /// <summary>The analytics SDKs are not under test: every analytics name gets the tree's service that only logs.</summary>
-        public static void BindLogOnlyAnalytics(ICrossContextInjectionBinder injectionBinder)
-        {
-            foreach (AnalyticsServiceType type in Enum.GetValues(typeof(AnalyticsServiceType)))
-            {
-                injectionBinder.Bind<IAnalyticsService>().To<UnityAnalyticsService>().ToName(type).ToSingleton().CrossContext();
-            }
-        }
-
         /// <summary>
-        /// The module under the one tested (the map's or the adventure's role), which launches it:
-        /// its context view with the UI root that popups hang under.
+        /// The avatars the adventure dresses its actors with, preloaded as the first-time menu
+        /// preloads them in a run (FTMSetupCommand), through the module's download service.
         /// </summary>
-        public static LauncherContext StartLauncher(string name)
+        public static void PreloadAvatars(IDownloadService downloads)
         {
-            GameObject launcherObject = new GameObject(name);
-            ContextView view = launcherObject.AddComponent<ContextView>();
-            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = launcherObject.transform;
-            LauncherContext launcher = new LauncherContext(view);
-            launcher.injectionBinder.GetInstance<IVCTModel>().root = view;
-            return launcher;
-        }
-
-        /// <summary>
-        /// The actors' bodies once the adventure's level is loaded: the avatars loaded (AvatarData,
-        /// preloaded by the first-time menu) if any, else new ones, with the avatar prefab's parts.
-        /// </summary>
-        public static void GiveActorsBodies(IEventDispatcher dispatcher, IAdvModel model, GameObject parent)
-        {
-            AdventureTestLocalAvatars.localAvatars = null;
-            dispatcher.AddListener(EventManager.LEVEL_LOAD_COMPLETE, () =>
-            {
-                foreach (ActorVO actor in model.actors)
-                {
-                    if (actor.gameObject == null)
-                    {
-                        actor.gameObject = actor.maleObject = actor.femaleObject = new GameObject(actor.id);
-                        actor.gameObject.transform.parent = parent.transform;
-                    }
-                    Player.AdventureScene.EquipActor(actor.maleObject);
-                    Player.AdventureScene.EquipActor(actor.femaleObject);
-                }
-            });
-        }
-    }
-
-    /// <summary>A launching module's context, with analytics that only log.</summary>
-    public class LauncherContext : JugContext
-    {
-        public LauncherContext(MonoBehaviour view) : base(view)
-        {
-        }
-
-        protected override void mapBindings()
-        {
-            Fixture.BindLogOnlyAnalytics(injectionBinder);
-            base.mapBindings();
+            AvatarData.Instance.downloadService = downloads as DownloadService;
+            AvatarData.Instance.Preload();
         }
     }
 

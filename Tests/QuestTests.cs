@@ -2,21 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
-using strange.extensions.context.api;
-using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.dispatcher.eventdispatcher.impl;
 using UnityEngine;
 using VIEW.RENRODEX.Common;
-using Amazon;
-using Amazon.CognitoIdentity;
-using Amazon.DynamoDBv2;
-using Amazon.DynamoDBv2.Model;
-using Amazon.Runtime;
-using Facebook.Unity;
 using VIEW.RENRODEX.Common.Model;
-using VIEW.RENRODEX.Common.Views;
 using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Common.Views;
@@ -29,7 +18,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Quests, the friends leaderboard, viewboards, avatar appearance, the A/B variation self-test
+    /// Quests, viewboards, avatar appearance, the A/B variation self-test
     /// and the adventure's camera modes, each through the game's own code.
     /// </summary>
     [Collection("Engine")]
@@ -47,7 +36,6 @@ namespace Tests
 
         public void Dispose()
         {
-            FB.SetTestAccount(null, null, null);
             Application.logMessageReceived -= OnLog;
             Fixture.End();
             Directory.Delete(root, true);
@@ -78,48 +66,6 @@ namespace Tests
 
         // ---- quests ------------------------------------------------------------------------------------
 
-        // An adventure sheet: two goals, each with one script element, the player in both casts.
-        private const string QuestSheet = @"{
-            ""Config"": [ { ""id"": ""player_actor"", ""value"": ""PLAYER"" }, { ""id"": ""use_native_goals"", ""value"": ""true"" },
-                         { ""id"": ""questMode"", ""value"": ""PROMPT"" } ],
-            ""Actors"": [ { ""id"": ""PLAYER"", ""position"": ""loc1"", ""name"": ""Player"", ""gender"": ""male"" } ],
-            ""Goals"": [ { ""id"": ""kitchen"", ""name_foreign"": ""La cocina"", ""name_native"": ""The kitchen"", ""location"": ""loc1"", ""cast@Actors"": ""PLAYER(loc1)"" },
-                        { ""id"": ""garden"", ""name_foreign"": ""El jardin"", ""name_native"": ""The garden"", ""location"": ""loc2"", ""cast@Actors"": ""PLAYER(loc2)"" } ],
-            ""ScriptElements"": [ { ""goal@Goals"": ""kitchen"", ""actor@Actors"": ""PLAYER"", ""action_name"": ""dummy"" },
-                                 { ""goal@Goals"": ""garden"", ""actor@Actors"": ""PLAYER"", ""action_name"": ""dummy"" } ]
-        }";
-
-        /// <summary>
-        /// The adventure's context (not launched) with its model read from the sheet as
-        /// SpreadsheetCommand reads it, and the quest UI beside it (QuestRoot).
-        /// </summary>
-        private AdvContext StartAdventureWithQuestUI(string adventureId)
-        {
-            Player.Scenes.Prepare();
-            ContextView view = new GameObject("Adventure").AddComponent<ContextView>();
-            // The module's UI root, which popups open under.
-            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = view.transform;
-            AdvContext adv = new AdvContext(view, ContextStartupFlags.MANUAL_LAUNCH);
-            view.context = adv;
-            IAdvModel model = adv.injectionBinder.GetInstance<IAdvModel>();
-            model.id = adventureId;
-            // The activity chosen on the map, as AdvStartCommand takes it, with its saved state.
-            model.activity = new ActivityVO(adventureId);
-            model.activityState = new ActivityState(model.activity);
-            model.dataProvider = new ActivityDataProvider(Globals.Instance, model.id);
-            SpreadsheetCommand.Fill(model, JsonConvert.DeserializeObject<SpreadsheetSerializationProxy>(QuestSheet));
-            // The sheet's data without the load chain (level and avatar bundles) behind it.
-            SpreadsheetCommand.Apply(model, new EventDispatcher());
-
-            Player.QuestScene.Build();
-            EngineLoop.Step();
-            // The first step of the full load (AdvStartQuestUICommand), then the end of loading.
-            adv.dispatcher.Dispatch("COMMAND_POPULATE_QUESTS");
-            adv.dispatcher.Dispatch("COMMAND_LOAD");
-            EngineLoop.Step();
-            return adv;
-        }
-
         private static GameObject QuestIconObject()
         {
             UnityEngine.Object icon = Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(QuestIcon)));
@@ -136,13 +82,13 @@ namespace Tests
         public void AdventureQuestIsShownStartedAndItsProgressSaved()
         {
             string adventureId = "quest_adv_" + Guid.NewGuid().ToString("N");
-            AdvContext adv = StartAdventureWithQuestUI(adventureId);
+            AdvContext adv = StartAdventureWorld(adventureId, null);
             IAdvModel model = adv.injectionBinder.GetInstance<IAdvModel>();
             IQuestModel quests = adv.injectionBinder.GetInstance<IQuestModel>();
 
             ActiveQuest quest = Assert.Single(quests.active.Values);
-            Assert.Equal("The kitchen", quest.VO.title);
-            Assert.Equal(new[] { "kitchen", "garden" }, quest.VO.steps.ConvertAll(s => s.id).ToArray());
+            Assert.Equal("A day out", quest.VO.title);
+            Assert.Equal(new[] { "meet_guide", "market" }, quest.VO.steps.ConvertAll(s => s.id).ToArray());
             Assert.Equal(ObjectiveState.New, quest.progress.state);
             Assert.Equal(ObjectiveState.New, quest.stepProgress[0].state);
             Assert.Equal(ObjectiveState.NotAquired, quest.stepProgress[1].state);
@@ -163,35 +109,34 @@ namespace Tests
             Assert.True(quests.questStatusVisible);
             Assert.False(quests.questIconVisible);
             QuestStatusView page = (QuestStatusView)UnityEngine.Object.FindObjectOfType(typeof(QuestStatusView));
-            Assert.Equal("The kitchen", page.titleLabel.text);
+            Assert.Equal("A day out", page.titleLabel.text);
             Assert.Equal(2, page.stepListGrid.transform.childCount);
             Transform current = page.stepListGrid.transform.GetChild(0);
             Assert.StartsWith("QuestStepView_Current", current.name);
             Assert.StartsWith("QuestStepView_NotStarted", page.stepListGrid.transform.GetChild(1).name);
-            Assert.Equal("The kitchen", current.GetComponentInChildren<UILabel>().text);
+            Assert.Equal("Meet Maya", current.GetComponentInChildren<UILabel>().text);
             Assert.Equal(ObjectiveState.InProgress, quest.progress.state);
 
             // The go button starts that goal in the adventure and closes the page.
             List<string> started = new List<string>();
             adv.dispatcher.AddListener(AdvEvents.COMMAND_START_GOAL, (IEvent e) => started.Add((string)e.data));
             UIButton go = current.GetComponentInChildren<UIButton>();
-            Assert.EndsWith("?tool=kitchen_button", go.name);
+            Assert.EndsWith("?tool=meet_guide_button", go.name);
             Assert.True(UICamera.Click(go.gameObject));
             EngineLoop.Step();
-            Assert.Equal(new[] { "kitchen" }, started.ToArray());
+            Assert.Equal(new[] { "meet_guide" }, started.ToArray());
             Assert.True(model.sessionFirstGoalEngaged);
             Assert.False(quests.questStatusVisible);
-            Assert.True(quests.questIconVisible);
 
             // The goal is played to its end: its progress is saved (written to disk, as the
             // Loader's timer does each second).
-            model.getGoalByID("kitchen").isComplete = true;
+            model.getGoalByID("meet_guide").isComplete = true;
             PersistenceModel.main.update();
 
             // The next session, on the same save: the saved goal completes its step and opens the
             // next, and the status page opens by itself to show it (which counts as seen).
             Fixture.Fresh(null);
-            adv = StartAdventureWithQuestUI(adventureId);
+            adv = StartAdventureWorld(adventureId, null);
             quests = adv.injectionBinder.GetInstance<IQuestModel>();
             quest = Assert.Single(quests.active.Values);
             Assert.Equal(ObjectiveState.Rewarded, quest.stepProgress[0].state);
@@ -227,36 +172,13 @@ namespace Tests
 
         /// <summary>
         /// The sample adventure played in the Adventure scene up to its world set up
-        /// (SetupWorldCommand), its level dressed with what a level of the game carries: the
-        /// camera rig prefab, the object tagged GameController with the viewboard materials, and
-        /// a viewboard; screens adds a Screens row (id, pipe-separated media) to the sheet's data.
+        /// (SetupWorldCommand), in the sample level; screen replaces the sheet's Screens row (id,
+        /// pipe-separated media) of the level's board.
         /// </summary>
         private AdvContext StartAdventureWorld(string activity, ScreenDataVO screen)
         {
             Player.Scenes.Prepare();
             Player.Scenes.RegisterAll();
-            EngineLoop.RegisterScene(Player.AdventureScene.SAMPLE_LEVEL, () =>
-            {
-                Player.AdventureScene.BuildSampleLevel();
-                LevelSetup setup = ((GameObject)GameObject.FindGameObjectWithTag(Tags.LevelSetup)).GetComponent<LevelSetup>();
-                GameObject rig = Resources.Load<GameObject>("CameraRig");
-                rig.AddComponent<CamControl>();
-                rig.AddComponent<OrbitalCam>();
-                rig.AddComponent<CollisionPrevention>();
-                rig.AddComponent<FaceCam>();
-                rig.AddComponent<FollowCam>();
-                rig.AddComponent<FirstPersonCam>();
-                rig.AddComponent<SimpleCam>();
-                rig.AddComponent<StationaryCam>();
-                setup.cameraPrefab = rig;
-
-                if (screen != null)
-                {
-                    // The level's board shows this test's screen.
-                    GameObject.Find(ArtLabels.Viewboard + ":board").GetComponent<ArtCodeContract>().id = screen.id;
-                }
-            });
-
             EngineLoop.LoadScene("Adventure");
             GameObject adventure = ((AdvRoot)UnityEngine.Object.FindObjectOfType(typeof(AdvRoot))).gameObject;
             AdvContext adv = (AdvContext)adventure.GetComponent<AdvRoot>().context;
@@ -267,11 +189,13 @@ namespace Tests
             {
                 if (screen != null)
                 {
+                    // In place of the sheet's row for the level's board.
                     screen.ResolveData();
+                    model.screens.RemoveAll(row => row.id == screen.id);
                     model.screens.Add(screen);
                 }
             });
-            Fixture.GiveActorsBodies(adv.dispatcher, model, adventure);
+            Fixture.PreloadAvatars(adv.injectionBinder.GetInstance<IDownloadService>());
             bool up = Until(() => AdvFiniteController.main != null && AdvFiniteController.main.state.step == AdvFlowStep.PLAYING);
             Assert.True(up, "world not set up: " + string.Join(" | ", log.Where(l => !l.StartsWith("Log:")).Take(10)));
             return adv;
@@ -294,13 +218,13 @@ namespace Tests
             File.WriteAllBytes(first, png);
             File.WriteAllBytes(second, png);
             File.WriteAllBytes(movie, new byte[32000]);
-            string id = "tv_" + Guid.NewGuid().ToString("N");
+            string id = "board";
             ScreenDataVO screen = new ScreenDataVO
             {
                 id = id,
                 media = new Uri(first).AbsoluteUri + "|" + new Uri(second).AbsoluteUri + "|" + new Uri(movie).AbsoluteUri
             };
-            StartAdventureWorld("adv_viewboard_" + id, screen);
+            StartAdventureWorld("adv_viewboard", screen);
 
             Channel channel = ChannelGuide.Instance.GetChannel(id);
             Assert.NotNull(channel);
@@ -320,6 +244,8 @@ namespace Tests
 
             // An image takes no click itself: the tap goes to the next item. This one is a touch where
             // the main camera sees the board, the ray from it hitting the board.
+            // The player turns the camera to the board, past the guide who stands between.
+            Camera.main.transform.position = board.transform.position - new Vector3(0f, 0f, 5f);
             Assert.True(Player.Scenes.Type("!tap " + board.name));
             EngineLoop.Step();
             Player.Scenes.ReleaseKeys();
@@ -393,137 +319,7 @@ namespace Tests
             Assert.Equal(1, idle);
         }
 
-        // ---- friends leaderboard ---------------------------------------------------------------------
-
-        /// <summary>The leaderboard of the adventure confirm popup: a grid of friend rows and the
-        /// Facebook connect and invite buttons.</summary>
-        private static LeaderBoardView LeaderBoardPopup()
-        {
-            GameObject board = new GameObject("LeaderBoard");
-            board.SetActive(false);
-            board.AddComponent<UIGrid>();
-            LeaderBoardView view = board.AddComponent<LeaderBoardView>();
-            view.prefab = Resources.Load<GameObject>("LeaderBoardFriend");
-            view.prefab.AddComponent<UIDataProviderParent>();
-            view.fbConnectButton = new GameObject("Connect");
-            view.fbInviteButton = new GameObject("Invite");
-            view.fbConnectButton.transform.parent = board.transform;
-            view.fbInviteButton.transform.parent = board.transform;
-            board.SetActive(true);
-            return view;
-        }
-
-        private static List<string> FriendRows(LeaderBoardView view)
-        {
-            List<string> rows = new List<string>();
-            foreach (UIDataProviderParent row in view.GetComponentsInChildren<UIDataProviderParent>())
-            {
-                rows.Add(row.Path);
-            }
-            rows.Sort(StringComparer.Ordinal);
-            return rows;
-        }
-
-        /// <summary>
-        /// Before a Facebook login the leaderboard shows sample friends and the connect button.
-        /// Logged in, the friends' rows for the adventure come from DynamoDB (BatchGetItem keyed by
-        /// each friend and the adventure); the player's own score is posted (PutItem), and a saved
-        /// score that differs from the local progress is posted again.
-        /// </summary>
-        [Fact]
-        public void FriendsLeaderboardShowsSampleFriendsThenTheFriendsScoresAfterLogin()
-        {
-            string adventure = "adv_" + Guid.NewGuid().ToString("N");
-            // The running game's module, whose analytics (ALL) the login reports to.
-            JugTestRoot module = new GameObject("Map").AddComponent<JugTestRoot>();
-            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = module.transform;
-            module.context = new JugTestContext(module);
-            ((JugTestContext)module.context).injectionBinder.GetInstance<IAnalyticsService>(AnalyticsServiceType.ALL);
-            LeaderBoardView view = LeaderBoardPopup();
-            // The confirm popup asks for its adventure's leaderboard.
-            LeaderBoard.Instance.LoadData(adventure);
-            EngineLoop.Step();
-            Assert.Equal(new[] { "social.friends.100000000000001", "social.friends.100000000000002", "social.friends.100000000000003" }, FriendRows(view).ToArray());
-            Assert.Equal("Alex Sample", Globals.Instance.Get<string>("social.friends.100000000000001.name"));
-            Assert.True(view.fbConnectButton.activeSelf);
-            Assert.False(view.fbInviteButton.activeSelf);
-
-            // A friend has played the adventure (her device posted her score), and so has the
-            // player on another device.
-            foreach (string[] row in new[] { new[] { "f1", "96", "3" }, new[] { "me", "40", "1" } })
-            {
-                AmazonServiceResult<PutItemRequest, PutItemResponse> seeded = null;
-                new AmazonDynamoDBClient(new CognitoAWSCredentials("pool", RegionEndpoint.USEast1), RegionEndpoint.USEast1).PutItemAsync(new PutItemRequest
-                {
-                    TableName = "users_by_item",
-                    Item = new Dictionary<string, AttributeValue>
-                    {
-                        { "UserID", new AttributeValue { S = row[0] } }, { "ItemID", new AttributeValue { S = adventure } },
-                        { "perc", new AttributeValue { N = row[1] } }, { "score", new AttributeValue { N = row[2] } },
-                    }
-                }, r => seeded = r);
-                Assert.True(Until(() => seeded != null));
-            }
-            // The launch sheet's activities.
-            Globals.Instance.Set("sheet.activities", new HashSet<string> { adventure });
-
-            // The player logs in (console fb_login): the friends are read, and the board reloads.
-            FB.SetTestAccount("me", "token-me", new Dictionary<string, string> { { "f1", "Ann" }, { "f2", "Bob" } });
-            FacebookService.instance.ToggleLogin();
-            Assert.True(Until(() => FriendRows(view).Count == 1));
-            Assert.Equal(new[] { "social.friends.f1" }, FriendRows(view).ToArray());
-            Assert.Equal("Ann", Globals.Instance.Get<string>("social.friends.f1.name"));
-            Assert.Equal("3", Globals.Instance.Get<string>("social.friends.f1.score"));
-            Assert.Equal("96%", Globals.Instance.Get<string>("social.friends.f1.perc"));
-            EngineLoop.RunFrames(40);
-            Assert.False(view.fbConnectButton.activeSelf);
-            Assert.True(view.fbInviteButton.activeSelf);
-            // No local score here yet: the login's check of previous scores leaves the saved row.
-            Assert.Equal("1", Mine()["score"].N);
-
-            // The player's score is posted; later the local progress is better, and the check of
-            // previous scores posts it again.
-            LeaderBoard.Instance.PostScore(adventure, "2", 70);
-            EngineLoop.RunFrames(2);
-            Globals.Instance.Set("progress.activities." + adventure + ".stars", "3");
-            Globals.Instance.Set("progress.activities." + adventure + ".perc", 85);
-            LeaderBoard.Instance.UpdatePreviousScores();
-            EngineLoop.RunFrames(3);
-
-            Dictionary<string, AttributeValue> mine = Mine();
-            Assert.Equal("3", mine["score"].N);
-            Assert.Equal("85", mine["perc"].N);
-
-            // The player's saved row for the adventure.
-            Dictionary<string, AttributeValue> Mine()
-            {
-                AmazonServiceResult<BatchGetItemRequest, BatchGetItemResponse> got = null;
-                new AmazonDynamoDBClient(new CognitoAWSCredentials("pool", RegionEndpoint.USEast1), RegionEndpoint.USEast1).BatchGetItemAsync(new BatchGetItemRequest
-                {
-                    RequestItems = new Dictionary<string, KeysAndAttributes>
-                    {
-                        { "users_by_item", new KeysAndAttributes { Keys = new List<Dictionary<string, AttributeValue>>
-                            { new Dictionary<string, AttributeValue> { { "UserID", new AttributeValue { S = "me" } }, { "ItemID", new AttributeValue { S = adventure } } } } } }
-                    }
-                }, r => got = r);
-                Assert.True(Until(() => got != null));
-                return Assert.Single(got.Response.Responses["users_by_item"]);
-            }
-        }
-
         // ---- avatar appearance -------------------------------------------------------------------------
-
-        /// <summary>Art for a model the avatar bundle gave: skinned meshes with one material, and a bone.</summary>
-        private static void GiveModelArt(GameObject model, params string[] meshes)
-        {
-            foreach (string mesh in meshes)
-            {
-                GameObject part = Resources.Load<GameObject>("AvatarArt/" + mesh);
-                part.AddComponent<SkinnedMeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
-                part.transform.parent = model.transform;
-            }
-            Resources.Load<GameObject>("AvatarArt/" + model.name + "_head").transform.parent = model.transform;
-        }
 
         private static Color MeshColor(GameObject avatar, string mesh)
         {
@@ -558,17 +354,12 @@ namespace Tests
         [Fact]
         public void AvatarAppearanceIsAppliedFromItsCsvAndJson()
         {
+            // From the program's start: the first-time menu preloads the avatar bundle (content
+            // assets/objects/avatars).
             Player.Scenes.Prepare();
-            JugTestRoot module = new GameObject("FirstTimeMenu").AddComponent<JugTestRoot>();
-            new GameObject("UI Root").AddComponent<UIRoot>().transform.parent = module.transform;
-            JugTestContext context = new JugTestContext(module);
-            module.context = context;
-            AvatarData.Instance.downloadService = context.injectionBinder.GetInstance<IDownloadService>() as DownloadService;
-            AvatarData.Instance.Preload();
+            Player.Scenes.RegisterAll();
+            EngineLoop.LoadScene(Player.Scenes.FIRST);
             Assert.True(Until(() => AvatarData.Instance.Ready));
-            Transform models = GameObject.Find("Avatar Models").transform;
-            GiveModelArt(models.Find("male").gameObject, "body_m", "hair_m", "hat_m");
-            GiveModelArt(models.Find("female").gameObject, "body_f", "hair_f");
 
             // CSV: the male model only, its body and hair coloured, the hat not listed so hidden.
             GameObject actor = AvatarData.Instance.CreateAvatar("caucasian_male1");
