@@ -296,15 +296,8 @@ namespace Player
 
             SetUpLevel(level);
 
-            Place(level, ArtLabels.GoalLocation, "loc1", new Vector3(0f, 0f, 0f));
-            Place(level, ArtLabels.GoalIndicatorPosition, "loc1", new Vector3(0f, 2.5f, 0f));
-            Place(level, ArtLabels.ActorPosition, "loc1", new Vector3(0f, 0f, -1f));
-            Place(level, ArtLabels.ActorPosition, "guide@loc1", new Vector3(0f, 0f, 1f));
-
-            Place(level, ArtLabels.GoalLocation, "loc2", new Vector3(20f, 0f, 0f));
-            Place(level, ArtLabels.GoalIndicatorPosition, "loc2", new Vector3(20f, 2.5f, 0f));
-            Place(level, ArtLabels.ActorPosition, "loc2", new Vector3(20f, 0f, -1f));
-            Place(level, ArtLabels.ActorPosition, "guide@loc2", new Vector3(20f, 0f, 1f));
+            Goal(level, "loc1", 0f, "guide");
+            Goal(level, "loc2", 20f, "guide");
 
             // What the level has to look at: the market stall where an item is put (the sheet's
             // script items), labelled things (vocab cat and dog), the fountain to tap (a touch
@@ -316,6 +309,18 @@ namespace Player
             GameObject board = Place(level, ArtLabels.Viewboard, "board", new Vector3(4f, 2f, 5f));
             board.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
             board.AddComponent<BoxCollider>();
+        }
+
+        /// <summary>
+        /// A goal at x: its location, its balloon above it, the player's mark before it and the
+        /// other's (cast@loc) behind it.
+        /// </summary>
+        private static void Goal(GameObject level, string loc, float x, string cast)
+        {
+            Place(level, ArtLabels.GoalLocation, loc, new Vector3(x, 0f, 0f));
+            Place(level, ArtLabels.GoalIndicatorPosition, loc, new Vector3(x, 2.5f, 0f));
+            Place(level, ArtLabels.ActorPosition, loc, new Vector3(x, 0f, -1f));
+            Place(level, ArtLabels.ActorPosition, cast + "@" + loc, new Vector3(x, 0f, 1f));
         }
 
         /// <summary>
@@ -357,15 +362,9 @@ namespace Player
             root.AddComponent<AdventureTestLocalAvatars>().avatarTextFile = Resources.Load<TextAsset>("AdventureTestAvatars");
             GameObject level = Child(root, "Level");
             SetUpLevel(level);
-            Place(level, ArtLabels.GoalLocation, "loc1", new Vector3(0f, 0f, 0f));
-            Place(level, ArtLabels.GoalIndicatorPosition, "loc1", new Vector3(0f, 2.5f, 0f));
-            Place(level, ArtLabels.ActorPosition, "loc1", new Vector3(0f, 0f, -1f));
-            Place(level, ArtLabels.ActorPosition, "middle@loc1", new Vector3(0f, 0f, 1f));
+            Goal(level, "loc1", 0f, "middle");
             Place(level, ArtLabels.ActorPosition, "loc8", new Vector3(10f, 0f, 10f));
-            Place(level, ArtLabels.GoalLocation, "loc2", new Vector3(20f, 0f, 0f));
-            Place(level, ArtLabels.GoalIndicatorPosition, "loc2", new Vector3(20f, 2.5f, 0f));
-            Place(level, ArtLabels.ActorPosition, "loc2", new Vector3(20f, 0f, -1f));
-            Place(level, ArtLabels.ActorPosition, "middle@loc2", new Vector3(20f, 0f, 1f));
+            Goal(level, "loc2", 20f, "middle");
             Place(level, ArtLabels.ActorPosition, "left@loc2", new Vector3(19f, 0f, 1f));
             root.SetActive(true);
         }
