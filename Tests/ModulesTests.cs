@@ -271,6 +271,28 @@ namespace Tests
             Assert.False(Globals.Instance.Get<bool>("hasSubscription"));
         }
 
+        [Fact]
+        public void SubscribePopupShowsAndItsIntentWaitsForAPurchaseTheStoreNeverMakes()
+        {
+            Assert.True(RunFor(() => Shown("language_es")));
+            Type("subscribe_popup set_var gate.ran yes");
+            Assert.True(RunFor(() => log.Contains("FirebaseAnalytics.SetCurrentScreen: popup_SubscribeCTA ()")));
+            RunFor(() => false, 1);
+            Assert.Null(Globals.Instance.Get<string>("gate.ran"));
+            Assert.False(Globals.Instance.Get<bool>("hasSubscription"));
+        }
+
+        [Fact]
+        public void ReminderPromptSetsTheDailyNotificationInThePlayersLanguage()
+        {
+            AnswerFirstTimeMenu("es", "female");
+            Assert.True(RunFor(() => Find<VIEW.RENRODEX.Jug.Manager.ManagerRoot>() != null && log.Contains("Starting JugUI")));
+            Type("show_reminder_popup");
+            Assert.True(RunFor(() => Shown("reminder_set")));
+            Type("press reminder_set");
+            Assert.Contains(log, l => l.StartsWith("Setting Notification:\nHora de practicar"));
+        }
+
         /// <summary>The messages of the message popups shown or waiting their turn.</summary>
         private static List<string> Messages()
         {
