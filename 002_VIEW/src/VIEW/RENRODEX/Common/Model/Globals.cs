@@ -7,7 +7,8 @@ namespace VIEW.RENRODEX.Common.Model
 {
     /// <summary>
     /// The game's shared value store. Values live under dotted key paths ("prefs.sfxEnabled",
-    /// "sheet.strings.title.text"); listeners on a key hear every Set of that key. Reads convert
+    /// "sheet.strings.title.text"); listeners on a key hear every Set of that key, and its current
+    /// value on being added only when asked (init). Reads convert
     /// the stored value to the asked type (a value typed in the console is a string, read back as
     /// a bool, int or float), and a missing key reads as the type's default.
     /// </summary>
