@@ -76,13 +76,6 @@ namespace Tests
             Assert.True(RunFor(() => Loaded("FirstTimeMenu")));
         }
 
-        private static void Type(string line)
-        {
-            bool typed = false;
-            Assert.True(RunFor(() => typed = typed || Player.Scenes.Type(line)));
-            EngineLoop.Step();
-        }
-
         [Fact]
         public void ReviewWordsPostTheRatingAndTheIntroPlaysForASpanishSpeaker()
         {

@@ -113,6 +113,14 @@ namespace Tests
             EngineLoop.LoadScene(Player.Scenes.FIRST);
         }
 
+        /// <summary>A line typed into the game's console once it takes lines, and a frame after it.</summary>
+        protected static void Type(string line)
+        {
+            bool typed = false;
+            Xunit.Assert.True(Frames.RunFor(() => typed = typed || Player.Scenes.Type(line)));
+            EngineLoop.Step();
+        }
+
         public virtual void Dispose()
         {
             Application.logMessageReceived -= capture;

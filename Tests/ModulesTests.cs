@@ -25,13 +25,6 @@ namespace Tests
     [Collection("Engine")]
     public class ModulesTests : PlayerRun
     {
-        private static void Type(string line)
-        {
-            bool typed = false;
-            Assert.True(RunFor(() => typed = typed || Player.Scenes.Type(line)));
-            EngineLoop.Step();
-        }
-
         private static T Find<T>() where T : UnityEngine.Object
         {
             return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
