@@ -244,7 +244,10 @@ namespace Player
         /// <summary>
         /// The lexicon menu: the letter grid, the scrolled word list of the chosen letter (a row
         /// per word, its label named by the word's key), and the chosen word's labels with the
-        /// scrolled table of its definitions and examples.
+        /// scrolled table of its definitions and examples. The two scrolled lists stand beside the
+        /// menu, not under the children it hides: the menu fills and resets them while it is
+        /// closed (show_lexicon_word sets the word before the show, change_lexicon_language at
+        /// any time), which finds their scroll bars and labels only when they are active.
         /// </summary>
         private static void Lexicon(GameObject root)
         {
@@ -254,7 +257,7 @@ namespace Player
             lexicon.LetterGrid = Child<UIGrid>(panel, "Letters");
             lexicon.LetterPrefab = Resources.Load("LexiconLetter") as GameObject;
 
-            GameObject words = Child<Transform>(panel, "Words").gameObject;
+            GameObject words = Child<Transform>(root, "Words").gameObject;
             Child<UIScrollBar>(words, "ScrollBar");
             lexicon.WordsGrid = Child<UIGrid>(Child<Transform>(words, "View").gameObject, "Grid");
             lexicon.WordPrefab = Resources.Load("LexiconWord") as GameObject;
@@ -263,9 +266,9 @@ namespace Player
                 Child<UILabel>(lexicon.WordPrefab, "Label");
             }
 
-            GameObject info = Child<Transform>(panel, "Info").gameObject;
+            GameObject info = Child<Transform>(root, "Info").gameObject;
             Child<UIScrollBar>(info, "ScrollBar");
-            lexicon.InfoPanel = Child<Transform>(info, "Panel").gameObject;
+            lexicon.InfoPanel = Child<UIPanel>(info, "Panel").gameObject;
             lexicon.InfoTable = Child<UITable>(lexicon.InfoPanel, "Table");
             lexicon.WordLabel = Child<UILabel>(panel, "Word");
             lexicon.PosLabel = Child<UILabel>(panel, "Pos");

@@ -29,12 +29,11 @@ namespace VIEW.RENRODEX.Jug.Manager
             // An empty word makes this index throw; the letter is stored in upper case and the
             // word in lower case.
             char theLetter = char.ToUpper(myArgs.word[0]);
-            // Shown first: a closed menu's parts are inactive, where the letter and word listeners'
-            // GetComponentInChildren finds no scroll bar to reset; set before the show, they threw
-            // and the menu was never shown.
-            model.showLexiconMenu = true;
             Globals.Instance.Set("lexicon.active_letter", theLetter);
             Globals.Instance.Set("lexicon.active_word", myArgs.word.ToLower());
+            // Set last, so the letter and word are already in Globals when the visibility event
+            // fires.
+            model.showLexiconMenu = true;
         }
     }
 }
