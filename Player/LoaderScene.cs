@@ -197,6 +197,26 @@ namespace Player
             }
         }
 
+        /// <summary>
+        /// The mailing-list popup (MailingListPopup): its email field "mailing_list_email", which
+        /// sets runtime.player.email, and the button "mailing_list_submit", which runs mail_list;
+        /// its view closes it once the address is on the list.
+        /// </summary>
+        public static void FillMailingListPopup(GameObject prefab)
+        {
+            if (prefab.GetComponent<MenuView>() != null)
+            {
+                return;
+            }
+            prefab.AddComponent<MenuView>();
+            prefab.AddComponent<MailingListPopupView>();
+            GameObject email = Child(prefab, "Email?tool=mailing_list_email");
+            email.AddComponent<UIInput>();
+            email.AddComponent<UIWidget>();
+            email.AddComponent<InputView>().target = "runtime.player.email";
+            MenuButton(prefab, "Submit?exec=mail_list newsletter&tool=mailing_list_submit");
+        }
+
         /// <summary>A scrolled picker: its centring part, and the holder of its choices.</summary>
         private static Transform Picker(GameObject parent, string name, out UICenterOnChild center)
         {

@@ -107,7 +107,8 @@ namespace Player
 
         /// <summary>
         /// Gives the confirmation popup asset its view and the parts the editor wires to it:
-        /// title, description, vocabulary grid and word template, stars, Play and Exit.
+        /// title, description, vocabulary grid and word template, stars, Play and Exit (the widget
+        /// "map_confirm_exit").
         /// </summary>
         public static void FillConfirmWindow(GameObject prefab)
         {
@@ -116,7 +117,7 @@ namespace Player
                 return;
             }
             MapConfirmView view = prefab.AddComponent<MapConfirmView>();
-            view.exitButton = ClickTarget(prefab, "Exit");
+            view.exitButton = ClickTarget(prefab, "Exit?tool=map_confirm_exit");
             GameObject main = Child(prefab, "Main");
             view.mainPanel = main;
             view.title = Child(main, "Title").AddComponent<UILabel>();

@@ -13,7 +13,8 @@ namespace Player
     /// <summary>
     /// The scenes of the FirstTimeMenu, Manager, QA_UI and Template modules: each root with the
     /// views the editor puts under it and the parts it gives each view (labels, buttons, toggles),
-    /// and the popup prefabs the first-time menu shows, filled as the editor fills them.
+    /// the popup prefabs the first-time menu shows, and the message popups (registered in Scenes),
+    /// filled as the editor fills them.
     /// </summary>
     public static class ModuleScenes
     {
@@ -68,8 +69,9 @@ namespace Player
         /// QA tools), whose voice, SFX and gender toggles are the widgets "settings_voice",
         /// "settings_sfx" and "settings_gender", its restore, secret QA and QA UI buttons
         /// "settings_restore", "settings_secret_qa" and "settings_show_qa_ui"; the exit button,
-        /// share menu, resources HUD, inventory, info panel, secret QA menu and dictionary. Kept
-        /// through a level's Single load, as Map and Pronunciation are.
+        /// share menu, resources HUD, inventory button ("inventory_button") and inventory, info
+        /// panel, secret QA menu and dictionary. Kept through a level's Single load, as Map and
+        /// Pronunciation are.
         /// </summary>
         public static void Manager()
         {
@@ -149,6 +151,10 @@ namespace Player
                 Child<UIProgressBar>(resources.hudResourceProgressionPrefab, "Bar");
             }
 
+            // The inventory button (widget "inventory_button"), which opens and closes the inventory.
+            JugUIInventoryButtonView inventoryButton = Child<JugUIInventoryButtonView>(root, "InventoryButton");
+            inventoryButton.invButton = Button(inventoryButton.gameObject, "Button?tool=inventory_button");
+
             // The inventory: the scrolled grid of items, each a count, an icon and a click.
             JugUIInventoryView inventory = Child<JugUIInventoryView>(root, "Inventory");
             inventory.stepScrollView = Child<UIScrollView>(inventory.gameObject, "Scroll");
@@ -188,18 +194,26 @@ namespace Player
 
             Lexicon(root);
             HardCurrencyPopup();
+        }
 
-            // The message popups the menu's commands show: ConfirmWindow (OK, the widget
-            // "confirm_ok") and AdvConfirmCancelWindow (OK and cancel, "confirm_cancel").
-            GameObject confirm = Resources.Load("ConfirmWindow") as GameObject;
-            if (confirm.GetComponent<ConfirmView>() == null)
+        /// <summary>
+        /// A message popup (ConfirmWindow, AdvConfirmWindow, SystemMessageWindow,
+        /// JugUIPurchaseCancelPopup): its message and its OK, the widget "confirm_ok".
+        /// </summary>
+        public static void FillConfirmWindow(GameObject prefab)
+        {
+            if (prefab.GetComponent<ConfirmView>() == null)
             {
-                Confirm(confirm.AddComponent<ConfirmView>());
+                Confirm(prefab.AddComponent<ConfirmView>());
             }
-            GameObject confirmCancel = Resources.Load("AdvConfirmCancelWindow") as GameObject;
-            if (confirmCancel.GetComponent<ConfirmCancelView>() == null)
+        }
+
+        /// <summary>AdvConfirmCancelWindow: as ConfirmWindow, with its cancel button "confirm_cancel".</summary>
+        public static void FillConfirmCancelWindow(GameObject prefab)
+        {
+            if (prefab.GetComponent<ConfirmCancelView>() == null)
             {
-                ConfirmCancelView view = confirmCancel.AddComponent<ConfirmCancelView>();
+                ConfirmCancelView view = prefab.AddComponent<ConfirmCancelView>();
                 Confirm(view);
                 view.exitButton = Button(view.confirmButton.transform.parent.gameObject, "Cancel?tool=confirm_cancel");
                 view.cancelLabel = Child<UILabel>(view.exitButton.gameObject, "Label");
@@ -208,9 +222,9 @@ namespace Player
 
         /// <summary>
         /// The hard-currency popup (JugUIHardCurrencyPopup): its exit button (widget
-        /// "hard_currency_exit"), the grid of packs and the pack prefab (button, count, price,
-        /// description and icons). Saved inactive, so whoever opens it gives it its packs and the
-        /// pending purchase (SetData) before it registers and shows itself.
+        /// "hard_currency_exit"), the grid of packs and the pack prefab (button "hard_currency_buy",
+        /// count, price, description and icons). Saved inactive, so whoever opens it gives it its
+        /// packs and the pending purchase (SetData) before it registers and shows itself.
         /// </summary>
         private static void HardCurrencyPopup()
         {
@@ -225,7 +239,9 @@ namespace Player
             view.grid = Child<UIGrid>(popup, "Grid");
             view.hardCurrencyPrefab = Resources.Load("JugUIHardCurrencyChoice") as GameObject;
             JugUIHardCurrencyChoice choice = view.hardCurrencyPrefab.AddComponent<JugUIHardCurrencyChoice>();
-            choice.button = Button(view.hardCurrencyPrefab, "Buy");
+            // The packs are made after the popup names its widgets, so the button names itself.
+            choice.button = Button(view.hardCurrencyPrefab, "Buy?tool=hard_currency_buy");
+            choice.button.gameObject.AddComponent<WidgetToolView>().expression = "hard_currency_buy";
             choice.count = Child<UILabel>(view.hardCurrencyPrefab, "Count");
             choice.price = Child<UILabel>(view.hardCurrencyPrefab, "Price");
             choice.description = Child<UILabel>(view.hardCurrencyPrefab, "Description");

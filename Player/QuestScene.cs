@@ -7,9 +7,9 @@ namespace Player
 {
     /// <summary>
     /// The quest UI (QuestRoot, which builds QuestContext): the HUD bar of quest icons and the
-    /// status page of a quest's steps, each with the parts the editor gives it. No code loads a
-    /// "Quest" scene by name: the adventure scene carries this UI, sharing the quest model with
-    /// AdvContext. The icon and step rows are prefabs (assets) the views copy.
+    /// status page of a quest's steps (its close button the widget "quest_close"), each with the
+    /// parts the editor gives it. No code loads a "Quest" scene by name: the adventure scene
+    /// carries this UI, sharing the quest model with AdvContext. The icon and step rows are prefabs (assets) the views copy.
     /// </summary>
     public static class QuestScene
     {
@@ -26,8 +26,7 @@ namespace Player
             bar.iconPrefab = IconPrefab();
 
             QuestStatusView status = Child<QuestStatusView>(root, "QuestStatus");
-            status.closeButton = Child<UIButton>(status.gameObject, "Close");
-            status.closeButton.gameObject.AddComponent<BoxCollider>();
+            status.closeButton = Button(status.gameObject, "Close?tool=quest_close");
             status.titleLabel = Child<UILabel>(status.gameObject, "Title");
             UIScrollView scroll = Child<UIScrollView>(status.gameObject, "Scroll");
             status.stepListGrid = Child<UIGrid>(scroll.gameObject, "Steps");

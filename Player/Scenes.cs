@@ -59,6 +59,12 @@ namespace Player
             Resources.Register("Subscribe_Enterprise_Lisa", LoaderScene.FillEnterpriseSubscribe);
             Resources.Register("SetDailyReminderPrompt", LoaderScene.FillReminderPrompt);
             Resources.Register("WaitForEnergy", LoaderScene.FillWaitForEnergy);
+            Resources.Register("MailingListPopup", LoaderScene.FillMailingListPopup);
+            Resources.Register("ConfirmWindow", ModuleScenes.FillConfirmWindow);
+            Resources.Register("AdvConfirmWindow", ModuleScenes.FillConfirmWindow);
+            Resources.Register("AdvConfirmCancelWindow", ModuleScenes.FillConfirmCancelWindow);
+            Resources.Register(VIEW.RENRODEX.Jug.Adv.PopupNames.SystemMessageWindow, ModuleScenes.FillConfirmWindow);
+            Resources.Register("JugUIPurchaseCancelPopup", ModuleScenes.FillConfirmWindow);
         }
 
         /// <summary>

@@ -33,6 +33,7 @@ namespace VIEW.RENRODEX.Jug.Common
 			}
 			else
 			{
+				popupFactory.RegisterResource("JugUIPurchaseCancelPopup");
 				popupFactory.createAndAddPopup("JugUIPurchaseCancelPopup");
 			}
 		}
