@@ -316,9 +316,19 @@ namespace Player
             info.modLabel = Child<UILabel>(info.gameObject, "Mod");
             info.goalIDLabel = Child<UILabel>(info.gameObject, "GoalID");
 
-            AutoTestButtonView autoTest = Child<AutoTestButtonView>(root, "AutoTest");
-            autoTest.buttonArea = Child<UIWidget>(autoTest.gameObject, "Button");
+            // The auto-test button in the top right corner of its UI root, which is two units high
+            // as NGUI scales it (pixel-sized widgets), seen by its UI camera; "autotest_button".
+            GameObject ui = Child(root, "UI Root");
+            ui.AddComponent<UIRoot>();
+            Camera camera = Child<Camera>(ui, "Camera");
+            camera.orthographic = true;
+            camera.orthographicSize = 1f;
+            camera.gameObject.AddComponent<UICamera>();
+            AutoTestButtonView autoTest = Child<AutoTestButtonView>(ui, "AutoTest");
+            autoTest.buttonArea = Child<UIWidget>(autoTest.gameObject, "Button?tool=autotest_button");
             autoTest.buttonArea.SetDimensions(200, 80);
+            autoTest.buttonArea.transform.localPosition = new Vector3(Screen.width / 2 - 80, Screen.height / 2 - 30, 0f);
+            ui.transform.localScale = Vector3.one * (2f / Screen.height);
         }
 
         /// <summary>The template module: one label, set by Space.</summary>

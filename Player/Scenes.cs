@@ -106,17 +106,25 @@ namespace Player
                 return true;
             }
             // "!tap NAME": the mouse button and a touch, for one frame, at the screen point where the
-            // main camera sees the object (its collider's middle). The line waits for both to be there.
+            // object is seen: a UI widget (by its widget name or its object's) where the UI camera sees
+            // its middle, any other object where the main camera sees it (its collider's middle). The
+            // line waits for the object, shown, and its camera.
             if (line.StartsWith("!tap "))
             {
-                GameObject target = GameObject.Find(line.Substring(5).Trim());
-                Camera camera = Camera.main;
-                if (target == null || camera == null)
+                string name = line.Substring(5).Trim();
+                UIWidget widget = VIEW.RENRODEX.Tutorial.Widgets.Instance.Get(name);
+                GameObject target = widget != null ? widget.gameObject : GameObject.Find(name);
+                if (widget == null && target != null)
+                {
+                    widget = target.GetComponent<UIWidget>();
+                }
+                Camera camera = widget != null ? widget.anchorCamera : Camera.main;
+                if (target == null || !target.activeInHierarchy || camera == null)
                 {
                     return false;
                 }
                 Collider collider = target.GetComponent<Collider>();
-                Vector3 point = camera.WorldToScreenPoint(collider != null ? collider.bounds.center : target.transform.position);
+                Vector3 point = camera.WorldToScreenPoint(widget != null ? widget.worldCenter : collider != null ? collider.bounds.center : target.transform.position);
                 Input.SetMousePosition(new Vector3(point.x, point.y, 0f));
                 Input.PressMouseButton(0);
                 Input.AddTouch(0, new Vector2(point.x, point.y), TouchPhase.Began);
