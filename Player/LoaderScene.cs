@@ -60,8 +60,12 @@ namespace Player
             error.confirmButton = Button(error.suggestUpdatePanel, "Confirm", "suggest_confirm");
 
             Child(ui, "Resume").AddComponent<ResumeView>();
+            // The menu music: a blank placeholder clip, looping, played on awake.
             GameObject music = Child(ui, "Music");
-            music.AddComponent<AudioSource>().volume = 1f;
+            AudioSource musicSource = music.AddComponent<AudioSource>();
+            musicSource.volume = 1f;
+            musicSource.clip = AudioClip.Create("Music", 44100, 1, 44100, false);
+            musicSource.loop = true;
             music.AddComponent<MusicView>();
 
             StatsWindowView stats = Child(ui, "Stats").AddComponent<StatsWindowView>();

@@ -5,9 +5,11 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     // Silence: a source "plays" its clip for the clip's length in game time (at its pitch).
-    // playOnAwake is kept but starts nothing (the game's sources all turn it off).
+    // With playOnAwake, a source that has a clip when it awakes (its object made active, or it is
+    // added to an active object) starts playing it.
     public class AudioSource : Behaviour
     {
+        private bool awoken;
         private bool playing;
         private bool paused;
         private float startTime;
@@ -70,6 +72,19 @@ namespace UnityEngine
         {
             get { return clip == null ? 0 : (int)(time * clip.frequency); }
             set { if (clip != null && clip.frequency > 0) time = (float)value / clip.frequency; }
+        }
+
+        // Called by the engine loop when the source awakes.
+        internal void Awaken()
+        {
+            if (awoken) return;
+            awoken = true;
+            if (playOnAwake && isActiveAndEnabled) Play();
+        }
+
+        internal override void OnCopied()
+        {
+            awoken = false;
         }
 
         // Starts from the position set while stopped or paused; restarts a clip already running.

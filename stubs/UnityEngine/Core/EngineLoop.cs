@@ -5,8 +5,9 @@
 //   async operations due, Start, FixedUpdate, bodies moved by their velocity, Update, coroutines,
 //   Invoke calls, movies played on, LateUpdate, WaitForEndOfFrame, destruction of the objects
 //   destroyed this frame, then scene loads asked for.
-// Awake/OnEnable run at once when a component is added to (or an object becomes) active; while a
-// scene's roots are being created they wait until the whole scene is built, as Unity does.
+// Awake/OnEnable (and an AudioSource's play on awake) run at once when a component is added to (or
+// an object becomes) active; while a scene's roots are being created they wait until the whole
+// scene is built, as Unity does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -364,6 +365,11 @@ namespace UnityEngine
                     Activate(mb);
                 }
             }
+            AudioSource source = c as AudioSource;
+            if (source != null && !go.isAsset && runLifecycle && deferActivation == 0 && go.activeInHierarchy)
+            {
+                source.Awaken();
+            }
             return c;
         }
 
@@ -400,6 +406,11 @@ namespace UnityEngine
             bool active = go.activeInHierarchy;
             foreach (Component c in go.components.ToArray())
             {
+                AudioSource source = c as AudioSource;
+                if (source != null && active && source.IsLiveObject)
+                {
+                    source.Awaken();
+                }
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb == null || !mb.IsLiveObject)
                 {
