@@ -1,11 +1,12 @@
 // Stand-in for the Unity engine (UnityEngine): a plain version that lets the game's code run.
-// AssetBundle: a placeholder bundle. If its bytes are JSON {"scenes":[...],"assets":[...]} it names
-// those scene paths and assets, else none; an asset asked for by one of its names is a blank object of
-// the asked type. "children": {"<asset>": {"<child>": [<component>, ...]}} gives a prefab asset its
-// named child objects (the parts of a model, or the items of an object pack) with those components: a
-// UnityEngine component by its name (blank; a renderer with one blank material), or a game component by
-// its full type name, given as a string or as {"type": "<name>", "<field>": <value>, ...} with the
-// values of its fields. The scenes of a loaded bundle can be loaded by name (empty unless registered).
+// AssetBundle: a placeholder bundle. Its bytes are JSON {"scenes":[...],"assets":[...]} (either list):
+// it names those scene paths and assets; other bytes are not a bundle (null, as in Unity). An asset
+// asked for by one of its names is a blank object of the asked type. "children": {"<asset>": {"<child>":
+// [<component>, ...]}} gives a prefab asset its named child objects (the parts of a model, or the items
+// of an object pack) with those components: a UnityEngine component by its name (blank; a renderer with
+// one blank material), or a game component by its full type name, given as a string or as {"type":
+// "<name>", "<field>": <value>, ...} with the values of its fields. The scenes of a loaded bundle can be
+// loaded by name (empty unless registered).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,7 +32,7 @@ namespace UnityEngine
             this.children = children;
         }
 
-        /// <summary>Reads the bundle's names from its bytes and counts it loaded.</summary>
+        /// <summary>Reads the bundle's names from its bytes and counts it loaded; null if the bytes are not a bundle.</summary>
         internal static AssetBundle FromBytes(byte[] bytes)
         {
             string[] scenes = new string[0];
@@ -42,6 +43,10 @@ namespace UnityEngine
                 JObject json = JObject.Parse(Encoding.UTF8.GetString(bytes ?? new byte[0]));
                 JArray s = json["scenes"] as JArray;
                 JArray a = json["assets"] as JArray;
+                if (s == null && a == null)
+                {
+                    return null;
+                }
                 if (s != null)
                 {
                     scenes = s.Select(t => (string)t).ToArray();
@@ -54,7 +59,8 @@ namespace UnityEngine
             }
             catch (Exception)
             {
-                // Not a placeholder description: a bundle that names nothing.
+                // Not a placeholder description: not a bundle.
+                return null;
             }
             AssetBundle bundle = new AssetBundle(scenes, names, children);
             bundle.name = names.Length > 0 ? Path.GetFileNameWithoutExtension(names[0]) : "AssetBundle";
