@@ -10,14 +10,14 @@ namespace Player
     /// <summary>
     /// The Map scene: its root (MapRoot) with a UI root for its popups, the camera that focuses on
     /// buttons (MapCamView, MapFocusOnAdventure), the skill relay, and the map holder (MapDexView)
-    /// whose map prefab has one path of four buttons per objective, a root button, and next/prev
+    /// whose map prefab has one path of six buttons per objective, a root button, and next/prev
     /// buttons. The confirmation popup (MapStartCommand.CONFIRM_POPUP) is the Resources prefab of
     /// that name, filled by FillConfirmWindow (registered in Scenes) as the editor fills a prefab.
     /// </summary>
     public static class MapScene
     {
         public const int PATHS = 2;
-        public const int BUTTONS_PER_PATH = 4;
+        public const int BUTTONS_PER_PATH = 6;
 
         public static void Build()
         {

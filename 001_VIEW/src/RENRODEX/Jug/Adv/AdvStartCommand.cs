@@ -6,17 +6,19 @@ using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Common;
 using VIEW.RENRODEX.Jug.Manager;
+using VIEW.RENRODEX.Jug.QAUI;
 
 namespace VIEW.RENRODEX.Jug.Adv
 {
     /// <summary>
     /// ContextEvent.START of the adventure (once): registers the module, its console commands
     /// (AdvCommands) and the popups it opens (PopupNames), takes the activity chosen on the map
-    /// (IMiniGameDataModel.activity) with its saved state, and starts loading: the activity's data
-    /// sheet is looked up in the objectives (COMMAND_PROCESS_ACTIVITY_DATA) and loaded
-    /// (COMMAND_LOAD_SPREADSHEET). In an adventure test (EnvModel.isAdventureTest) the sample
-    /// adventure is built in code instead (COMMAND_SETUP_ADVENTURE_TEST). The model and the script
-    /// verbs (AdvEEActions) are registered with the expression engine under the module's name.
+    /// (IMiniGameDataModel.activity) with its saved state (its id and active mod also go to the QA
+    /// panel, IQAUIInterfaceModel), and starts loading: the activity's data sheet is looked up in
+    /// the objectives (COMMAND_PROCESS_ACTIVITY_DATA) and loaded (COMMAND_LOAD_SPREADSHEET). In an
+    /// adventure test (EnvModel.isAdventureTest) the sample adventure is built in code instead
+    /// (COMMAND_SETUP_ADVENTURE_TEST). The model and the script verbs (AdvEEActions) are registered
+    /// with the expression engine under the module's name.
     /// </summary>
     public class AdvStartCommand : EventCommand
     {
@@ -58,6 +60,9 @@ namespace VIEW.RENRODEX.Jug.Adv
         [Inject]
         public IManagerConfigModel managerConfigModel { get; set; }
 
+        [Inject]
+        public IQAUIInterfaceModel qaUIInterfaceModel { get; set; }
+
         public override void Execute()
         {
             moduleManagerService.Add(model.moduleName, contextView, dispatcher, "COMMAND_QUIT");
@@ -86,12 +91,14 @@ namespace VIEW.RENRODEX.Jug.Adv
             }
 
             model.id = miniGameDataModel.activity;
+            qaUIInterfaceModel.activityID = model.id;
             model.dataProvider = new ActivityDataProvider(Globals.Instance, model.id);
             ActivityVO activity;
             if (!string.IsNullOrEmpty(model.id) && objectivesModel.activities != null && objectivesModel.activities.TryGetValue(model.id, out activity))
             {
                 model.activity = activity;
                 model.activityState = new ActivityState(activity);
+                qaUIInterfaceModel.modType = model.activityState.GetActiveMod();
             }
             else
             {

@@ -58,6 +58,9 @@ namespace VIEW.RENRODEX.Jug.Loader
         [Inject]
         public ISystemEventService systemEventService { get; set; }
 
+        [Inject]
+        public IObjectivesModel objectivesModel { get; set; }
+
         [Inject(AnalyticsServiceType.ALL)]
         public IAnalyticsService analytics { get; set; }
 
@@ -243,11 +246,11 @@ namespace VIEW.RENRODEX.Jug.Loader
             if (env.isAdventureTest)
             {
                 // The avatars the adventure dresses its actors with, which the skipped first-time
-                // menu would have preloaded.
+                // menu would have preloaded; its lexicon setup waits for the sheets.
                 AvatarData.Instance.downloadService = downloadService as DownloadService;
                 AvatarData.Instance.Preload();
-                dispatcher.Dispatch("COMMAND_START_MODULE", new string[] {"COMMAND_START_MODULE", "Manager"});
-                dispatcher.Dispatch("COMMAND_START_MODULE", new string[] {"COMMAND_START_MODULE", "Adventure"});
+                objectivesModel.dispatcher.AddListener(ObjectivesEvent.READY, StartAdventureTest);
+                objectivesModel.LoadSheet();
             }
             else
             {
@@ -258,6 +261,18 @@ namespace VIEW.RENRODEX.Jug.Loader
             {
                 dispatcher.Dispatch("COMMAND_START_MODULE", new string[] {"COMMAND_START_MODULE", "Autobot"});
             }
+        }
+
+        /// <summary>
+        /// Once the sheets are in: the first-time menu's setup_lexicon (FTMSetupCommand), which the
+        /// Manager's lexicon menu reads, then the harness's modules.
+        /// </summary>
+        private void StartAdventureTest()
+        {
+            objectivesModel.dispatcher.RemoveListener(ObjectivesEvent.READY, StartAdventureTest);
+            ShellExecuter.Instance.Execute("setup_lexicon");
+            dispatcher.Dispatch("COMMAND_START_MODULE", new string[] {"COMMAND_START_MODULE", "Manager"});
+            dispatcher.Dispatch("COMMAND_START_MODULE", new string[] {"COMMAND_START_MODULE", "Adventure"});
         }
     }
 }
