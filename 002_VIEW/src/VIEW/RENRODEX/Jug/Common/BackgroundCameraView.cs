@@ -63,10 +63,10 @@ namespace VIEW.RENRODEX.Jug.Common
                 else
                 {
                     float camPosition = scene.camPosition;
-                    // Past the end, move on along the last segment's direction by the excess
+                    // At or past the end, move on along the last segment's direction by the excess
                     // fraction times total length. Example: length 20 and camPosition 1.1 place
                     // the camera 2 units beyond the last point. Rotation is not changed here.
-                    if (camPosition > crits[crits.Length - 1])
+                    if (camPosition >= crits[crits.Length - 1])
                     {
                         Vector3 dir = Vector3.Normalize(path[path.Length - 1].position - path[path.Length - 2].position);
                         float r = camPosition - crits[crits.Length - 1];
