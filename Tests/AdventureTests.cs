@@ -327,6 +327,10 @@ namespace Tests
             Assert.True(model.configValues.use_native_goals);
             // The cast on the harness level's marks.
             Assert.True(Until(() => model.getActorByID("PLAYER").gameObject.transform.position == new Vector3(0f, 0f, -1f), 10), "player not on its mark");
+            // The first goal's navigate rows: after its prompt the companion walks to middle@loc2.
+            ShellExecuter.Instance.Execute("goal first_convo");
+            Ok();
+            Assert.True(Until(() => Vector3.Distance(model.getActorByID("COMPANION").gameObject.transform.position, new Vector3(20f, 0f, 1f)) < 0.1f), "companion not at loc2");
         }
     }
 }

@@ -152,12 +152,12 @@ namespace Tests
             Type("map_skill_up");
             Assert.Equal("intermediate", Globals.Instance.Get<string>("prefs.skillLevel"));
             Assert.Equal("objective_2", Get<IMapModel>().map);
-            Assert.Equal(new[] { "adv_2" }, Get<IMapModel>().adventures);
+            Assert.Equal(new[] { "adv_2", "adv_2_pronun" }, Get<IMapModel>().adventures);
 
             Type("map_skill_down");
             Assert.Equal("beginner", Globals.Instance.Get<string>("prefs.skillLevel"));
             Assert.Equal("objective_1", Get<IMapModel>().map);
-            Assert.Equal(new[] { "adv_1", "adv_1_pronun", "adv_2", "mini_level_1" }, Get<IMapModel>().adventures);
+            Assert.Equal(new[] { "adv_1", "adv_1_pronun", "adv_2", "adv_2_pronun", "mini_level_1", "mini_level_1_pronun" }, Get<IMapModel>().adventures);
         }
 
         [Fact]
@@ -307,21 +307,23 @@ namespace Tests
             Assert.Equal("adv_2", Get<IMiniGameDataModel>().activity);
         }
 
-        [Fact]
-        public void RefocusAfterAFinishedAdventureAdvancesToItsPronunciation()
+        [Theory]
+        [InlineData("adv_1")]
+        [InlineData("adv_2")]
+        public void RefocusAfterAFinishedAdventureAdvancesToItsPronunciation(string adventure)
         {
             StartMap();
             IModuleManagerService modules = Get<IModuleManagerService>();
-            context.dispatcher.Dispatch("COMMAND_LAUNCH_ADVENTURE", "adv_1");
+            context.dispatcher.Dispatch("COMMAND_LAUNCH_ADVENTURE", adventure);
             Assert.True(EngineLoop.RunUntil(() => modules.Contains("Adventure"), 30));
-            PostOffice.Instance.Post("map", "map_advance false adv_1");
+            PostOffice.Instance.Post("map", "map_advance false " + adventure);
 
             modules.Remove("Adventure");
             EngineLoop.RunFrames(10);
 
             Assert.True(modules.Contains("Map"));
-            Assert.Equal("adv_1_pronun", Globals.Instance.Get<string>("progress.effects.lastPlayed"));
-            Assert.Equal("adv_1_pronun", Globals.Instance.Get<string>("runtime.pronunciation.activity"));
+            Assert.Equal(adventure + "_pronun", Globals.Instance.Get<string>("progress.effects.lastPlayed"));
+            Assert.Equal(adventure + "_pronun", Globals.Instance.Get<string>("runtime.pronunciation.activity"));
             Assert.Equal("pronun_sample", Globals.Instance.Get<string>("runtime.pronunciation.sheet"));
         }
 
