@@ -7,6 +7,7 @@ using VIEW.RENRODEX.Common;
 using VIEW.RENRODEX.Common.Model;
 using VIEW.RENRODEX.Jug.Adv;
 using VIEW.RENRODEX.Jug.Common;
+using VIEW.RENRODEX.Jug.QAUI;
 using Xunit;
 
 namespace Tests
@@ -118,6 +119,9 @@ namespace Tests
             Assert.True(Until(() => Step == AdvFlowStep.PLAYING), "world not set up, flow step " + Step);
             Assert.Equal("adv_sample", model.sheet);
             Assert.Equal("adv_sample_play", model.id);
+            // The QA panel's activity and mod.
+            IQAUIInterfaceModel qa = context.injectionBinder.GetInstance<IQAUIInterfaceModel>();
+            Assert.Equal(new[] { "adv_sample_play", "NORMAL" }, new[] { qa.activityID, qa.modType });
             Assert.Equal(new[] { "meet_guide", "market" }, model.goals.Select(g => g.id).ToArray());
             Assert.Equal(new[] { "prompt", "input_choice", "prompt", "input_wordscramble" },
                          model.getGoalByID("meet_guide").scriptElements.Select(e => e.actionStr).ToArray());
