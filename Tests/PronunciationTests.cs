@@ -223,6 +223,15 @@ namespace Tests
                 Assert.Equal(3, server.Log.Count(l => l == "create-recognizer"));
                 Assert.Equal(3, server.Log.Count(l => l == "get-result"));
             }
+
+            // A second activity in the same run: the first one's views went with its level, and
+            // their listeners with them, so the next one starts and plays on.
+            ShellExecuter.Instance.Execute("exit_pronunciation");
+            Assert.True(RunFor(() => !SceneLoaded("AdvSampleLevel")));
+            ShellExecuter.Instance.Execute("start_pronun adv_2_pronun");
+            Assert.True(RunFor(() => log.Any(l => l.Contains("LOAD_COMPLETE_pronun_adv_2_pronu")) && SceneLoaded("AdvSampleLevel")));
+            Assert.True(UICamera.Click(Widget("pronun_intro_ok")));
+            Assert.Equal("ChangeFocus", State(PronunciationVars.OVERALL_STATE));
         }
 
         [Fact]

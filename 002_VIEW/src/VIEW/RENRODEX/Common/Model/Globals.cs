@@ -266,7 +266,8 @@ namespace VIEW.RENRODEX.Common.Model
         }
 
         /// <summary>
-        /// Listeners added or removed by a listener take effect from the next change.
+        /// Listeners added or removed by a listener take effect from the next change. A listener
+        /// whose object (a view) has been destroyed is dropped: views add theirs and never remove them.
         /// </summary>
         private void Notify(string key)
         {
@@ -277,6 +278,12 @@ namespace VIEW.RENRODEX.Common.Model
             }
             foreach (Listener l in list.ToArray())
             {
+                UnityEngine.Object owner = l.original.Target as UnityEngine.Object;
+                if (!ReferenceEquals(owner, null) && owner == null)
+                {
+                    list.Remove(l);
+                    continue;
+                }
                 l.call(this, key);
             }
         }
