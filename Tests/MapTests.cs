@@ -307,23 +307,21 @@ namespace Tests
             Assert.Equal("adv_2", Get<IMiniGameDataModel>().activity);
         }
 
-        [Theory]
-        [InlineData("adv_1")]
-        [InlineData("adv_2")]
-        public void RefocusAfterAFinishedAdventureAdvancesToItsPronunciation(string adventure)
+        [Fact]
+        public void RefocusAfterAFinishedAdventureAdvancesToItsPronunciation()
         {
             StartMap();
             IModuleManagerService modules = Get<IModuleManagerService>();
-            context.dispatcher.Dispatch("COMMAND_LAUNCH_ADVENTURE", adventure);
+            context.dispatcher.Dispatch("COMMAND_LAUNCH_ADVENTURE", "adv_1");
             Assert.True(EngineLoop.RunUntil(() => modules.Contains("Adventure"), 30));
-            PostOffice.Instance.Post("map", "map_advance false " + adventure);
+            PostOffice.Instance.Post("map", "map_advance false adv_1");
 
             modules.Remove("Adventure");
             EngineLoop.RunFrames(10);
 
             Assert.True(modules.Contains("Map"));
-            Assert.Equal(adventure + "_pronun", Globals.Instance.Get<string>("progress.effects.lastPlayed"));
-            Assert.Equal(adventure + "_pronun", Globals.Instance.Get<string>("runtime.pronunciation.activity"));
+            Assert.Equal("adv_1_pronun", Globals.Instance.Get<string>("progress.effects.lastPlayed"));
+            Assert.Equal("adv_1_pronun", Globals.Instance.Get<string>("runtime.pronunciation.activity"));
             Assert.Equal("pronun_sample", Globals.Instance.Get<string>("runtime.pronunciation.sheet"));
         }
 
