@@ -448,6 +448,9 @@ namespace Tests
                 rows.Add(label.text);
             }
             Assert.Equal(new string[] { "hello", "2", "thank_you", "1" }, rows);
+            // A console grant writes the resource's global; the HUD follows it.
+            Type("grant_resources 2 gems");
+            Assert.Equal("2", Find<VIEW.RENRODEX.Jug.Manager.ResourcesView>().normalGrid.transform.Find("gems_name").GetComponentsInChildren<UILabel>(true)[0].text);
 
             // Eight taps open the secret QA menu; a wrong password closes it and leaves the tools.
             bool tools = manager.injectionBinder.GetInstance<IQAModel>().allowQATools;

@@ -42,7 +42,7 @@ namespace VIEW.RENRODEX.Common.Views
 			prevName = wname;
 		}
 		
-		void OnDestory()
+		void OnDestroy()
 		{
 			if (!string.IsNullOrEmpty(prevName))
 				Widgets.Instance.Remove(prevName);

@@ -7,8 +7,8 @@ namespace VIEW.RENRODEX.Jug.Common
     /// <summary>
     /// A resource the player collects or spends (currency, xp, inventory items). Its count is the
     /// persisted global "progress.resources.ID", so console grants and the save state see the same
-    /// number; every change through currentCount is announced as MODEL_RESOURCE_CHANGED with this
-    /// VO as data.
+    /// number; every change of that global, whoever writes it, is announced once as
+    /// MODEL_RESOURCE_CHANGED with this VO as data.
     /// </summary>
     public class ResourceVO : BaseVO
     {
@@ -35,6 +35,12 @@ namespace VIEW.RENRODEX.Jug.Common
         /// </summary>
         public List<PurchasableVO> purchasables { get; set; }
 
+        /// <summary>
+        /// The resolved VO that announces each resource's changes: the latest, so a reloaded sheet's
+        /// resource takes over from the one it replaces.
+        /// </summary>
+        private static readonly Dictionary<string, ResourceVO> announcers = new Dictionary<string, ResourceVO>();
+
         private string persistenceKey
         {
             get { return "progress.resources." + id; }
@@ -49,16 +55,27 @@ namespace VIEW.RENRODEX.Jug.Common
             set
             {
                 Globals.Instance.Set(persistenceKey, value);
-                if (crossContextDispatcher != null)
-                {
-                    crossContextDispatcher.Dispatch(MODEL_RESOURCE_CHANGED, this);
-                }
             }
         }
 
         public override void ResolveData()
         {
             PersistenceShim.Instance.Persist(persistenceKey, null, false);
+            ResourceVO previous;
+            if (announcers.TryGetValue(persistenceKey, out previous))
+            {
+                Globals.Instance.RemoveListener(persistenceKey, (Globals.BlindOnChange)previous.Announce);
+            }
+            announcers[persistenceKey] = this;
+            Globals.Instance.AddListener(persistenceKey, (Globals.BlindOnChange)Announce);
+        }
+
+        private void Announce()
+        {
+            if (crossContextDispatcher != null)
+            {
+                crossContextDispatcher.Dispatch(MODEL_RESOURCE_CHANGED, this);
+            }
         }
     }
 }
