@@ -366,6 +366,11 @@ namespace Player
             Place(level, ArtLabels.ActorPosition, "loc8", new Vector3(10f, 0f, 10f));
             Goal(level, "loc2", 20f, "middle");
             Place(level, ArtLabels.ActorPosition, "left@loc2", new Vector3(19f, 0f, 1f));
+            // The animation goal first_convo plays: no animation art, so a blank clip, timed as
+            // the engine stand-in's one-second state.
+            GameObject shakingHands = Place(level, ArtLabels.GoalTriggeredAnimation, "shaking_hands", Vector3.zero);
+            shakingHands.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(new AnimationClip());
+            shakingHands.AddComponent<AnimationProperties>().animationLength = 1f;
             root.SetActive(true);
         }
 
@@ -403,6 +408,10 @@ namespace Player
         {
             Part<Rigidbody>(prefab);
             Part<Animator>(prefab);
+            // Its controller: the custom triggered-animation state that CustomAnimTrigger starts.
+            RuntimeAnimatorController controller = new RuntimeAnimatorController();
+            controller.AddTriggeredState("CustomAnimTrigger", "Base.CustomTriggeredAnimState", new CustomTriggeredAnimStateBehaviour());
+            prefab.GetComponent<Animator>().runtimeAnimatorController = controller;
             Part<UnityEngine.AI.NavMeshAgent>(prefab);
             Part<HideSkinnedMeshes>(prefab);
             Part<RogoDigital.Lipsync.LipSync>(prefab);

@@ -9,9 +9,44 @@ namespace UnityEngine
         public float length { get; set; }
     }
 
+    // A script on a controller's state: it hears each frame the state plays and the state's end.
+    public abstract class StateMachineBehaviour : Object
+    {
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    // What a controller asset holds is given when it is made: its clips, and the states its triggers
+    // start (on the first layer), with their behaviours.
     public class RuntimeAnimatorController : Object
     {
-        public virtual AnimationClip[] animationClips { get { return new AnimationClip[0]; } }
+        private readonly AnimationClip[] clips;
+        private readonly Dictionary<int, int> triggeredStates = new Dictionary<int, int>();
+        private readonly Dictionary<int, StateMachineBehaviour[]> behaviours = new Dictionary<int, StateMachineBehaviour[]>();
+
+        public RuntimeAnimatorController(params AnimationClip[] clips)
+        {
+            this.clips = clips;
+        }
+
+        public virtual AnimationClip[] animationClips { get { return clips; } }
+
+        public void AddTriggeredState(string trigger, string state, params StateMachineBehaviour[] stateBehaviours)
+        {
+            triggeredStates[Animator.StringToHash(trigger)] = Animator.StringToHash(state);
+            behaviours[Animator.StringToHash(state)] = stateBehaviours;
+        }
+
+        internal virtual bool TriggeredState(int trigger, out int state)
+        {
+            return triggeredStates.TryGetValue(trigger, out state);
+        }
+
+        internal virtual StateMachineBehaviour[] BehavioursOf(int state)
+        {
+            StateMachineBehaviour[] found;
+            return behaviours.TryGetValue(state, out found) ? found : new StateMachineBehaviour[0];
+        }
     }
 
     // Keeps the clips put in place of the controller's own ones, by the replaced clip's name.
@@ -20,6 +55,17 @@ namespace UnityEngine
         private Dictionary<string, AnimationClip> overrides = new Dictionary<string, AnimationClip>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        internal override bool TriggeredState(int trigger, out int state)
+        {
+            state = 0;
+            return runtimeAnimatorController != null && runtimeAnimatorController.TriggeredState(trigger, out state);
+        }
+
+        internal override StateMachineBehaviour[] BehavioursOf(int state)
+        {
+            return runtimeAnimatorController != null ? runtimeAnimatorController.BehavioursOf(state) : new StateMachineBehaviour[0];
+        }
 
         public AnimationClip this[string name]
         {
@@ -63,6 +109,7 @@ namespace UnityEngine
         }
 
         private const float StateLength = 1f;
+        private static readonly List<Animator> withBehaviours = new List<Animator>();
 
         private Dictionary<int, float> floats = new Dictionary<int, float>();
         private Dictionary<int, bool> bools = new Dictionary<int, bool>();
@@ -101,10 +148,29 @@ namespace UnityEngine
 
         public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
 
-        public void SetTrigger(int id) { bools[id] = true; }
+        // A trigger the controller names starts its state.
+        public void SetTrigger(int id)
+        {
+            int state;
+            if (runtimeAnimatorController != null && runtimeAnimatorController.TriggeredState(id, out state))
+            {
+                Play(state, 0, 0f);
+                return;
+            }
+            bools[id] = true;
+        }
 
+        // The state left is told it ended.
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
+            LayerState left;
+            if (layers.TryGetValue(layer, out left) && left.hash != stateNameHash)
+            {
+                AnimatorStateInfo info = GetCurrentAnimatorStateInfo(layer);
+                layers.Remove(layer);
+                foreach (StateMachineBehaviour behaviour in Behaviours(left.hash)) behaviour.OnStateExit(this, info, layer);
+            }
+            if (Behaviours(stateNameHash).Length > 0 && !withBehaviours.Contains(this)) withBehaviours.Add(this);
             LayerState state = new LayerState();
             state.hash = stateNameHash;
             state.startNormalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
@@ -150,6 +216,32 @@ namespace UnityEngine
                 copied[pair.Key] = state;
             }
             layers = copied;
+        }
+
+        private StateMachineBehaviour[] Behaviours(int state)
+        {
+            return runtimeAnimatorController != null ? runtimeAnimatorController.BehavioursOf(state) : new StateMachineBehaviour[0];
+        }
+
+        // Each frame, after the scripts' Update, the behaviours of the states that play hear it.
+        internal static void StepAll()
+        {
+            foreach (Animator animator in withBehaviours.ToArray())
+            {
+                if (animator == null)
+                {
+                    withBehaviours.Remove(animator);
+                    continue;
+                }
+                if (!animator.isActiveAndEnabled) continue;
+                foreach (KeyValuePair<int, LayerState> layer in new List<KeyValuePair<int, LayerState>>(animator.layers))
+                {
+                    foreach (StateMachineBehaviour behaviour in animator.Behaviours(layer.Value.hash))
+                    {
+                        behaviour.OnStateUpdate(animator, animator.GetCurrentAnimatorStateInfo(layer.Key), layer.Key);
+                    }
+                }
+            }
         }
 
         // Moves every layer's state on by deltaTime (beyond the game time that has passed).

@@ -169,6 +169,7 @@ namespace UnityEngine
             ForEachRunning("FixedUpdate");
             Rigidbody.Step(FixedDeltaTime);
             ForEachRunning("Update");
+            Animator.StepAll();
             Coroutines.Resume(false);
             Invokes.Run();
             Movies.Advance(FixedDeltaTime);
