@@ -426,17 +426,6 @@ namespace Player
         }
 
         /// <summary>
-        /// Gives an actor's body the parts of the avatar prefab (see FillActorPrefab) and a
-        /// collider, as CreateAvatar would.
-        /// </summary>
-        public static GameObject EquipActor(GameObject actor)
-        {
-            Part<CapsuleCollider>(actor);
-            FillActorPrefab(actor);
-            return actor;
-        }
-
-        /// <summary>
         /// The prompt popup (PopupNames.SubtitlePromptPopup): a confirm window with its message,
         /// and its OK button, the widget "adv_prompt_ok".
         /// </summary>
@@ -489,14 +478,6 @@ namespace Player
             view.facebookShareInProgress = Child(prefab, "ShareInProgress");
             view.facebookShareComplete = Child(prefab, "ShareComplete");
             prefab.AddComponent<VIEW.RENRODEX.Jug.Common.SocialShareView>();
-        }
-
-        /// <summary>
-        /// A new actor body with the avatar prefab's parts (see EquipActor).
-        /// </summary>
-        public static GameObject BuildActor(string name)
-        {
-            return EquipActor(new GameObject(name));
         }
 
         private static void Part<T>(GameObject actor) where T : Component
