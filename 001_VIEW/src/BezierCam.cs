@@ -150,9 +150,9 @@ public class BezierCam : MonoBehaviour {
 		mid = mid * delta.magnitude + center;
 		//We want to pull the look target toward the center.
 		if (overview != null) {
-			// The look curve's middle height is set to the negated overview height, the mirror of
-			// the move curve's.
-			mid.y = -overview.position.y;
+			// The look curve's middle height is set to the chord center's height, so the camera
+			// looks down toward the center from the overview height.
+			mid.y = center.y;
 		}
 		Vector3 start = transform.forward + transform.position;
 		SetupBezierControlPoly(start, transform.position, newLook, newPos, mid, LookControlPolygon, PullAwaySpeed);
