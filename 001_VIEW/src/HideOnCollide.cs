@@ -70,7 +70,7 @@ public class HideOnCollide : MonoBehaviour
 	}
 	
 	void RemoveCollider(Collider other) {
-		var mesh = other.gameObject.GetComponent<HideSkinnedMeshes>();
+		var mesh = other != null ? other.gameObject.GetComponent<HideSkinnedMeshes>() : null;
 		if(mesh != null) {
 			mesh.Show(this);
 		}
