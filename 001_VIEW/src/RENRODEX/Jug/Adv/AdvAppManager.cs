@@ -147,7 +147,7 @@ namespace VIEW.RENRODEX.Jug.Adv
         /// </summary>
         public void RotateMode()
         {
-            if (!AllLabelsVisible)
+            if (activeLabels.Count < allLabels.Count || !AllLabelsVisible)
             {
                 TurnOnAll();
             }
