@@ -410,8 +410,13 @@ namespace VIEW.RENRODEX.Jug.Adv
                     {
                         output.Add(longest.text);
                         // Jumps to the end of the chosen match, and the loop's ++i moves on to the
-                        // next token. When no option matched, the token is skipped.
+                        // next token. When no option matched, a token that broke a partial match is
+                        // tried again from a fresh start; otherwise it is skipped.
                         i = longest.matchEndIndex;
+                    }
+                    else if (!matchedOne && correlators.Exists(c => c.wordsMatched > 0))
+                    {
+                        --i;
                     }
 
                     foreach (var correlator in correlators)
