@@ -142,6 +142,7 @@ namespace VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Controller {
 					}
 					else {
 						animatorContext.moveY = 0;
+						groundSpeed = Vector3.zero;
 					}
 
 					// Determine the speed for the animator to turn.
