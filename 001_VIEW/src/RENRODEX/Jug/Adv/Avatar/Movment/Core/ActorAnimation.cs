@@ -194,9 +194,10 @@ namespace VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core
                 AnimatorOverrideController overrideController = new AnimatorOverrideController();
                 overrideController.runtimeAnimatorController = originalAnimatorController;
                 overrideController["CustomTriggeredAnim"] = nextTriggerClip;
+                overrideController["CustomAmbientAnim"] = lastCustomAnimAmbientClip;
                 lastCustomAnimTriggerClip = nextTriggerClip;
-                // Each new override is built on the original controller, so a later swap here
-                // keeps only the clip set in that override.
+                // Each new override is built on the original controller and carries both current
+                // custom clips.
                 anim.runtimeAnimatorController = overrideController;
             }
                 
@@ -205,6 +206,7 @@ namespace VIEW.RENRODEX.Jug.Adv.Avatar.Movment.Core
                 AnimatorOverrideController overrideController = new AnimatorOverrideController();
                 overrideController.runtimeAnimatorController = originalAnimatorController;
                 overrideController["CustomAmbientAnim"] = nextAmbientClip;
+                overrideController["CustomTriggeredAnim"] = lastCustomAnimTriggerClip;
                 lastCustomAnimAmbientClip = nextAmbientClip;
                 anim.runtimeAnimatorController = overrideController;
             }
