@@ -103,9 +103,8 @@ namespace VIEW.RENRODEX.Jug.Adv{
             }else if (baseVo is ScriptElementVO){
                 staticModel.scriptElements = stored[typeof(ScriptElementVO)].Cast<ScriptElementVO>().ToList();
             }else if (baseVo is ScriptContentVO){
-                // ToDictionary throws on a duplicate id, so two stored ScriptContentVO objects
-                // sharing an id make store fail.
-                staticModel.scriptContent = stored[typeof(ScriptContentVO)].Cast<ScriptContentVO>().ToDictionary(scvo => scvo.id);
+                // When two stored ScriptContentVO objects share an id, the one stored last is kept.
+                staticModel.scriptContent = stored[typeof(ScriptContentVO)].Cast<ScriptContentVO>().GroupBy(scvo => scvo.id).ToDictionary(g => g.Key, g => g.Last());
 		    }else if (baseVo is AmbientAnimationVO){
                 staticModel.ambientAnimations = stored[typeof(AmbientAnimationVO)].Cast<AmbientAnimationVO>().ToList();
             }
