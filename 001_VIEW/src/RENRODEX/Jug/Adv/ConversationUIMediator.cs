@@ -64,6 +64,17 @@ namespace VIEW.RENRODEX.Jug.Adv
 			view.dispatcher.RemoveListener("INCORRECT_ANSWER_EVENT", onViewIncorrectAnswer);
 			view.dispatcher.RemoveListener("RATING_ANSWER_EVENT", onViewRated);
 			view.dispatcher.RemoveListener("PLAY_LAST_AUDIO_EVENT", onViewPlayLastAudio);
+
+			dispatcher.RemoveListener("SHOW_CONVERSATION_UI", onShowUI);
+			dispatcher.RemoveListener("HIDE_CONVERSATION_UI", onHideUI);
+			dispatcher.RemoveListener("GOAL_DISENGAGED", onDisengage);
+			dispatcher.RemoveListener("MODEL_READY", onDataLoaded);
+			dispatcher.RemoveListener("ANSWER_RECORDED", onAnswered);
+			dispatcher.RemoveListener("PROMPT_COMPLETE", onPromptComplete);
+			dispatcher.RemoveListener("MODEL_GOAL_COMPLETED", onConversationComplete);
+			dispatcher.RemoveListener("PAUSE_CONVERSATION", onPause);
+			dispatcher.RemoveListener("UNPAUSE_CONVERSATION", onUnpause);
+			dispatcher.RemoveListener("MODEL_TRANSLATES_CHANGED", onTranslatesChanged);
 		}
 
 		private void onDataLoaded()
