@@ -34,6 +34,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 
         private bool _isLoading;
         private bool updateGrids = false;
+        private bool isSnappingRating = false;
 
         /// <summary>
         /// Keys are 0-based button positions (0..3). The value is -1 for the button showing the
@@ -1207,12 +1208,14 @@ namespace VIEW.RENRODEX.Jug.Adv
         /// </summary>
         void ratingClicked()
         {
-            if (uiHelper.ratingSlider.value > 0)
+            if (!isSnappingRating && uiHelper.ratingSlider.value > 0)
             {
                 float val = uiHelper.ratingSlider.value + 0.2f;
-                int rating = (int)(val * 5);
+                int rating = Mathf.Min((int)(val * 5), 5);
                 dispatcher.Dispatch(RATING_ANSWER_EVENT, rating);
+                isSnappingRating = true;
                 uiHelper.ratingSlider.value = rating / 5f;
+                isSnappingRating = false;
             }
         }
         void ratingDismissed()
