@@ -36,8 +36,8 @@ namespace VIEW.RENRODEX.Jug.Adv
                 }
 
                 questVO = new QuestVO();   
-                // Assumes model.goals has at least one entry. An empty goal list fails here.
-                questVO.title = GetGoalName(model.goals[0]);
+                // Named after the first goal, or after the adventure id when there are no goals.
+                questVO.title = model.goals.Any() ? GetGoalName(model.goals.First()) : model.id;
                 questVO.id = questVO.title;
 
                 questVO.description = "This Quest was generated from goals not currently associated with a quest.";
