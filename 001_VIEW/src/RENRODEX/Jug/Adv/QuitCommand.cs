@@ -52,8 +52,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 			if ( model.saveOnExit )
 			{
 				model.SaveActorPositions();
-				// activityState may be null here, but the analytics check below reads it without a
-				// guard.
+				// activityState may be null here, so the analytics check below also guards it.
 				if( model.activityState != null )
 				{
 					model.activityState.SaveTimeSpent();
@@ -66,7 +65,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 			};
 			
 			// The device token is sent only when a new user finishes the adventure.
-			if(model.activityState.IsNewUserAdv() && model.complete)
+			if(model.activityState != null && model.activityState.IsNewUserAdv() && model.complete)
 			{
 				var tok = envModel.PushNotificationDeviceToken;
 				if (!string.IsNullOrEmpty(tok))
