@@ -13,8 +13,9 @@ namespace Player
     /// <summary>
     /// The Adventure scene: its root (AdvRoot) with the UI root popups open under, the click
     /// blocker, the goal indicator panel, the teleport fade, the level load chain and the rules
-    /// check. Also the scene of the sample adventure's placeholder level bundle
-    /// (content/standalone/levels/adv_sample_level names "AdvSampleLevel"): its LevelSetup and the
+    /// check (with the rules of the levels below). Also the scene of the sample adventure's
+    /// placeholder level bundle (content/standalone/levels/adv_sample_level names
+    /// "AdvSampleLevel"): its LevelSetup and the
     /// art contracts that place the goals and the actors at them.
     /// </summary>
     public static class AdventureScene
@@ -47,13 +48,30 @@ namespace Player
             fadeObject.AddComponent<FadeView>();
 
             Child(root, "LevelLoadChain").AddComponent<LevelLoadChainView>();
-            Child(root, "RulesCheck").AddComponent<RulesCheckView>();
+            GameObject rulesCheck = Child(root, "RulesCheck");
+            rulesCheck.AddComponent<ArtCodeRulesInfo>().rules = new TextAsset(LevelRules);
+            rulesCheck.AddComponent<RulesCheckView>();
 
             BuildConversationUI(ui);
             BuildHud(root, ui);
 
             QuestScene.Build(root.transform);
         }
+
+        /// <summary>
+        /// The rules file that the level art carries: how many art contracts of each label the
+        /// player's levels hold (RulesParser's format).
+        /// </summary>
+        private const string LevelRules =
+            "actorPosition 1+\n" +
+            "goalLocation 1+\n" +
+            "goalIndicatorPosition 0+\n" +
+            "goalTriggeredAnimation 0+\n" +
+            "itemLocation 0+\n" +
+            "touchtag 0+\n" +
+            "viewboard 0+\n" +
+            "vocab 0+\n" +
+            "waypoint 0+\n";
 
         /// <summary>
         /// The views around the conversation that AdvContext binds, built inactive and then woken

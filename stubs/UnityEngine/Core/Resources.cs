@@ -17,6 +17,10 @@ namespace UnityEngine
     {
         private readonly byte[] m_Bytes;
 
+        public TextAsset(string text) : this("", Encoding.UTF8.GetBytes(text))
+        {
+        }
+
         internal TextAsset(string name, byte[] bytes)
         {
             m_Name = name;

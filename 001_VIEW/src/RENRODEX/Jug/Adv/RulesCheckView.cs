@@ -30,7 +30,7 @@ namespace VIEW.RENRODEX.Jug.Adv {
 			if (artCodeRulesInfo != null && artCodeRulesInfo.CheckRules(log)) {
 				dispatcher.Dispatch(RULES_CHECK_SUCCESS);
 			} else {
-				dispatcher.Dispatch(RULES_CHECK_SUCCESS);	
+				dispatcher.Dispatch(RULES_CHECK_FAILURE);	
 			}
 		}
 	}
