@@ -172,7 +172,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                             }
                             else
                             {
-                                res = float.TryParse(curParam, out floatValue);
+                                res = float.TryParse(curParam, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out floatValue);
                             }
 
                             scriptParam.Float = floatValue;
