@@ -725,7 +725,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 
             if (answerCount > 4)
             {
-                UnityEngine.Debug.LogError(cParams.question.id + ":: question has move than 4 listed answers, this is not supported by the UI.");
+                UnityEngine.Debug.LogError((cParams.question != null ? cParams.question.id : "") + ":: question has move than 4 listed answers, this is not supported by the UI.");
                 // Extra incorrect answers beyond three are dropped, never the correct one.
                 answerCount = 4; // hack cut off the rest
             }

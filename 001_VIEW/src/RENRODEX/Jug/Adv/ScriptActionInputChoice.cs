@@ -94,8 +94,10 @@ namespace VIEW.RENRODEX.Jug.Adv {
                 param.randomSeed = param.GetHashCode();
             }
 
-            // Dereferences question without a null check, unlike the guarded block below.
-            LogPrompt(question.id);
+            // Logs the prompt only when a question is set, like the guarded block below.
+            if (question != null) {
+                LogPrompt(question.id);
+            }
 
             List<string> textVals = new List<string>();
             textVals.Add(correctAnswer.textInstructed(theActorIsMale, gameConfigModel.isMale));
@@ -146,7 +148,9 @@ namespace VIEW.RENRODEX.Jug.Adv {
                 // reverse of the question.
                 subtitle_url = GetAudioUrl(correctAnswer, gameConfigModel.isMale, theActorIsMale);
                 face_url = GetFaceAnimUrl(correctAnswer, gameConfigModel.isMale, theActorIsMale);
-                ShellExecuter.Instance.Execute("grant_words " + question.textInstructed(gameConfigModel.isMale, theActorIsMale));
+                if (question != null) {
+                    ShellExecuter.Instance.Execute("grant_words " + question.textInstructed(gameConfigModel.isMale, theActorIsMale));
+                }
                 ShellExecuter.Instance.Execute("grant_words " + correctAnswer.textInstructed(gameConfigModel.isMale, theActorIsMale));
                 ShellExecuter.Instance.Execute("play_words");
             } else if (!isCorrectAnswer && incorrectAnswers != null && incorrectAnswers.Count > i && incorrectAnswers[i] != null) {
@@ -205,7 +209,7 @@ namespace VIEW.RENRODEX.Jug.Adv {
 
             if (model.activeGoal != null) {
                 // Result code 1 means correct and 2 means incorrect.
-                LogComplete(isCorrectAnswer ? 1 : 2, question.id, ((isCorrectAnswer) ? correctAnswer.id : (answerIndex < incorrectAnswers.Count) ? incorrectAnswers[answerIndex].id : null));
+                LogComplete(isCorrectAnswer ? 1 : 2, question != null ? question.id : null, ((isCorrectAnswer) ? correctAnswer.id : (answerIndex < incorrectAnswers.Count) ? incorrectAnswers[answerIndex].id : null));
             } else {
                 string mod_string = "NORMAL";
                 if (model.activityState != null) {
