@@ -55,8 +55,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 		private List<ScriptContentVO> distractors {get; set;}
 		
 		/// <summary>
-		/// A question is not required by this check. Later code still uses question.id and question
-		/// text without a null check.
+		/// A question is not required by this check; later code skips what needs one.
 		/// </summary>
 		protected override bool ValidateParams() 
 		{
@@ -100,7 +99,10 @@ namespace VIEW.RENRODEX.Jug.Adv
 			conversationParams.instructions = instructions;
 
 			// log prompt
-			LogPrompt(question.id);
+			if (question != null)
+			{
+				LogPrompt(question.id);
+			}
 
 			//Set the global scramble flag
 			if (model.activity.is_assesment)
@@ -177,7 +179,10 @@ namespace VIEW.RENRODEX.Jug.Adv
 				animUrl = GetFaceAnimUrl(correctAnswer, gameConfigModel.isMale, theActorIsMale);
 				
 				//Grants the words
-				ShellExecuter.Instance.Execute("grant_words " + question.textInstructed(gameConfigModel.isMale, theActorIsMale), null);
+				if (question != null)
+				{
+					ShellExecuter.Instance.Execute("grant_words " + question.textInstructed(gameConfigModel.isMale, theActorIsMale), null);
+				}
 				ShellExecuter.Instance.Execute("grant_words " + correctAnswer.textInstructed(gameConfigModel.isMale, theActorIsMale), null);
 				ShellExecuter.Instance.Execute("play_words", null);
 			}
@@ -238,7 +243,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 				dispatcher.Dispatch(ControllerEvent.ANSWER_RECORDED, false);			
 			}
 			// Unlike sorting, this also logs the correct-answer id.
-			LogComplete(isCorrectAnswer ? 1 : 2, question.id, correctAnswer.id);
+			LogComplete(isCorrectAnswer ? 1 : 2, question != null ? question.id : null, correctAnswer.id);
 			
 			globalsService.Set(AdvGlobals.LastCorrectAnswer, isCorrectAnswer);
 			
