@@ -105,7 +105,7 @@ namespace VIEW.RENRODEX.Jug.Adv {
 
 			// Progress keeps arriving after the threshold is reached. Finish removes the listener,
 			// so this branch runs only once.
-			if (progress >= (followDistancePercentage - threshold) && followDistancePercentage > 0) {
+			if (progress >= (followDistancePercentage - threshold) && followDistancePercentage > 0 && followTime <= 0) {
 				//only call this function once -- will get called a few more times as travelling continues
 				Finish();
 			} //end if
