@@ -56,7 +56,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 
 		protected override bool ValidateParams()
 		{
-			return !string.IsNullOrEmpty(theAnimationID) && theActor != null;
+			return !string.IsNullOrEmpty(theAnimationID) && (theActor != null || contract != null);
 		}
 
 		protected override bool Execute()
