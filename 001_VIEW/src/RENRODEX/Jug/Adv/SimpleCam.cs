@@ -48,9 +48,9 @@ namespace VIEW.RENRODEX.Jug.Adv
 
 		private void Update()
 		{
-			// Compared before lookAt is overwritten, so a target change is seen for exactly one
-			// frame.
-			newTarget = (lookAt != camControl.target) ? true : false;
+			// Compared before lookAt is overwritten; a target change stays flagged until a look
+			// transition starts.
+			newTarget = (newTarget || lookAt != camControl.target) ? true : false;
 			target = camControl.camPosition;
 			lookAt = camControl.target;
 
@@ -59,10 +59,10 @@ namespace VIEW.RENRODEX.Jug.Adv
 			faceCamTarget = lookAt.GetComponentInChildren<FaceCamTarget>();
 
 			MoveSpring(); // move
-			// While a slerp runs a new target is ignored and not retried later, since newTarget
-			// clears next frame.
+			// While a slerp runs a new target waits, and is looked at once the slerp ends.
 			if (newTarget && !isSlerping) // new target?
 			{
+				newTarget = false;
 				StartLookSpring(); // look
 			}
 		}
