@@ -52,7 +52,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 			foreach (ActorVO actor in goalVo.cast.Keys)
 			{
 				Rigidbody rigidbody = actor.gameObject.GetComponentInChildren<Rigidbody>();
-				ArtCodeContract startPosition = ArtCodeContractLibrary.Instance.FindOne(ArtLabels.ActorPosition, actor.position);
+				ArtCodeContract startPosition = ArtCodeContractLibrary.Instance.FindOne(ArtLabels.ActorPosition, goalVo.cast[actor]);
 				rigidbody.MovePosition(startPosition.transform.position);
 				rigidbody.MoveRotation(startPosition.transform.rotation);
 			}
