@@ -47,6 +47,10 @@ namespace VIEW.RENRODEX.Jug.Adv
 		private void OnLoaderVisibilityChanged()
 		{
 			view.setLoading (loadingService.visible);
+			if (!Globals.Instance.Get<bool>("prefs.sfxEnabled"))
+			{
+				view.FadeOut(true);
+			}
 		}
 
 		private void OnSoundSettingsChanged()
