@@ -51,7 +51,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             RaycastHit hit;
             hit = new RaycastHit();
             // Each new touch casts a ray from the main camera and sends OnClicked to whatever it
-            // hits, so one board's Update can click other objects.
+            // hits, so one board's Update can click other objects; a board is clicked only by its own Update.
             for (int i = 0; i < Input.touchCount; i++)
             {
                 if (Input.GetTouch(i).phase.Equals(TouchPhase.Began))
@@ -59,7 +59,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                     // Construct a ray from the current touch coordinates
                     Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
 
-                    if (Physics.Raycast(ray, out hit))
+                    if (Physics.Raycast(ray, out hit) && (hit.transform.gameObject == gameObject || hit.transform.gameObject.GetComponent<ViewboardView>() == null))
                     {
                         hit.transform.gameObject.SendMessage("OnClicked");
                     }
