@@ -48,9 +48,9 @@ namespace VIEW.RENRODEX.Jug.Adv
 				if(!pair.Value.labelObj.activeInHierarchy) continue;
 				VocabLabelView target = pair.Value.view as VocabLabelView;
 				pair.Value.distance = target.distance;
-				// Hides a label past 10 units or when occluded by disabling its widgets, so the
+				// Hides a label past maxDistance or when occluded by disabling its widgets, so the
 				// object stays active and keeps its entry.
-				if(target.distance > 10f || target.occluded)
+				if(target.distance > maxDistance || target.occluded)
 				{
 					foreach(UIWidget widget in pair.Value.widgets)
 					{
