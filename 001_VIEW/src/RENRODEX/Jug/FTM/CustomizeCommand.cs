@@ -77,9 +77,16 @@ namespace VIEW.RENRODEX.Jug.FTM
 			yield return www;
 			try
 			{
+				if (www.error != null)
+				{
+					throw new System.Exception(www.error);
+				}
 				Texture2D img = null;
 				img = new Texture2D(0, 0, TextureFormat.ARGB32, false);
-				img.LoadImage(www.bytes);
+				if (!img.LoadImage(www.bytes))
+				{
+					throw new System.Exception("Not an image: " + www.url);
+				}
 				Globals.Instance.Set("runtime.partner.logo", img);
 
 				// Only network results are written, and only when they loaded without error, so a
@@ -106,9 +113,16 @@ namespace VIEW.RENRODEX.Jug.FTM
 			yield return www;
 			try
 			{
+				if (www.error != null)
+				{
+					throw new System.Exception(www.error);
+				}
 				Texture2D img = null;
 				img = new Texture2D(0, 0, TextureFormat.ARGB32, false);
-				img.LoadImage(www.bytes);
+				if (!img.LoadImage(www.bytes))
+				{
+					throw new System.Exception("Not an image: " + www.url);
+				}
 				// Both the current and default loading backgrounds are replaced, so later loading
 				// screens keep the partner image.
 				this.loadingService.background = img;
@@ -137,8 +151,11 @@ namespace VIEW.RENRODEX.Jug.FTM
 
 			try
 			{
-				// The label is stored even when the request failed; each file's failure is caught
-				// alone so the next one is still tried.
+				// Each file's failure is caught alone so the next one is still tried.
+				if (www.error != null)
+				{
+					throw new System.Exception(www.error);
+				}
 				Globals.Instance.Set("runtime.partner.label", www.text);
 
 				if (!storage.FileExists(this.stringLocal) && www.error == null)
