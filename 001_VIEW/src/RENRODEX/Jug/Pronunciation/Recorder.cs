@@ -371,8 +371,7 @@ namespace VIEW.RENRODEX.Jug.Pronunciation {
 				float clipTrimStart = 0.0f;
 				float clipTrimStop = previousClip.length;
 
-				// Assumes every clip of the worst word holds at least one phone; an empty one
-				// throws.
+				// Clips of the worst word that hold no phone are skipped.
 				clipTrimStart = FirstPhonemeTime(utteranceParsed[worst]);
 				clipTrimStop = LastPhonemeTime(utteranceParsed[worst]);
 
@@ -432,13 +431,27 @@ namespace VIEW.RENRODEX.Jug.Pronunciation {
 		private float FirstPhonemeTime(List<RecognizedWord> word)
 		{
 			// Service times are milliseconds; 1500 becomes 1.5 s.
-			return word[0].predictedPhonemes[0].time_start / 1000f;
+			foreach (RecognizedWord clip in word)
+			{
+				if (clip.predictedPhonemes.Count > 0)
+				{
+					return clip.predictedPhonemes[0].time_start / 1000f;
+				}
+			}
+			return previousClip.length;
 		}
 
 		// End time of the last phoneme of the word, in seconds.
 		private float LastPhonemeTime(List<RecognizedWord> word)
 		{
-			return word[word.Count - 1].predictedPhonemes[word[word.Count - 1].predictedPhonemes.Count - 1].time_end / 1000f;
+			for (int i = word.Count - 1; i >= 0; i--)
+			{
+				if (word[i].predictedPhonemes.Count > 0)
+				{
+					return word[i].predictedPhonemes[word[i].predictedPhonemes.Count - 1].time_end / 1000f;
+				}
+			}
+			return 0.0f;
 		}
 
 		private void OnFramesReady(List<float[]> frames)
