@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using strange.extensions.command.impl;
 using strange.extensions.context.api;
 using UnityEngine;
@@ -195,12 +196,12 @@ namespace VIEW.RENRODEX.Jug.Rhythm
             List<string> cache = new List<string>(options);
             if (previous != null)
             {
-                int randomAfterIndex = rand.Next(cache.Count - 2);
+                int randomAfterIndex = rand.Next(Math.Max(cache.Count - 2, 0));
                 int i = 0;
-                while (cache[i] == previous || randomAfterIndex > 0)
+                while (i < cache.Count && (cache[i] == previous || randomAfterIndex > 0))
                 {
                     i++;
-                    if (cache[i] != previous)
+                    if (i < cache.Count && cache[i] != previous)
                   	{
                         randomAfterIndex--;
                     }
@@ -254,7 +255,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
                 // The first vocabSubjectPercent share of guesses are the subject itself. For
                 // example, 10 guesses at 0.5 give 5 subject guesses and 5 random distractors
                 // before shuffling.
-                if (i < model.vocabSubjectPercent * options.Length)
+                if (i < model.vocabSubjectPercent * options.Length || cache.Count == 0)
                 {
                     options[i] = subject;
                 }
@@ -334,7 +335,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
             {
                 // A marker that fails to parse becomes 0 plus lipSync. Out-of-order markers are
                 // logged but kept.
-                float.TryParse(lines[i], out beats[i]);
+                float.TryParse(lines[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out beats[i]);
                 // lipSync shifts every marker by the same offset.
                 beats[i] += model.lipSync;
 
