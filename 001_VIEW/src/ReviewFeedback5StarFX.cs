@@ -22,13 +22,14 @@ public class ReviewFeedback5StarFX : MonoBehaviour {
 		float norm = 0;    
 
 		float duration = 0.1f;
-		// Over roughly 0.1 seconds; the last frame sets a value below 1, so the slider may stop
-		// just short of full.
+		// Over roughly 0.1 seconds; after the last frame the value is set to 1, so the slider
+		// ends full.
 		while (norm <= 1)
 		{
 			fiveStarSlider.value = Mathf.Lerp( 0f, 1f, norm);
 			norm += Time.deltaTime / duration;
 			yield return null;
 		}
+		fiveStarSlider.value = 1f;
 	}
 }
