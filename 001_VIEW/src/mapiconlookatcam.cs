@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Turns the icon towards the camera only on the enabled axes; disabled axes keep the icon's own
+/// Turns the icon towards the camera only around the enabled axes; enabled axes keep the icon's own
 /// coordinate, so the default turns it around the vertical axis only.
 /// </summary>
 public class mapiconlookatcam : MonoBehaviour {
@@ -40,9 +40,9 @@ public class mapiconlookatcam : MonoBehaviour {
 		//  if we're still too close to our target, don't change the rotation yet
 		Vector3 lookTo;
 		lookTo = new Vector3();
-		lookTo.x = lookXAxis ? cam.transform.position.x : transform.position.x;
-		lookTo.y = lookYAxis ? cam.transform.position.y : transform.position.y;
-		lookTo.z = lookZAxis ? cam.transform.position.z : transform.position.z;
+		lookTo.x = lookXAxis ? transform.position.x : cam.transform.position.x;
+		lookTo.y = lookYAxis ? transform.position.y : cam.transform.position.y;
+		lookTo.z = lookZAxis ? transform.position.z : cam.transform.position.z;
 		
 		// Avoids LookAt at near-zero distance, where the direction is undefined.
 		if (Vector3.Distance(transform.position, cam.transform.position) > minDistance){
