@@ -47,11 +47,16 @@ public class AppearanceJSONDump : MonoBehaviour
 		text += "\"materials\":[";
 		for (int i = 0; i < materials.Length; i++)
 		{
-			text += GetMaterial(materials[i]);
-			if (i != materials.Length - 1)
+			string material = GetMaterial(materials[i]);
+			if (material.Length == 0)
+			{
+				continue;
+			}
+			if (text[text.Length - 1] != '[')
 			{
 				text += ",";
 			}
+			text += material;
 		}
 		return text + "]}";
 	}
@@ -60,8 +65,8 @@ public class AppearanceJSONDump : MonoBehaviour
 	{
 		Shader shader = material.shader;
 		AvatarShaderManifest.ShaderInfo shaderInfo = AvatarShaderManifest.GetShaderInfo(shader.name);
-		// An unknown shader yields an empty string, so the materials array still gets its
-		// separating comma and an empty element, giving invalid JSON.
+		// An unknown shader yields an empty string, which GetMesh leaves out of the materials
+		// array.
 		if (shaderInfo == null)
 		{
 			Debug.LogError((object)("Could not find shader in the shader manifest: " + shader.name));
