@@ -262,9 +262,8 @@ public class URL_Check : MonoBehaviour {
 
         if (!string.IsNullOrEmpty(lbl.text))
         {
-            // The indices come from processedText but are used on text, so they match only when
-            // both have the same characters.
-            string sel = lbl.text.Substring(s, e - s);
+            // The indices come from processedText, so the selection is taken from processedText.
+            string sel = lbl.processedText.Substring(s, e - s);
             selection = NGUIText.StripSymbols(sel);
         }
         HighlightText();
