@@ -136,6 +136,9 @@ namespace VIEW.RENRODEX.Common {
 			}
 			// We wanna get rid of the old version (to fix the time wuth move)
 			string fileName = FileName(name);
+			if(nodes.ContainsKey(fileName)) {
+				RemoveRaw(fileName);
+			}
 			Storage.Instance.Remove(fileName);
 
 			Storage.Instance.Store(fileName, data, Storage.Priority.NICE_TO_HAVE);
