@@ -158,10 +158,11 @@ namespace VIEW.RENRODEX.Common
         public void RequestRelativePath(string url, FullCallback method, OperationImportance importance = OperationImportance.NECESSARY)
         {
             // Relative paths need the manifest to resolve checksums, so until it is ready they are
-            // parked in the queue. Any callback passed here is lost at that point.
+            // parked in the queue together with any callback passed here.
             if ((manifestService == null) || !manifestService.Ready)
             {
                 QueueRequest(url, importance);
+                queuedRequests[queuedRequests.Count - 1].method = method;
                 return;
             }
 
@@ -235,7 +236,7 @@ namespace VIEW.RENRODEX.Common
             // list is not changed while it is being enumerated.
             foreach (QueuedRequest queuedRequest in queuedRequests)
             {
-                RequestRelativePath(queuedRequest.url, queuedRequest.importance);
+                RequestRelativePath(queuedRequest.url, queuedRequest.method, queuedRequest.importance);
             }
 
             queuedRequests.Clear();
@@ -319,6 +320,7 @@ namespace VIEW.RENRODEX.Common
             public string url;
             public WWWForm form;
             public OperationImportance importance = OperationImportance.NECESSARY;
+            public FullCallback method;
         }
 
         private IEnumerator WaitAndAttemptToGetData(RequestInfo info)
