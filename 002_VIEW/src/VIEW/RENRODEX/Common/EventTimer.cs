@@ -83,7 +83,14 @@ namespace VIEW.RENRODEX.Common
 				// tick.
 				foreach (EventDelegate.Callback callback in toInvoke)
 				{
-					callback();
+					try
+					{
+						callback();
+					}
+					catch (Exception e)
+					{
+						Debug.LogException(e);
+					}
 					if (intervals.ContainsKey(callback))
 					{
 						// The next run is counted from the current time, not from the missed due
