@@ -93,9 +93,12 @@ namespace VIEW.RENRODEX.Common
 			if (string.IsNullOrEmpty (lang))
 				return ALIGN_LEFT;
 
-			// Expects a SystemLanguage name such as "Arabic"; an unmapped name throws
-			// KeyNotFoundException here instead of falling back to left.
-			var cultureInfo = CultureInfo.GetCultureInfo (sysLangToName [lang]);
+			// Expects a SystemLanguage name such as "Arabic"; an unmapped name falls back
+			// to left.
+			string cultureName;
+			if (!sysLangToName.TryGetValue (lang, out cultureName))
+				return ALIGN_LEFT;
+			var cultureInfo = CultureInfo.GetCultureInfo (cultureName);
 
 			if (cultureInfo != null)
 				return cultureInfo.TextInfo.IsRightToLeft ? ALIGN_RIGHT : ALIGN_LEFT;
