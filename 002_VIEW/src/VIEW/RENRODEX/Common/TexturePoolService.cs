@@ -145,7 +145,10 @@ namespace VIEW.RENRODEX.Common
 
 					// LoadImage resizes this 0x0 texture to the image's dimensions.
 					texture = new Texture2D (0, 0, TextureFormat.RGBA32, false);
-					texture.LoadImage (result.www.bytes);
+					if (!texture.LoadImage (result.www.bytes)) {
+						UnityEngine.Object.Destroy(texture);
+						texture = null;
+					}
 					if (texture == null) {
 						UnityEngine.Debug.LogError("Texture URL does not point to valid image file: " + result.url);
 						urlToRefCount.Remove(result.url);
