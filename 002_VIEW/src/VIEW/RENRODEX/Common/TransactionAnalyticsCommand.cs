@@ -48,7 +48,7 @@ namespace VIEW.RENRODEX.Common
             if(PlayerPrefs.GetInt("SUBSCRIBE_ANALYTICS_SENT", 0) == 0){
                 if(Application.platform == RuntimePlatform.IPhonePlayer)
                 {   
-                    ReportTransactionToServer(Env.user_id, myArgs.transactionID, myArgs.price.ToString(), myArgs.currency);
+                    ReportTransactionToServer(Env.user_id, myArgs.transactionID, myArgs.price.ToString(System.Globalization.CultureInfo.InvariantCulture), myArgs.currency);
                 }
                 else if(Application.platform == RuntimePlatform.Android)
                 {
