@@ -138,6 +138,7 @@ namespace VIEW.RENRODEX.Jug.Common
 
             crits = new float[path.Length];
             CriticalPoints();
+            upperIndex = 1;
 
             // Snaps to the first point so the camera never waits for Update in a stale pose.
             transform.position = path[0].position;
