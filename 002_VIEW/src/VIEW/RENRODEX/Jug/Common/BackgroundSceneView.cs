@@ -75,7 +75,7 @@ namespace VIEW.RENRODEX.Jug.Common
             Light[] lights = g.GetComponents<Light>();
             foreach (Light l in lights)
             {
-                l.cullingMask = CommonLayers.Instance.DynamicSkybox_int;
+                l.cullingMask = CommonLayers.Instance.DynamicSkybox_mask;
             }
             foreach (Transform t in g.transform)
             {
