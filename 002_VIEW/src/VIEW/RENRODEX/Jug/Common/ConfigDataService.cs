@@ -85,7 +85,7 @@ namespace VIEW.RENRODEX.Jug.Common
 			string val = Get(key);
 			if (!string.IsNullOrEmpty(val))
 			{
-				return System.Convert.ToSingle(val);
+				return System.Convert.ToSingle(val, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return 0.0f;
 		}
