@@ -28,6 +28,10 @@ namespace VIEW.RENRODEX.Jug.Common
             string[] stmts = expr.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string s in stmts)
             {
+                if (s.Trim().Length == 0)
+                {
+                    continue;
+                }
                 int lIndex = s.IndexOf("(");
                 int rIndex = s.LastIndexOf(")");
                 // The outermost '(' and the last ')' become braces, so a nested call inside the
