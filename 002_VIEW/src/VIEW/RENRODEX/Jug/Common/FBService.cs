@@ -77,6 +77,7 @@ namespace VIEW.RENRODEX.Jug.Common
 			{
 				// Signal an app activation App Event
 				FB.ActivateApp();
+				TryContacts ();
 			}
 			else
 			{
