@@ -71,7 +71,7 @@ namespace VIEW.RENRODEX.Jug.Common
             Unpack();
 
             //  store into model
-            if (!model.packs.ContainsKey(filename))
+            if (prefabs != null && !model.packs.ContainsKey(filename))
             {
                 model.packs.Add(filename, prefabs);
             }
