@@ -58,10 +58,18 @@ namespace VIEW.RENRODEX.Jug.Common
                 {
                     if (www.error.Contains("400") || www.error.Contains("500"))
                     {
-                        Dictionary<string, string> json = JsonConvert.DeserializeObject<Dictionary<string, string>>(www.text);
+                        Dictionary<string, string> json = null;
+                        try
+                        {
+                            json = JsonConvert.DeserializeObject<Dictionary<string, string>>(www.text);
+                        }
+                        catch (JsonException)
+                        {
+                        }
+                        string error = (json != null && json.ContainsKey("error")) ? json["error"] : www.error;
 
-                        Globals.Instance.Set("runtime.mailing_list.error", json["error"]);
-                        Analytics.LogEvent(JugAnalyticsConst.Category.MAP, JugAnalyticsConst.GameAction.MAILING_LIST, "email_error_" + json["error"], 1);
+                        Globals.Instance.Set("runtime.mailing_list.error", error);
+                        Analytics.LogEvent(JugAnalyticsConst.Category.MAP, JugAnalyticsConst.GameAction.MAILING_LIST, "email_error_" + error, 1);
                         Globals.Instance.Set("runtime.mailing_list.state", "error");
 
                         response = true;
@@ -80,6 +88,11 @@ namespace VIEW.RENRODEX.Jug.Common
 
                     break;
                 }
+            }
+
+            if (!response)
+            {
+                Globals.Instance.Set("runtime.mailing_list.state", "error");
             }
         }
     }
