@@ -193,9 +193,9 @@ namespace VIEW.RENRODEX.Jug.Loader
                 analytics.LogEvent("firebase_invite", "received", e.InvitationId, 0, null);
             }
 
-            // ToString is called on e.DeepLink before the emptiness test, so a null link throws
-            // here.
-            if (!string.IsNullOrEmpty(e.DeepLink.ToString()))
+            // A null link is skipped before ToString is called on e.DeepLink for the emptiness
+            // test.
+            if (e.DeepLink != null && !string.IsNullOrEmpty(e.DeepLink.ToString()))
             {
                 Dictionary<string, string> utms = ParseInviteLink(e.DeepLink);
 
