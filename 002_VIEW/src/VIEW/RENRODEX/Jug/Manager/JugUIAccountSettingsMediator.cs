@@ -325,6 +325,7 @@ namespace VIEW.RENRODEX.Jug.Manager
 			PersistenceModel.main.dispatcher.RemoveListener (PersistenceModel.REMOTE_LOAD_COMPLETE, syncLoadComplete);
 			PersistenceModel.main.dispatcher.RemoveListener (PersistenceModel.REMOTE_FAIL, showSyncFail);
 			PersistenceModel.main.dispatcher.AddListener (PersistenceModel.REMOTE_SAVE_COMPLETE, syncSaveComplete);
+			PersistenceModel.main.dispatcher.AddListener (PersistenceModel.REMOTE_FAIL, showSyncFail);
 			PersistenceModel.main.RemotePush ();
 		}
 
@@ -337,6 +338,7 @@ namespace VIEW.RENRODEX.Jug.Manager
 		{
 			PersistenceModel.main.dispatcher.RemoveListener (PersistenceModel.REMOTE_LOAD_COMPLETE, syncLoadComplete);
 			PersistenceModel.main.dispatcher.RemoveListener (PersistenceModel.REMOTE_FAIL, showSyncFail);
+			PersistenceModel.main.dispatcher.RemoveListener (PersistenceModel.REMOTE_SAVE_COMPLETE, syncSaveComplete);
 			view.SetSyncEnabled (true);
 
 			if (envModel.androidMarketItems) {
