@@ -198,7 +198,7 @@ namespace VIEW.RENRODEX.Jug.Manager
 
 		public void SetSyncEnabled(bool b)
 		{
-			syncNowButton.enabled = false;
+			syncNowButton.enabled = b;
 		}
 
 
