@@ -71,7 +71,9 @@ namespace VIEW.RENRODEX.Jug.Manager {
 					// Only the first progression sourced from this resource decides which target
 					// resource the row also listens to.
 					var targetVO = progressions.Where( x => x.sourceResource.id == vo.id ).FirstOrDefault();
-					AddGameObjectToMap( targetVO.targetResource, go );
+					if( targetVO != null ) {
+						AddGameObjectToMap( targetVO.targetResource, go );
+					}
 				} else {
 					go = NGUITools.AddChild( normalGrid.gameObject, hudResourceNormalPrefab );
 					go.name = vo.name;
@@ -175,6 +177,7 @@ namespace VIEW.RENRODEX.Jug.Manager {
 		}
 
 		private void Clear() {
+			resourceUIInstanceMap.Clear();
 			DeleteChildren( normalGrid.transform );
 			DeleteChildren( progressiveGrid.transform );
 		}
