@@ -101,7 +101,7 @@ namespace VIEW.Viewboards
                 if (decoder != null)
                 {
                     // make sure that the # of materials come from the decoder
-                    Material[] materials = new Material[original.Length];
+                    Material[] materials = new Material[original != null ? original.Length : 0];
                     for (int i=0; i<materials.Length; i++)
                     {
                         materials[i] = decoder.material;
@@ -139,6 +139,7 @@ namespace VIEW.Viewboards
                 if (clip != null)
                 {
                     GetComponent<AudioSource>().Play();
+                    GetComponent<AudioSource>().time = time;
                 }
             }
         }
