@@ -83,9 +83,11 @@ namespace VIEW.RENRODEX.Common
 				foreach (OnTextureReady cb in callbacks) {
 					var target = cb.Target;
 					// Destroyed Unity components compare equal to null, so callbacks whose target
-					// was destroyed are skipped.
+					// was destroyed are skipped and their reference released.
 					if (target is Component == false || (Component)target != null) {
 						cb (result.url, tex);
+					} else {
+						tps.Release (tex);
 					}
 				}
 			}
