@@ -68,7 +68,11 @@ namespace VIEW.RENRODEX.Jug.Common
 				}
 				// LoadImage resizes the 0x0 texture to the image's size.
 				Texture2D image = new Texture2D(0, 0);
-				image.LoadImage(response.www.bytes); // This step is extremely slow
+				if (!image.LoadImage(response.www.bytes)) // This step is extremely slow
+				{
+					UnityEngine.Object.Destroy(image);
+					image = null;
+				}
 				if (image == null)
 				{
 					Debug.LogError("BG Image URL does not point to valid image file");
