@@ -61,7 +61,8 @@ namespace VIEW.RENRODEX.Common.Model
 
         /// <summary>
         /// Listeners run in the order they were added; one added or removed during the dispatch
-        /// takes effect from the next one.
+        /// takes effect from the next one. A listener whose object (a view) has been destroyed is
+        /// dropped: views add theirs and never remove them.
         /// </summary>
         public void Dispatch(string evt, object data)
         {
@@ -70,6 +71,12 @@ namespace VIEW.RENRODEX.Common.Model
             {
                 foreach (Listener l in list.ToArray())
                 {
+                    UnityEngine.Object owner = l.original.Target as UnityEngine.Object;
+                    if (!ReferenceEquals(owner, null) && owner == null)
+                    {
+                        list.Remove(l);
+                        continue;
+                    }
                     l.call(data);
                 }
             }
