@@ -41,6 +41,7 @@ namespace VIEW.RENRODEX.Jug.Adv {
 			view.dispatcher.RemoveListener(KeyboardInputView.LOAD, OnLoad);
 			view.dispatcher.RemoveListener(KeyboardInputView.FINISH_GOAL, OnFinishGoal);
 			view.dispatcher.RemoveListener(KeyboardInputView.SHOW_ANSWER, OnShowAnswer);
+			dispatcher.RemoveListener("MODEL_DATA_SHEET_CHANGED", OnSpreadSheetChanged);
 		}
 		
 		private void OnShowLabels() {
