@@ -68,7 +68,7 @@ namespace VIEW.DormeLin.Actor
 				case "blend_shape":
 					float result2;
 					// For blend shapes the index column holds the weight, parsed as a float.
-					float.TryParse(item["index"], out result2);
+					float.TryParse(item["index"], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out result2);
 					AvatarCustomizer.SetBlendShape(obj, item["mesh"], result2);
 					break;
 				}
