@@ -162,9 +162,9 @@ namespace VIEW.RENRODEX.Jug.Common
 
             for (int i=0;i<3;i++)
             {
-                // float.Parse uses the current culture and throws on non-numeric parts; the
-                // exception is not caught here.
-                modPerc[i] = float.Parse(vals[i])/100.0f;
+                // float.Parse reads dot decimals whatever the culture, and throws on non-numeric
+                // parts; the exception is not caught here.
+                modPerc[i] = float.Parse(vals[i], System.Globalization.CultureInfo.InvariantCulture)/100.0f;
             }
 
             return modPerc;
