@@ -33,12 +33,12 @@ namespace VIEW.RENRODEX.Tutorial {
 
 			if(args.Length >= 3){
 				// Degrees go to radians, for example 90 gives about 1.5708.
-				aVO.angle = ((float)System.Convert.ToDouble(args[2])) * Mathf.Deg2Rad;
+				aVO.angle = ((float)System.Convert.ToDouble(args[2], System.Globalization.CultureInfo.InvariantCulture)) * Mathf.Deg2Rad;
 			}
 
 			if(args.Length >= 4){
 				// A non-numeric angle or offset makes Convert throw a FormatException.
-				aVO.offset = (float)System.Convert.ToDouble(args[3]);
+				aVO.offset = (float)System.Convert.ToDouble(args[3], System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			// The widget lookup result is passed along without a null check.
