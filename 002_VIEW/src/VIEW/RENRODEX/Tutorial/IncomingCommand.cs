@@ -71,11 +71,11 @@ namespace VIEW.RENRODEX.Tutorial
 			{
                 // Degrees typed on the console are stored as radians, e.g. 90 becomes about
                 // 1.5708. Convert throws on text that is not a number.
-                text.angle = Convert.ToSingle(Convert.ToDouble(cmd[2])) * Mathf.Deg2Rad;
+                text.angle = Convert.ToSingle(Convert.ToDouble(cmd[2], System.Globalization.CultureInfo.InvariantCulture)) * Mathf.Deg2Rad;
 			}
 			if(cmd.Length >= 4)
 			{
-                text.offset = Convert.ToSingle(Convert.ToDouble(cmd[3]));
+                text.offset = Convert.ToSingle(Convert.ToDouble(cmd[3], System.Globalization.CultureInfo.InvariantCulture));
 			}
 
 			if(cmd.Length >= 5)
