@@ -77,14 +77,22 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(host, "standalone", "objects"));
             File.WriteAllText(Path.Combine(host, "standalone", "version.json"), "{}");
             File.WriteAllText(Path.Combine(host, "standalone", "manifest.json"), "{\"files\":{}}");
-            File.WriteAllText(Path.Combine(host, "standalone", "objects", "fruit.unity3d"),
-                "{\"assets\":[\"fruit\"],\"children\":{\"fruit\":{\"Apple\":[\"MeshRenderer\"," +
-                "{\"type\":\"VIEW.RENRODEX.ACC.ArtCodeContract\",\"label\":\"item\",\"id\":\"apple\"}]}}}");
+            File.WriteAllText(Path.Combine(host, "standalone", "objects", "fruit.unity3d"), "not a bundle");
             EnvModel env = context.injectionBinder.GetInstance<EnvModel>();
             env.host = new Uri(host).AbsoluteUri;
             env.platform = "standalone";
 
+            // A download that is no bundle stores no pack, so a later request loads the pack.
             IObjectPacksModel packs = context.injectionBinder.GetInstance<IObjectPacksModel>();
+            int downloaded = 0;
+            context.dispatcher.AddListener("OBJECT_PACKS_DOWNLOADED", () => downloaded++);
+            context.dispatcher.Dispatch("COMMAND_GET_OBJECT_PACK", new[] { "get_object_pack", "objects/fruit.unity3d" });
+            Assert.True(Frames.RunFor(() => downloaded == 1));
+            Assert.False(packs.packs.ContainsKey("fruit"));
+
+            File.WriteAllText(Path.Combine(host, "standalone", "objects", "fruit.unity3d"),
+                "{\"assets\":[\"fruit\"],\"children\":{\"fruit\":{\"Apple\":[\"MeshRenderer\"," +
+                "{\"type\":\"VIEW.RENRODEX.ACC.ArtCodeContract\",\"label\":\"item\",\"id\":\"apple\"}]}}}");
             context.dispatcher.Dispatch("COMMAND_GET_OBJECT_PACK", new[] { "get_object_pack", "objects/fruit.unity3d" });
             Assert.True(Frames.RunFor(() => packs.packs.ContainsKey("fruit")));
             GameObject apple = packs.packs["fruit"]["apple"];

@@ -327,6 +327,10 @@ namespace Tests
             Assert.Contains("Could not reach Facebook.", Messages());
             Assert.Contains("Could not reach Google.", Messages());
 
+            // The mailing list's server cannot be reached: after its three tries the state is an error.
+            Type("mail_list newsletter");
+            Assert.True(RunFor(() => Globals.Instance.Get<string>("runtime.mailing_list.state") == "error"));
+
             // Sign in with Facebook from the account settings: the stand-in signs in no one
             // until a test account is set.
             VIEW.RENRODEX.Jug.Manager.JugUIAccountSettingsView settings = Find<VIEW.RENRODEX.Jug.Manager.JugUIAccountSettingsView>();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using strange.extensions.context.api;
@@ -133,6 +134,8 @@ namespace Tests
             // waypoints' numbers.
             Transform[] path = rhythm.injectionBinder.GetInstance<IBackgroundSceneModel>().path;
             Assert.Equal(new[] { "waypoint:1", "waypoint:2", "waypoint:10" }, Array.ConvertAll(path, t => t.name));
+            // The background scene's lights light the dynamic skybox layer alone.
+            Assert.All(GameObject.Find("Rhythm").GetComponentsInChildren<Light>(true), light => Assert.Equal(CommonLayers.Instance.DynamicSkybox_mask, light.cullingMask));
             // Training volleys first (a SWITCH then the subject), then subject volleys.
             List<MomentVO> moments = Moments();
             Assert.Equal(BeatCount, moments.Count);
@@ -179,6 +182,22 @@ namespace Tests
             Assert.Equal(!model.failed, results.victory);
             Assert.Equal(0, score.health);
             Assert.False(results.victory);
+        }
+
+        [Fact]
+        public void BeatMarkersKeepTheirDecimalsUnderACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Launch();
+                Assert.Equal(2.5 + model.lipSync, Moments()[0].time, 3);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
