@@ -1,95 +1,101 @@
 using UnityEngine;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using VIEW.RENRODEX.Jug.Common;
-using strange.extensions.context.api;
-using strange.extensions.injector.api;
+using System.Collections.Generic;
 
 namespace VIEW.RENRODEX.Jug.Rhythm
 {
-    /// <summary>
-    /// Fades the child mesh out over fadeTime, then destroys its own object.
-    /// </summary>
-    public class AllCorrectEffect : MonoBehaviour
-    {
-        float timer = 0f;
+	/// <summary>
+	/// Spawns a hit effect over every correct note currently inside the visible stream window when
+	/// Effect is called.
+	/// </summary>
+	public class AllCorrectEffectsView : View
+	{
 
-        public float fadeTime = 0.2f;
+		[Inject]
+		public IEventDispatcher dispatcher{ get; set; }
 
-        void Start ()
-        {
-            timer = fadeTime;
-        }
+		[Inject]
+		public ISequenceModel sequence { get; set; }
 
-        void Update ()
-        {
-            if (timer <= 0f)
-            {
-                Destroy(gameObject);
-            }
-            else
-            {
-                // The material is looked up every frame, and reading .material makes a per-object
-                // copy of it.
-                var mr = GetComponentInChildren<MeshRenderer>();
-                var color = mr.material.color;
+		[Inject]
+		public IStreamModel streamModel{ get; set; }
 
-                float fade = timer / fadeTime;
+		[Inject]
+		public IRhythmModel model{ get; set; }
 
-                // The square root keeps the effect mostly opaque early on and drops it quickly at
-                // the end. Example: halfway through the fade, alpha is about 0.71.
-                fade = Mathf.Pow(fade, 0.5f);
+		[Inject]
+		public VIEW.RENRODEX.Jug.Common.IObjectivesModel objectivesModel { get; set; }
 
-                color.a = fade;
+		bool playing;
+		SequenceCrawler crawler;
+		List<MomentVO> momemts = new List<MomentVO>();
 
-                mr.material.color = color;
+		public GameObject effectPrefab;
 
-                timer -= Time.deltaTime;
-            }
-        }
-    }
+		public void init ()
+		{
+		}
 
-    /// <summary>
-    /// Plays the view when play starts and shows the effect when the all-correct powerup fires.
-    /// </summary>
-    public class AllCorrectEffectsMediator : EventMediator
-    {
-        [Inject]
-        public AllCorrectEffectsView view { get; set; }
+		void Update ()
+		{
+			if (playing) {
+				UpdateStream ();
+			}
+		}
 
 
-        [Inject]
-        public IRhythmModel model { get; set; }
 
-        public override void OnRegister ()
-        {
-            view.init();
-            // The playing flag is announced on the model's own dispatcher, not on the context
-            // dispatcher used for the powerup.
-            model.dispatcher.AddListener("PLAYING_CHANGED", OnPlayingChanged);
+		public void Play ()
+		{
+			crawler = sequence.GetIterator ();
+			playing = true;
+		}
 
-            dispatcher.AddListener("POWERUP_ALL_CORRECT", OnAllCorrectPowerup);
-        }
+		void UpdateStream ()
+		{
+			// With time 10 and window 4, start is 8 and moments before 12 are gathered.
+			float start = (float)(model.time - model.streamVisibleWindow / 2f);
+			// Moments are pulled in time order until one lies past the window end; the crawler is
+			// left on that moment for the next frame.
+			while (crawler.moment != null && crawler.moment.time < start + model.streamVisibleWindow) {
+				momemts.Add (crawler.moment);
+				crawler.Advance ();
 
-        public override void OnRemove ()
-        {
-            // Both listeners are removed here so a destroyed view does not receive events.
-            model.dispatcher.RemoveListener("PLAYING_CHANGED", OnPlayingChanged);
-            dispatcher.RemoveListener("POWERUP_ALL_CORRECT", OnAllCorrectPowerup);
-        }
+			}
+			// Drops moments whose time has fallen behind the window start, so the list stays a
+			// sliding window.
+			while (momemts.Count > 0 && momemts [0].time < start) {
+				momemts.RemoveAt (0);
+			}
 
-        void OnPlayingChanged()
-        {
-            // Reacts only to play starting; pausing or stopping does nothing here.
-            if (model.playing)
-            {
-                view.Play();
-            }
-        }
+		}
 
-        void OnAllCorrectPowerup()
-        {
-            view.Effect();
-        }
-    }
+
+		public void Effect ()
+		{
+			foreach (MomentVO m in momemts) {
+				if (m.status == MomentVO.Status.CORRECT && m.category == MomentVO.Category.VOCAB) {
+					Vector3 position;
+					streamModel.GetPosition (m.time, out position);
+					CreateEffect (position);
+				}
+			}
+
+		}
+
+		private void CreateEffect (Vector3 position)
+		{
+			if (effectPrefab != null) {
+				GameObject obj = (GameObject)Instantiate (effectPrefab);
+				obj.transform.parent = transform;
+				obj.transform.position = position;
+			}
+		}
+
+
+
+
+
+	}
 }
