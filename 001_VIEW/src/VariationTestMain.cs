@@ -15,45 +15,45 @@ public class VariationTestMain : MonoBehaviour
 
 
 // Tests without A/B Tests.
-		Debug.Log("VariationTestMain nullTest: "+ testit( new VariationVO(), new Dictionary<string, List<string>>()));
+		Debug.Log("VariationTestMain nullTest: "+ patchesMatch( new VariationVO(), new Dictionary<string, List<string>>()));
 
 // Tests for 2 independent variables.
 		expectedPatches = new Dictionary<string, List<string>> { {"quest1", new List<string>( new string[]{ "justQuest1_cheap", "justQuest1_enabled"})} };
 		// A weight of 0 leaves only the weighted segment, so quest1 gets cheap and enabled.
-		Debug.Log("VariationTestMain oneZeroTest: "+testit( get2varVO(1, 0, 1, 0), expectedPatches));
+		Debug.Log("VariationTestMain oneZeroTest: "+patchesMatch( get2varVO(1, 0, 1, 0), expectedPatches));
 
 		expectedPatches = new Dictionary<string, List<string>> { {"quest1", new List<string>( new string[]{ "justQuest1_expensive", "justQuest1_disabled"})} };
-		Debug.Log("VariationTestMain zeroOneExpectedTest: "+testit( get2varVO(0, 1, 0, 1), expectedPatches));
+		Debug.Log("VariationTestMain zeroOneExpectedTest: "+patchesMatch( get2varVO(0, 1, 0, 1), expectedPatches));
 
 		expectedPatches = new Dictionary<string, List<string>> { {"quest1", new List<string>( new string[]{ "justQuest1_expensive", "justQuest1_disabled"})} };
 		// With only one weighted segment per test, user 1 gets the same picks as user 0.
-		Debug.Log("VariationTestMain zeroOneUserID1ExpectedTest: "+testit( get2varVO(0, 1, 0, 1), expectedPatches, 1));
+		Debug.Log("VariationTestMain zeroOneUserID1ExpectedTest: "+patchesMatch( get2varVO(0, 1, 0, 1), expectedPatches, 1));
 
 		expectedPatches = new Dictionary<string, List<string>> { {"quest1", new List<string>( new string[]{ "justQuest1_cheap", "justQuest1_disabled"})} };
 		// All weights equal: user 0 expects cheap and disabled, user 1 expects expensive and
 		// enabled.
-		Debug.Log("VariationTestMain oneOneTest: "+testit( get2varVO(1, 1, 1, 1), expectedPatches));
+		Debug.Log("VariationTestMain oneOneTest: "+patchesMatch( get2varVO(1, 1, 1, 1), expectedPatches));
 
 		expectedPatches = new Dictionary<string, List<string>> { {"quest1", new List<string>( new string[]{ "justQuest1_expensive", "justQuest1_enabled"})} };
-		Debug.Log("VariationTestMain oneOneUserID1Test: "+testit( get2varVO(1, 1, 1, 1), expectedPatches, 1));
+		Debug.Log("VariationTestMain oneOneUserID1Test: "+patchesMatch( get2varVO(1, 1, 1, 1), expectedPatches, 1));
 
 // Test for 3 independent variables, one is always winning.
 		expectedPatches = new Dictionary<string, List<string>> { {"quest1", new List<string>( new string[]{ "justQuest1_cheap"})} };
 		// Three equal segments in order cheap, expensive, medium; users 0, 1, 2, 3 expect cheap,
 		// expensive, medium, cheap.
-		Debug.Log("VariationTestMain oneOneOneTest: "+testit( get3varVO(1, 1, 1), expectedPatches));
+		Debug.Log("VariationTestMain oneOneOneTest: "+patchesMatch( get3varVO(1, 1, 1), expectedPatches));
 
 		expectedPatches = new Dictionary<string, List<string>> { {"quest1", new List<string>( new string[]{ "justQuest1_expensive"})} };
-		Debug.Log("VariationTestMain oneOneOneUSerID1Test: "+testit( get3varVO(1, 1, 1), expectedPatches, 1));
+		Debug.Log("VariationTestMain oneOneOneUSerID1Test: "+patchesMatch( get3varVO(1, 1, 1), expectedPatches, 1));
 
 		expectedPatches = new Dictionary<string, List<string>> { {"quest1", new List<string>( new string[]{ "justQuest1_medium"})} };
-		Debug.Log("VariationTestMain oneOneOneUSerID2Test: "+testit( get3varVO(1, 1, 1), expectedPatches, 2));
+		Debug.Log("VariationTestMain oneOneOneUSerID2Test: "+patchesMatch( get3varVO(1, 1, 1), expectedPatches, 2));
 
 		expectedPatches = new Dictionary<string, List<string>> { {"quest1", new List<string>( new string[]{ "justQuest1_cheap"})} };
-		Debug.Log("VariationTestMain oneOneOneUSerID3Test: "+testit( get3varVO(1, 1, 1), expectedPatches, 3));
+		Debug.Log("VariationTestMain oneOneOneUSerID3Test: "+patchesMatch( get3varVO(1, 1, 1), expectedPatches, 3));
 	}
 
-	bool testit( VariationVO variationVO, Dictionary<string, List<string>> expectedPatches, int userID=0)
+	bool patchesMatch( VariationVO variationVO, Dictionary<string, List<string>> expectedPatches, int userID=0)
 	{
 		Dictionary<string, List<string>> patches = GetPatchesHelper.determineAndComitPatches( variationVO, userID, "android", "Spanish", true);
 
@@ -109,7 +109,7 @@ public class VariationTestMain : MonoBehaviour
 		return true;
 	}
 	
-	TestSegmentVO getTesSegmentVO( string id, int weight)
+	TestSegmentVO getTestSegmentVO( string id, int weight)
 	{
 		TestSegmentVO tsvo = new TestSegmentVO();
 		tsvo.id = id;
@@ -131,8 +131,8 @@ public class VariationTestMain : MonoBehaviour
 		varVO.Localization.Add( SystemLanguage.Spanish, new List<PatchSetVO>() { new PatchSetVO() { patch="localization_es_MX", sheetIDs=new List<string>()} });
 
 		// Add ab test: price.
-		TestSegmentVO cheap = getTesSegmentVO( "cheap", cheapWeight);
-		TestSegmentVO expensive = getTesSegmentVO( "expensive", expensiveWeight);
+		TestSegmentVO cheap = getTestSegmentVO( "cheap", cheapWeight);
+		TestSegmentVO expensive = getTestSegmentVO( "expensive", expensiveWeight);
 		ABTestVO pricetest = new ABTestVO();
 		pricetest.id = "price";
 		pricetest.canUpdate = true;
@@ -145,7 +145,7 @@ public class VariationTestMain : MonoBehaviour
 	VariationVO get3varVO( int cheapWeight, int mediumWeight, int expensiveWeight)
 	{
 		VariationVO varVO = getBasicvarVO( cheapWeight, expensiveWeight);
-		TestSegmentVO medium = getTesSegmentVO( "medium", mediumWeight);
+		TestSegmentVO medium = getTestSegmentVO( "medium", mediumWeight);
 		// Appended last, so segment order is cheap, expensive, medium.
 		varVO.ABTests[0].segments.Add( medium);
 		return varVO;
@@ -155,8 +155,8 @@ public class VariationTestMain : MonoBehaviour
 	{
 		VariationVO varVO = getBasicvarVO( cheapWeight, expensiveWeight);
 		// Add ab test: Frenzy enabled.
-		TestSegmentVO monster_enabled = getTesSegmentVO( "enabled", enabledWeight);
-		TestSegmentVO monster_disabled = getTesSegmentVO( "disabled", disabledWeight);
+		TestSegmentVO monster_enabled = getTestSegmentVO( "enabled", enabledWeight);
+		TestSegmentVO monster_disabled = getTestSegmentVO( "disabled", disabledWeight);
 		ABTestVO monster_test = new ABTestVO();
 		monster_test.id = "frenzy";
 		monster_test.canUpdate = true;

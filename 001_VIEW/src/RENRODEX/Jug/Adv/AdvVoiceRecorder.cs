@@ -216,7 +216,7 @@ namespace VIEW.RENRODEX.Jug.Adv
             /// Records a matched token index. When every key word has matched, the run ends as a
             /// full match and matchEndIndex holds the last token.
             /// </summary>
-            public void Mathed(int index)
+            public void Matched(int index)
             {
                 if (wordsMatched == 0)
                 {
@@ -374,7 +374,7 @@ namespace VIEW.RENRODEX.Jug.Adv
                         if (Cobalt.Compare(token, correlator.GetCurrentKey()))
                         {
                             matchedOne = true;
-                            correlator.Mathed(i);
+                            correlator.Matched(i);
                         }
                         else
                         {

@@ -145,13 +145,12 @@ namespace VIEW.RENRODEX.Jug.Adv
 			// calculate angles
 			Vector3 relativePos = target.transform.InverseTransformPoint(transform.position);
 			Vector3 sub = relativePos - targetOffset;
-			Vector3 zero = sub;
 
 			// Zero magnitude, with the camera on the look point, makes the Acos input NaN.
-			float zero_dmo_mag = Mathf.Sqrt(zero.x * zero.x + zero.y * zero.y + zero.z * zero.z);
+			float offsetLength = Mathf.Sqrt(sub.x * sub.x + sub.y * sub.y + sub.z * sub.z);
 
-			float theta = Mathf.Acos(zero.y / zero_dmo_mag) * Mathf.Rad2Deg;
-			float phi = Mathf.Atan2(zero.z, zero.x) * Mathf.Rad2Deg;
+			float theta = Mathf.Acos(sub.y / offsetLength) * Mathf.Rad2Deg;
+			float phi = Mathf.Atan2(sub.z, sub.x) * Mathf.Rad2Deg;
 
 			// Inverse of MoveToOrbit's mapping, so feeding these angles back reproduces the
 			// current position.

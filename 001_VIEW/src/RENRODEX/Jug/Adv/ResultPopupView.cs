@@ -37,8 +37,7 @@ namespace VIEW.RENRODEX.Jug.Adv {
 				ResourceRequirement reward = popupParams.reward;
 				if (reward != null) {
 					// A reward without a vo would fail here.
-					ResourceVO img = reward.vo;
-					iconUrl = img.iconURL;
+					iconUrl = reward.vo.iconURL;
 					count.text = "" + reward.amount;
 				}							
 			}

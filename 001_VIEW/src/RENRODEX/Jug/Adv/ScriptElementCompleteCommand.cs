@@ -15,7 +15,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 
 		public override void Execute()
 		{
-			bool hasMagic = (bool)evt.data;
+			bool skipped = (bool)evt.data;
 			
 			GoalVO activeGoal = model.activeGoal;
 
@@ -44,7 +44,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 
 			// Elements completed with the flag set, and all assessment elements, skip their
 			// on-complete actions.
-			if (!hasMagic && !model.activity.is_assesment)
+			if (!skipped && !model.activity.is_assesment)
 				scriptElement.performOnCompleteActions ();
 
 			bool indexChanged = false;

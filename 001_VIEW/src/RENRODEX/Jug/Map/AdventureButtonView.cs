@@ -74,7 +74,7 @@ namespace VIEW.RENRODEX.Jug.Map
 		public void setState( ActivityState state )
 		{
 			ActivityVO v = state.activity;
-			bool unlocked = v.IsPurchasableNow();
+			bool purchasableNow = v.IsPurchasableNow();
 			bool requiresPurchase = v.RequiresPurchase();
 			bool isOwned = v.IsOwned();
 			bool justPurchased = state.CheckJustPurchasd();
@@ -94,8 +94,8 @@ namespace VIEW.RENRODEX.Jug.Map
 			SetProgress(completed, state.GetGoalsTotal());
 
 			// Locked + purchasing owned
-			SetUnlocked(unlocked, isOwned, requiresPurchase, justPurchased);
-			ShowPurchasable(unlocked);
+			SetUnlocked(purchasableNow, isOwned, requiresPurchase, justPurchased);
+			ShowPurchasable(purchasableNow);
 			
 			// Achievements
 			bool complete = state.IsComplete();

@@ -85,11 +85,11 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 			
 			// The window is centred on the current time: with time 10 and window 4, moments from 8
 			// up to 12 are shown.
-			float birth = (float)(model.time - model.streamVisibleWindow/2);
+			float windowStart = (float)(model.time - model.streamVisibleWindow/2);
 				
 			// Spawns every moment that has entered the window this frame, so a long frame can add
 			// several at once.
-			while ( crawler.moment != null && crawler.moment.time < (birth+model.streamVisibleWindow) ) {
+			while ( crawler.moment != null && crawler.moment.time < (windowStart+model.streamVisibleWindow) ) {
 				ObjInfo objInfo = new ObjInfo();
 				objInfo.moment = crawler.moment;
 				objInfo.objId = crawler.moment.id;
@@ -100,7 +100,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 			
 			// Expiry returns the object and indicator to their pools before removal, so they are
 			// reused rather than leaked.
-			while ( objects.Count > 0 && objects[0].moment.time < birth ) {
+			while ( objects.Count > 0 && objects[0].moment.time < windowStart ) {
 				Release3DObject(objects[0]);
 				ReleaseIndicator(objects[0]);
 				objects.RemoveAt(0);
@@ -138,12 +138,12 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 		
 		private void PositionObjects () {
 			
-			float birth = (float)(model.time - model.streamVisibleWindow/2);
+			float windowStart = (float)(model.time - model.streamVisibleWindow/2);
 			
 			foreach (ObjInfo objInfo in objects) {
 				// t runs from 1 for a moment at the window start down to 0 at the window end, 0.5
 				// being the current time.
-				float t = 1f - (float)((objInfo.moment.time - (double)birth)/model.streamVisibleWindow);
+				float t = 1f - (float)((objInfo.moment.time - (double)windowStart)/model.streamVisibleWindow);
 				Vector3 position;
 				// Position comes from the stream model by time, so spacing along the track follows
 				// the model, not t.

@@ -26,9 +26,9 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 			{
 				// The old clip is swapped out of the dictionary before it is destroyed, so a
 				// lookup never returns a destroyed clip.
-				AudioClip destroy = clips [id];
+				AudioClip oldClip = clips [id];
 				clips [id] = clip;
-				UnityEngine.Object.Destroy (destroy);
+				UnityEngine.Object.Destroy (oldClip);
 			}
 		}
 

@@ -87,8 +87,7 @@ namespace VIEW.RENRODEX.Common {
 				// waiting on it.
 				dispatcher.AddListener(evt, EventFired);
 			}
-			List<Barrier> bretned = eventToBarrier[evt];
-			bretned.Add(b);
+			eventToBarrier[evt].Add(b);
 		}
 		private void EventFired(IEvent e) {
 			string evt = e.type as string;
@@ -98,10 +97,10 @@ namespace VIEW.RENRODEX.Common {
 				return;
 			}
 
-			List<Barrier> bretned = eventToBarrier[evt];
+			List<Barrier> waitingBarriers = eventToBarrier[evt];
 			List<Barrier> finished = new List<Barrier>();
 
-			foreach(Barrier b in bretned) {
+			foreach(Barrier b in waitingBarriers) {
 				if(!b.remaining.ContainsKey(evt)) {
 					Debug.LogError ("Barrier " + b.name + " does not need event: " + evt + " but recieved it");
 					finished.Add(b);
@@ -120,7 +119,7 @@ namespace VIEW.RENRODEX.Common {
 			// Removal happens after the loop so the list is not changed while it is being
 			// enumerated.
 			foreach(Barrier b in finished) {
-				bretned.Remove(b);
+				waitingBarriers.Remove(b);
 				if(b.remaining.Count == 0) {
 					// This barrier is done
 					nameToBarrier.Remove(b.name);

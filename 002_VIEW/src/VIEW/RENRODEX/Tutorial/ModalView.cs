@@ -84,49 +84,49 @@ namespace VIEW.RENRODEX.Tutorial
 			// TOP
 			GameObject t = NGUITools.AddChild(current, blocker);
 			t.name = "top";
-			UIWidget droplet = t.GetComponent<UIWidget>();
+			UIWidget piece = t.GetComponent<UIWidget>();
 			// The top piece grows upward from the midpoint of the button's top edge, between
 			// corners 1 and 2.
-			droplet.pivot = UIWidget.Pivot.Bottom;
+			piece.pivot = UIWidget.Pivot.Bottom;
 			// Adding 1 before truncation keeps the piece from falling short of the full button
 			// width.
-			droplet.width = (int)(width + 1.0f);
-			droplet.height = size;
-			droplet.transform.position = (corners[2] + corners[1]) * 0.5f;
+			piece.width = (int)(width + 1.0f);
+			piece.height = size;
+			piece.transform.position = (corners[2] + corners[1]) * 0.5f;
 			// Every piece takes the button's rotation so the hole stays aligned.
-			droplet.transform.rotation = button.transform.rotation;
+			piece.transform.rotation = button.transform.rotation;
 
 			// BOTTOM
 			GameObject bo = NGUITools.AddChild(current, blocker);
 			bo.name = "bottom";
-			droplet = bo.GetComponent<UIWidget>();
-			droplet.pivot = UIWidget.Pivot.Top;
-			droplet.width = (int)(width + 1.0f);
-			droplet.height = size;
-			droplet.transform.position = (corners[0] + corners[3]) * 0.5f;
-			droplet.transform.rotation = button.transform.rotation;
+			piece = bo.GetComponent<UIWidget>();
+			piece.pivot = UIWidget.Pivot.Top;
+			piece.width = (int)(width + 1.0f);
+			piece.height = size;
+			piece.transform.position = (corners[0] + corners[3]) * 0.5f;
+			piece.transform.rotation = button.transform.rotation;
 
 			// RIGHT
 			GameObject r = NGUITools.AddChild(current, blocker);
 			r.name = "right";
-			droplet = r.GetComponent<UIWidget>();
-			droplet.pivot = UIWidget.Pivot.Left;
-			droplet.width = size;
+			piece = r.GetComponent<UIWidget>();
+			piece.pivot = UIWidget.Pivot.Left;
+			piece.width = size;
 			// The side pieces cover the top piece, the bottom piece and the button height, so the
 			// corners are closed too.
-			droplet.height = size * 2 + (int)(height + 1.0f);
-			droplet.transform.position = (corners[2] + corners[3]) * 0.5f;
-			droplet.transform.rotation = button.transform.rotation;
+			piece.height = size * 2 + (int)(height + 1.0f);
+			piece.transform.position = (corners[2] + corners[3]) * 0.5f;
+			piece.transform.rotation = button.transform.rotation;
 
 			// LEFT
 			GameObject l = NGUITools.AddChild(current, blocker);
 			l.name = "left";
-			droplet = l.GetComponent<UIWidget>();
-			droplet.pivot = UIWidget.Pivot.Right;
-			droplet.width = size;
-			droplet.height = size * 2 + (int)(height + 1.0f);
-			droplet.transform.position = (corners[0] + corners[1]) * 0.5f;
-			droplet.transform.rotation = button.transform.rotation;
+			piece = l.GetComponent<UIWidget>();
+			piece.pivot = UIWidget.Pivot.Right;
+			piece.width = size;
+			piece.height = size * 2 + (int)(height + 1.0f);
+			piece.transform.position = (corners[0] + corners[1]) * 0.5f;
+			piece.transform.rotation = button.transform.rotation;
 		}
 	}
 }

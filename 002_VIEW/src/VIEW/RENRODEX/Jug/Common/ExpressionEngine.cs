@@ -188,9 +188,8 @@ namespace VIEW.RENRODEX.Jug.Common
 
                     if (fmp != null)
                     {
-                        object makeMePreciousCompiler = (fmp.mi).Invoke(fmp.ob, paramList.ToArray());
                         // A method that does not return an ExpressionResult leaves result null.
-                        result = makeMePreciousCompiler as ExpressionResult;
+                        result = fmp.mi.Invoke(fmp.ob, paramList.ToArray()) as ExpressionResult;
                     }
                     else
                     {

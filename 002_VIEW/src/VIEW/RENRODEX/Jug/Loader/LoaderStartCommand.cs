@@ -175,9 +175,9 @@ namespace VIEW.RENRODEX.Jug.Loader
                     {
                         continue;
                     }
-                    string pierKey = "env.analytics." + keyVal[0];
-                    PersistenceShim.Instance.Persist(pierKey);
-                    Globals.Instance.Set(pierKey, keyVal[1]);
+                    string analyticsKey = "env.analytics." + keyVal[0];
+                    PersistenceShim.Instance.Persist(analyticsKey);
+                    Globals.Instance.Set(analyticsKey, keyVal[1]);
                     utms[keyVal[0]] = keyVal[1];
                     Debug.LogWarning(item);
                 }

@@ -46,12 +46,12 @@ namespace VIEW.RENRODEX.Jug.Manager {
 				//LexiconUIChart: Added setting to replace empty definitions output to [--] and GameObject for empty definitions too 
 				bool isBlank = s == Globals.Instance.Get<string>("sheet.config.lexicon_empty_chart_entry.value");
 				if(isBlank && (Globals.Instance.Get<bool>("sheet.config.lexicon_use_empty_icon_chart.value"))) {
-					GameObject germPrefab = GameObject.Instantiate(ChartEmptyEntryPrefab);
+					GameObject emptyEntry = GameObject.Instantiate(ChartEmptyEntryPrefab);
 					// Parented by hand rather than with NGUITools.AddChild, so scale and position
 					// are reset explicitly.
-					germPrefab.transform.parent = entryGrid.transform;
-					germPrefab.transform.localScale = Vector3.one;
-					germPrefab.transform.localPosition = Vector3.zero;
+					emptyEntry.transform.parent = entryGrid.transform;
+					emptyEntry.transform.localScale = Vector3.one;
+					emptyEntry.transform.localPosition = Vector3.zero;
 				} else {
 					GameObject entryObject = NGUITools.AddChild(entryGrid.gameObject, ChartEntryPrefab);
 
