@@ -29,7 +29,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 
 		bool playing;
 		SequenceCrawler crawler;
-		List<MomentVO> momemts = new List<MomentVO>();
+		List<MomentVO> moments = new List<MomentVO>();
 
 		public GameObject effectPrefab;
 
@@ -59,14 +59,14 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 			// Moments are pulled in time order until one lies past the window end; the crawler is
 			// left on that moment for the next frame.
 			while (crawler.moment != null && crawler.moment.time < start + model.streamVisibleWindow) {
-				momemts.Add (crawler.moment);
+				moments.Add (crawler.moment);
 				crawler.Advance ();
 
 			}
 			// Drops moments whose time has fallen behind the window start, so the list stays a
 			// sliding window.
-			while (momemts.Count > 0 && momemts [0].time < start) {
-				momemts.RemoveAt (0);
+			while (moments.Count > 0 && moments [0].time < start) {
+				moments.RemoveAt (0);
 			}
 
 		}
@@ -74,7 +74,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 
 		public void Effect ()
 		{
-			foreach (MomentVO m in momemts) {
+			foreach (MomentVO m in moments) {
 				if (m.status == MomentVO.Status.CORRECT && m.category == MomentVO.Category.VOCAB) {
 					Vector3 position;
 					streamModel.GetPosition (m.time, out position);
@@ -87,7 +87,7 @@ namespace VIEW.RENRODEX.Jug.Rhythm
 		private void CreateEffect (Vector3 position)
 		{
 			if (effectPrefab != null) {
-				GameObject obj = (GameObject)Instantiate (effectPrefab);
+				GameObject obj = Instantiate (effectPrefab);
 				obj.transform.parent = transform;
 				obj.transform.position = position;
 			}
