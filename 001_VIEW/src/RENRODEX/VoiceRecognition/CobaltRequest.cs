@@ -134,14 +134,14 @@ namespace VIEW.RENRODEX.VoiceRecognition
 
         public void SendData(float[] data)
         {
-            // 16000 * 15 = 240000 samples, about 15 s at 16 kHz. The check runs before adding, so
+            // Cobalt.maxLength is 240000 samples, about 15 s at 16 kHz. The check runs before adding, so
             // the chunk that crosses the limit is still sent. Only this float overload counts
             // samples; the short and byte overloads bypass the cap.
-            if (TotalSamples > 16000 * 15)
+            if (TotalSamples > Cobalt.maxLength)
             {
                 // Only the first overflow reports an error; later calls return silently.
                 if (!error)
-                    Error("Exceeeding Max Audio length of " + 16000 * 15);
+                    Error("Exceeeding Max Audio length of " + Cobalt.maxLength);
                 return;
             }
 
@@ -547,7 +547,7 @@ namespace VIEW.RENRODEX.VoiceRecognition
 
         private IEnumerator Timeout()
         {
-            yield return new WaitForSeconds(15f);
+            yield return new WaitForSeconds(Cobalt.timeout);
 
             // If work is still pending after 15 s, completion listeners are detached first, so a
             // late result cannot fire after the timeout error.

@@ -75,13 +75,13 @@ namespace VIEW.RENRODEX.Jug.Pronunciation
 		// Position in the microphone's circular buffer the given number of seconds in the past. 
 		public int PastRecordingPosition(float seconds)
 		{
-			// Uses 16000 directly, the same numbers as RECORDING_FREQ and a one-second buffer. 0.1
-			// s before position 500 gives 500 - 1600 + 16000 = 14900.
-			int pos = Mathf.RoundToInt(RecordingPosition - (seconds * 16000));
+			// The buffer holds RECORDING_LENGTH seconds at RECORDING_FREQ. 0.1 s before position 500
+			// gives 500 - 1600 + 16000 = 14900.
+			int pos = Mathf.RoundToInt(RecordingPosition - (seconds * MicrophoneDataScript.RECORDING_FREQ));
 			
 			if (pos < 0)
 			{
-				pos += 16000;
+				pos += MicrophoneDataScript.RECORDING_FREQ * MicrophoneDataScript.RECORDING_LENGTH;
 			}
 			return pos;
 		}

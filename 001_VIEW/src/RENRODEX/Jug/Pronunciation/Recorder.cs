@@ -524,7 +524,7 @@ namespace VIEW.RENRODEX.Jug.Pronunciation {
 			}
 
 			// Mono at 16000 Hz; length is the sample count, so 16000 samples make 1 s.
-			AudioClip clip = AudioClip.Create("playerReplay", totalSamples, 1, 16000, false);
+			AudioClip clip = AudioClip.Create("playerReplay", totalSamples, 1, MicrophoneDataScript.RECORDING_FREQ, false);
 
 			// Normalize the recorded volume.
 			BoostVolume();
