@@ -154,7 +154,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 		{
 			if(!labels.ContainsKey(target))
 			{
-				GameObject newLabel = (GameObject)GameObject.Instantiate(labelPrefabContainer.LabelPrefab);
+				GameObject newLabel = GameObject.Instantiate(labelPrefabContainer.LabelPrefab);
 				newLabel.transform.parent = this.transform;
 				newLabel.transform.localPosition = Vector3.zero;
 				newLabel.transform.localRotation = Quaternion.identity;

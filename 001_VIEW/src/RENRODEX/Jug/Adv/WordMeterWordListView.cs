@@ -101,7 +101,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 			spawnedWords = new List<GameObject>();
 			foreach(string word in words)
 			{
-				GameObject wordInstance = (GameObject) GameObject.Instantiate(wordPrefab);
+				GameObject wordInstance = GameObject.Instantiate(wordPrefab);
 				wordInstance.name = word;
 				wordInstance.GetComponent<UILabel>().text = word;
 				wordInstance.transform.parent = wordFloatPanel.transform.parent;

@@ -61,7 +61,7 @@ namespace VIEW.RENRODEX.Jug.Map
 					}
 				}
 
-				GameObject effect = GameObject.Instantiate(pronunciationEffectPrefab) as GameObject;
+				GameObject effect = GameObject.Instantiate(pronunciationEffectPrefab);
 				effect.transform.parent = focus.transform;
 
 				// Rotation comes from effectPrefab, not pronunciationEffectPrefab, while scale
@@ -72,7 +72,7 @@ namespace VIEW.RENRODEX.Jug.Map
 			}
 			else 
 			{
-	            GameObject effect = GameObject.Instantiate(effectPrefab) as GameObject;
+	            GameObject effect = GameObject.Instantiate(effectPrefab);
 	            effect.transform.parent = focus.transform;
 				
 				effect.transform.localRotation = effectPrefab.transform.localRotation;

@@ -57,7 +57,7 @@ namespace VIEW.RENRODEX.Jug.Manager
             {
                 if ( !wordsInGrid.Contains(pair.Key))
                 {
-                    GameObject wordObj = (GameObject)GameObject.Instantiate(wordPrefab);
+                    GameObject wordObj = GameObject.Instantiate(wordPrefab);
                     UILabel[] labels = wordObj.GetComponentsInChildren<UILabel>();
                     // The object is named after the word so the update branch below can find it
                     // again by name.
