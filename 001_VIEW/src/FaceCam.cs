@@ -99,8 +99,8 @@ namespace VIEW {
 
 								newRotation = newRotation * targetRotationOffset; 
 							} else {
-								// lookOffset is a position, not an offset from the character, yet
-								// it is used here as a direction.
+								// lookOffset is an offset from the character (CamControl gives its
+								// look height), so the look runs from the camera's offset to it.
 								newRotation = Quaternion.LookRotation (lookOffset - (lookAt.transform.forward * offset.z + lookAt.transform.up * offset.y + lookAt.transform.right * offset.x), Vector3.up);
 							}
 							
