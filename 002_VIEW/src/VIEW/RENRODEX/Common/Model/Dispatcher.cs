@@ -71,8 +71,7 @@ namespace VIEW.RENRODEX.Common.Model
             {
                 foreach (Listener l in list.ToArray())
                 {
-                    UnityEngine.Object owner = l.original.Target as UnityEngine.Object;
-                    if (!ReferenceEquals(owner, null) && owner == null)
+                    if (Globals.OwnerDestroyed(l.original))
                     {
                         list.Remove(l);
                         continue;

@@ -278,14 +278,22 @@ namespace VIEW.RENRODEX.Common.Model
             }
             foreach (Listener l in list.ToArray())
             {
-                UnityEngine.Object owner = l.original.Target as UnityEngine.Object;
-                if (!ReferenceEquals(owner, null) && owner == null)
+                if (OwnerDestroyed(l.original))
                 {
                     list.Remove(l);
                     continue;
                 }
                 l.call(this, key);
             }
+        }
+
+        /// <summary>
+        /// Whether the listener belongs to a Unity object (a view) that has been destroyed.
+        /// </summary>
+        internal static bool OwnerDestroyed(Delegate listener)
+        {
+            UnityEngine.Object owner = listener.Target as UnityEngine.Object;
+            return !ReferenceEquals(owner, null) && owner == null;
         }
 
         /// <summary>
