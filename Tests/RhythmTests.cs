@@ -129,6 +129,22 @@ namespace Tests
         [Fact]
         public void LaunchedRoundIsPlayedWithTypedInputToItsResults()
         {
+            // On a system whose culture writes decimals with a comma, the content's dot decimals
+            // (beat markers 2.5, 3.5, ...) keep their values.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                PlayLaunchedRound();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        private void PlayLaunchedRound()
+        {
             Launch();
             // The round survived its background scene's load, and the camera path follows the
             // waypoints' numbers.
@@ -139,6 +155,7 @@ namespace Tests
             // Training volleys first (a SWITCH then the subject), then subject volleys.
             List<MomentVO> moments = Moments();
             Assert.Equal(BeatCount, moments.Count);
+            Assert.Equal(2.5 + model.lipSync, moments[0].time, 3);
             Assert.Equal(new[] { "cat", "cat", "dog", "dog", "bird", "bird" }, moments.GetRange(0, 6).ConvertAll(m => m.id).ToArray());
             Assert.Equal(MomentVO.Category.SWITCH, moments[6].category);
             Assert.Equal(3, model.ids.Count);
@@ -182,22 +199,6 @@ namespace Tests
             Assert.Equal(!model.failed, results.victory);
             Assert.Equal(0, score.health);
             Assert.False(results.victory);
-        }
-
-        [Fact]
-        public void BeatMarkersKeepTheirDecimalsUnderACommaCulture()
-        {
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-            try
-            {
-                Launch();
-                Assert.Equal(2.5 + model.lipSync, Moments()[0].time, 3);
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
-            }
         }
 
         [Fact]
