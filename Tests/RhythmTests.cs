@@ -62,7 +62,7 @@ namespace Tests
         /// strings and config patched together); then COMMAND_LAUNCH_RHYTHM: the Rhythm scene loads,
         /// its context sets the round up, and the intro shows once everything is ready.
         /// </summary>
-        private void Launch(int maxHealth = 5)
+        private void Launch(int maxHealth = 5, string activity = "rhythm_demo")
         {
             EngineLoop.LoadScene("Adventure");
             AdvRoot adventure = (AdvRoot)UnityEngine.Object.FindObjectOfType(typeof(AdvRoot));
@@ -81,7 +81,7 @@ namespace Tests
             launcher.injectionBinder.GetInstance<IEventDispatcher>(ContextKeys.CROSS_CONTEXT_DISPATCHER)
                 .AddListener(RhythmEvent.RHYTHM_COMPLETE, evt => { results = (RhythmResultsVO)evt.data; completions++; });
 
-            launcher.dispatcher.Dispatch("COMMAND_LAUNCH_RHYTHM", new KeyValuePair<string, string>("rhythm_demo", null));
+            launcher.dispatcher.Dispatch("COMMAND_LAUNCH_RHYTHM", new KeyValuePair<string, string>(activity, null));
             Assert.True(RunFor(() => GameObject.Find("Rhythm") != null, 5), "the Rhythm scene did not load");
             rhythm = (RhythmContext)GameObject.Find("Rhythm").GetComponent<RhythmRoot>().context;
             model = rhythm.injectionBinder.GetInstance<IRhythmModel>();
@@ -204,7 +204,10 @@ namespace Tests
         [Fact]
         public void GodModeFromTheConsoleIgnoresDamage()
         {
-            Launch();
+            // With no background scene, the adventure's screenshot is the round's background.
+            Launch(activity: "words1_task2");
+            Texture background = rhythm.injectionBinder.GetInstance<IBackgroundSceneModel>().backgroundImage;
+            Assert.NotNull(background);
             StartPlaying();
             launcher.injectionBinder.GetInstance<IConsoleService>().Execute("god", new string[0]);
             Assert.True(score.godMode);
@@ -219,6 +222,8 @@ namespace Tests
             EngineLoop.RunFrames(3);
             Assert.Equal(1, completions);
             Assert.Null(GameObject.Find("Rhythm"));
+            // The screenshot went with the round.
+            Assert.True(background == null);
         }
 
         [Fact]

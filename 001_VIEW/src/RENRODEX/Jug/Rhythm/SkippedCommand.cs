@@ -33,8 +33,8 @@ namespace VIEW.RENRODEX.Jug.Rhythm
             }
             score.combo = combo;
 
-            // Recorded against the current target, which is used as both the id and the subject.
-            score.results.Add(model.time, model.currentTargetId, model.currentTargetId, RhythmVocabGuess.SKIPPED_CORRECT);
+            // Recorded against the skipped moment, whose id is its subject.
+            score.results.Add(model.time, moment.id, moment.subjectId, RhythmVocabGuess.SKIPPED_CORRECT);
         }
     }
 }

@@ -16,8 +16,8 @@ namespace VIEW.RENRODEX.Jug.Common
 		public override void Execute ()
 		{
 			if (model.backgroundImage != null) {
-				model.backgroundImage = null;
 				UnityEngine.Object.Destroy (model.backgroundImage);
+				model.backgroundImage = null;
 			}
 		}
 	}
