@@ -232,6 +232,13 @@ namespace Tests
             Assert.True(RunFor(() => log.Any(l => l.Contains("LOAD_COMPLETE_pronun_adv_2_pronu")) && SceneLoaded("AdvSampleLevel")));
             Assert.True(UICamera.Click(Widget("pronun_intro_ok")));
             Assert.Equal("ChangeFocus", State(PronunciationVars.OVERALL_STATE));
+
+            // A line with no NPC name is the player's: a female player's line to herself takes the
+            // female speaker's audio.
+            Globals.Instance.Set("sheet.pronunciation.ScriptContent.think.NPC Name", "");
+            Globals.Instance.Set("prefs.gender", "female");
+            Data.Set("think");
+            Assert.Equal("audio/pronun_sample/think", Globals.Instance.Get<string>("runtime.pronunciation.data.audio"));
         }
 
         [Fact]

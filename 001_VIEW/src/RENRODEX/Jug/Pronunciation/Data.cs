@@ -311,7 +311,8 @@ namespace VIEW.RENRODEX.Jug.Pronunciation
 			string npc_name = Globals.Instance.Get<string>("sheet.pronunciation.ScriptContent." + id + ".NPC Name");
 			string addressee = Globals.Instance.Get<string>("sheet.pronunciation.ScriptContent." + id + ".addressee@Actors");
 			string npc_gender;
-			if (npc_name == "PLAYER")
+			// An empty NPC name means the player speaks, as in Set.
+			if (npc_name == "PLAYER" || string.IsNullOrEmpty(npc_name))
 			{
 				npc_gender = Globals.Instance.Get<string>("prefs.gender");
 			}
