@@ -77,7 +77,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ReviewWordsPostTheRatingAndTheIntroPlaysForASpanishSpeaker()
+        public void ReviewWordsPostTheRatingAndTheIntroPlays()
         {
             // The review endpoint (env.json's reviewDivertURL) pointed at a listener on this machine.
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
@@ -110,6 +110,12 @@ namespace Tests
                 Type("play_intro");
                 Assert.False(Globals.Instance.Get<bool>("prefs.introWatched"));
                 Type("set_var prefs.nativeLanguage Spanish");
+                Type("play_intro");
+                Assert.True(Globals.Instance.Get<bool>("prefs.introWatched"));
+                // Other languages play the config sheet's intro.
+                Globals.Instance.Set("prefs.introWatched", false);
+                Type("set_var prefs.nativeLanguage English");
+                Type("set_var sheet.config.intro_video.value intro/Lisa_intro.mp4");
                 Type("play_intro");
                 Assert.True(Globals.Instance.Get<bool>("prefs.introWatched"));
             }

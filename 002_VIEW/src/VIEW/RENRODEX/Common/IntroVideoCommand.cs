@@ -14,8 +14,8 @@ namespace VIEW.RENRODEX.Common
 		public IGameConfigModel gameModel { get; set; }
 		
 		/// <summary>
-		/// Plays a localized intro only when env.playIntro is set; languages without a localized
-		/// video return before any logging.
+		/// Plays the intro only when env.playIntro is set: the localized one, else the configured
+		/// one; with neither it returns before any logging.
 		/// </summary>
 		public override void ShellExec (string[] args)
 		{	
@@ -24,7 +24,7 @@ namespace VIEW.RENRODEX.Common
 				return;
 			}
 
-			// This configured path is always replaced or abandoned by the branches below.
+			// Languages with a localized video replace this configured path.
 			string videoPath = Globals.Instance.Get<string>("sheet.config.intro_video.value");
 
 			// The China flag picks the Simplified Chinese video whatever the native language is.
@@ -40,7 +40,7 @@ namespace VIEW.RENRODEX.Common
 			{
 				videoPath = "intro/pt/Lisa_intro.mp4";
 			}
-			else
+			else if (string.IsNullOrEmpty(videoPath))
 			{
 				return;
 			}
