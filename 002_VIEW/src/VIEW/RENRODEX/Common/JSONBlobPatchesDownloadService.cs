@@ -119,12 +119,12 @@ public class JSONBlobPatchesDownloadService : IJSONBlobPatchesDownloadService {
 				}
 
 				var reqSet = urlToRequestSet[download.url];
+				// Removed before the requests complete, so a request their callbacks make for this
+				// URL waits for the next download of it.
+				urlToRequestSet.Remove(download.url);
 				foreach(CurrentRequest req in reqSet){
 					JSONBlobReady(download.url, blob, req);
 				}
-				// Removed so the next download of this URL only serves requests made after this
-				// point.
-				urlToRequestSet.Remove(download.url);
 			}
 		}
 	}
