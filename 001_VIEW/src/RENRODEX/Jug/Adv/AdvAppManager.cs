@@ -325,6 +325,14 @@ namespace VIEW.RENRODEX.Jug.Adv
 
                 tex.wrapMode = TextureWrapMode.Clamp;
 
+                // Every face with this path takes the image.
+                if (url == posZ) skybox.SetFace(SkyboxVO.Face.POSZ, tex);
+                if (url == negZ) skybox.SetFace(SkyboxVO.Face.NEGZ, tex);
+                if (url == posX) skybox.SetFace(SkyboxVO.Face.POSX, tex);
+                if (url == negX) skybox.SetFace(SkyboxVO.Face.NEGX, tex);
+                if (url == posY) skybox.SetFace(SkyboxVO.Face.POSY, tex);
+                if (url == negY) skybox.SetFace(SkyboxVO.Face.NEGY, tex);
+
                 Finish();
             }
         }
