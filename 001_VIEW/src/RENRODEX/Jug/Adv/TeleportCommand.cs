@@ -30,10 +30,9 @@ namespace VIEW.RENRODEX.Jug.Adv
 		{
 			Retain();
 
-			// The listener is added before the fade-out dispatch in case the fade completes
-			// synchronously.
+			// The listener is added, and the list set, before the fade-out dispatch in case the
+			// fade completes synchronously.
 			dispatcher.AddListener("TELEPORT_FADE_OUT_COMPLETE", OnFadeOutComplete);
-			dispatcher.Dispatch("TELEPORT_FADE_OUT");
 			// Unrecognized data leaves the list empty, so the fade still runs and nothing moves.
 			if (evt.data is IEnumerable<TeleportParams>)
 			{
@@ -50,6 +49,7 @@ namespace VIEW.RENRODEX.Jug.Adv
 			{
 				Debug.LogError("Teleport can be called with either a TeleportParams arg, of an IEnumerable<TeleportParams> arg");
 			}
+			dispatcher.Dispatch("TELEPORT_FADE_OUT");
 		}
 
 		private void OnFadeOutComplete()
