@@ -45,11 +45,11 @@ namespace VIEW.RENRODEX.Jug.Quest {
 		}
 
 		/// <summary>
-		/// On idle, flags the selected unrewarded quest as Updated so the icon draws attention.
+		/// On idle, flags the selected unfinished quest as Updated so the icon draws attention.
 		/// </summary>
 		public void OnIdle () {
 			ActiveQuest aq = model.selectedQuest;
-			if (aq != null && model.questIconVisible && aq.progress.state != ObjectiveState.Rewarded) {
+			if (aq != null && model.questIconVisible && aq.progress.state < ObjectiveState.FinishedNotRewarded) {
 				aq.progress.state = ObjectiveState.Updated;
 				view.redrawFull();
 			}
