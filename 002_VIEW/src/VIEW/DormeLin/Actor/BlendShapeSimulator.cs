@@ -38,7 +38,7 @@ namespace VIEW.DormeLin.Actor
                         name = "female/Hips/Spine/Spine1/Spine2/Neck/Head/Face/Eyes/NoseBridge",
                         position = new Vector3(0, 0.01f, 0.008f),
                         rotation = Vector3.zero,
-                        scale = Vector3.one
+                        scale = Vector3.zero
                     }
                 }
             },
@@ -51,7 +51,7 @@ namespace VIEW.DormeLin.Actor
                         name = "female/Hips/Spine/Spine1/Spine2/Neck/Head/Face/Eyes/NoseBridge",
                         position = new Vector3(0, -0.005f, -0.004f),
                         rotation = new Vector3(-20, 0, 0),
-                        scale = Vector3.one
+                        scale = Vector3.zero
                     }
                 }
             }
@@ -144,8 +144,7 @@ namespace VIEW.DormeLin.Actor
                     var boneWeight = boneWeights[blendShape.name];
                     boneWeight.position += blendShape.position * weight;
                     boneWeight.rotation += blendShape.rotation * weight;
-                    // Scale is added, not multiplied. Because the deltas are Vector3.one, weight 1
-                    // doubles the original scale.
+                    // Scale is added, like position and rotation: a zero delta keeps the original.
                     boneWeight.scale += blendShape.scale * weight;
                     boneWeights[blendShape.name] = boneWeight;
                 }
@@ -162,8 +161,8 @@ namespace VIEW.DormeLin.Actor
         }
 
         /// <summary>
-        /// Shapes with weight 0 are skipped. The weight is written with the current culture, so a
-        /// comma decimal separator would break the columns.
+        /// Shapes with weight 0 are skipped. The weight is written with a dot decimal, as
+        /// Appearance.LoadCSV reads it.
         /// </summary>
         public string DumpCSV()
         {
@@ -175,7 +174,7 @@ namespace VIEW.DormeLin.Actor
                 if (weight == 0)
                     continue;
 
-                stringBuilder.Append(value.Key + ",blend_shape," + weight + ",,,,,\n");
+                stringBuilder.Append(value.Key + ",blend_shape," + weight.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",,,,,\n");
             }
 
             return stringBuilder.ToString();
