@@ -19,8 +19,8 @@ namespace Tests
     /// The rhythm game's jobs through RhythmContext: a round launched by COMMAND_LAUNCH_RHYTHM, played
     /// with typed input to its results (RHYTHM_COMPLETE), health running out, powerups, pause and
     /// resume, the QA skip and the console's god mode. The scene is the player's, and the content
-    /// (the launch sheet's rhythm_demo activity, its song, beats file and voice clips) is the game's
-    /// content folder that env.host names.
+    /// (the launch sheet's rhythm_demo activity, or words1_task2 with no background scene; their
+    /// song, beats file and voice clips) is the game's content folder that env.host names.
     /// </summary>
     [Collection("Engine")]
     public class RhythmTests : IDisposable
